@@ -84,15 +84,6 @@ public partial class Core : ICore, IDisposable
      * Like [`Self::account_tasks`] but reads the local cache only. Backs the
      * cache-first "My Tasks"; the caller pairs it with `background_sync()`.
      */
-    public AccountTask[] CachedAccountTasks(string[] workspaceIds)
-    {
-        return this.CallWithPointer<AccountTask[]>((thisPtr) => {
-            return FfiConverterSequenceTypeAccountTask.INSTANCE.Lift(_UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-            (ref UniffiRustCallStatus _status) => _UniFFILib.uniffi_nv_core_fn_method_core_cached_account_tasks(thisPtr, FfiConverterSequenceString.INSTANCE.Lower(workspaceIds),
-            ref _status)
-            ));
-        });
-    }
     /**
      * The cached pinnable space tree across every connected account; `null`
      * when nothing is cached. Cache-first companion to
@@ -199,17 +190,6 @@ public partial class Core : ICore, IDisposable
             (ref UniffiRustCallStatus _status) => _UniFFILib.uniffi_nv_core_fn_method_core_search_all(thisPtr, FfiConverterString.INSTANCE.Lower(query), FfiConverterSequenceString.INSTANCE.Lower(workspaceIds), FfiConverterOptionalUInt32.INSTANCE.Lower(limit),
             ref _status)
             ));
-        });
-    }
-    public void SetDefaultWorkspace(string workspaceId)
-    {
-        // This uses the plain call with no CoreError converter and returns nothing. The caller
-        // gets no typed error and no confirmation that the id named a known workspace.
-        this.CallWithPointer(thisPtr => {
-            _UniffiHelpers.RustCall(
-            (ref UniffiRustCallStatus _status) => _UniFFILib.uniffi_nv_core_fn_method_core_set_default_workspace(thisPtr, FfiConverterString.INSTANCE.Lower(workspaceId),
-            ref _status)
-            );
         });
     }
     /**
@@ -576,7 +556,7 @@ public partial class Core : ICore, IDisposable
         // uses the plain call with no CoreError converter, so a store that fails to open is not
         // reported as a typed CoreError.
         return new Core(_UniffiHelpers.RustCall(
-            (ref UniffiRustCallStatus _status) => _UniFFILib.uniffi_nv_core_fn_func_core_with_store(FfiConverterString.INSTANCE.Lower(serverUrl), FfiConverterString.INSTANCE.Lower(dbPath),
+            (ref UniffiRustCallStatus _status) => _UniFFILib.uniffi_nv_core_fn_constructor_core_with_store(FfiConverterString.INSTANCE.Lower(serverUrl), FfiConverterString.INSTANCE.Lower(dbPath),
             ref _status)
             ));
     }
@@ -591,6 +571,65 @@ public partial class Core : ICore, IDisposable
         // This yields a second handle to the same native core, separate from `this.pointer`, which
         // stays owned by this instance.
         return _UniFFILib.uniffi_nv_core_fn_clone_core(this.pointer, ref status);
+    }
+
+    private long _callCounter = 1;
+    private int _wasDestroyed = 0;
+
+    public Core(ulong pointer) {
+        this.pointer = pointer;
+    }
+
+    ~Core() {
+        Destroy();
+    }
+
+    public void Destroy() {
+        if (Interlocked.CompareExchange(ref _wasDestroyed, 1, 0) == 0) {
+            if (Interlocked.Decrement(ref _callCounter) == 0L) {
+                _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) => FreePointer(ref status));
+            }
+        }
+    }
+
+    public void Dispose() {
+        Destroy();
+        GC.SuppressFinalize(this);
+    }
+
+    private void IncrementCallCounter() {
+        long initialValue, incrementedValue;
+        do {
+            initialValue = Interlocked.Read(ref _callCounter);
+            if (initialValue == 0) {
+                throw new ObjectDisposedException(String.Format("'{0}' object has already been destroyed", GetType().Name));
+            }
+            incrementedValue = initialValue + 1;
+        } while (Interlocked.CompareExchange(ref _callCounter, incrementedValue, initialValue) != initialValue);
+    }
+
+    private void DecrementCallCounter() {
+        if (Interlocked.Decrement(ref _callCounter) == 0) {
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) => FreePointer(ref status));
+        }
+    }
+
+    internal void CallWithPointer(Action<ulong> action) {
+        IncrementCallCounter();
+        try {
+            action(_UniffiHelpers.RustCall((ref UniffiRustCallStatus status) => ClonePointer(ref status)));
+        } finally {
+            DecrementCallCounter();
+        }
+    }
+
+    internal T CallWithPointer<T>(Func<ulong, T> func) {
+        IncrementCallCounter();
+        try {
+            return func(_UniffiHelpers.RustCall((ref UniffiRustCallStatus status) => ClonePointer(ref status)));
+        } finally {
+            DecrementCallCounter();
+        }
     }
 }
 }

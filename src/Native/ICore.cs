@@ -3,7 +3,7 @@ namespace Jalrivio.Native {
 /// Core implements every member here by calling straight into the native library, so each call can
 /// block on native work and can throw CoreException.
 /// </summary>
-public interface ICore {
+public partial interface ICore {
     NewNotebook CreateNotebook(string workspaceId, string name, string? color, string? visibility);
     Trashed DeleteNotebook(string notebookId);
     /// <summary>

@@ -15,7 +15,7 @@ namespace Jalrivio.Native {
 ///
 /// Methods are synchronous and blocking.
 /// </summary>
-public interface ICore {
+public partial interface ICore {
     /// <summary>
     /// Move a page to another section (top-level if <c>None</c>).
     /// </summary>
@@ -90,7 +90,7 @@ public interface ICore {
     /// <summary>
     /// Full account tree snapshot.
     /// </summary>
-    AccountTreeSync AccountTree();
+    AccountTree AccountTree();
     /// <summary>
     /// Grant a principal direct access to a notebook.
     /// </summary>
@@ -109,7 +109,7 @@ public interface ICore {
     /// <summary>
     /// Cached account-wide tree snapshot; cache-only.
     /// </summary>
-    AccountTreeSync? CachedAccountTree();
+    AccountTree? CachedAccountTree();
     /// <summary>
     /// Cached audience for one task (cache-only).
     /// </summary>
@@ -133,7 +133,7 @@ public interface ICore {
     /// Resync cached account data.
     /// </summary>
     /// <exception cref="CoreException"></exception>
-    AccountResyncResult ResyncAll();
+    AccountSyncSummary ResyncAll();
     /// <summary>
     /// Import a workspace ZIP as a new workspace.
     /// </summary>
@@ -305,30 +305,6 @@ thisPtr,FfiConverterString.INSTANCE.Lower(workspaceId), ref _status)
 )
 ));
     /// <summary>
-    /// Recently closed tasks for the given workspaces.
-    /// </summary>
-    public AccountTask[] AccountCompletedTasks(string[] @workspaceIds, string? @before, uint? @limit) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterSequenceTypeAccountTask.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_account_completed_tasks(
-thisPtr,FfiConverterSequenceString.INSTANCE.Lower(workspaceIds),FfiConverterOptionalString.INSTANCE.Lower(before),FfiConverterOptionalUInt32.INSTANCE.Lower(limit), ref _status)
-)
-));
-    /// <summary>
-    /// Open tasks across the given workspaces.
-    /// </summary>
-    public AccountTask[] AccountTasks(string[] @workspaceIds) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterSequenceTypeAccountTask.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_account_tasks(
-thisPtr,FfiConverterSequenceString.INSTANCE.Lower(workspaceIds), ref _status)
-)
-));
-    /// <summary>
     /// Assemble a ZIP of one workspace's notebooks, sections, and pages.
     /// </summary>
     public DataExportFile ExportWorkspace(string @workspaceId) =>
@@ -337,43 +313,6 @@ thisPtr,FfiConverterSequenceString.INSTANCE.Lower(workspaceIds), ref _status)
             _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
         (ref UniffiRustCallStatus _status) =>
     _UniFFILib.uniffi_nv_core_fn_method_core_export_workspace(
-thisPtr,FfiConverterString.INSTANCE.Lower(workspaceId), ref _status)
-)
-));
-    /// <summary>
-    /// Full account tree snapshot.
-    /// </summary>
-    public AccountTreeSync AccountTree() =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeAccountTreeSync.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_account_tree(
-thisPtr, ref _status)
-)
-));
-    /// <summary>
-    /// Grant a principal direct access to a notebook.
-    /// </summary>
-    public NotebookGrants AddNotebookGrant(string @notebookId, GrantPrincipalKind @principalKind, string @principalId, GrantRole @role) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeNotebookGrants.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_add_notebook_grant(
-thisPtr,FfiConverterString.INSTANCE.Lower(notebookId),FfiConverterTypeGrantPrincipalKind.INSTANCE.Lower(principalKind),FfiConverterString.INSTANCE.Lower(principalId),FfiConverterTypeGrantRole.INSTANCE.Lower(role), ref _status)
-)
-));
-    /// <summary>
-    /// List the notebooks the authenticated user administers in a workspace,
-    /// grants included.
-    /// </summary>
-    public AdminNotebook[] AdminNotebooks(string @workspaceId) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterSequenceTypeAdminNotebook.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_admin_notebooks(
 thisPtr,FfiConverterString.INSTANCE.Lower(workspaceId), ref _status)
 )
 ));
@@ -390,85 +329,6 @@ thisPtr,FfiConverterSequenceString.INSTANCE.Lower(workspaceIds), ref _status)
 )
 ));
     /// <summary>
-    /// Cached account-wide tree snapshot; cache-only.
-    /// </summary>
-    public AccountTreeSync? CachedAccountTree() =>
-        CallWithPointer(thisPtr =>
-            FfiConverterOptionalTypeAccountTreeSync.INSTANCE.Lift(
-            _UniffiHelpers.RustCall(
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_cached_account_tree(
-thisPtr, ref _status)
-)
-));
-    /// <summary>
-    /// Cached audience for one task (cache-only).
-    /// </summary>
-    public TaskAudience? CachedTaskAudience(string @taskId) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterOptionalTypeTaskAudience.INSTANCE.Lift(
-            _UniffiHelpers.RustCall(
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_cached_task_audience(
-thisPtr,FfiConverterString.INSTANCE.Lower(taskId), ref _status)
-)
-));
-    /// <summary>
-    /// Create a task with an explicit audience.
-    /// </summary>
-    public Task CreateTaskWithAudience(string @workspaceId, NewTaskInput @task, TaskAudience @audience) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeTask.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_create_task_with_audience(
-thisPtr,FfiConverterString.INSTANCE.Lower(workspaceId),FfiConverterTypeNewTaskInput.INSTANCE.Lower(task),FfiConverterTypeTaskAudience.INSTANCE.Lower(audience), ref _status)
-)
-));
-    /// <summary>
-    /// List the principals who can read a notebook.
-    /// </summary>
-    public NotebookGrants NotebookGrants(string @notebookId) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeNotebookGrants.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_notebook_grants(
-thisPtr,FfiConverterString.INSTANCE.Lower(notebookId), ref _status)
-)
-));
-    /// <summary>
-    /// Revoke one direct grant.
-    /// </summary>
-    public NotebookGrants RemoveNotebookGrant(string @notebookId, GrantPrincipalKind @principalKind, string @principalId) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeNotebookGrants.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_remove_notebook_grant(
-thisPtr,FfiConverterString.INSTANCE.Lower(notebookId),FfiConverterTypeGrantPrincipalKind.INSTANCE.Lower(principalKind),FfiConverterString.INSTANCE.Lower(principalId), ref _status)
-)
-));
-    /// <summary>
-    /// Resync cached account data.
-    /// </summary>
-    public AccountResyncResult ResyncAll() {
-        // Blocks the calling thread until the native call returns, so calling it from the WinUI
-        // dispatcher thread stalls the UI for the whole resync. CallWithPointer keeps the native
-        // object alive for the duration of the call, so a Dispose on another thread cannot free it
-        // mid-call. The status is checked through FfiConverterTypeCoreError before the result is
-        // lifted. On failure a CoreException subclass is thrown and no AccountResyncResult is
-        // built. The Cached* readers go through RustCall without that converter and declare no
-        // CoreException, so this call's error handling differs from theirs.
-        return CallWithPointer(thisPtr => FfiConverterTypeAccountResyncResult.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_resync_all(
-            thisPtr, ref _status)
-)
-        ));
-    }
-    /// <summary>
     /// Import a workspace ZIP as a new workspace.
     /// </summary>
     public ImportedWorkspaceInfo ImportWorkspace(byte[] @zip) =>
@@ -481,18 +341,6 @@ thisPtr,FfiConverterByteArray.INSTANCE.Lower(zip), ref _status)
 )
 ));
     /// <summary>
-    /// Search across the given workspaces.
-    /// </summary>
-    public AccountSearchResults SearchAll(string @query, string[] @workspaceIds, uint? @limit) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeAccountSearchResults.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_search_all(
-thisPtr,FfiConverterString.INSTANCE.Lower(query),FfiConverterSequenceString.INSTANCE.Lower(workspaceIds),FfiConverterOptionalUInt32.INSTANCE.Lower(limit), ref _status)
-)
-));
-    /// <summary>
     /// Designate the default workspace.
     /// </summary>
     public void SetDefaultWorkspace(string @workspaceId) => 
@@ -502,152 +350,6 @@ thisPtr,FfiConverterString.INSTANCE.Lower(query),FfiConverterSequenceString.INST
     _UniFFILib.uniffi_nv_core_fn_method_core_set_default_workspace(
 thisPtr,FfiConverterString.INSTANCE.Lower(workspaceId), ref _status)
 ));
-    /// <summary>
-    /// Replace a notebook's grants wholesale.
-    /// </summary>
-    public NotebookGrants SetNotebookGrants(string @notebookId, NotebookGrant[] @grants) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeNotebookGrants.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_set_notebook_grants(
-thisPtr,FfiConverterString.INSTANCE.Lower(notebookId),FfiConverterSequenceTypeNotebookGrant.INSTANCE.Lower(grants), ref _status)
-)
-));
-    /// <summary>
-    /// Set an existing task's audience.
-    /// </summary>
-    public TaskDetail SetTaskAudience(string @taskId, TaskAudience @audience, string? @teamId) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeTaskDetail.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_set_task_audience(
-thisPtr,FfiConverterString.INSTANCE.Lower(taskId),FfiConverterTypeTaskAudience.INSTANCE.Lower(audience),FfiConverterOptionalString.INSTANCE.Lower(teamId), ref _status)
-)
-));
-    /// <summary>
-    /// Share picker candidates for a workspace.
-    /// </summary>
-    public ShareCandidates ShareCandidates(string @workspaceId) =>
-        CallWithPointer(thisPtr =>
-            FfiConverterTypeShareCandidates.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
-        (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_share_candidates(
-thisPtr,FfiConverterString.INSTANCE.Lower(workspaceId), ref _status)
-)
-));
 }
     
-/// <summary>
-/// Base type for every error the native core reports through FfiConverterTypeCoreError. Each
-/// failure arrives as one of the nested subclasses below, never as a bare CoreException. Catching
-/// CoreException therefore catches every variant. To react to one kind of failure, catch the nested
-/// type, for example CoreException.NotFound, instead of parsing the message. Every variant carries
-/// only a message string and no structured fields. Anything a caller needs beyond the kind must
-/// come from that text.
-/// </summary>
-public class CoreException: UniffiException {
-    // Each variant is a nested class
-    // Flat enums carries a string error message, so no special implementation is necessary.
-    public class InvalidInput(string message): CoreException
-    {
-        /// <summary>
-        /// The primary-constructor parameter is captured and returned from Message, which overrides
-        /// the virtual Exception.Message. The base constructor receives no message, so this
-        /// override is the only place the native text appears. Exception.ToString reads Message, so
-        /// logs that print the exception still show it. Every variant below follows the same
-        /// pattern, and a new variant needs the same override or its text is lost.
-        /// </summary>
-        public override string Message => message;
-    }
-    
-    public class NotFound(string message): CoreException
-    {
-        /// <summary>
-        /// Kept as a separate type so callers can tell this kind of failure apart by catching it
-        /// directly. The message is whatever text the native side supplied.
-        /// </summary>
-        public override string Message => message;
-    }
-    
-    public class Cache(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Metadata(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Document(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Corrupt(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    /// <summary>
-    /// Like every variant, this carries only the native message, with no inner exception or HResult
-    /// attached. Callers cannot inspect the original fault beyond the text.
-    /// </summary>
-    public class Io(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Crypto(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Persistence(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Keychain(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Sync(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    /// <summary>
-    /// Derives from CoreException like the others. A handler for CoreException placed before a
-    /// handler for this type would swallow it, so more specific catch clauses must come first.
-    /// </summary>
-    public class Net(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Crdt(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Rpc(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class ZkWasm(string message): CoreException
-    {
-        public override string Message => message;
-    }
-    
-    public class Media(string message): CoreException
-    {
-        public override string Message => message;
-    }
-} 
 }

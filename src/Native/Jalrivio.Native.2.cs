@@ -340,7 +340,7 @@ class FfiConverterTypeEditorSelection: FfiConverterRustBuffer<EditorSelection> {
 /// C# numbers these members from 0, but the buffer numbers them from 1 in this order. Casting the
 /// enum to int for the tag would be off by one.
 /// </summary>
-enum GrantPrincipalKind {
+public enum GrantPrincipalKind {
     
     User,Team,Workspace
 }
@@ -389,7 +389,7 @@ class FfiConverterTypeGrantPrincipalKind: FfiConverterRustBuffer<GrantPrincipalK
 /// The wire tags are View=1, Edit=2, Manage=3, not the C# underlying values 0 to 2. Reordering
 /// these members does not change the wire format, but the switches below must be kept in step.
 /// </summary>
-enum GrantRole {
+public enum GrantRole {
     
     View,Edit,Manage
 }

@@ -8,11 +8,6 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using Microsoft.Windows.AppLifecycle;
-using Microsoft.Windows.AppNotifications;
-using Microsoft.Windows.AppNotifications.Builder;
-using Windows.Foundation.Collections;
-using WinRT.Interop;
 
 static partial class _UniFFILib {
     /// <summary>

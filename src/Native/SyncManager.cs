@@ -203,11 +203,3 @@ class FfiConverterTypeTaskTag: FfiConverterRustBuffer<TaskTag> {
 
 
 
-public record TaskTeam (
-    string Id, 
-    string Name, 
-    string Color, 
-    string? ParentId, 
-    string[] MemberIds
-) {
-}

@@ -71,10 +71,10 @@ public partial class Core: ICore, IDisposable {
 ));
     }
 
-    public TreeChanges QueuedTreeChanges() {
+    public QueuedTreeChange[] QueuedTreeChanges() {
             // RustCall gets no error converter here, so this call has no CoreError path. The raw
             // native result is lifted into TreeChanges only after RustCall returns.
-            return CallWithPointer(thisPtr => FfiConverterTypeTreeChanges.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
+            return CallWithPointer(thisPtr => FfiConverterSequenceTypeQueuedTreeChange.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
     {
     var _retval = _UniFFILib.uniffi_nv_core_fn_method_core_queued_tree_changes(
         thisPtr, ref _status);
@@ -302,8 +302,8 @@ public partial class Core: ICore, IDisposable {
 ));
     }
 
-    public AccountLockSummary KeepLockedNotesUnlocked() {
-            return CallWithPointer(thisPtr => FfiConverterTypeAccountLockSummary.INSTANCE.Lift(_UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus _status) =>
+    public LockKeepalive KeepLockedNotesUnlocked() {
+            return CallWithPointer(thisPtr => FfiConverterTypeLockKeepalive.INSTANCE.Lift(_UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus _status) =>
     {
     var _retval = _UniFFILib.uniffi_nv_core_fn_method_core_keep_locked_notes_unlocked(
         thisPtr, ref _status);

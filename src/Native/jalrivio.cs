@@ -14,7 +14,7 @@ namespace Jalrivio.Native {
 /// System.Threading.Tasks.Task. That namespace is not imported, and adding it would make every Task
 /// in this file ambiguous.
 /// </summary>
-public interface ICore {
+public partial interface ICore {
     CommentThread AddCommentThread(string pageId, string threadId, string quote, string body);
     bool DeleteComment(string commentId);
     void DeleteCommentThread(string threadId);
@@ -40,54 +40,12 @@ public interface ICore {
     PageShares SetPageShareEdit(string pageId, string userId, bool canEdit);
     PageShareResult ShareByEmail(string pageId, string email, bool canEdit);
     PageShareResult ShareWithMember(string pageId, string userId, bool canEdit);
-    SharedPages SharedPages();
+    SharedPageEntry[] SharedPages();
     WorkspacePeople WorkspacePeople(string workspaceId);
     TaskReminder AddReminder(string taskId, ReminderSpec spec);
     TaskDetail? CachedTaskDetail(string taskId);
     TaskDetail[]? CachedTaskDetails(string workspaceId);
-    LogCollectSummary CollectLogs();
-    void ConnectPhone(string name, string phoneArmored);
-    void ConnectVault(string email, string passphrase);
-    NotebookId CreateOrGetDailyNotebook(string workspaceId, uint year, uint month, uint day);
-    NotebookId CreateOrGetWeeklyNotebook(string workspaceId, uint year, uint week);
-    Task CreateTask(TaskCreate request);
-    DiagnosticsSnapshot DiagnosticsSnapshot();
-    EventDispatcher Events();
-    AppIndex? GetAppIndex();
-    Notebook GetNotebook(string notebookId);
-    Page GetPage(string pageId);
-    Stack<NavigationEntry> GetRecents();
-    Stack<NavigationEntry> GetRecentsWithArchived(bool includeArchived);
-    Task GetTask(string taskId);
-    TaskReminder[] ListReminders(string taskId);
-    Task[] ListTasks(string workspaceId);
-    Task[] ListTasksWithFilters(string workspaceId, TaskFilters filters);
-    void PreloadAllAssets();
-    EffectivePresentation? ReadPresentationOptions(string pageId);
-    void RemoveReminder(string reminderId);
-    Task[] RescheduleOverdue(string workspaceId);
-    Task RestoreTask(string taskId);
-    void SetAuthHostUrl(string url);
-    bool SetCurrentWorkspace(string workspaceId);
-    void SetMcpEnabled(bool enabled);
-    void SetPresentationOverride(string pageId, PresentationOverride? overrideJson);
-    void SetServerUrl(string url);
-    void SetToken(string token);
-    void SetWorkspaceModulesEnabled(string workspaceId, string[] modulesEnabled);
-    Task SnoozeTask(string taskId, string snoozedUntil);
-    void StartSync(SyncTransport transport);
-    Notebook SwitchKind(string notebookId, string kind);
-    Notebook SwitchPeriod(string notebookId, uint year, uint month, uint day);
-    Task UpdateTask(string taskId, TaskUpdate request);
-    void Wake();
-    void WriteDiagnosticBundle(string path);
-    Workspace CreateWorkspace(string name, string? color);
     void DeleteWorkspace(string id);
-    AppIndex GetWorkspaceAppIndex(string workspaceId);
-    Workspace[] ListWorkspaces();
-    void ReannounceWorkspaceKey(string workspaceId);
-    WorkspaceMember[]? RefreshWorkspaceMembers(string workspaceId);
-    Workspace UpdateWorkspace(string id, string? name, string? color);
 }
 
 public partial class Core : ICore, System.IDisposable {
@@ -335,15 +293,6 @@ public partial class Core : ICore, System.IDisposable {
             )));
     }
 
-    /// <summary>
-    /// Only the handle is passed, so the result is not scoped to any workspace id.
-    /// </summary>
-    public SharedPages SharedPages() {
-        return CallWithPointer(thisPtr => FfiConverterTypeSharedPages.INSTANCE.Lift(
-            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus _status) =>
-                _UniFFILib.uniffi_nv_core_fn_method_core_shared_pages(thisPtr, ref _status)
-            )));
-    }
 
     public WorkspacePeople WorkspacePeople(string workspaceId) {
         return CallWithPointer(thisPtr => FfiConverterTypeWorkspacePeople.INSTANCE.Lift(

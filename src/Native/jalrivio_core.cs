@@ -18,7 +18,7 @@ using System.Threading.Tasks;
 namespace Jalrivio.Native { 
     // The main jalrivio core
     
-    public interface ICore: IDisposable {
+    public partial interface ICore: IDisposable {
         TaskTag CreateTag(string workspaceId, string name, string? color);
         bool CalendarFeedEnabled();
         void DeleteReminder(string reminderId);

@@ -1,7 +1,3 @@
-using RustBuffer = Jalrivio.Native.RustBuffer;
-using RustCallStatus = Jalrivio.Native.RustCallStatus;
-using SafeUnmanagedMemoryHandle = Jalrivio.Native.SafeUnmanagedMemoryHandle;
-using FfiConverterRustBuffer = Jalrivio.Native.FfiConverterRustBuffer;
 
 namespace Jalrivio.Native;
 /// <summary>

@@ -16,9 +16,10 @@ namespace Jalrivio.Native {
 /// Only part of Core's surface is declared here. Flush, offline checks, sync, node checks and all
 /// Queue* operations exist only on Core, so code holding just an ICore cannot call them.
 /// </summary>
-public interface ICore {
+public partial interface ICore {
     
-    SyncStats ServerAdminStats();
+    Task CreateTask(string workspaceId, string title, string? pageId);
+    AdminStats ServerAdminStats();
     
     byte[]? CachedPageDocument(string pageId);
     
@@ -33,7 +34,6 @@ public interface ICore {
     
     Workspace[]? CachedWorkspaces();
     
-    Task CreateTask(string workspaceId, string title, string? pageId);
     
     bool HasStore();
     
@@ -43,7 +43,7 @@ public interface ICore {
     
     byte[] PageDocument(string pageId);
     
-    RefreshToken RefreshToken();
+    string? RefreshToken();
     
     SignedIn Register(string name, string email, string password);
     
@@ -79,9 +79,9 @@ public partial class Core: ICore, IDisposable {
     // Each Rust object is also represented as a separate C# object that holds the Rust pointer. This is
     // to handle resource-cleanup for efficient memory management.
 
-    public SyncStats ServerAdminStats()
+    public AdminStats ServerAdminStats()
     {
-        return CallWithPointer(thisPtr => FfiConverterTypeSyncStats.INSTANCE.Lift(
+        return CallWithPointer(thisPtr => FfiConverterTypeAdminStats.INSTANCE.Lift(
             _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             {
                 return _UniFFILib.uniffi_nv_core_fn_method_core_server_admin_stats(thisPtr, ref status);
@@ -211,9 +211,9 @@ public partial class Core: ICore, IDisposable {
     /// Uses RustCall with no CoreError converter, so a value is always lifted when the call
     /// returns.
     /// </summary>
-    public RefreshToken RefreshToken()
+    public string? RefreshToken()
     {
-        return CallWithPointer(thisPtr => FfiConverterTypeRefreshToken.INSTANCE.Lift(
+        return CallWithPointer(thisPtr => FfiConverterOptionalString.INSTANCE.Lift(
             _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
             {
                 return _UniFFILib.uniffi_nv_core_fn_method_core_refresh_token(thisPtr, ref status);
@@ -416,8 +416,8 @@ public partial class Core: ICore, IDisposable {
     /// Takes no CoreError converter, so reading pending changes does not raise CoreError from this
     /// call.
     /// </summary>
-    public SyncChanges PendingChanges() {
-            return CallWithPointer(thisPtr => FfiConverterTypeSyncChanges.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) => 
+    public PendingChanges PendingChanges() {
+            return CallWithPointer(thisPtr => FfiConverterTypePendingChanges.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) => 
     _UniFFILib.uniffi_nv_core_fn_method_core_pending_changes(thisPtr, ref _status)
     )));
     }
@@ -432,8 +432,8 @@ public partial class Core: ICore, IDisposable {
     /// Unlike PullWorkspace, this call passes no CoreError converter, so a push problem is not
     /// raised as CoreError here. Callers have to inspect the lifted SyncResult instead.
     /// </summary>
-    public SyncResult PushChanges() {
-            return CallWithPointer(thisPtr => FfiConverterTypeSyncResult.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) => 
+    public SyncSummary PushChanges() {
+            return CallWithPointer(thisPtr => FfiConverterTypeSyncSummary.INSTANCE.Lift(_UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) => 
     _UniFFILib.uniffi_nv_core_fn_method_core_push_changes(thisPtr, ref _status)
     )));
     }
@@ -511,16 +511,6 @@ public partial class Core: ICore, IDisposable {
 ));
     }
     
-    /// <summary>
-    /// notebookId is required, but parentId and index may each be null. Null is lowered as absent,
-    /// not as an empty value.
-    /// </summary>
-    public void QueueMoveSection(string sectionId, string notebookId, string? parentId, uint? index) {
-            CallWithPointer(thisPtr => _UniffiHelpers.RustCallWithError<CoreException>(FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus _status) =>
-    _UniFFILib.uniffi_nv_core_fn_method_core_queue_move_section(
-        thisPtr, FfiConverterString.INSTANCE.Lower(sectionId), FfiConverterString.INSTANCE.Lower(notebookId), FfiConverterOptionalString.INSTANCE.Lower(parentId), FfiConverterOptionalUInt32.INSTANCE.Lower(index), ref _status)
-));
-    }
     
 }
 }
