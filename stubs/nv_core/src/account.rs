@@ -115,7 +115,7 @@ fn sign_in(core: &Core, email: String, password: String) -> Result<SignedIn, Cor
     })
 }
 
-fn restore_session(core: &Core, token: String) -> Result<SignedIn, CoreError> {
+pub(crate) fn restore_session(core: &Core, token: String) -> Result<SignedIn, CoreError> {
     let signed = core.with_service(|s| {
         let id = s.tokens.remove(&token).filter(|id| s.account(id).is_some());
         let id = id.ok_or_else(|| CoreError::server(401, "Session expired, please sign in again", "invalid_token"))?;

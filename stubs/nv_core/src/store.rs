@@ -136,6 +136,9 @@ pub struct Service {
     pub tokens: BTreeMap<String, String>,
     pub next_id: u64,
     // <- later modules: persisted fields here (workspaces/tree, pages, ink, tasks, people, ...)
+    pub notes: crate::workspace::Notes,
+    pub inbox: crate::inbox::Inbox,
+    pub settings: crate::settings::Settings,
 
     // ---- runtime only ----
     /// Last error writing or reading the store file.
@@ -143,7 +146,7 @@ pub struct Service {
     file_stamp: Option<(SystemTime, u64)>,
     saved_hash: u64,
 }
-persist!(Service { accounts, tokens, next_id });
+persist!(Service { accounts, tokens, next_id, notes, inbox, settings });
 
 const MAGIC: &[u8] = b"NVCORE-STANDIN-1\n";
 
@@ -326,6 +329,7 @@ pub struct Core {
     pub session: Mutex<Option<Session>>,
     pub token_listener: Mutex<Option<Arc<TokenListenerRef>>>,
     // <- later modules: per-core runtime fields here
+    pub sync: Mutex<crate::sync::SyncState>,
 }
 
 /// Shared services: "url:<server url>" for in-memory cores, "file:<absolute path>" for stores.
