@@ -111,9 +111,12 @@ export!(fn uniffi_nv_core_fn_method_core_take_over_notebook(core: &Core, noteboo
         let ws = s.notes.notebook(&id).map(|n| n.workspace_id.clone()).ok_or_else(|| CoreError::not_found("Notebook"))?;
         s.notes.admin(&ws, &me).map_err(|_| CoreError::not_found("Notebook"))?;
         let nb = s.notes.notebooks.iter_mut().find(|n| n.id == id).unwrap();
-        nb.created_by = me.clone();
+        let was = std::mem::replace(&mut nb.created_by, me.clone());
         let out = NotebookGrants { notebook_id: id.clone(), workspace_id: ws.clone(), created_by: me.clone(), visibility: nb.visibility.clone(), grants: Vec::new() };
         let name = nb.name.clone();
+        if was != me {
+            s.notify(&was, "notebook_taken_over", &format!("An admin took over your notebook {name}"), "", Some(ws.clone()), Some(me.clone()));
+        }
         s.notes.log(&ws, &me, "took over", "notebook", &id, format!("took over notebook {name}"));
         Ok(ret(&out))
     })

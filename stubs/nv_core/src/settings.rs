@@ -191,6 +191,7 @@ export!(fn uniffi_nv_core_fn_method_core_change_password(core: &Core, current_pa
         let user = a.user.clone();
         s.tokens.retain(|_, id| *id != me);
         let token = s.issue_token(&me);
+        s.notify(&me, "security", "Your password was changed", "If this wasn't you, reset your password.", None, Some(me.clone()));
         Ok(SignedIn { user, refresh_token: token })
     })?;
     if let Some(sess) = lock(&core.session).as_mut() {

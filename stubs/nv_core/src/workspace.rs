@@ -242,6 +242,11 @@ export!(fn uniffi_nv_core_fn_method_core_leave_workspace(core: &Core, workspace_
         }
         let w = s.notes.workspaces.iter_mut().find(|w| w.id == ws).unwrap();
         w.members.retain(|m| m.user != me);
+        let admins: Vec<String> = w.members.iter().filter(|m| is_admin(&m.role)).map(|m| m.user.clone()).collect();
+        let (wname, who) = (w.name.clone(), s.account(&me).map(|a| a.user.name.clone()).unwrap_or_default());
+        for a in admins {
+            s.notify(&a, "member_left", &format!("{who} left {wname}"), "", Some(ws.clone()), Some(me.clone()));
+        }
         s.notes.log(&ws, &me, "left", "workspace", &ws, "left the workspace".into());
         Ok(())
     })
