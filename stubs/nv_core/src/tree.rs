@@ -771,13 +771,13 @@ export!(fn uniffi_nv_core_fn_method_core_tree(core: &Core, workspace_id: RustBuf
 
 export!(fn uniffi_nv_core_fn_method_core_cached_tree(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    let Ok(me) = core.user() else { return Ok(ret(&None::<TreeOut>)) };
+    let Some(me) = core.cache_user() else { return Ok(ret(&None::<TreeOut>)) };
     let notes = core.local_notes(&me);
     Ok(ret(&notes.role(&ws, &me).map(|_| notes.tree(&ws, &me))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_cached_account_tree(core: &Core) -> RustBuffer {
-    let Ok(me) = core.user() else { return Ok(ret(&None::<AccountTree>)) };
+    let Some(me) = core.cache_user() else { return Ok(ret(&None::<AccountTree>)) };
     Ok(ret(&Some(core.local_notes(&me).account_tree(&me))))
 });
 
@@ -913,7 +913,7 @@ export!(fn uniffi_nv_core_fn_method_core_trash(core: &Core, workspace_id: RustBu
 // TrashedPage = { id, title }: pages of the workspace that are in the trash (or inside something that is).
 export!(fn uniffi_nv_core_fn_method_core_cached_trashed_pages(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    let Ok(me) = core.user() else { return Ok(ret(&None::<Vec<(String, String)>>)) };
+    let Some(me) = core.cache_user() else { return Ok(ret(&None::<Vec<(String, String)>>)) };
     let notes = core.local_notes(&me);
     let pages = notes.role(&ws, &me).map(|_| {
         (notes.pages.iter())

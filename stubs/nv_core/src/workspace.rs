@@ -48,8 +48,10 @@ pub struct Notes {
     pub defaults: std::collections::BTreeMap<String, String>,
     /// accounts that were given their first workspace
     pub homed: Vec<String>,
+    /// The account last signed in on this store: whose cached data a core shows before a session.
+    pub last_user: String,
 }
-persist!(Notes { workspaces, notebooks, sections, pages, activity, defaults, homed });
+persist!(Notes { workspaces, notebooks, sections, pages, activity, defaults, homed, last_user });
 
 /// Workspace = { id, name, role, created_at }
 #[derive(Default)]
@@ -173,8 +175,21 @@ impl Core {
     pub fn user(&self) -> Result<String, CoreError> {
         let me = self.me()?;
         crate::admin::count_call();
-        self.with_service(|s| s.ensure_home(&me));
+        self.with_service(|s| {
+            s.ensure_home(&me);
+            s.notes.last_user.clone_from(&me);
+        });
         Ok(me)
+    }
+
+    /// Whose cached data this core shows: the session's account, or (with a store file, before a
+    /// session) the account last signed in there.
+    pub fn cache_user(&self) -> Option<String> {
+        match self.user() {
+            Ok(me) => Some(me),
+            Err(_) if self.store.is_some() => Some(self.with_service(|s| s.notes.last_user.clone())).filter(|u| !u.is_empty()),
+            Err(_) => None,
+        }
     }
 
     /// The signed-in account when the service can be reached: Network while offline.
@@ -196,7 +211,7 @@ export!(fn uniffi_nv_core_fn_method_core_workspaces(core: &Core) -> RustBuffer {
 });
 
 export!(fn uniffi_nv_core_fn_method_core_cached_workspaces(core: &Core) -> RustBuffer {
-    let me = core.user().ok();
+    let me = core.cache_user();
     Ok(ret(&me.map(|me| core.with_service(|s| workspaces_of(s, &me)))))
 });
 

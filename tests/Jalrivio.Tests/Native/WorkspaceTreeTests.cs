@@ -99,7 +99,8 @@ public class WorkspaceTreeTests
     [Fact]
     public void OfflineChangesWaitForSyncAndSessionResumes()
     {
-        using var core = SignedUp();
+        var store = AccountTests.NewStore();
+        using var core = SignedUp(store: store);
         var ws = Home(core);
         var (_, sec, _) = Build(core, ws);
         var heard = new Heard();
@@ -124,6 +125,12 @@ public class WorkspaceTreeTests
         var resumed = Assert.IsType<ResumeOutcome.Restored>(core.ResumeSession(core.RefreshToken()!));
         Assert.Equal(resumed.SignedIn.RefreshToken, heard.Tokens.Single());
         Assert.IsType<ResumeOutcome.SignedOut>(core.ResumeSession("rt_forged"));
+
+        // A later start on the same store opens offline from what it holds, as AppSession.Restore does.
+        using var next = Core.WithStore("http://localhost:1", store);
+        Assert.Single(next.CachedWorkspaces()!);
+        next.ResumeOffline(core.RefreshToken()!, core.User());
+        Assert.Contains(next.CachedTree(ws)!.Pages, p => p.Id == page);
     }
 
     [Fact]
