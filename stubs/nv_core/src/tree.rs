@@ -682,7 +682,7 @@ impl Notes {
     }
 
     /// Copies a section with its subsections and pages under `notebook` / `parent`; the copy's id.
-    fn copy_section(&mut self, s: &mut Service2, id: &str, notebook: &str, parent: Option<String>, name: String) -> String {
+    fn copy_section(&mut self, s: &mut Ids, id: &str, notebook: &str, parent: Option<String>, name: String) -> String {
         let src = self.section(id).unwrap().clone();
         let new = s.id("sec");
         self.sections.push(Section { id: new.clone(), notebook_id: notebook.into(), parent_id: parent.clone(), name, trashed: None, ..src });
@@ -700,8 +700,8 @@ impl Notes {
 }
 
 /// Id source for copies made while the tree is borrowed apart from the service.
-struct Service2<'a>(&'a mut u64);
-impl Service2<'_> {
+struct Ids<'a>(&'a mut u64);
+impl Ids<'_> {
     fn id(&mut self, prefix: &str) -> String {
         *self.0 += 1;
         format!("{prefix}_{:x}{:04x}", crate::store::now_ms(), *self.0)
@@ -745,7 +745,7 @@ impl Service {
         };
         self.notes.reach_live(TrashKind::Notebook, &notebook, me, true)?;
         let name = name.unwrap_or_else(|| format!("{} (copy)", src.name));
-        let mut ids = Service2(&mut self.next_id);
+        let mut ids = Ids(&mut self.next_id);
         let new = self.notes.copy_section(&mut ids, id, &notebook, parent, name.clone());
         self.notes.log(&ws, me, "copied", "section", &new, format!("copied section {name}"));
         Ok(new)
