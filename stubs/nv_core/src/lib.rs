@@ -14,3 +14,7 @@ pub mod store;
 pub mod account;
 pub mod callbacks;
 pub mod checksums;
+pub mod people;
+pub mod recur;
+pub mod sharing;
+pub mod tasks;

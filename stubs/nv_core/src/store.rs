@@ -136,6 +136,9 @@ pub struct Service {
     pub tokens: BTreeMap<String, String>,
     pub next_id: u64,
     // <- later modules: persisted fields here (workspaces/tree, pages, ink, tasks, people, ...)
+    pub tasks: crate::tasks::TaskStore,
+    pub people: crate::people::People,
+    pub sharing: crate::sharing::Sharing,
 
     // ---- runtime only ----
     /// Last error writing or reading the store file.
@@ -143,7 +146,7 @@ pub struct Service {
     file_stamp: Option<(SystemTime, u64)>,
     saved_hash: u64,
 }
-persist!(Service { accounts, tokens, next_id });
+persist!(Service { accounts, tokens, next_id, tasks, people, sharing });
 
 const MAGIC: &[u8] = b"NVCORE-STANDIN-1\n";
 
