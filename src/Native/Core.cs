@@ -236,15 +236,15 @@ namespace Jalrivio.Native {
         /// </summary>
         public TaskViewInfo CreateTaskView(string workspaceId, string name, string queryJson, bool shared) {
             // With shared false, the view is visible only to its owner.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterTypeTaskViewInfo.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterTypeTaskViewInfo.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_create_task_view(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_create_task_view(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(workspaceId),
                     FfiConverterString.INSTANCE.Lower(name),
                     FfiConverterString.INSTANCE.Lower(queryJson),
-                    FfiConverterBoolean.INSTANCE.Lower(shared), ref statusInout));
-                })
+                    FfiConverterBoolean.INSTANCE.Lower(shared), ref statusInout);
+                }))
             );
         }
         
@@ -269,12 +269,12 @@ namespace Jalrivio.Native {
         /// </summary>
         public TaskViewInfo[] TaskViews(string workspaceId) {
             // The result mixes the caller's personal views with shared ones.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterSequenceTypeTaskViewInfo.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterSequenceTypeTaskViewInfo.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_task_views(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_task_views(
                     thisPtr,
-                    FfiConverterString.INSTANCE.Lower(workspaceId), ref statusInout));
-                })
+                    FfiConverterString.INSTANCE.Lower(workspaceId), ref statusInout);
+                }))
             );
         }
         
@@ -285,18 +285,18 @@ namespace Jalrivio.Native {
         public TaskViewInfo UpdateTaskView(string id, string? name = null, string? queryJson = null, bool? shared = null, double? position = null) {
             // Each null crosses as an absent optional. An absent name, query, shared flag or
             // position is different from an empty string, false or 0.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterTypeTaskViewInfo.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
                     // The position is a double, so it is passed through at full precision, not
                     // rounded to a slot index.
-                    return FfiConverterTypeTaskViewInfo.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_update_task_view(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_update_task_view(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(id),
                     FfiConverterOptionalString.INSTANCE.Lower(name),
                     FfiConverterOptionalString.INSTANCE.Lower(queryJson),
                     FfiConverterOptionalBoolean.INSTANCE.Lower(shared),
-                    FfiConverterOptionalDouble.INSTANCE.Lower(position), ref statusInout));
-                })
+                    FfiConverterOptionalDouble.INSTANCE.Lower(position), ref statusInout);
+                }))
             );
         }
         
@@ -352,14 +352,14 @@ namespace Jalrivio.Native {
         public PageShareResult SharePageByEmail(string pageId, string email, bool canEdit) {
             // Shares even when the address has no account yet, so a success here does not prove
             // the person exists.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterTypePageShareResult.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterTypePageShareResult.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_share_page_by_email(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_share_page_by_email(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(pageId),
                     FfiConverterString.INSTANCE.Lower(email),
-                    FfiConverterBoolean.INSTANCE.Lower(canEdit), ref statusInout));
-                })
+                    FfiConverterBoolean.INSTANCE.Lower(canEdit), ref statusInout);
+                }))
             );
         }
         
@@ -369,14 +369,14 @@ namespace Jalrivio.Native {
         /// </summary>
         public PageShareResult SharePageWithMember(string pageId, string userId, bool canEdit) {
             // userId has to be an existing workspace member; use SharePageByEmail for anyone else.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterTypePageShareResult.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterTypePageShareResult.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_share_page_with_member(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_share_page_with_member(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(pageId),
                     FfiConverterString.INSTANCE.Lower(userId),
-                    FfiConverterBoolean.INSTANCE.Lower(canEdit), ref statusInout));
-                })
+                    FfiConverterBoolean.INSTANCE.Lower(canEdit), ref statusInout);
+                }))
             );
         }
         
@@ -386,11 +386,11 @@ namespace Jalrivio.Native {
         /// </summary>
         public SharedPageEntry[] SharedPages() {
             // Covers every workspace, bearer shares included.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterSequenceTypeSharedPageEntry.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterSequenceTypeSharedPageEntry.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_shared_pages(
-                    thisPtr, ref statusInout));
-                })
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_shared_pages(
+                    thisPtr, ref statusInout);
+                }))
             );
         }
         
