@@ -65,6 +65,20 @@ public class TaskPeopleTests
     }
 
     [Fact]
+    public void PageTaskHooksAddDeleteAndRestoreThePagesTasks()
+    {
+        var (core, ws, _) = Owner(AccountTests.NewStore());
+        var hooks = core.PageTasks(ws, "page_1");
+        var id = hooks.NewId()!;
+        hooks.Create(id, "Line on the page", false);
+        Assert.Equal("page_1", Assert.Single(core.Tasks(ws)).PageId);
+        hooks.Delete(id);
+        Assert.Empty(core.Tasks(ws));
+        Assert.True(hooks.Restore(id));
+        Assert.Equal("Line on the page", hooks.Title(id));
+    }
+
+    [Fact]
     public void ReminderAddedAndSnoozed()
     {
         var (core, ws, _) = Owner(AccountTests.NewStore());
