@@ -21,3 +21,7 @@ pub mod search;
 pub mod inbox;
 pub mod settings;
 pub mod admin;
+pub mod people;
+pub mod recur;
+pub mod sharing;
+pub mod tasks;

@@ -139,6 +139,9 @@ pub struct Service {
     pub notes: crate::workspace::Notes,
     pub inbox: crate::inbox::Inbox,
     pub settings: crate::settings::Settings,
+    pub tasks: crate::tasks::TaskStore,
+    pub people: crate::people::People,
+    pub sharing: crate::sharing::Sharing,
 
     // ---- runtime only ----
     /// Last error writing or reading the store file.
@@ -146,7 +149,7 @@ pub struct Service {
     file_stamp: Option<(SystemTime, u64)>,
     saved_hash: u64,
 }
-persist!(Service { accounts, tokens, next_id, notes, inbox, settings });
+persist!(Service { accounts, tokens, next_id, notes, inbox, settings, tasks, people, sharing });
 
 const MAGIC: &[u8] = b"NVCORE-STANDIN-1\n";
 
