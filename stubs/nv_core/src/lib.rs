@@ -14,3 +14,12 @@ pub mod store;
 pub mod account;
 pub mod callbacks;
 pub mod checksums;
+pub mod json;
+#[macro_use]
+pub mod pages;
+pub mod livepage;
+pub mod editor;
+pub mod ink;
+pub mod comments;
+pub mod templates;
+pub mod locks;

@@ -136,6 +136,10 @@ pub struct Service {
     pub tokens: BTreeMap<String, String>,
     pub next_id: u64,
     // <- later modules: persisted fields here (workspaces/tree, pages, ink, tasks, people, ...)
+    /// Page content by page id (pages.rs).
+    pub pages: BTreeMap<String, crate::pages::PageData>,
+    /// Comments, templates, files and locked notes (pages.rs).
+    pub page_extras: crate::pages::Extras,
 
     // ---- runtime only ----
     /// Last error writing or reading the store file.
@@ -143,7 +147,7 @@ pub struct Service {
     file_stamp: Option<(SystemTime, u64)>,
     saved_hash: u64,
 }
-persist!(Service { accounts, tokens, next_id });
+persist!(Service { accounts, tokens, next_id, pages, page_extras });
 
 const MAGIC: &[u8] = b"NVCORE-STANDIN-1\n";
 

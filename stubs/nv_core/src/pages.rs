@@ -1,0 +1,614 @@
+// Page content: a plain page store keyed by page id (created on first open), a page's boxes and
+// their lines, the document bytes, PageInfo, and the JSON the app copies boxes and templates with.
+//
+// Other modules: `page_content(s, id)` looks a page up, `page_mut(s, id)` creates it on first use,
+// `set_page_kind(s, id, kind)` makes a page a document page (issue 5's create_page).
+
+use crate::ffi::{CoreError, FfiError, Reader, Writer};
+use crate::json::Json;
+use crate::store::{now, Persist, Service};
+use std::collections::BTreeMap;
+
+/// Defines an exported function whose body returns Result<ret, $E> (like `export!`, any error).
+#[macro_export]
+macro_rules! export_err {
+    ($E:ty, fn $name:ident($this:ident: &$T:ty $(, $a:ident: $at:ty)* $(,)?) -> $ret:ty $body:block) => {
+        #[no_mangle]
+        pub extern "C" fn $name(handle: u64, $($a: $at,)* st: &mut $crate::ffi::RustCallStatus) -> $ret {
+            $crate::ffi::call(st, move || -> Result<$ret, $E> {
+                let arc = $crate::ffi::obj_in::<$T>(handle);
+                let $this: &$T = &arc;
+                let result: Result<$ret, $E> = $body;
+                result
+            })
+        }
+    };
+    ($E:ty, fn $name:ident($($a:ident: $at:ty),* $(,)?) -> $ret:ty $body:block) => {
+        #[no_mangle]
+        pub extern "C" fn $name($($a: $at,)* st: &mut $crate::ffi::RustCallStatus) -> $ret {
+            $crate::ffi::call(st, move || -> Result<$ret, $E> { $body })
+        }
+    };
+}
+
+// ---- errors ----
+
+#[derive(Debug, Clone, PartialEq)]
+pub enum BoxError {
+    NoSuchBox(String),
+    Exists(String),
+    NotEmpty(String),
+    Invalid(String),
+    Closed,
+}
+
+impl FfiError for BoxError {
+    fn write(&self, w: &mut Writer) {
+        match self {
+            BoxError::NoSuchBox(m) => w.i32(1).str(m),
+            BoxError::Exists(m) => w.i32(2).str(m),
+            BoxError::NotEmpty(m) => w.i32(3).str(m),
+            BoxError::Invalid(m) => w.i32(4).str(m),
+            BoxError::Closed => w.i32(5),
+        };
+    }
+}
+
+/// PageUndoError has one variant, Closed.
+pub struct PageUndoClosed;
+impl FfiError for PageUndoClosed {
+    fn write(&self, w: &mut Writer) {
+        w.i32(1);
+    }
+}
+
+// ---- the model ----
+
+/// A mark over [from, to) of a line, in UTF-16 units; `kind` is the ViewMarkKind / Mark tag
+/// (1 bold, 2 italic, 3 underline, 4 strike, 5 code, 6 link, 7 color, 8 highlight, 9 comment).
+#[derive(Default, Clone, Debug, PartialEq)]
+pub struct Span {
+    pub from: u32,
+    pub to: u32,
+    pub kind: i32,
+    pub value: Option<String>,
+}
+persist!(Span { from, to, kind, value });
+
+/// One line of a box: `kind` paragraph | heading | codeBlock | horizontalRule | taskRef;
+/// `list` "" | bulletList | orderedList | taskList | blockquote; `level` is a heading's level,
+/// `indent` a list line's nesting.
+#[derive(Default, Clone, Debug, PartialEq)]
+pub struct Line {
+    pub text: String,
+    pub kind: String,
+    pub level: u8,
+    pub list: String,
+    pub indent: u8,
+    pub checked: bool,
+    pub marks: Vec<Span>,
+    pub task_id: Option<String>,
+    /// A JSON object of a block's attributes (image src, file name, code language) or "".
+    pub attrs: String,
+}
+persist!(Line { text, kind, level, list, indent, checked, marks, task_id, attrs });
+
+impl Line {
+    pub fn para(text: &str) -> Line {
+        Line { text: text.into(), kind: "paragraph".into(), ..Default::default() }
+    }
+    pub fn len16(&self) -> u32 {
+        u16len(&self.text)
+    }
+}
+
+#[derive(Default, Clone, Debug, PartialEq)]
+pub struct BoxData {
+    pub id: String,
+    pub x: f64,
+    pub y: f64,
+    pub w: f64,
+    pub z: f64,
+    pub wide: bool,
+    pub lines: Vec<Line>,
+}
+persist!(BoxData { id, x, y, w, z, wide, lines });
+
+impl BoxData {
+    pub fn is_empty(&self) -> bool {
+        self.lines.iter().all(|l| l.text.trim().is_empty() && l.kind == "paragraph")
+    }
+}
+
+persist_enum!(pub enum Kind { Canvas, Document });
+
+/// A stroke: plain geometry, `points` as x, y pairs.
+#[derive(Default, Clone, Debug, PartialEq)]
+pub struct Stroke {
+    pub id: String,
+    pub tool: u8,
+    pub color: u32,
+    pub width: f32,
+    pub z: String,
+    pub created_ms: u64,
+    pub points: Vec<f32>,
+}
+persist!(Stroke { id, tool, color, width, z, created_ms, points });
+
+/// What a page's document holds (the document bytes are this, serialized).
+#[derive(Default, Clone, Debug, PartialEq)]
+pub struct PageDoc {
+    pub kind: Kind,
+    pub color: String,
+    pub rules: String,
+    pub body: Vec<Line>,
+    pub boxes: Vec<BoxData>,
+    pub ink: Vec<Stroke>,
+}
+persist!(PageDoc { kind, color, rules, body, boxes, ink });
+
+#[derive(Default, Clone)]
+pub struct Version {
+    pub id: String,
+    pub title: String,
+    pub author_id: Option<String>,
+    pub reason: String,
+    pub at: String,
+    pub doc: PageDoc,
+}
+persist!(Version { id, title, author_id, reason, at, doc });
+
+/// A page in this module's store.
+#[derive(Default, Clone)]
+pub struct PageData {
+    pub id: String,
+    pub title: String,
+    pub workspace_id: String,
+    pub updated_at: String,
+    pub doc: PageDoc,
+    pub versions: Vec<Version>,
+    /// Locked with the owner's locked-notes password (see locks.rs).
+    pub locked_by: Option<String>,
+}
+persist!(PageData { id, title, workspace_id, updated_at, doc, versions, locked_by });
+
+impl PageDoc {
+    pub fn find(&self, id: &str) -> Option<usize> {
+        self.boxes.iter().position(|b| b.id == id)
+    }
+    /// The lines an editor field names: "default" (the page body) or "box:<id>".
+    pub fn field(&self, field: &str) -> Option<&Vec<Line>> {
+        match field.strip_prefix("box:") {
+            Some(id) => self.find(id).map(|i| &self.boxes[i].lines),
+            None => (field == "default").then_some(&self.body),
+        }
+    }
+    pub fn field_mut(&mut self, field: &str) -> Option<&mut Vec<Line>> {
+        match field.strip_prefix("box:") {
+            Some(id) => self.find(id).map(|i| &mut self.boxes[i].lines),
+            None => (field == "default").then_some(&mut self.body),
+        }
+    }
+    /// Every line of the page, body first, then boxes top to bottom.
+    pub fn all_lines(&self) -> Vec<&Line> {
+        let mut boxes: Vec<&BoxData> = self.boxes.iter().collect();
+        boxes.sort_by(|a, b| a.y.total_cmp(&b.y).then(a.x.total_cmp(&b.x)));
+        self.body.iter().chain(boxes.into_iter().flat_map(|b| b.lines.iter())).collect()
+    }
+    pub fn text(&self) -> String {
+        self.all_lines().iter().map(|l| l.text.as_str()).filter(|t| !t.is_empty()).collect::<Vec<_>>().join("\n")
+    }
+}
+
+const DOC_MAGIC: &[u8] = b"NVDOC1";
+
+pub fn encode_doc(d: &PageDoc) -> Vec<u8> {
+    let mut w = Writer(DOC_MAGIC.to_vec());
+    w.put(d);
+    w.0
+}
+
+pub fn decode_doc(b: &[u8]) -> Option<PageDoc> {
+    let rest = b.strip_prefix(DOC_MAGIC)?;
+    let mut r = Reader::new(rest.to_vec());
+    std::panic::catch_unwind(std::panic::AssertUnwindSafe(|| PageDoc::load(&mut r))).ok()
+}
+
+/// Comments, templates, files and locked notes (one Service field).
+#[derive(Default)]
+pub struct Extras {
+    pub threads: Vec<crate::comments::Thread>,
+    pub templates: Vec<crate::templates::Template>,
+    /// section id -> Some(template id) | None (no default)
+    pub section_defaults: BTreeMap<String, Option<String>>,
+    pub files: Vec<crate::templates::StoredFile>,
+    pub locked_notes: Vec<crate::locks::LockedNotes>,
+}
+persist!(Extras { threads, templates, section_defaults, files, locked_notes });
+
+// ---- the store ----
+
+/// A page's content, if this store has it.
+pub fn page_content<'a>(s: &'a Service, id: &str) -> Option<&'a PageData> {
+    s.pages.get(id)
+}
+
+/// A page's content, created (an empty canvas) on first use.
+pub fn page_mut<'a>(s: &'a mut Service, id: &str) -> &'a mut PageData {
+    s.pages.entry(id.to_string()).or_insert_with(|| PageData {
+        id: id.to_string(),
+        updated_at: now(),
+        doc: PageDoc { body: vec![], ..Default::default() },
+        ..Default::default()
+    })
+}
+
+/// Makes a page a document page (or a canvas), creating it when new.
+pub fn set_page_kind(s: &mut Service, id: &str, kind: Kind) {
+    let p = page_mut(s, id);
+    p.doc.kind = kind;
+    if kind == Kind::Document && p.doc.body.is_empty() {
+        p.doc.body.push(Line::para(""));
+    }
+}
+
+// ---- UTF-16 helpers ----
+
+pub fn u16len(s: &str) -> u32 {
+    s.encode_utf16().count() as u32
+}
+
+/// The byte index of a UTF-16 offset (clamped to the end, rounded down to a char boundary).
+pub fn byte_at(s: &str, off: u32) -> usize {
+    let mut n = 0u32;
+    for (i, c) in s.char_indices() {
+        if n >= off {
+            return i;
+        }
+        n += c.len_utf16() as u32;
+    }
+    s.len()
+}
+
+// ---- PageInfo ----
+
+pub fn write_mark(w: &mut Writer, m: &Span) {
+    w.i32(m.kind);
+    match m.kind {
+        6 | 7 | 9 | 10 => {
+            w.str(m.value.as_deref().unwrap_or(""));
+        }
+        8 => {
+            w.opt_str(m.value.as_deref());
+        }
+        _ => {}
+    }
+}
+
+/// Text runs of a line: cut at every mark edge, each run carrying the marks covering it.
+pub fn runs(l: &Line) -> Vec<(u32, u32, Vec<&Span>)> {
+    let len = l.len16();
+    let mut cuts = vec![0, len];
+    for m in &l.marks {
+        cuts.push(m.from.min(len));
+        cuts.push(m.to.min(len));
+    }
+    cuts.sort();
+    cuts.dedup();
+    cuts.windows(2)
+        .map(|c| (c[0], c[1] - c[0], l.marks.iter().filter(|m| m.from <= c[0] && m.to >= c[1] && m.to > m.from).collect()))
+        .filter(|r: &(u32, u32, Vec<&Span>)| r.1 > 0)
+        .collect()
+}
+
+fn node(w: &mut Writer, kind: i32, attrs: &[(&str, AttrV)], l: Option<&Line>, children: &[&dyn Fn(&mut Writer)]) {
+    w.i32(kind);
+    w.i32(attrs.len() as i32);
+    for (k, v) in attrs {
+        w.str(k);
+        match v {
+            AttrV::Num(n) => w.i32(3).f64(*n),
+            AttrV::Bool(b) => w.i32(2).bool(*b),
+            AttrV::Text(t) => w.i32(4).str(t),
+        };
+    }
+    match l {
+        Some(l) => {
+            let rs = runs(l);
+            w.i32(rs.len() as i32);
+            for (from, n, marks) in rs {
+                let (a, b) = (byte_at(&l.text, from), byte_at(&l.text, from + n));
+                w.str(&l.text[a..b]);
+                w.i32(marks.len() as i32);
+                marks.iter().for_each(|m| write_mark(w, m));
+            }
+        }
+        None => {
+            w.i32(0);
+        }
+    }
+    w.i32(children.len() as i32);
+    children.iter().for_each(|c| c(w));
+    w.i32(0); // markers
+}
+
+enum AttrV {
+    Num(f64),
+    Bool(bool),
+    Text(String),
+}
+
+/// A line as a ContentNode (Paragraph / Heading / CodeBlock / HorizontalRule / TaskRef), its text
+/// in one Text child.
+fn line_node(w: &mut Writer, l: &Line) {
+    let text = |w: &mut Writer| node(w, 1, &[], Some(l), &[]);
+    match l.kind.as_str() {
+        "heading" => node(w, 3, &[("level", AttrV::Num(l.level.max(1) as f64))], None, &[&text]),
+        "codeBlock" => node(w, 5, &[], None, &[&text]),
+        "horizontalRule" => node(w, 6, &[], None, &[]),
+        "taskRef" => node(w, 13, &[("taskId", AttrV::Text(l.task_id.clone().unwrap_or_default()))], None, &[]),
+        _ if l.text.is_empty() => node(w, 2, &[], None, &[]),
+        _ => node(w, 2, &[], None, &[&text]),
+    }
+}
+
+/// Lines as content nodes: consecutive list lines of one kind are one list node.
+fn write_nodes(w: &mut Writer, lines: &[Line]) {
+    let mut groups: Vec<&[Line]> = Vec::new();
+    let mut i = 0;
+    while i < lines.len() {
+        let mut j = i + 1;
+        if !lines[i].list.is_empty() {
+            while j < lines.len() && lines[j].list == lines[i].list {
+                j += 1;
+            }
+        }
+        groups.push(&lines[i..j]);
+        i = j;
+    }
+    w.i32(groups.len() as i32);
+    for g in groups {
+        let list = g[0].list.as_str();
+        let items: Vec<Box<dyn Fn(&mut Writer)>> = g
+            .iter()
+            .map(|l| -> Box<dyn Fn(&mut Writer)> {
+                let inner = move |w: &mut Writer| line_node(w, l);
+                match list {
+                    "taskList" => Box::new(move |w: &mut Writer| node(w, 12, &[("checked", AttrV::Bool(l.checked))], None, &[&inner])),
+                    "bulletList" | "orderedList" => Box::new(move |w: &mut Writer| node(w, 10, &[], None, &[&inner])),
+                    _ => Box::new(inner),
+                }
+            })
+            .collect();
+        let refs: Vec<&dyn Fn(&mut Writer)> = items.iter().map(|b| b.as_ref()).collect();
+        match list {
+            "bulletList" => node(w, 8, &[], None, &refs),
+            "orderedList" => node(w, 9, &[], None, &refs),
+            "taskList" => node(w, 11, &[], None, &refs),
+            "blockquote" => node(w, 4, &[], None, &refs),
+            _ => refs[0](w),
+        }
+    }
+}
+
+/// The PageInfo record for a document.
+pub fn page_info(d: &PageDoc) -> Vec<u8> {
+    let mut w = Writer::new();
+    w.put(&d.kind).u32(1).bool(false).str(&d.color).str(&d.rules);
+    w.i32(d.boxes.len() as i32);
+    for b in &d.boxes {
+        w.str(&b.id).f64(b.x).f64(b.y).f64(b.w).f64(b.z).bool(b.wide);
+    }
+    let mut heads = Vec::new();
+    let fields = std::iter::once(("".to_string(), &d.body)).chain(d.boxes.iter().map(|b| (b.id.clone(), &b.lines)));
+    for (id, lines) in fields.clone() {
+        for (i, l) in lines.iter().enumerate().filter(|(_, l)| l.kind == "heading") {
+            heads.push((id.clone(), i as u32, l.level.max(1) as u32, l.text.clone()));
+        }
+    }
+    w.i32(heads.len() as i32);
+    for (id, i, lv, t) in heads {
+        w.str(&id).u32(i).u32(lv).str(&t);
+    }
+    w.str(&d.text());
+    let tasks: Vec<String> = d.all_lines().iter().filter_map(|l| l.task_id.clone()).collect();
+    w.put(&tasks).i32(0).bool(!d.ink.is_empty());
+    let n = 1 + d.boxes.len();
+    w.i32(n as i32);
+    w.u8(0);
+    write_nodes(&mut w, &d.body);
+    for b in &d.boxes {
+        w.u8(1).str(&b.id);
+        write_nodes(&mut w, &b.lines);
+    }
+    w.0
+}
+
+// ---- JSON (box clipboard, templates) ----
+
+pub fn line_json(l: &Line) -> Json {
+    let marks = l
+        .marks
+        .iter()
+        .map(|m| {
+            Json::obj(vec![
+                ("from", Json::Num(m.from as f64)),
+                ("to", Json::Num(m.to as f64)),
+                ("kind", Json::Num(m.kind as f64)),
+                ("value", m.value.as_deref().map(Json::s).unwrap_or(Json::Null)),
+            ])
+        })
+        .collect();
+    Json::obj(vec![
+        ("text", Json::s(&l.text)),
+        ("kind", Json::s(&l.kind)),
+        ("level", Json::Num(l.level as f64)),
+        ("list", Json::s(&l.list)),
+        ("indent", Json::Num(l.indent as f64)),
+        ("checked", Json::Bool(l.checked)),
+        ("marks", Json::Arr(marks)),
+        ("taskId", l.task_id.as_deref().map(Json::s).unwrap_or(Json::Null)),
+        ("attrs", Json::s(&l.attrs)),
+    ])
+}
+
+pub fn line_from_json(j: &Json) -> Option<Line> {
+    let text = j.get("text").str()?.to_string();
+    let marks = j
+        .get("marks")
+        .arr()
+        .iter()
+        .map(|m| Span {
+            from: m.get("from").num().unwrap_or(0.0) as u32,
+            to: m.get("to").num().unwrap_or(0.0) as u32,
+            kind: m.get("kind").num().unwrap_or(1.0) as i32,
+            value: m.get("value").str().map(String::from),
+        })
+        .collect();
+    Some(Line {
+        text,
+        kind: j.get("kind").str().unwrap_or("paragraph").to_string(),
+        level: j.get("level").num().unwrap_or(0.0) as u8,
+        list: j.get("list").str().unwrap_or("").to_string(),
+        indent: j.get("indent").num().unwrap_or(0.0) as u8,
+        checked: j.get("checked").bool().unwrap_or(false),
+        marks,
+        task_id: j.get("taskId").str().map(String::from),
+        attrs: j.get("attrs").str().unwrap_or("").to_string(),
+    })
+}
+
+pub fn lines_json(lines: &[Line]) -> Json {
+    Json::Arr(lines.iter().map(line_json).collect())
+}
+
+pub fn lines_from_json(j: &Json) -> Vec<Line> {
+    j.arr().iter().filter_map(line_from_json).collect()
+}
+
+pub fn box_json(b: &BoxData) -> Json {
+    Json::obj(vec![
+        ("id", Json::s(&b.id)),
+        ("x", Json::Num(b.x)),
+        ("y", Json::Num(b.y)),
+        ("w", Json::Num(b.w)),
+        ("z", Json::Num(b.z)),
+        ("wide", Json::Bool(b.wide)),
+        ("lines", lines_json(&b.lines)),
+    ])
+}
+
+pub fn box_from_json(j: &Json) -> Option<BoxData> {
+    Some(BoxData {
+        id: j.get("id").str().unwrap_or("").to_string(),
+        x: j.get("x").num()?,
+        y: j.get("y").num()?,
+        w: j.get("w").num().unwrap_or(320.0),
+        z: j.get("z").num().unwrap_or(0.0),
+        wide: j.get("wide").bool().unwrap_or(false),
+        lines: lines_from_json(j.get("lines")),
+    })
+}
+
+/// The whole page as JSON: {"kind","color","rules","body":[lines],"boxes":[boxes]}.
+pub fn doc_json(d: &PageDoc) -> Json {
+    Json::obj(vec![
+        ("kind", Json::s(if d.kind == Kind::Document { "document" } else { "canvas" })),
+        ("color", Json::s(&d.color)),
+        ("rules", Json::s(&d.rules)),
+        ("body", lines_json(&d.body)),
+        ("boxes", Json::Arr(d.boxes.iter().map(box_json).collect())),
+    ])
+}
+
+// ---- markdown ----
+
+pub fn line_markdown(l: &Line, n: usize, tasks: &BTreeMap<String, (String, bool)>) -> String {
+    let pad = "  ".repeat(l.indent as usize);
+    let body = match l.kind.as_str() {
+        "heading" => format!("{} {}", "#".repeat(l.level.clamp(1, 6) as usize), l.text),
+        "codeBlock" => format!("```\n{}\n```", l.text),
+        "horizontalRule" => "---".to_string(),
+        "taskRef" => match l.task_id.as_ref().and_then(|t| tasks.get(t)) {
+            Some((title, done)) => format!("- [{}] {}", if *done { "x" } else { " " }, title),
+            None => String::new(),
+        },
+        _ => l.text.clone(),
+    };
+    match l.list.as_str() {
+        "bulletList" => format!("{pad}- {body}"),
+        "orderedList" => format!("{pad}{n}. {body}"),
+        "taskList" => format!("{pad}- [{}] {body}", if l.checked { "x" } else { " " }),
+        "blockquote" => format!("> {body}"),
+        _ => body,
+    }
+}
+
+pub fn lines_markdown(lines: &[Line], tasks: &BTreeMap<String, (String, bool)>) -> Vec<String> {
+    let mut n = 0;
+    lines
+        .iter()
+        .map(|l| {
+            n = if l.list == "orderedList" { n + 1 } else { 0 };
+            line_markdown(l, n, tasks)
+        })
+        .collect()
+}
+
+/// Markdown to lines (headings, lists, task items, quotes, rules, fenced code).
+pub fn markdown_lines(md: &str) -> Vec<Line> {
+    let mut out = Vec::new();
+    let mut code: Option<Vec<String>> = None;
+    for raw in md.lines() {
+        if raw.trim_start().starts_with("```") {
+            match code.take() {
+                Some(c) => out.push(Line { text: c.join("\n"), kind: "codeBlock".into(), ..Default::default() }),
+                None => code = Some(Vec::new()),
+            }
+            continue;
+        }
+        if let Some(c) = code.as_mut() {
+            c.push(raw.to_string());
+            continue;
+        }
+        let indent = (raw.len() - raw.trim_start().len()) / 2;
+        let t = raw.trim();
+        let mut l = Line::para(t);
+        l.indent = indent as u8;
+        if t == "---" || t == "***" {
+            l = Line { kind: "horizontalRule".into(), ..Default::default() };
+        } else if let Some(h) = t.strip_prefix('#') {
+            let lv = 1 + h.chars().take_while(|c| *c == '#').count();
+            l = Line { text: h.trim_start_matches('#').trim().into(), kind: "heading".into(), level: lv.min(3) as u8, ..Default::default() };
+        } else if let Some(rest) = t.strip_prefix("- [ ] ").or(t.strip_prefix("- [x] ")).or(t.strip_prefix("- [X] ")) {
+            l.text = rest.into();
+            l.list = "taskList".into();
+            l.checked = !t.starts_with("- [ ]");
+        } else if let Some(rest) = t.strip_prefix("- ").or(t.strip_prefix("* ")) {
+            l.text = rest.into();
+            l.list = "bulletList".into();
+        } else if let Some(rest) = t.split_once(". ").filter(|(n, _)| !n.is_empty() && n.bytes().all(|b| b.is_ascii_digit())) {
+            l.text = rest.1.into();
+            l.list = "orderedList".into();
+        } else if let Some(rest) = t.strip_prefix("> ") {
+            l.text = rest.into();
+            l.list = "blockquote".into();
+        }
+        if l.list.is_empty() {
+            l.indent = 0;
+        }
+        out.push(l);
+    }
+    if let Some(c) = code {
+        out.push(Line { text: c.join("\n"), kind: "codeBlock".into(), ..Default::default() });
+    }
+    while out.last().is_some_and(|l| l.text.is_empty() && l.kind == "paragraph") {
+        out.pop();
+    }
+    out
+}
+
+/// Any CoreError for a document that does not decode.
+pub fn bad_doc() -> CoreError {
+    CoreError::InvalidPage("not a page document".into())
+}
