@@ -153,9 +153,10 @@ impl Ed {
             let (l, c) = self.at(at);
             insert_line(&mut self.lines[l], c, part);
             at += u16len(part);
+            self.caret(at);
+            self.input_rule(c);
+            at = self.sel.1;
         }
-        self.caret(at);
-        self.input_rule();
     }
 
     /// Splits the line at `off`; the new line keeps the list (a heading's tail is a paragraph).
@@ -175,14 +176,17 @@ impl Ed {
         self.lines.insert(l + 1, tail);
     }
 
-    /// Markdown-style shortcuts typed at a line's start: "- ", "1. ", "# ", "[] ", "> ".
-    fn input_rule(&mut self) {
+    /// Markdown-style shortcuts typed at a line's start ("- ", "1. ", "# ", "[] ", "> "), when
+    /// the text just typed (from column `from`) reaches the end of one.
+    fn input_rule(&mut self, from: u32) {
         let (l, c) = self.at(self.sel.1);
         let line = &mut self.lines[l];
         if line.kind != "paragraph" || !line.list.is_empty() {
             return;
         }
-        let head = line.text[..byte_at(&line.text, c)].to_string();
+        let rules = ["- ", "* ", "1. ", "[] ", "[ ] ", "> ", "# ", "## ", "### "];
+        let Some(head) = rules.iter().find(|r| line.text.starts_with(**r) && from < u16len(r) && c >= u16len(r)) else { return };
+        let head = head.to_string();
         let (list, kind, level) = match head.as_str() {
             "- " | "* " => ("bulletList", "paragraph", 0),
             "1. " => ("orderedList", "paragraph", 0),

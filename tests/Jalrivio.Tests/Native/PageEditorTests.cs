@@ -1,0 +1,106 @@
+using Jalrivio.Native;
+using Xunit;
+
+namespace Jalrivio.Tests.Native;
+
+/// <summary>Pages, boxes and the box editor through the app's own Core, LivePage and EditorSession.</summary>
+public class PageEditorTests
+{
+    internal sealed class Heard : LivePageListener
+    {
+        public readonly List<LiveStatus> Statuses = new();
+        public readonly List<PageInfo> Changes = new();
+        public void OnStatus(LiveStatus status) { lock (Statuses) Statuses.Add(status); }
+        public void OnChange(PageInfo page) { lock (Changes) Changes.Add(page); }
+    }
+
+    internal sealed class Tasks : TaskCallbacks
+    {
+        public readonly List<(string id, string title)> Made = new();
+        public string? NewId() => "task-" + (Made.Count + 1);
+        public void Create(string id, string title, bool done) => Made.Add((id, title));
+        public void Delete(string id) { }
+        public bool Restore(string id) => true;
+        public string? Title(string id) => null;
+        public void SetTitle(string id, string title) { }
+    }
+
+    internal static Core SignedIn()
+    {
+        var core = Core.WithStore("http://localhost:1", AccountTests.NewStore());
+        core.Register("Ada", $"ada{Guid.NewGuid():N}@example.com", "pw");
+        return core;
+    }
+
+    [Fact]
+    public void TypeTwoLinesInABoxRenderThemAndUndo()
+    {
+        using var core = SignedIn();
+        var heard = new Heard();
+        using var page = core.OpenLivePage("page-1", heard);
+        Assert.IsType<LiveStatus.Synced>(heard.Statuses.Single());
+
+        var id = NvCore.NewBoxId();
+        page.CreateBoxWithId(id, 40, 60, 320, 1);
+        using var box = EditorSession.OpenLive(page, "box:" + id, new Tasks());
+        box.InsertText("Groceries");
+        box.Key("Enter");
+        box.InsertText("- milk");
+
+        var view = box.ViewRender().View;
+        Assert.Equal("Groceries\nmilk", view.Text);
+        Assert.Equal("bulletList", view.Lines[1].Containers[0]);
+        Assert.Equal("•", view.Lines[1].Marker);
+        Assert.Contains("milk", NvCore.ReadPage(page.Document()).Text);
+        Assert.Equal(id, heard.Changes.Last().Boxes.Single().Id);
+
+        Assert.True(box.Undo());
+        Assert.Equal("Groceries\n", box.ViewState().Text);
+        page.Close();
+        Assert.IsType<LiveStatus.Ended>(heard.Statuses.Last());
+    }
+
+    [Fact]
+    public void BoxesMoveUndoAndRefuseMistakes()
+    {
+        using var core = SignedIn();
+        using var page = core.OpenLivePage("page-2", new Heard());
+        page.CreateBoxWithId("a", 10, 10, 200, 0);
+        page.MoveBox("a", 300, 40);
+        Assert.Equal(300, page.Info().Boxes.Single().X);
+        Assert.True(page.Undo());
+        Assert.Equal(10, page.Info().Boxes.Single().X);
+
+        Assert.Throws<BoxException.Exists>(() => page.CreateBoxWithId("a", 0, 0, 100, 0));
+        Assert.Throws<BoxException.NoSuchBox>(() => page.MoveBox("nope", 1, 1));
+    }
+
+    [Fact]
+    public void ConvertToTaskTellsTheAppAndAnUnknownCommandIsRefused()
+    {
+        using var core = SignedIn();
+        using var page = core.OpenLivePage("page-3", new Heard());
+        page.CreateBoxWithId("t", 0, 0, 300, 0);
+        var tasks = new Tasks();
+        using var box = EditorSession.OpenLive(page, "box:t", tasks);
+        box.InsertText("Call Bo");
+        Assert.True(box.Command("convertToTask", "{}"));
+        Assert.Equal(("task-1", "Call Bo"), tasks.Made.Single());
+        Assert.Equal("task-1", page.Info().TaskIds.Single());
+
+        Assert.Throws<EditorException.UnknownCommand>(() => box.Command("makeCoffee", "{}"));
+    }
+
+    [Fact]
+    public void PageMarkdownReadsTheDocument()
+    {
+        using var core = SignedIn();
+        using var page = core.OpenLivePage("page-4", new Heard());
+        page.CreateBoxWithId("m", 0, 0, 300, 0);
+        using var box = EditorSession.OpenLive(page, "box:m", new Tasks());
+        box.InsertText("# Plan");
+        var md = NvCore.PageMarkdown(core.PageDocument("page-4"), "Week", new());
+        Assert.Equal("# Week\n\n# Plan", md);
+        Assert.Throws<CoreException.InvalidPage>(() => NvCore.ReadPage(new byte[] { 1, 2, 3 }));
+    }
+}

@@ -1,0 +1,81 @@
+using Jalrivio.Native;
+using Xunit;
+
+namespace Jalrivio.Tests.Native;
+
+/// <summary>Ink, comments, versions and locked pages through the app's own Core and LivePage.</summary>
+public class PageExtrasTests
+{
+    [Fact]
+    public void AStrokeIsAddedAndErased()
+    {
+        using var core = PageEditorTests.SignedIn();
+        using var page = core.OpenLivePage("ink-1", new PageEditorTests.Heard());
+        using var pen = InkStrokeBuilder.New(0, 0xFF0000FF, 2, false, false);
+        pen.PushMany(new double[] { 10, 10, 0.5, 1.57, 0, 0, 50, 10, 0.5, 1.57, 0, 8 });
+        Assert.Equal(2u, pen.PointCount());
+
+        var stroke = page.AddInkStroke(pen)!;
+        Assert.Equal(stroke.Id, page.InkHitPoint(30, 11, 2).Single());
+        Assert.NotEmpty(NvCore.InkOutlineOps(page.InkStrokes().Single().Data));
+
+        var erased = page.EraseInk(new float[] { 30, 10 }, 3, false);
+        Assert.Equal(stroke.Id, erased.Removed.Single());
+        Assert.Empty(page.InkStrokes());
+        Assert.Throws<InkException.Invalid>(() => page.DeleteInkStrokes(new[] { stroke.Id }));
+    }
+
+    [Fact]
+    public void ACommentThreadIsAddedRepliedToAndResolved()
+    {
+        using var core = PageEditorTests.SignedIn();
+        using var page = core.OpenLivePage("c-1", new PageEditorTests.Heard());
+        var id = NvCore.NewCommentThreadId();
+        core.AddCommentThread("c-1", id, "milk", "Oat or dairy?");
+        core.ReplyToCommentThread(id, "Oat");
+        var done = core.ResolveCommentThread(id);
+        Assert.True(done.Resolved);
+        Assert.Equal(new[] { "Oat or dairy?", "Oat" }, core.PageComments("c-1").Single().Comments.Select(c => c.Body));
+        Assert.Throws<CoreException.Server>(() => core.ReplyToCommentThread(id, "  "));
+    }
+
+    [Fact]
+    public void AVersionIsRestored()
+    {
+        using var core = PageEditorTests.SignedIn();
+        var first = core.OpenLivePage("v-1", new PageEditorTests.Heard());
+        first.CreateBoxWithId("b", 0, 0, 300, 0);
+        using (var box = EditorSession.OpenLive(first, "box:b", new PageEditorTests.Tasks())) box.InsertText("first");
+        first.Close();
+        using var page = core.OpenLivePage("v-1", new PageEditorTests.Heard());
+        using (var box = EditorSession.OpenLive(page, "box:b", new PageEditorTests.Tasks()))
+        {
+            box.Key("End");
+            box.InsertText(" and second");
+        }
+        Assert.Contains("first and second", page.Info().Text);
+
+        var version = core.PageVersions("v-1").Single();
+        core.RestoreVersion(page, version.Id);
+        Assert.Equal("first", page.Info().Text);
+        Assert.Throws<CoreException.Server>(() => core.RestoreVersion(page, "ver_nope"));
+    }
+
+    [Fact]
+    public void ALockedPageOpensWithTheRightPasswordOnly()
+    {
+        using var core = PageEditorTests.SignedIn();
+        core.OpenLivePage("l-1", new PageEditorTests.Heard()).Close();
+        core.SetLockedNotesPassword("secret", null);
+        core.LockPage("l-1");
+        core.LockLockedNotes();
+        var shut = Assert.Throws<CoreException.Server>(() => core.PageDocument("l-1"));
+        Assert.Equal(403, shut.status);
+
+        var wrong = Assert.Throws<CoreException.Server>(() => core.UnlockLockedNotes("guess"));
+        Assert.Equal(401, wrong.status);
+        core.UnlockLockedNotes("secret");
+        using var page = core.OpenLivePage("l-1", new PageEditorTests.Heard());
+        Assert.NotEmpty(core.PageDocument("l-1"));
+    }
+}
