@@ -78,4 +78,29 @@ public class PageExtrasTests
         using var page = core.OpenLivePage("l-1", new PageEditorTests.Heard());
         Assert.NotEmpty(core.PageDocument("l-1"));
     }
+
+    [Fact]
+    public void APageSavedAsATemplateFillsAnotherPage()
+    {
+        using var core = PageEditorTests.SignedIn();
+        using var source = core.OpenLivePage("t-1", new PageEditorTests.Heard());
+        source.CreateBoxWithId("b", 0, 0, 300, 0);
+        using (var box = EditorSession.OpenLive(source, "box:b", new PageEditorTests.Tasks())) box.InsertText("Standup {{date}}");
+        var saved = core.SavePageAsTemplate("t-1", "Standup", null, source.CanvasTemplateJson(), "canvas", null);
+        Assert.Equal("Standup", core.Templates(saved.WorkspaceId).Single().Name);
+
+        using var target = core.OpenLivePage("t-2", new PageEditorTests.Heard());
+        Assert.Single(target.InsertTemplateContent(source.CanvasTemplateJson(), "canvas", "2024-05-01", "09:00"));
+        Assert.Equal("Standup 2024-05-01", target.Info().Text);
+        Assert.Throws<BoxException.Invalid>(() => target.InsertTemplateContent("not json", "canvas", "", ""));
+    }
+
+    [Fact]
+    public void UploadedBytesComeBack()
+    {
+        using var core = PageEditorTests.SignedIn();
+        var file = core.UploadFile("ws", null, "notes.txt", new byte[] { 1, 2, 3 });
+        Assert.Equal(new byte[] { 1, 2, 3 }, core.DownloadFile(file.Url).Bytes);
+        Assert.Throws<CoreException.Server>(() => core.DownloadFile("/files/nope/x.txt"));
+    }
 }
