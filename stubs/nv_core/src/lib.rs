@@ -25,3 +25,12 @@ pub mod people;
 pub mod recur;
 pub mod sharing;
 pub mod tasks;
+pub mod json;
+#[macro_use]
+pub mod pages;
+pub mod livepage;
+pub mod editor;
+pub mod ink;
+pub mod comments;
+pub mod templates;
+pub mod locks;

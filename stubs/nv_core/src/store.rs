@@ -142,6 +142,10 @@ pub struct Service {
     pub tasks: crate::tasks::TaskStore,
     pub people: crate::people::People,
     pub sharing: crate::sharing::Sharing,
+    /// Page content by page id (pages.rs).
+    pub pages: BTreeMap<String, crate::pages::PageData>,
+    /// Comments, templates, files and locked notes (pages.rs).
+    pub page_extras: crate::pages::Extras,
 
     // ---- runtime only ----
     /// Last error writing or reading the store file.
@@ -149,7 +153,7 @@ pub struct Service {
     file_stamp: Option<(SystemTime, u64)>,
     saved_hash: u64,
 }
-persist!(Service { accounts, tokens, next_id, notes, inbox, settings, tasks, people, sharing });
+persist!(Service { accounts, tokens, next_id, notes, inbox, settings, tasks, people, sharing, pages, page_extras });
 
 const MAGIC: &[u8] = b"NVCORE-STANDIN-1\n";
 
