@@ -3,6 +3,7 @@
 
 use crate::ffi::{arg_bytes, arg_str, ret, ret_buf, CoreError, Reader, RustBuffer, Writer};
 use crate::settings::DataExportFile;
+use crate::sharing::NotebookGrant;
 use crate::store::{iso, now_ms, Core, Service};
 use crate::tree::{Notebook, Page, Section, TrashKind};
 use std::collections::BTreeMap;
@@ -21,18 +22,6 @@ pub fn count_call() {
 
 const EXPORT_MAGIC: &[u8] = b"NVCORE-WORKSPACE-1\n";
 
-/// NotebookGrants = { notebook_id, workspace_id, created_by, visibility, grants }; grants are the
-/// sharing module's (none here).
-#[derive(Default)]
-pub struct NotebookGrants {
-    pub notebook_id: String,
-    pub workspace_id: String,
-    pub created_by: String,
-    pub visibility: String,
-    pub grants: Vec<u8>,
-}
-persist!(NotebookGrants { notebook_id, workspace_id, created_by, visibility, grants });
-
 /// AdminNotebook = { id, name, color, created_by, mine, in_trash, grants }
 #[derive(Default)]
 pub struct AdminNotebook {
@@ -42,7 +31,7 @@ pub struct AdminNotebook {
     pub created_by: String,
     pub mine: bool,
     pub in_trash: bool,
-    pub grants: Vec<u8>,
+    pub grants: Vec<NotebookGrant>,
 }
 persist!(AdminNotebook { id, name, color, created_by, mine, in_trash, grants });
 
@@ -62,7 +51,7 @@ export!(fn uniffi_nv_core_fn_method_core_is_server_admin(core: &Core) -> i8 {
 });
 
 // AdminStats (field order as its C# converter reads it); figures this stand-in has no source for
-// (live collaboration, latencies, tasks) are 0.
+// (live collaboration, latencies) are 0.
 export!(fn uniffi_nv_core_fn_method_core_server_admin_stats(core: &Core) -> RustBuffer {
     let me = core.online()?;
     let db_bytes = core.store.as_ref().and_then(|p| std::fs::metadata(p).ok()).map_or(0, |m| m.len());
@@ -76,7 +65,9 @@ export!(fn uniffi_nv_core_fn_method_core_server_admin_stats(core: &Core) -> Rust
         let mut w = Writer::new();
         w.str(env!("CARGO_PKG_VERSION")).u64(((now_ms() - start) / 1000) as u64).u64(rss_mb()).u64(0).u64(db_bytes);
         w.u64(s.accounts.len() as u64).u64(n.workspaces.len() as u64).u64(n.notebooks.len() as u64).u64(n.pages.len() as u64);
-        w.u64(0).u64(0).u64(s.tokens.len() as u64).u64(0).u64(0).u64(0).u64(0);
+        let tasks = s.tasks.tasks.iter().filter(|t| !t.deleted);
+        let done = tasks.clone().filter(|t| t.done).count() as u64;
+        w.u64(tasks.count() as u64 - done).u64(done).u64(s.tokens.len() as u64).u64(0).u64(0).u64(0).u64(0);
         w.u64(n.activity.len() as u64).u64(0).f64(0.0).f64(0.0).u64(0).f64(0.0).f64(0.0);
         w.u64(n.pages.iter().map(|p| p.text.len() as u64).max().unwrap_or(0));
         w.str(&iso(start)).u64(calls).u64(0).put(&vec![("ok".to_string(), calls)]);
@@ -97,7 +88,7 @@ export!(fn uniffi_nv_core_fn_method_core_admin_notebooks(core: &Core, workspace_
                 created_by: n.created_by.clone(),
                 mine: n.created_by == me,
                 in_trash: n.trashed.is_some(),
-                grants: Vec::new(),
+                grants: s.grants_out(n).grants,
             })
             .collect();
         Ok(ret(&list))
@@ -112,8 +103,8 @@ export!(fn uniffi_nv_core_fn_method_core_take_over_notebook(core: &Core, noteboo
         s.notes.admin(&ws, &me).map_err(|_| CoreError::not_found("Notebook"))?;
         let nb = s.notes.notebooks.iter_mut().find(|n| n.id == id).unwrap();
         let was = std::mem::replace(&mut nb.created_by, me.clone());
-        let out = NotebookGrants { notebook_id: id.clone(), workspace_id: ws.clone(), created_by: me.clone(), visibility: nb.visibility.clone(), grants: Vec::new() };
         let name = nb.name.clone();
+        let out = s.grants_out(s.notes.notebook(&id).unwrap());
         if was != me {
             s.notify(&was, "notebook_taken_over", &format!("An admin took over your notebook {name}"), "", Some(ws.clone()), Some(me.clone()));
         }
@@ -155,7 +146,7 @@ export!(fn uniffi_nv_core_fn_method_core_import_workspace(core: &Core, zip: Rust
         let mut fresh = |s: &mut Service, prefix: &str, old: &str| ids.entry(old.to_string()).or_insert_with(|| s.new_id(prefix)).clone();
         for nb in nbs {
             let id = fresh(s, "nb", &nb.id);
-            s.notes.notebooks.push(Notebook { id, workspace_id: ws.clone(), created_by: me.clone(), ..nb });
+            s.notes.notebooks.push(Notebook { id, workspace_id: ws.clone(), created_by: me.clone(), grants: Vec::new(), ..nb });
         }
         for sec in secs {
             let (id, nb) = (fresh(s, "sec", &sec.id), fresh(s, "nb", &sec.notebook_id));

@@ -1,25 +1,14 @@
-// People: workspace membership (who belongs to which workspace, with which role) and invites.
-//
-// This module owns membership only. The workspace list itself (names, create/rename/delete) is the
-// workspaces module's; until the two meet, a workspace is known by its members, and each account
-// owns one home workspace (`home_workspace`). The `pub fn` helpers on Service (role_of, is_member,
-// require_member, members_of, workspace_name) are what other modules ask.
+// People: a workspace's members as the people pages show them, invites (to a workspace or to one
+// shared page), role changes and member removal. Members and roles are the workspaces module's
+// (`Service::notes`); this module changes them there.
 
 use crate::account::User;
 use crate::ffi::{arg_opt_str, arg_str, ret, CoreError, RustBuffer};
 use crate::store::{iso, now, now_ms, random_u64, Core, Service};
+use crate::workspace::Member;
 
 pub const ROLES: [&str; 4] = ["owner", "admin", "member", "viewer"];
 const INVITE_DAYS: i64 = 14;
-
-#[derive(Default, Clone)]
-pub struct Member {
-    pub workspace_id: String,
-    pub account_id: String,
-    pub role: String,
-    pub joined_at: String,
-}
-persist!(Member { workspace_id, account_id, role, joined_at });
 
 /// A pending invite to a workspace, or (with `page_id`) to one shared page.
 #[derive(Default, Clone)]
@@ -38,12 +27,9 @@ persist!(Invite { token, workspace_id, email, role, invited_by, created_at, expi
 
 #[derive(Default)]
 pub struct People {
-    pub members: Vec<Member>,
     pub invites: Vec<Invite>,
-    /// Accounts whose home workspace was made (so one that is left is not made again).
-    pub homed: Vec<String>,
 }
-persist!(People { members, invites, homed });
+persist!(People { invites });
 
 /// WorkspaceMember = { id, name, email, color, role }
 #[derive(Default, Clone)]
@@ -110,10 +96,6 @@ struct AcceptedInvite {
 }
 persist!(AcceptedInvite { workspace_id, page_id });
 
-pub fn can_manage(role: &str) -> bool {
-    role == "owner" || role == "admin"
-}
-
 pub fn new_token(prefix: &str) -> String {
     format!("{prefix}_{:016x}{:016x}", random_u64(), random_u64())
 }
@@ -128,79 +110,21 @@ pub fn valid_email(email: &str) -> bool {
 }
 
 impl Service {
-    /// The id of the workspace `account` owns from the start.
-    pub fn home_workspace_id(account: &str) -> String {
-        format!("ws_{}", account.strip_prefix("usr_").unwrap_or(account))
-    }
-
-    /// A new account owns one workspace: made the first time the account reaches people or tasks.
-    pub fn home_workspace(&mut self, account: &str) -> String {
-        let id = Self::home_workspace_id(account);
-        if !self.people.homed.iter().any(|a| a == account) {
-            self.people.homed.push(account.to_string());
-            let joined_at = now();
-            self.people.members.push(Member { workspace_id: id.clone(), account_id: account.into(), role: "owner".into(), joined_at });
-        }
-        id
-    }
-
-    pub fn role_of(&self, ws: &str, account: &str) -> Option<&str> {
-        self.people.members.iter().find(|m| m.workspace_id == ws && m.account_id == account).map(|m| m.role.as_str())
-    }
-
-    pub fn is_member(&self, ws: &str, account: &str) -> bool {
-        self.role_of(ws, account).is_some()
-    }
-
-    pub fn workspace_exists(&self, ws: &str) -> bool {
-        self.people.members.iter().any(|m| m.workspace_id == ws)
-    }
-
-    /// The caller's role in `ws`: 404 for a workspace nobody is in, 403 for one the caller is not in.
-    pub fn require_member(&mut self, ws: &str, account: &str) -> Result<String, CoreError> {
-        self.home_workspace(account);
-        match self.role_of(ws, account) {
-            Some(r) => Ok(r.to_string()),
-            None if self.workspace_exists(ws) => Err(CoreError::forbidden("You are not a member of this workspace")),
-            None => Err(CoreError::not_found("Workspace")),
-        }
-    }
-
-    /// As require_member, and the role may manage people (owner or admin).
-    pub fn require_manager(&mut self, ws: &str, account: &str) -> Result<String, CoreError> {
-        let role = self.require_member(ws, account)?;
-        match can_manage(&role) {
-            true => Ok(role),
-            false => Err(CoreError::forbidden("Only owners and admins can do that")),
-        }
-    }
-
     pub fn user_of(&self, account: &str) -> User {
         self.account(account).map(|a| a.user.clone()).unwrap_or_else(|| User { id: account.into(), ..Default::default() })
     }
 
+    /// The members of `ws` as the people pages show them, owners first.
     pub fn members_of(&self, ws: &str) -> Vec<WorkspaceMember> {
-        let mut v: Vec<WorkspaceMember> = (self.people.members.iter().filter(|m| m.workspace_id == ws))
+        let members = self.notes.workspace(ws).map(|w| w.members.as_slice()).unwrap_or_default();
+        let mut v: Vec<WorkspaceMember> = (members.iter())
             .map(|m| {
-                let u = self.user_of(&m.account_id);
+                let u = self.user_of(&m.user);
                 WorkspaceMember { id: u.id, name: u.name, email: u.email, color: u.color, role: m.role.clone() }
             })
             .collect();
         v.sort_by_key(|m| (ROLES.iter().position(|r| *r == m.role), m.name.to_lowercase()));
         v
-    }
-
-    /// A workspace's display name: its first owner's ("Ada's workspace").
-    pub fn workspace_name(&self, ws: &str) -> String {
-        let owner = self.people.members.iter().find(|m| m.workspace_id == ws && m.role == "owner");
-        match owner {
-            Some(m) => format!("{}'s workspace", self.user_of(&m.account_id).name),
-            None => "Workspace".into(),
-        }
-    }
-
-    fn owners(&self, ws: &str) -> usize {
-        self.people.members.iter().filter(|m| m.workspace_id == ws && m.role == "owner").count()
     }
 
     /// A fresh invite (replacing a pending one for the same email and target).
@@ -232,9 +156,9 @@ fn check_role(role: &str) -> Result<(), CoreError> {
 }
 
 fn workspace_people(core: &Core, ws: String) -> Result<WorkspacePeople, CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     core.with_service(|s| {
-        s.require_member(&ws, &me)?;
+        s.notes.member(&ws, &me)?;
         let invites = (s.people.invites.iter().filter(|i| i.workspace_id == ws && i.page_id.is_none()))
             .map(|i| PendingInvite {
                 email: i.email.clone(),
@@ -249,18 +173,18 @@ fn workspace_people(core: &Core, ws: String) -> Result<WorkspacePeople, CoreErro
 }
 
 fn invite_member(core: &Core, ws: String, email: String, role: Option<String>) -> Result<InviteResult, CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     let role = role.filter(|r| !r.is_empty()).unwrap_or_else(|| "member".into());
     check_role(&role)?;
     if !valid_email(&email) {
         return Err(CoreError::invalid("Enter a valid email address"));
     }
     core.with_service(|s| {
-        let mine = s.require_manager(&ws, &me)?;
+        let mine = s.notes.admin(&ws, &me)?;
         if role == "owner" && mine != "owner" {
             return Err(CoreError::forbidden("Only an owner can invite an owner"));
         }
-        let already = s.account_by_email(&email).map(|a| a.user.id.clone()).filter(|id| s.is_member(&ws, id));
+        let already = s.account_by_email(&email).map(|a| a.user.id.clone()).filter(|id| s.notes.role(&ws, id).is_some());
         if already.is_some() {
             return Err(CoreError::server(409, &format!("{} is already a member", email.trim()), "already_member"));
         }
@@ -270,9 +194,9 @@ fn invite_member(core: &Core, ws: String, email: String, role: Option<String>) -
 }
 
 fn resend_invite(core: &Core, ws: String, email: String) -> Result<InviteResult, CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     core.with_service(|s| {
-        s.require_manager(&ws, &me)?;
+        s.notes.admin(&ws, &me)?;
         let email = email.trim().to_lowercase();
         let inv = s.people.invites.iter_mut().find(|i| i.workspace_id == ws && i.email == email && i.page_id.is_none());
         let inv = inv.ok_or_else(|| CoreError::not_found("Invite"))?;
@@ -283,9 +207,9 @@ fn resend_invite(core: &Core, ws: String, email: String) -> Result<InviteResult,
 }
 
 fn revoke_invite(core: &Core, ws: String, email: String) -> Result<(), CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     core.with_service(|s| {
-        s.require_manager(&ws, &me)?;
+        s.notes.admin(&ws, &me)?;
         let email = email.trim().to_lowercase();
         let before = s.people.invites.len();
         s.people.invites.retain(|i| !(i.workspace_id == ws && i.email == email && i.page_id.is_none()));
@@ -297,37 +221,35 @@ fn revoke_invite(core: &Core, ws: String, email: String) -> Result<(), CoreError
 }
 
 fn set_member_role(core: &Core, ws: String, user: String, role: String) -> Result<(), CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     check_role(&role)?;
     core.with_service(|s| {
-        let mine = s.require_manager(&ws, &me)?;
-        let theirs = s.role_of(&ws, &user).ok_or_else(|| CoreError::not_found("Member"))?.to_string();
+        let mine = s.notes.admin(&ws, &me)?;
+        let theirs = s.notes.role(&ws, &user).ok_or_else(|| CoreError::not_found("Member"))?;
         if user == me {
             return Err(CoreError::forbidden("You can't change your own role"));
         }
         if (theirs == "owner" || role == "owner") && mine != "owner" {
             return Err(CoreError::forbidden("Only an owner can change an owner"));
         }
-        if let Some(m) = s.people.members.iter_mut().find(|m| m.workspace_id == ws && m.account_id == user) {
-            m.role = role;
-        }
+        let w = s.notes.workspaces.iter_mut().find(|w| w.id == ws).unwrap();
+        w.members.iter_mut().filter(|m| m.user == user).for_each(|m| m.role.clone_from(&role));
         Ok(())
     })
 }
 
 fn remove_member(core: &Core, ws: String, user: String) -> Result<(), CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     core.with_service(|s| {
-        let mine = s.require_manager(&ws, &me)?;
-        let theirs = s.role_of(&ws, &user).ok_or_else(|| CoreError::not_found("Member"))?.to_string();
+        let mine = s.notes.admin(&ws, &me)?;
+        let theirs = s.notes.role(&ws, &user).ok_or_else(|| CoreError::not_found("Member"))?;
         if user == me {
             return Err(CoreError::forbidden("Leave the workspace instead of removing yourself"));
         }
-        if theirs == "owner" && (mine != "owner" || s.owners(&ws) < 2) {
+        if theirs == "owner" && mine != "owner" {
             return Err(CoreError::forbidden("An owner can only be removed by another owner"));
         }
-        s.people.members.retain(|m| !(m.workspace_id == ws && m.account_id == user));
-        s.forget_member(&ws, &user);
+        s.notes.remove_member(&ws, &user);
         Ok(())
     })
 }
@@ -337,13 +259,14 @@ fn find_invite<'a>(s: &'a Service, token: &str) -> Result<&'a Invite, CoreError>
 }
 
 fn invite_info(core: &Core, token: String) -> Result<InviteInfo, CoreError> {
-    core.me()?;
+    core.user()?;
     core.with_service(|s| {
         let inv = find_invite(s, &token)?;
-        let page = inv.page_id.as_ref().map(|p| InvitedPage { id: p.clone(), title: s.page_title(p), can_edit: inv.can_edit });
+        let title = |p: &str| s.notes.page(p).map(|p| p.title.clone()).unwrap_or_default();
+        let page = inv.page_id.as_ref().map(|p| InvitedPage { id: p.clone(), title: title(p), can_edit: inv.can_edit });
         Ok(InviteInfo {
             workspace_id: inv.workspace_id.clone(),
-            workspace_name: s.workspace_name(&inv.workspace_id),
+            workspace_name: s.notes.workspace_name(&inv.workspace_id),
             invited_by_name: s.user_of(&inv.invited_by).name,
             email: inv.email.clone(),
             role: inv.role.clone(),
@@ -354,7 +277,7 @@ fn invite_info(core: &Core, token: String) -> Result<InviteInfo, CoreError> {
 }
 
 fn accept_invite(core: &Core, token: String) -> Result<AcceptedInvite, CoreError> {
-    let me = core.me()?;
+    let me = core.user()?;
     core.with_service(|s| {
         let inv = find_invite(s, &token)?.clone();
         if inv.expires_at < now() {
@@ -364,12 +287,11 @@ fn accept_invite(core: &Core, token: String) -> Result<AcceptedInvite, CoreError
             return Err(CoreError::forbidden(&format!("This invite is for {}", inv.email)));
         }
         s.people.invites.retain(|i| i.token != inv.token);
-        s.home_workspace(&me);
         match &inv.page_id {
             Some(page) => s.add_page_share(page, &me, inv.can_edit, &inv.invited_by),
-            None if !s.is_member(&inv.workspace_id, &me) => {
-                let m = Member { workspace_id: inv.workspace_id.clone(), account_id: me.clone(), role: inv.role.clone(), joined_at: now() };
-                s.people.members.push(m);
+            None if s.notes.role(&inv.workspace_id, &me).is_none() => {
+                let w = s.notes.workspaces.iter_mut().find(|w| w.id == inv.workspace_id).ok_or_else(|| CoreError::not_found("Workspace"))?;
+                w.members.push(Member { user: me.clone(), role: inv.role.clone() });
             }
             None => {}
         }
@@ -382,8 +304,8 @@ export!(fn uniffi_nv_core_fn_method_core_workspace_people(core: &Core, workspace
 });
 
 export!(fn uniffi_nv_core_fn_method_core_members(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
-    let (me, ws) = (core.me()?, arg_str(workspace_id));
-    Ok(ret(&core.with_service(|s| s.require_member(&ws, &me).map(|_| s.members_of(&ws)))?))
+    let (me, ws) = (core.user()?, arg_str(workspace_id));
+    Ok(ret(&core.with_service(|s| s.notes.member(&ws, &me).map(|_| s.members_of(&ws)))?))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_invite_member(core: &Core, workspace_id: RustBuffer, email: RustBuffer, role: RustBuffer) -> RustBuffer {

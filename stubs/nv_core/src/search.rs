@@ -1,8 +1,8 @@
-// Search: the pages of a workspace (or of several) whose title or text holds every word of the
-// query, title hits first, each with a snippet marking the words found.
+// Search: the pages and tasks of a workspace (or of several) whose title or text holds every word
+// of the query, title hits first, each with a snippet marking the words found.
 
-use crate::ffi::{arg, arg_str, ret, CoreError, RustBuffer};
-use crate::store::Core;
+use crate::ffi::{arg, arg_str, ret, CoreError, Reader, RustBuffer, Writer};
+use crate::store::{Core, Persist, Service};
 use crate::tree::{page_meta, Page, PageMeta, TrashKind};
 use crate::workspace::Notes;
 
@@ -27,11 +27,23 @@ pub struct PageSearchHit {
 }
 persist!(PageSearchHit { page_id, title, icon, snippet, notebook_name, section_name, path });
 
-/// SearchResults = { pages, tasks }; task hits are the task module's (none here).
+/// TaskSearchHit = { task: TaskDetail (as tasks.rs writes it), snippet: Option<Vec<SnippetRun>> }
+pub struct TaskSearchHit(Vec<u8>, Vec<SnippetRun>);
+impl Persist for TaskSearchHit {
+    fn save(&self, w: &mut Writer) {
+        w.0.extend_from_slice(&self.0);
+        w.put(&Some(self.1.clone()));
+    }
+    fn load(_: &mut Reader) -> Self {
+        unreachable!("task hits are only sent")
+    }
+}
+
+/// SearchResults = { pages, tasks }
 #[derive(Default)]
 pub struct SearchResults {
     pub pages: Vec<PageSearchHit>,
-    pub tasks: Vec<u8>,
+    pub tasks: Vec<TaskSearchHit>,
 }
 persist!(SearchResults { pages, tasks });
 
@@ -48,7 +60,7 @@ persist!(AccountPageHit { page, snippet, workspace_id });
 #[derive(Default)]
 pub struct AccountSearchResults {
     pub pages: Vec<AccountPageHit>,
-    pub tasks: Vec<u8>,
+    pub tasks: Vec<TaskSearchHit>,
 }
 persist!(AccountSearchResults { pages, tasks });
 
@@ -92,10 +104,10 @@ fn runs(text: &[char], found: &[(usize, usize)], from: usize, to: usize) -> Vec<
     out
 }
 
-/// The snippet of a page matching every word (None when some word is missing), and whether the
-/// title holds them all.
-fn matches(p: &Page, words: &[Vec<char>]) -> Option<(bool, Vec<SnippetRun>)> {
-    let (title, text): (Vec<char>, Vec<char>) = (p.title.chars().collect(), p.text.chars().collect());
+/// The snippet of a page or task matching every word (None when some word is missing), and whether
+/// the title holds them all.
+fn matches(title: &str, text: &str, words: &[Vec<char>]) -> Option<(bool, Vec<SnippetRun>)> {
+    let (title, text): (Vec<char>, Vec<char>) = (title.chars().collect(), text.chars().collect());
     let has = |t: &[char], w: &Vec<char>| !hits(t, std::slice::from_ref(w)).is_empty();
     if !words.iter().all(|w| has(&title, w) || has(&text, w)) {
         return None;
@@ -125,10 +137,19 @@ fn words(query: &str) -> Vec<Vec<char>> {
 fn search_ws<'a>(notes: &'a Notes, ws: &str, user: &str, words: &[Vec<char>]) -> Vec<(&'a Page, Vec<SnippetRun>)> {
     let mut found: Vec<(bool, &Page, Vec<SnippetRun>)> = (notes.pages.iter())
         .filter(|p| notes.page_live(&p.id) && notes.ws_of(TrashKind::Page, &p.id) == ws && notes.reach(TrashKind::Page, &p.id, user, false).is_ok())
-        .filter_map(|p| matches(p, words).map(|(t, s)| (t, p, s)))
+        .filter_map(|p| matches(&p.title, &p.text, words).map(|(t, s)| (t, p, s)))
         .collect();
     found.sort_by(|a, b| b.0.cmp(&a.0).then(b.1.updated_at.cmp(&a.1.updated_at)));
     found.into_iter().map(|(_, p, s)| (p, s)).collect()
+}
+
+/// Tasks of `ws` that `user` sees whose title or notes hold every word, title hits first.
+fn search_tasks(s: &Service, ws: &str, user: &str, words: &[Vec<char>]) -> Vec<TaskSearchHit> {
+    let mut found: Vec<(bool, TaskSearchHit)> = (s.visible_tasks(ws, user).into_iter())
+        .filter_map(|t| matches(&t.title, &t.description, words).map(|(in_title, snip)| (in_title, TaskSearchHit(s.task_detail(t), snip))))
+        .collect();
+    found.sort_by_key(|f| !f.0);
+    found.into_iter().map(|f| f.1).collect()
 }
 
 export!(fn uniffi_nv_core_fn_method_core_search(core: &Core, workspace_id: RustBuffer, query: RustBuffer, limit: RustBuffer) -> RustBuffer {
@@ -152,7 +173,8 @@ export!(fn uniffi_nv_core_fn_method_core_search(core: &Core, workspace_id: RustB
                 path: n.path(&sec.id),
             }
         });
-        Ok(ret(&SearchResults { pages: pages.collect(), tasks: Vec::new() }))
+        let tasks = search_tasks(s, &ws, &me, &words).into_iter().take(limit.unwrap_or(50) as usize).collect();
+        Ok(ret(&SearchResults { pages: pages.collect(), tasks }))
     })
 });
 
@@ -168,6 +190,7 @@ export!(fn uniffi_nv_core_fn_method_core_search_all(core: &Core, query: RustBuff
         let hits = (mine.iter())
             .flat_map(|ws| search_ws(&s.notes, ws, &me, &words).into_iter().map(move |(p, snippet)| AccountPageHit { page: page_meta(p), snippet, workspace_id: ws.clone() }))
             .take(limit.unwrap_or(50) as usize);
-        Ok(ret(&AccountSearchResults { pages: hits.collect(), tasks: Vec::new() }))
+        let tasks = mine.iter().flat_map(|ws| search_tasks(s, ws, &me, &words)).take(limit.unwrap_or(50) as usize).collect();
+        Ok(ret(&AccountSearchResults { pages: hits.collect(), tasks }))
     })
 });

@@ -1,30 +1,21 @@
 // Sharing: pages shared with people (by member or by email, with an invite for someone without an
 // account), page share links, what was shared with this account, and notebook access (person
-// guests and grants; a private notebook is hidden from members without a grant).
-//
-// Pages and notebooks themselves belong to the tree. This module keeps only access records and asks
-// `page_ref` / `notebook_ref` for what it needs to know about one; until the tree answers those,
-// a page or notebook first named by a member is taken to be in that member's home workspace.
+// guests and grants). Pages and notebooks are the tree's: their grants live on the tree's notebooks,
+// where the tree's visibility check reads them (a private notebook is hidden from members without
+// a grant); this module keeps page shares and links.
 
 use crate::ffi::{arg, arg_bool, arg_str, ret, CoreError, RustBuffer};
-use crate::people::{can_manage, invite_url, new_token, valid_email, WorkspaceMember};
+use crate::people::{invite_url, new_token, valid_email, WorkspaceMember};
 use crate::store::{now, Core, Service};
 use crate::tasks::{teams_of, TaskTeam};
+use crate::tree::{Grant, GrantPrincipalKind, GrantRole, Notebook, TrashKind};
+use crate::workspace::is_admin;
 
-persist_enum!(pub enum GrantPrincipalKind { User, Team, Workspace });
-persist_enum!(pub enum GrantRole { View, Edit, Manage });
-
-/// What sharing knows about a page.
-#[derive(Default, Clone)]
+/// A live page of the tree, with its workspace.
 pub struct PageRef {
     pub id: String,
     pub workspace_id: String,
-    pub notebook_id: Option<String>,
-    pub title: String,
-    pub icon: Option<String>,
-    pub created_by: String,
 }
-persist!(PageRef { id, workspace_id, notebook_id, title, icon, created_by });
 
 #[derive(Default, Clone)]
 pub struct PageShare {
@@ -45,33 +36,12 @@ pub struct ShareLink {
 }
 persist!(ShareLink { page_id, token, created_by, created_at });
 
-#[derive(Default, Clone)]
-pub struct Grant {
-    pub kind: GrantPrincipalKind,
-    pub principal_id: String,
-    pub role: GrantRole,
-}
-persist!(Grant { kind, principal_id, role });
-
-/// Access to one notebook: "shared" (every member) or "private" (creator, managers and grants).
-#[derive(Default, Clone)]
-pub struct NotebookAccess {
-    pub notebook_id: String,
-    pub workspace_id: String,
-    pub created_by: String,
-    pub visibility: String,
-    pub grants: Vec<Grant>,
-}
-persist!(NotebookAccess { notebook_id, workspace_id, created_by, visibility, grants });
-
 #[derive(Default)]
 pub struct Sharing {
-    pub pages: Vec<PageRef>,
     pub shares: Vec<PageShare>,
     pub links: Vec<ShareLink>,
-    pub notebooks: Vec<NotebookAccess>,
 }
-persist!(Sharing { pages, shares, links, notebooks });
+persist!(Sharing { shares, links });
 
 // ---- wire records ----
 
@@ -140,7 +110,7 @@ struct NotebookShares {
 persist!(NotebookShares { visibility, created_by, user_ids });
 
 #[derive(Default)]
-struct NotebookGrant {
+pub struct NotebookGrant {
     kind: GrantPrincipalKind,
     principal_id: String,
     role: GrantRole,
@@ -149,12 +119,12 @@ struct NotebookGrant {
 persist!(NotebookGrant { kind, principal_id, role, name });
 
 #[derive(Default)]
-struct NotebookGrants {
-    notebook_id: String,
-    workspace_id: String,
-    created_by: String,
-    visibility: String,
-    grants: Vec<NotebookGrant>,
+pub struct NotebookGrants {
+    pub notebook_id: String,
+    pub workspace_id: String,
+    pub created_by: String,
+    pub visibility: String,
+    pub grants: Vec<NotebookGrant>,
 }
 persist!(NotebookGrants { notebook_id, workspace_id, created_by, visibility, grants });
 
@@ -170,40 +140,24 @@ persist!(ShareCandidates { workspace_id, workspace_name, people, teams });
 // ---- pages ----
 
 impl Service {
-    /// What sharing knows of page `id` (see the module note for pages the tree has not told it of).
-    pub fn page_ref(&mut self, id: &str, me: &str) -> Result<PageRef, CoreError> {
-        if id.trim().is_empty() {
-            return Err(CoreError::invalid("No page given"));
-        }
-        if let Some(p) = self.sharing.pages.iter().find(|p| p.id == id) {
-            return Ok(p.clone());
-        }
-        let p = PageRef { id: id.into(), workspace_id: self.home_workspace(me), created_by: me.into(), ..Default::default() };
-        self.sharing.pages.push(p.clone());
-        Ok(p)
-    }
-
-    pub fn page_title(&self, id: &str) -> String {
-        self.sharing.pages.iter().find(|p| p.id == id).map(|p| p.title.clone()).unwrap_or_default()
-    }
-
     fn share_of(&self, page: &str, user: &str) -> Option<&PageShare> {
         self.sharing.shares.iter().find(|s| s.page_id == page && s.user_id == user)
     }
 
-    /// Members who see the page's notebook read it; so does anyone it was shared with.
-    fn page_readable(&self, p: &PageRef, me: &str) -> bool {
-        let in_ws = self.is_member(&p.workspace_id, me) && p.notebook_id.as_deref().is_none_or(|nb| self.notebook_visible(nb, me));
-        in_ws || self.share_of(&p.id, me).is_some()
+    /// A live page of the tree for one who reads it: a member who sees its notebook, or one it was
+    /// shared with; not_found otherwise (unknown, in the trash or unseen).
+    fn page_for_reading(&self, id: &str, me: &str) -> Result<PageRef, CoreError> {
+        let seen = self.notes.reach(TrashKind::Page, id, me, false).is_ok() || self.share_of(id, me).is_some();
+        match seen && self.notes.page_live(id) {
+            true => Ok(PageRef { id: id.into(), workspace_id: self.notes.ws_of(TrashKind::Page, id) }),
+            false => Err(CoreError::not_found("Page")),
+        }
     }
 
     /// The page for a caller who may change who it is shared with (its workspace's non-viewers).
-    fn page_for_sharing(&mut self, id: &str, me: &str) -> Result<PageRef, CoreError> {
-        let p = self.page_ref(id, me)?;
-        if !self.page_readable(&p, me) {
-            return Err(CoreError::not_found("Page"));
-        }
-        match self.role_of(&p.workspace_id, me) {
+    fn page_for_sharing(&self, id: &str, me: &str) -> Result<PageRef, CoreError> {
+        let p = self.page_for_reading(id, me)?;
+        match self.notes.role(&p.workspace_id, me).as_deref() {
             Some("viewer") | None => Err(CoreError::forbidden("You can't share this page")),
             _ => Ok(p),
         }
@@ -227,7 +181,7 @@ impl Service {
         let shares = (self.sharing.shares.iter().filter(|s| s.page_id == p.id))
             .map(|s| {
                 let u = self.user_of(&s.user_id);
-                let member = self.is_member(&p.workspace_id, &s.user_id);
+                let member = self.notes.role(&p.workspace_id, &s.user_id).is_some();
                 PageShareEntry { user_id: u.id, name: u.name, email: u.email, color: u.color, can_edit: s.can_edit, member }
             })
             .collect();
@@ -239,11 +193,8 @@ impl Service {
 }
 
 fn with_me<R>(core: &Core, f: impl FnOnce(&mut Service, &str) -> Result<R, CoreError>) -> Result<R, CoreError> {
-    let me = core.me()?;
-    core.with_service(|s| {
-        s.home_workspace(&me);
-        f(s, &me)
-    })
+    let me = core.user()?;
+    core.with_service(|s| f(s, &me))
 }
 
 fn shared(s: &Service, p: &PageRef, status: &str, invite_url: Option<String>) -> PageShareResult {
@@ -252,13 +203,7 @@ fn shared(s: &Service, p: &PageRef, status: &str, invite_url: Option<String>) ->
 
 export!(fn uniffi_nv_core_fn_method_core_page_shares(core: &Core, page_id: RustBuffer) -> RustBuffer {
     let id = arg_str(page_id);
-    with_me(core, |s, me| {
-        let p = s.page_ref(&id, me)?;
-        match s.page_readable(&p, me) {
-            true => Ok(ret(&s.page_shares(&p))),
-            false => Err(CoreError::not_found("Page")),
-        }
-    })
+    with_me(core, |s, me| s.page_for_reading(&id, me).map(|p| ret(&s.page_shares(&p))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_share_page_with_member(core: &Core, page_id: RustBuffer, user_id: RustBuffer, can_edit: i8) -> RustBuffer {
@@ -268,7 +213,7 @@ export!(fn uniffi_nv_core_fn_method_core_share_page_with_member(core: &Core, pag
         if user == me {
             return Err(CoreError::invalid("You already have this page"));
         }
-        if !s.is_member(&p.workspace_id, &user) {
+        if s.notes.role(&p.workspace_id, &user).is_none() {
             return Err(CoreError::not_found("Member"));
         }
         s.add_page_share(&p.id, &user, can_edit, me);
@@ -312,7 +257,7 @@ export!(fn uniffi_nv_core_fn_method_core_remove_page_share(core: &Core, page_id:
     let (id, user) = (arg_str(page_id), arg_str(user_id));
     with_me(core, |s, me| {
         let p = match user == me {
-            true => s.page_ref(&id, me)?,
+            true => s.page_for_reading(&id, me)?,
             false => s.page_for_sharing(&id, me)?,
         };
         if s.share_of(&p.id, &user).is_none() {
@@ -343,10 +288,7 @@ fn link_url(core: &Core, token: &str) -> String {
 export!(fn uniffi_nv_core_fn_method_core_page_share_link(core: &Core, page_id: RustBuffer) -> RustBuffer {
     let id = arg_str(page_id);
     with_me(core, |s, me| {
-        let p = s.page_ref(&id, me)?;
-        if !s.page_readable(&p, me) {
-            return Err(CoreError::not_found("Page"));
-        }
+        let p = s.page_for_reading(&id, me)?;
         let link = s.sharing.links.iter().find(|l| l.page_id == p.id);
         Ok(ret(&link.map(|l| PageShareLink { url: link_url(core, &l.token) })))
     })
@@ -380,14 +322,15 @@ export!(fn uniffi_nv_core_fn_method_core_shared_pages(core: &Core) -> RustBuffer
     with_me(core, |s, me| {
         let mut list: Vec<SharedPageEntry> = (s.sharing.shares.iter().filter(|x| x.user_id == me))
             .filter_map(|x| {
-                let p = s.sharing.pages.iter().find(|p| p.id == x.page_id)?;
+                let p = s.notes.page(&x.page_id).filter(|p| s.notes.page_live(&p.id))?;
+                let ws = s.notes.ws_of(TrashKind::Page, &p.id);
                 Some(SharedPageEntry {
                     id: p.id.clone(),
                     title: p.title.clone(),
                     icon: p.icon.clone(),
-                    workspace_id: p.workspace_id.clone(),
-                    workspace_name: s.workspace_name(&p.workspace_id),
-                    member: s.is_member(&p.workspace_id, me),
+                    workspace_name: s.notes.workspace_name(&ws),
+                    member: s.notes.role(&ws, me).is_some(),
+                    workspace_id: ws,
                     can_edit: x.can_edit,
                     shared_by_name: Some(s.user_of(&x.shared_by).name),
                     shared_at: x.shared_at.clone(),
@@ -402,74 +345,32 @@ export!(fn uniffi_nv_core_fn_method_core_shared_pages(core: &Core) -> RustBuffer
 // ---- notebooks ----
 
 impl Service {
-    /// What sharing knows of notebook `id` (see the module note).
-    pub fn notebook_ref(&mut self, id: &str, me: &str) -> Result<usize, CoreError> {
-        if id.trim().is_empty() {
-            return Err(CoreError::invalid("No notebook given"));
-        }
-        if let Some(i) = self.sharing.notebooks.iter().position(|n| n.notebook_id == id) {
-            return Ok(i);
-        }
-        let ws = self.home_workspace(me);
-        let nb = NotebookAccess { notebook_id: id.into(), workspace_id: ws, created_by: me.into(), visibility: "shared".into(), grants: vec![] };
-        self.sharing.notebooks.push(nb);
-        Ok(self.sharing.notebooks.len() - 1)
-    }
-
-    /// "private" or "shared" (what the tree's notebook visibility switch sets).
-    pub fn set_notebook_visibility(&mut self, id: &str, me: &str, visibility: &str) -> Result<(), CoreError> {
-        let i = self.notebook_ref(id, me)?;
-        self.sharing.notebooks[i].visibility = visibility.into();
-        Ok(())
-    }
-
-    fn grant_reaches(&self, nb: &NotebookAccess, g: &Grant, account: &str) -> bool {
-        match g.kind {
-            GrantPrincipalKind::User => g.principal_id == account,
-            GrantPrincipalKind::Team => self.team(&g.principal_id).is_some_and(|t| t.team.member_ids.iter().any(|m| m == account)),
-            GrantPrincipalKind::Workspace => g.principal_id == nb.workspace_id && self.is_member(&nb.workspace_id, account),
+    /// Live notebook `id` for its creator or a workspace owner/admin (403 for other members who see
+    /// it, 404 for the rest).
+    fn notebook_for_owner(&self, id: &str, me: &str) -> Result<&Notebook, CoreError> {
+        let nb = self.notes.notebook(id).filter(|n| n.trashed.is_none()).ok_or_else(|| CoreError::not_found("Notebook"))?;
+        let role = self.notes.member(&nb.workspace_id, me).map_err(|_| CoreError::not_found("Notebook"))?;
+        match () {
+            _ if nb.created_by == me || is_admin(&role) => Ok(nb),
+            _ if self.notes.visible(nb, me) => Err(CoreError::forbidden("Only the notebook's owner can change who has it")),
+            _ => Err(CoreError::not_found("Notebook")),
         }
     }
 
-    /// A private notebook is hidden from members without a grant (its creator and the workspace's
-    /// owners and admins always see it); a shared one is seen by every member.
-    pub fn notebook_visible(&self, id: &str, account: &str) -> bool {
-        let Some(nb) = self.sharing.notebooks.iter().find(|n| n.notebook_id == id) else {
-            return true;
-        };
-        let Some(role) = self.role_of(&nb.workspace_id, account) else {
-            return nb.grants.iter().any(|g| g.kind == GrantPrincipalKind::User && g.principal_id == account);
-        };
-        nb.visibility != "private" || nb.created_by == account || can_manage(role) || nb.grants.iter().any(|g| self.grant_reaches(nb, g, account))
-    }
-
-    /// The notebook for its creator or a workspace owner/admin (403 for other members).
-    fn notebook_for_owner(&mut self, id: &str, me: &str) -> Result<usize, CoreError> {
-        let i = self.notebook_ref(id, me)?;
-        let nb = &self.sharing.notebooks[i];
-        if !self.notebook_visible(id, me) {
-            return Err(CoreError::not_found("Notebook"));
-        }
-        match nb.created_by == me || self.role_of(&nb.workspace_id, me).is_some_and(can_manage) {
-            true => Ok(i),
-            false => Err(CoreError::forbidden("Only the notebook's owner can change who has it")),
-        }
-    }
-
-    fn grants_out(&self, i: usize) -> NotebookGrants {
-        let nb = &self.sharing.notebooks[i];
+    /// The grants of notebook `nb` with their principals' names.
+    pub fn grants_out(&self, nb: &Notebook) -> NotebookGrants {
         let grants = (nb.grants.iter())
             .map(|g| {
                 let name = match g.kind {
                     GrantPrincipalKind::User => self.account(&g.principal_id).map(|a| a.user.name.clone()),
                     GrantPrincipalKind::Team => self.team(&g.principal_id).map(|t| t.team.name.clone()),
-                    GrantPrincipalKind::Workspace => Some(self.workspace_name(&g.principal_id)),
+                    GrantPrincipalKind::Workspace => Some(self.notes.workspace_name(&g.principal_id)),
                 };
                 NotebookGrant { kind: g.kind, principal_id: g.principal_id.clone(), role: g.role, name }
             })
             .collect();
         NotebookGrants {
-            notebook_id: nb.notebook_id.clone(),
+            notebook_id: nb.id.clone(),
             workspace_id: nb.workspace_id.clone(),
             created_by: nb.created_by.clone(),
             visibility: nb.visibility.clone(),
@@ -479,22 +380,27 @@ impl Service {
 
     fn check_principal(&self, ws: &str, kind: GrantPrincipalKind, id: &str) -> Result<(), CoreError> {
         let ok = match kind {
-            GrantPrincipalKind::User => self.is_member(ws, id),
+            GrantPrincipalKind::User => self.notes.role(ws, id).is_some(),
             GrantPrincipalKind::Team => self.team(id).is_some_and(|t| t.workspace_id == ws),
             GrantPrincipalKind::Workspace => id == ws,
         };
         ok.then_some(()).ok_or_else(|| CoreError::not_found(&format!("{kind:?} in this workspace")))
+    }
+
+    /// Changes the grants of notebook `id` (its owner's call) and returns them.
+    fn change_grants(&mut self, id: &str, me: &str, f: impl FnOnce(&mut Vec<Grant>)) -> Result<NotebookGrants, CoreError> {
+        self.notebook_for_owner(id, me)?;
+        let nb = self.notes.notebooks.iter_mut().find(|n| n.id == id).unwrap();
+        f(&mut nb.grants);
+        Ok(self.grants_out(self.notes.notebook(id).unwrap()))
     }
 }
 
 export!(fn uniffi_nv_core_fn_method_core_notebook_shares(core: &Core, notebook_id: RustBuffer) -> RustBuffer {
     let id = arg_str(notebook_id);
     with_me(core, |s, me| {
-        let i = s.notebook_ref(&id, me)?;
-        if !s.notebook_visible(&id, me) {
-            return Err(CoreError::not_found("Notebook"));
-        }
-        let nb = &s.sharing.notebooks[i];
+        s.notes.reach_live(TrashKind::Notebook, &id, me, false)?;
+        let nb = s.notes.notebook(&id).unwrap();
         let user_ids = nb.grants.iter().filter(|g| g.kind == GrantPrincipalKind::User).map(|g| g.principal_id.clone()).collect();
         Ok(ret(&NotebookShares { visibility: nb.visibility.clone(), created_by: nb.created_by.clone(), user_ids }))
     })
@@ -504,55 +410,50 @@ export!(fn uniffi_nv_core_fn_method_core_notebook_shares(core: &Core, notebook_i
 export!(fn uniffi_nv_core_fn_method_core_set_notebook_shares(core: &Core, notebook_id: RustBuffer, user_ids: RustBuffer) -> RustBuffer {
     let (id, users) = (arg_str(notebook_id), arg::<Vec<String>>(user_ids));
     with_me(core, |s, me| {
-        let i = s.notebook_for_owner(&id, me)?;
-        let ws = s.sharing.notebooks[i].workspace_id.clone();
+        let ws = s.notebook_for_owner(&id, me)?.workspace_id.clone();
         for u in &users {
             s.check_principal(&ws, GrantPrincipalKind::User, u)?;
         }
-        let nb = &mut s.sharing.notebooks[i];
-        nb.grants.retain(|g| g.kind != GrantPrincipalKind::User || users.contains(&g.principal_id));
-        for u in &users {
-            if !nb.grants.iter().any(|g| g.kind == GrantPrincipalKind::User && &g.principal_id == u) {
-                nb.grants.push(Grant { kind: GrantPrincipalKind::User, principal_id: u.clone(), role: GrantRole::Edit });
+        let out = s.change_grants(&id, me, |grants| {
+            grants.retain(|g| g.kind != GrantPrincipalKind::User || users.contains(&g.principal_id));
+            for u in &users {
+                if !grants.iter().any(|g| g.kind == GrantPrincipalKind::User && &g.principal_id == u) {
+                    grants.push(Grant { kind: GrantPrincipalKind::User, principal_id: u.clone(), role: GrantRole::Edit });
+                }
             }
-        }
-        Ok(ret(&nb.grants.iter().filter(|g| g.kind == GrantPrincipalKind::User).map(|g| g.principal_id.clone()).collect::<Vec<_>>()))
+        })?;
+        Ok(ret(&out.grants.into_iter().filter(|g| g.kind == GrantPrincipalKind::User).map(|g| g.principal_id).collect::<Vec<_>>()))
     })
 });
 
 export!(fn uniffi_nv_core_fn_method_core_notebook_grants(core: &Core, notebook_id: RustBuffer) -> RustBuffer {
     let id = arg_str(notebook_id);
-    with_me(core, |s, me| s.notebook_for_owner(&id, me).map(|i| ret(&s.grants_out(i))))
+    with_me(core, |s, me| s.notebook_for_owner(&id, me).map(|nb| ret(&s.grants_out(nb))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_add_notebook_grant(core: &Core, notebook_id: RustBuffer, principal_kind: RustBuffer, principal_id: RustBuffer, role: RustBuffer) -> RustBuffer {
     let (id, kind, principal, role) = (arg_str(notebook_id), arg::<GrantPrincipalKind>(principal_kind), arg_str(principal_id), arg::<GrantRole>(role));
     with_me(core, |s, me| {
-        let i = s.notebook_for_owner(&id, me)?;
-        s.check_principal(&s.sharing.notebooks[i].workspace_id.clone(), kind, &principal)?;
-        let grants = &mut s.sharing.notebooks[i].grants;
-        match grants.iter_mut().find(|g| g.kind == kind && g.principal_id == principal) {
+        let ws = s.notebook_for_owner(&id, me)?.workspace_id.clone();
+        s.check_principal(&ws, kind, &principal)?;
+        let out = s.change_grants(&id, me, |grants| match grants.iter_mut().find(|g| g.kind == kind && g.principal_id == principal) {
             Some(g) => g.role = role,
             None => grants.push(Grant { kind, principal_id: principal, role }),
-        }
-        Ok(ret(&s.grants_out(i)))
+        })?;
+        Ok(ret(&out))
     })
 });
 
 export!(fn uniffi_nv_core_fn_method_core_remove_notebook_grant(core: &Core, notebook_id: RustBuffer, principal_kind: RustBuffer, principal_id: RustBuffer) -> RustBuffer {
     let (id, kind, principal) = (arg_str(notebook_id), arg::<GrantPrincipalKind>(principal_kind), arg_str(principal_id));
-    with_me(core, |s, me| {
-        let i = s.notebook_for_owner(&id, me)?;
-        s.sharing.notebooks[i].grants.retain(|g| !(g.kind == kind && g.principal_id == principal));
-        Ok(ret(&s.grants_out(i)))
-    })
+    with_me(core, |s, me| Ok(ret(&s.change_grants(&id, me, |grants| grants.retain(|g| !(g.kind == kind && g.principal_id == principal)))?)))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_share_candidates(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
     with_me(core, |s, me| {
-        s.require_member(&ws, me)?;
-        let c = ShareCandidates { workspace_id: ws.clone(), workspace_name: s.workspace_name(&ws), people: s.members_of(&ws), teams: teams_of(s, &ws) };
+        s.notes.member(&ws, me)?;
+        let c = ShareCandidates { workspace_id: ws.clone(), workspace_name: s.notes.workspace_name(&ws), people: s.members_of(&ws), teams: teams_of(s, &ws) };
         Ok(ret(&c))
     })
 });

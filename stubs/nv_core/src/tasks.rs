@@ -1,5 +1,6 @@
 // Tasks: tasks with their repeats and audiences, reminders, saved task views, tags and teams, and
-// the page task hooks (`page_tasks`). Workspace membership comes from the people module.
+// the page task hooks (`page_tasks`). Workspace membership is the workspaces module's; teams are
+// kept beside it (`Service::notes.teams`) because notebook grants reach them too.
 
 use crate::callbacks::{task_callbacks_out, TaskCallbacks};
 use crate::ffi::{arg, arg_bool, arg_opt_str, arg_str, call, obj_in, ret, ret_buf, ret_str, CoreError, RustBuffer, RustCallStatus, Writer};
@@ -128,9 +129,8 @@ pub struct TaskStore {
     pub reminders: Vec<Reminder>,
     pub views: Vec<TaskView>,
     pub tags: Vec<Tag>,
-    pub teams: Vec<Team>,
 }
-persist!(TaskStore { tasks, reminders, views, tags, teams });
+persist!(TaskStore { tasks, reminders, views, tags });
 
 /// NewTaskInput (wire order)
 #[derive(Default)]
@@ -223,7 +223,7 @@ fn instant(s: &str) -> Result<String, CoreError> {
 
 impl Service {
     pub fn team(&self, id: &str) -> Option<&Team> {
-        self.tasks.teams.iter().find(|t| t.team.id == id)
+        self.notes.teams.iter().find(|t| t.team.id == id)
     }
 
     fn task_index(&self, id: &str) -> Result<usize, CoreError> {
@@ -235,7 +235,7 @@ impl Service {
         let involved = t.created_by == me || t.assignee_id.as_deref() == Some(me);
         let in_team = t.team_id.as_deref().and_then(|id| self.team(id)).is_some_and(|tm| tm.team.member_ids.iter().any(|m| m == me));
         !t.deleted
-            && self.is_member(&t.workspace_id, me)
+            && self.notes.role(&t.workspace_id, me).is_some()
             && match t.audience {
                 TaskAudience::Workspace => true,
                 TaskAudience::Team => involved || in_team,
@@ -249,14 +249,14 @@ impl Service {
         if !self.task_visible(&self.tasks.tasks[i], me) {
             return Err(CoreError::not_found("Task"));
         }
-        match self.role_of(&self.tasks.tasks[i].workspace_id, me) {
+        match self.notes.role(&self.tasks.tasks[i].workspace_id, me).as_deref() {
             Some("viewer") => Err(CoreError::forbidden("Viewers can't change tasks")),
             _ => Ok(i),
         }
     }
 
     fn check_refs(&self, ws: &str, assignee: Option<&str>, team: Option<&str>, tags: Option<&[String]>) -> Result<(), CoreError> {
-        if assignee.is_some_and(|a| !self.is_member(ws, a)) {
+        if assignee.is_some_and(|a| self.notes.role(ws, a).is_none()) {
             return Err(CoreError::invalid("The assignee is not a member of this workspace"));
         }
         if team.is_some_and(|t| self.team(t).is_none_or(|t| t.workspace_id != ws)) {
@@ -269,7 +269,7 @@ impl Service {
     }
 
     fn create_task(&mut self, me: &str, ws: &str, input: NewTaskInput, audience: TaskAudience) -> Result<Task, CoreError> {
-        let role = self.require_member(ws, me)?;
+        let role = self.notes.member(ws, me)?;
         if role == "viewer" {
             return Err(CoreError::forbidden("Viewers can't add tasks"));
         }
@@ -408,13 +408,6 @@ impl Service {
         Ok(())
     }
 
-    /// Drops an account removed from `ws` from that workspace's teams.
-    pub fn forget_member(&mut self, ws: &str, account: &str) {
-        for t in self.tasks.teams.iter_mut().filter(|t| t.workspace_id == ws) {
-            t.team.member_ids.retain(|m| m != account);
-        }
-    }
-
     fn next_fire(&self, r: &Reminder) -> Option<String> {
         let t = self.tasks.tasks.iter().find(|t| t.id == r.task_id).filter(|t| !t.done && !t.deleted)?;
         let at = match (&r.snoozed_until, &r.spec) {
@@ -455,8 +448,15 @@ impl Service {
         w.bool(false).put(&None::<String>).bool(!t.description.is_empty());
     }
 
+    /// A task as the wire's TaskDetail.
+    pub fn task_detail(&self, t: &Task) -> Vec<u8> {
+        let mut w = Writer::new();
+        self.put_detail(&mut w, t);
+        w.0
+    }
+
     /// The tasks of `ws` that `me` sees: open ones first, by due date, then priority.
-    fn visible_tasks(&self, ws: &str, me: &str) -> Vec<&Task> {
+    pub fn visible_tasks(&self, ws: &str, me: &str) -> Vec<&Task> {
         let mut v: Vec<&Task> = self.tasks.tasks.iter().filter(|t| t.workspace_id == ws && self.task_visible(t, me)).collect();
         v.sort_by_key(|t| (t.done, t.due_date.is_none(), t.due_date.clone(), t.priority, t.created_at.clone()));
         v
@@ -482,11 +482,8 @@ impl Service {
 // ---- tasks ----
 
 fn with_me<R>(core: &Core, f: impl FnOnce(&mut Service, &str) -> Result<R, CoreError>) -> Result<R, CoreError> {
-    let me = core.me()?;
-    core.with_service(|s| {
-        s.home_workspace(&me);
-        f(s, &me)
-    })
+    let me = core.user()?;
+    core.with_service(|s| f(s, &me))
 }
 
 fn create(core: &Core, ws: RustBuffer, input: RustBuffer, audience: TaskAudience) -> Result<RustBuffer, CoreError> {
@@ -500,18 +497,18 @@ fn create(core: &Core, ws: RustBuffer, input: RustBuffer, audience: TaskAudience
 
 export!(fn uniffi_nv_core_fn_method_core_tasks(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    with_me(core, |s, me| s.require_member(&ws, me).map(|_| ret_buf(s.tasks_buf(&ws, me, false))))
+    with_me(core, |s, me| s.notes.member(&ws, me).map(|_| ret_buf(s.tasks_buf(&ws, me, false))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_task_details(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    with_me(core, |s, me| s.require_member(&ws, me).map(|_| ret_buf(s.tasks_buf(&ws, me, true))))
+    with_me(core, |s, me| s.notes.member(&ws, me).map(|_| ret_buf(s.tasks_buf(&ws, me, true))))
 });
 
 // Cached reads answer None instead of failing (signed out, or not a member).
 export!(fn uniffi_nv_core_fn_method_core_cached_tasks(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    let list = with_me(core, |s, me| s.require_member(&ws, me).map(|_| s.tasks_buf(&ws, me, false).0)).ok();
+    let list = with_me(core, |s, me| s.notes.member(&ws, me).map(|_| s.tasks_buf(&ws, me, false).0)).ok();
     let mut w = Writer::new();
     match list {
         Some(l) => w.u8(1).0.extend(l),
@@ -700,7 +697,7 @@ export!(fn uniffi_nv_core_fn_method_core_snooze_reminder(core: &Core, snooze_tok
 fn view_for_owner(s: &mut Service, id: &str, me: &str) -> Result<usize, CoreError> {
     let i = s.tasks.views.iter().position(|v| v.id == id).ok_or_else(|| CoreError::not_found("Task view"))?;
     let v = &s.tasks.views[i];
-    match (v.owner_id == me, v.shared && s.is_member(&v.workspace_id, me)) {
+    match (v.owner_id == me, v.shared && s.notes.role(&v.workspace_id, me).is_some()) {
         (true, _) => Ok(i),
         (false, true) => Err(CoreError::forbidden("Only the view's owner can change it")),
         _ => Err(CoreError::not_found("Task view")),
@@ -718,7 +715,7 @@ fn check_query(q: &str) -> Result<(), CoreError> {
 export!(fn uniffi_nv_core_fn_method_core_task_views(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
     with_me(core, |s, me| {
-        s.require_member(&ws, me)?;
+        s.notes.member(&ws, me)?;
         let mut v: Vec<TaskView> = (s.tasks.views.iter().filter(|v| v.workspace_id == ws && (v.shared || v.owner_id == me))).cloned().collect();
         v.sort_by(|a, b| a.position.total_cmp(&b.position));
         Ok(ret(&v))
@@ -729,7 +726,7 @@ export!(fn uniffi_nv_core_fn_method_core_create_task_view(core: &Core, workspace
     let (ws, name, query) = (arg_str(workspace_id), name_arg(&arg_str(name), "A view")?, arg_str(query_json));
     check_query(&query)?;
     with_me(core, |s, me| {
-        s.require_member(&ws, me)?;
+        s.notes.member(&ws, me)?;
         let position = s.tasks.views.iter().filter(|v| v.workspace_id == ws).map(|v| v.position).fold(0.0, f64::max) + 1.0;
         let v = TaskView { id: s.new_id("tv"), workspace_id: ws, owner_id: me.into(), shared: arg_bool(shared), name, query_json: query, position, created_at: now() };
         s.tasks.views.push(v.clone());
@@ -783,7 +780,7 @@ persist!(TaskTag { id, name, color });
 /// The tag at `id`, for a member who may change tags.
 fn tag_for_edit(s: &mut Service, id: &str, me: &str) -> Result<usize, CoreError> {
     let i = s.tasks.tags.iter().position(|t| t.id == id).ok_or_else(|| CoreError::not_found("Tag"))?;
-    match s.require_member(&s.tasks.tags[i].workspace_id.clone(), me)?.as_str() {
+    match s.notes.member(&s.tasks.tags[i].workspace_id.clone(), me)?.as_str() {
         "viewer" => Err(CoreError::forbidden("Viewers can't change tags")),
         _ => Ok(i),
     }
@@ -802,14 +799,14 @@ fn tag_out(t: &Tag) -> RustBuffer {
 
 export!(fn uniffi_nv_core_fn_method_core_tags(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    with_me(core, |s, me| s.require_member(&ws, me).map(|_| ret(&tags_of(s, &ws))))
+    with_me(core, |s, me| s.notes.member(&ws, me).map(|_| ret(&tags_of(s, &ws))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_create_tag(core: &Core, workspace_id: RustBuffer, name: RustBuffer, color: RustBuffer) -> RustBuffer {
     let (ws, name) = (arg_str(workspace_id), name_arg(&arg_str(name), "A tag")?.trim_start_matches('#').to_string());
     let color = arg_opt_str(color).map(|c| check_color(&c)).transpose()?;
     with_me(core, |s, me| {
-        if s.require_member(&ws, me)? == "viewer" {
+        if s.notes.member(&ws, me)? == "viewer" {
             return Err(CoreError::forbidden("Viewers can't add tags"));
         }
         tag_name_free(s, &ws, &name, "")?;
@@ -852,20 +849,20 @@ export!(fn uniffi_nv_core_fn_method_core_delete_tag(core: &Core, tag_id: RustBuf
 // ---- teams ----
 
 pub fn teams_of(s: &Service, ws: &str) -> Vec<TaskTeam> {
-    let mut v: Vec<TaskTeam> = s.tasks.teams.iter().filter(|t| t.workspace_id == ws).map(|t| t.team.clone()).collect();
+    let mut v: Vec<TaskTeam> = s.notes.teams.iter().filter(|t| t.workspace_id == ws).map(|t| t.team.clone()).collect();
     v.sort_by_key(|t| t.name.to_lowercase());
     v
 }
 
 /// The team at `id` for a manager of its workspace.
 fn team_for_edit(s: &mut Service, id: &str, me: &str) -> Result<usize, CoreError> {
-    let i = s.tasks.teams.iter().position(|t| t.team.id == id).ok_or_else(|| CoreError::not_found("Team"))?;
-    s.require_manager(&s.tasks.teams[i].workspace_id.clone(), me)?;
+    let i = s.notes.teams.iter().position(|t| t.team.id == id).ok_or_else(|| CoreError::not_found("Team"))?;
+    s.notes.admin(&s.notes.teams[i].workspace_id.clone(), me)?;
     Ok(i)
 }
 
 fn check_members(s: &Service, ws: &str, ids: &[String]) -> Result<Vec<String>, CoreError> {
-    if let Some(bad) = ids.iter().find(|id| !s.is_member(ws, id)) {
+    if let Some(bad) = ids.iter().find(|id| s.notes.role(ws, id).is_none()) {
         return Err(CoreError::invalid(&format!("{bad} is not a member of this workspace")));
     }
     let mut v = ids.to_vec();
@@ -875,7 +872,7 @@ fn check_members(s: &Service, ws: &str, ids: &[String]) -> Result<Vec<String>, C
 }
 
 fn team_name_free(s: &Service, ws: &str, parent: &Option<String>, name: &str, except: &str) -> Result<(), CoreError> {
-    let taken = (s.tasks.teams.iter().filter(|t| t.workspace_id == ws && &t.team.parent_id == parent && t.team.id != except))
+    let taken = (s.notes.teams.iter().filter(|t| t.workspace_id == ws && &t.team.parent_id == parent && t.team.id != except))
         .any(|t| t.team.name.eq_ignore_ascii_case(name));
     match taken {
         true => Err(CoreError::server(409, &format!("A team named \"{name}\" exists here"), "conflict")),
@@ -885,7 +882,7 @@ fn team_name_free(s: &Service, ws: &str, parent: &Option<String>, name: &str, ex
 
 export!(fn uniffi_nv_core_fn_method_core_teams(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let ws = arg_str(workspace_id);
-    with_me(core, |s, me| s.require_member(&ws, me).map(|_| ret(&teams_of(s, &ws))))
+    with_me(core, |s, me| s.notes.member(&ws, me).map(|_| ret(&teams_of(s, &ws))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_create_team(core: &Core, workspace_id: RustBuffer, name: RustBuffer, color: RustBuffer, parent_id: RustBuffer, member_ids: RustBuffer) -> RustBuffer {
@@ -893,7 +890,7 @@ export!(fn uniffi_nv_core_fn_method_core_create_team(core: &Core, workspace_id: 
     let color = arg_opt_str(color).map(|c| check_color(&c)).transpose()?;
     let (parent, members) = (arg_opt_str(parent_id).filter(|p| !p.is_empty()), arg::<Vec<String>>(member_ids));
     with_me(core, |s, me| {
-        s.require_manager(&ws, me)?;
+        s.notes.admin(&ws, me)?;
         if let Some(p) = &parent {
             let pt = s.team(p).filter(|t| t.workspace_id == ws).ok_or_else(|| CoreError::not_found("Parent team"))?;
             if pt.team.parent_id.is_some() {
@@ -902,10 +899,10 @@ export!(fn uniffi_nv_core_fn_method_core_create_team(core: &Core, workspace_id: 
         }
         team_name_free(s, &ws, &parent, &name, "")?;
         let member_ids = check_members(s, &ws, &members)?;
-        let n = s.tasks.teams.iter().filter(|t| t.workspace_id == ws).count();
+        let n = s.notes.teams.iter().filter(|t| t.workspace_id == ws).count();
         let color = color.unwrap_or_else(|| COLORS[(n + 3) % COLORS.len()].into());
         let team = TaskTeam { id: s.new_id("team"), name, color, parent_id: parent, member_ids };
-        s.tasks.teams.push(Team { workspace_id: ws, team: team.clone() });
+        s.notes.teams.push(Team { workspace_id: ws, team: team.clone() });
         Ok(ret(&team))
     })
 });
@@ -914,10 +911,10 @@ export!(fn uniffi_nv_core_fn_method_core_rename_team(core: &Core, team_id: RustB
     let (id, name) = (arg_str(team_id), name_arg(&arg_str(name), "A team")?);
     with_me(core, |s, me| {
         let i = team_for_edit(s, &id, me)?;
-        let t = &s.tasks.teams[i];
+        let t = &s.notes.teams[i];
         team_name_free(s, &t.workspace_id, &t.team.parent_id, &name, &id)?;
-        s.tasks.teams[i].team.name = name;
-        Ok(ret(&s.tasks.teams[i].team))
+        s.notes.teams[i].team.name = name;
+        Ok(ret(&s.notes.teams[i].team))
     })
 });
 
@@ -925,8 +922,8 @@ export!(fn uniffi_nv_core_fn_method_core_recolor_team(core: &Core, team_id: Rust
     let (id, color) = (arg_str(team_id), check_color(&arg_str(color))?);
     with_me(core, |s, me| {
         let i = team_for_edit(s, &id, me)?;
-        s.tasks.teams[i].team.color = color;
-        Ok(ret(&s.tasks.teams[i].team))
+        s.notes.teams[i].team.color = color;
+        Ok(ret(&s.notes.teams[i].team))
     })
 });
 
@@ -934,8 +931,8 @@ export!(fn uniffi_nv_core_fn_method_core_set_team_members(core: &Core, team_id: 
     let (id, users) = (arg_str(team_id), arg::<Vec<String>>(user_ids));
     with_me(core, |s, me| {
         let i = team_for_edit(s, &id, me)?;
-        s.tasks.teams[i].team.member_ids = check_members(s, &s.tasks.teams[i].workspace_id, &users)?;
-        Ok(ret(&s.tasks.teams[i].team))
+        s.notes.teams[i].team.member_ids = check_members(s, &s.notes.teams[i].workspace_id, &users)?;
+        Ok(ret(&s.notes.teams[i].team))
     })
 });
 
@@ -944,10 +941,10 @@ export!(fn uniffi_nv_core_fn_method_core_delete_team(core: &Core, team_id: RustB
     let id = arg_str(team_id);
     with_me(core, |s, me| {
         team_for_edit(s, &id, me)?;
-        let gone: Vec<String> = (s.tasks.teams.iter().filter(|t| t.team.id == id || t.team.parent_id.as_deref() == Some(&id)))
+        let gone: Vec<String> = (s.notes.teams.iter().filter(|t| t.team.id == id || t.team.parent_id.as_deref() == Some(&id)))
             .map(|t| t.team.id.clone())
             .collect();
-        s.tasks.teams.retain(|t| !gone.contains(&t.team.id));
+        s.notes.teams.retain(|t| !gone.contains(&t.team.id));
         for t in s.tasks.tasks.iter_mut().filter(|t| t.team_id.as_ref().is_some_and(|x| gone.contains(x))) {
             t.team_id = None;
             if t.audience == TaskAudience::Team {

@@ -8,6 +8,16 @@ use crate::workspace::{days_left, is_admin, ms_of, Notes};
 
 persist_enum!(pub enum TrashKind { Page, Section, Notebook });
 persist_enum!(pub enum GrantRole { View, Edit, Manage });
+persist_enum!(pub enum GrantPrincipalKind { User, Team, Workspace });
+
+/// Access to a notebook given to a person, a team or a whole workspace.
+#[derive(Default, Clone)]
+pub struct Grant {
+    pub kind: GrantPrincipalKind,
+    pub principal_id: String,
+    pub role: GrantRole,
+}
+persist!(Grant { kind, principal_id, role });
 
 /// When and by whom a node went to the trash (its contents go with it, unmarked).
 #[derive(Default, Clone)]
@@ -23,13 +33,14 @@ pub struct Notebook {
     pub workspace_id: String,
     pub name: String,
     pub color: String,
-    /// "private" (its creator only) or "shared" / "public" (every member)
+    /// "private" (its creator and its grants) or "shared" / "public" (every member)
     pub visibility: String,
     pub created_by: String,
     pub position: f64,
     pub trashed: Option<Trash>,
+    pub grants: Vec<Grant>,
 }
-persist!(Notebook { id, workspace_id, name, color, visibility, created_by, position, trashed });
+persist!(Notebook { id, workspace_id, name, color, visibility, created_by, position, trashed, grants });
 
 #[derive(Default, Clone)]
 pub struct Section {
@@ -264,8 +275,19 @@ impl Notes {
         self.pages.iter_mut().find(|n| n.id == id).unwrap()
     }
 
+    /// A private notebook is hidden from members without a grant (its creator always sees it).
     pub fn visible(&self, nb: &Notebook, user: &str) -> bool {
-        nb.visibility != "private" || nb.created_by == user
+        nb.visibility != "private" || nb.created_by == user || self.grant_of(nb, user).is_some()
+    }
+
+    /// The highest role the notebook's grants give `user`.
+    pub fn grant_of(&self, nb: &Notebook, user: &str) -> Option<GrantRole> {
+        let reaches = |g: &&Grant| match g.kind {
+            GrantPrincipalKind::User => g.principal_id == user,
+            GrantPrincipalKind::Team => self.teams.iter().any(|t| t.team.id == g.principal_id && t.team.member_ids.iter().any(|m| m == user)),
+            GrantPrincipalKind::Workspace => g.principal_id == nb.workspace_id && self.role(&nb.workspace_id, user).is_some(),
+        };
+        nb.grants.iter().filter(reaches).map(|g| g.role).max()
     }
 
     /// Whether a section and everything above it is out of the trash.
@@ -521,9 +543,9 @@ impl Notes {
             my_role: match () {
                 _ if n.created_by == user || is_admin(&role) => GrantRole::Manage,
                 _ if role == "viewer" => GrantRole::View,
-                _ => GrantRole::Edit,
+                _ => self.grant_of(n, user).filter(|_| n.visibility == "private").unwrap_or(GrantRole::Edit),
             },
-            only_me: n.visibility == "private",
+            only_me: n.visibility == "private" && n.grants.is_empty(),
         });
         let others = (self.notebooks.iter())
             .filter(|n| is_admin(&role) && n.workspace_id == ws && n.trashed.is_none() && !self.visible(n, user))

@@ -36,7 +36,8 @@ pub struct ActivityEntry {
 }
 persist!(ActivityEntry { id, workspace_id, actor_id, verb, target_type, target_id, summary, created_at });
 
-/// Workspaces, the notebook tree and the activity log: what `Service::notes` keeps.
+/// Workspaces with their members and teams, the notebook tree and the activity log: what
+/// `Service::notes` keeps.
 #[derive(Default, Clone)]
 pub struct Notes {
     pub workspaces: Vec<Workspace>,
@@ -50,8 +51,10 @@ pub struct Notes {
     pub homed: Vec<String>,
     /// The account last signed in on this store: whose cached data a core shows before a session.
     pub last_user: String,
+    /// Teams of workspace members (tasks.rs manages them; notebook grants reach them).
+    pub teams: Vec<crate::tasks::Team>,
 }
-persist!(Notes { workspaces, notebooks, sections, pages, activity, defaults, homed, last_user });
+persist!(Notes { workspaces, notebooks, sections, pages, activity, defaults, homed, last_user, teams });
 
 /// Workspace = { id, name, role, created_at }
 #[derive(Default)]
@@ -102,6 +105,20 @@ impl Notes {
     /// The workspaces `user` belongs to, in creation order.
     pub fn mine<'a>(&'a self, user: &'a str) -> impl Iterator<Item = &'a Workspace> + 'a {
         self.workspaces.iter().filter(move |w| w.members.iter().any(|m| m.user == user))
+    }
+
+    pub fn workspace_name(&self, ws: &str) -> String {
+        self.workspace(ws).map(|w| w.name.clone()).unwrap_or_default()
+    }
+
+    /// Takes `user` out of workspace `ws` and its teams.
+    pub fn remove_member(&mut self, ws: &str, user: &str) {
+        if let Some(w) = self.workspaces.iter_mut().find(|w| w.id == ws) {
+            w.members.retain(|m| m.user != user);
+        }
+        for t in self.teams.iter_mut().filter(|t| t.workspace_id == ws) {
+            t.team.member_ids.retain(|m| m != user);
+        }
     }
 
     pub fn out(&self, w: &Workspace, user: &str) -> WorkspaceOut {
@@ -255,8 +272,8 @@ export!(fn uniffi_nv_core_fn_method_core_leave_workspace(core: &Core, workspace_
         if s.notes.member(&ws, &me)? == "owner" {
             return Err(CoreError::forbidden("The owner can't leave a workspace; delete it instead"));
         }
-        let w = s.notes.workspaces.iter_mut().find(|w| w.id == ws).unwrap();
-        w.members.retain(|m| m.user != me);
+        s.notes.remove_member(&ws, &me);
+        let w = s.notes.workspace(&ws).unwrap();
         let admins: Vec<String> = w.members.iter().filter(|m| is_admin(&m.role)).map(|m| m.user.clone()).collect();
         let (wname, who) = (w.name.clone(), s.account(&me).map(|a| a.user.name.clone()).unwrap_or_default());
         for a in admins {

@@ -9,13 +9,19 @@ public class TaskPeopleTests
     static readonly string Today = DateTime.UtcNow.ToString("yyyy-MM-dd");
     static string Day(int days) => DateTime.UtcNow.AddDays(days).ToString("yyyy-MM-dd");
 
-    /// <summary>A signed-up account and the workspace it owns (the stand-in's home workspace id
-    /// until the workspace list lands).</summary>
+    /// <summary>A signed-up account and the workspace it owns.</summary>
     static (Core Core, string Ws, string Id) Owner(string store, string name = "Ada")
     {
         var core = Core.WithStore("http://localhost:1", store);
         var id = core.Register(name, $"{name.ToLowerInvariant()}@example.com", "pw").User.Id;
-        return (core, "ws_" + id[4..], id);
+        return (core, core.Workspaces().Single().Id, id);
+    }
+
+    /// <summary>A notebook with one section and page, as the tree's Queue calls make them.</summary>
+    static (string Nb, string Page) Notebook(Core core, string ws, string visibility)
+    {
+        var nb = core.QueueCreateNotebook(ws, "Plans", "", visibility);
+        return (nb, core.QueueCreatePage(core.QueueCreateSection(nb, null, "Q3", ""), "Plan"));
     }
 
     /// <summary>Invites a second account into the owner's workspace; it accepts on its own core.</summary>
@@ -136,23 +142,31 @@ public class TaskPeopleTests
         var store = AccountTests.NewStore();
         var (owner, ws, _) = Owner(store);
         var (bo, boId) = Join(store, owner, ws);
-        var result = owner.SharePageWithMember("page_plan", boId, true);
+        var (_, page) = Notebook(owner, ws, "private");
+        var result = owner.SharePageWithMember(page, boId, true);
         Assert.True(Assert.Single(result.Shares.Shares).Member);
 
         var shared = Assert.Single(bo.SharedPages());
-        Assert.Equal(("page_plan", ws, true, "Ada"), (shared.Id, shared.WorkspaceId, shared.CanEdit, shared.SharedByName));
-        Assert.Equal(404, Refused(() => owner.SharePageWithMember("page_plan", "usr_nobody", false)).status);
+        Assert.Equal((page, ws, true, "Ada"), (shared.Id, shared.WorkspaceId, shared.CanEdit, shared.SharedByName));
+        Assert.Equal(404, Refused(() => owner.SharePageWithMember(page, "usr_nobody", false)).status);
+        Assert.Equal(404, Refused(() => owner.SharePageWithMember("pg_unknown", boId, false)).status);
     }
 
     [Fact]
-    public void NotebookGrantsAreTheOwnersToChange()
+    public void APrivateNotebookIsHiddenFromMembersWithoutAGrant()
     {
         var store = AccountTests.NewStore();
         var (owner, ws, _) = Owner(store);
         var (bo, boId) = Join(store, owner, ws);
-        var grants = owner.AddNotebookGrant("nb_1", GrantPrincipalKind.User, boId, GrantRole.View);
+        var (nb, _) = Notebook(owner, ws, "private");
+        Assert.DoesNotContain(bo.Tree(ws).Notebooks, n => n.Id == nb);
+        Assert.Equal(404, Refused(() => bo.NotebookShares(nb)).status);
+
+        var grants = owner.AddNotebookGrant(nb, GrantPrincipalKind.User, boId, GrantRole.View);
         Assert.Equal(("Bo", GrantRole.View), (Assert.Single(grants.Grants).Name, grants.Grants[0].Role));
-        Assert.Equal(new[] { boId }, owner.NotebookShares("nb_1").UserIds);
-        Assert.Equal(403, Refused(() => bo.NotebookGrants("nb_1")).status);
+        Assert.Equal(new[] { boId }, owner.NotebookShares(nb).UserIds);
+        Assert.Contains(bo.Tree(ws).Notebooks, n => n.Id == nb);
+        Assert.Equal(403, Refused(() => bo.NotebookGrants(nb)).status);
+        Assert.Equal(404, Refused(() => owner.NotebookGrants("nb_unknown")).status);
     }
 }
