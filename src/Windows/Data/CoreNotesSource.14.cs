@@ -1,9 +1,7 @@
 using System.Text.Json;
 using Microsoft.UI.Dispatching;
 using Jalrivio.Native;
-using Jalrivio.Windows.Native;
 using Jalrivio.Windows.Text;
-using Jalrivio.Windows.Voice;
 
 namespace Jalrivio.Windows.Data;
 

@@ -1,5 +1,6 @@
 using Jalrivio.Native;
 using Jalrivio.Windows.Text;
+using Task = System.Threading.Tasks.Task;
 
 namespace Jalrivio.Windows.Data;
 

@@ -2,6 +2,7 @@ using System.Reflection;
 using Microsoft.Windows.AppLifecycle;
 using Jalrivio.Native;
 using Jalrivio.Windows.Text;
+using Task = System.Threading.Tasks.Task;
 using WindowsPushNotificationManager = Microsoft.Windows.PushNotifications.PushNotificationManager;
 
 namespace Jalrivio.Windows.Data;

@@ -1,9 +1,6 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text.Json;
-using Jalrivio.Windows.Pages;
-using NLib;
-using NLib.Services;
 
 namespace Jalrivio.Windows.Data;
 

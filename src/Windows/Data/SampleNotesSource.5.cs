@@ -1,4 +1,3 @@
-using Jalrivio.Windows.Services.Notifications;
 using Jalrivio.Windows.Text;
 using Jalrivio.Native;
 

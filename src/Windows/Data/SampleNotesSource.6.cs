@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Jalrivio.Windows.Models;
 using Jalrivio.Windows.Text;
 
 namespace Jalrivio.Windows.Data;

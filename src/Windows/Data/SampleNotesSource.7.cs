@@ -307,13 +307,4 @@ public sealed partial class SampleNotesSource : INotesSource
 
     /// <summary>One recycle-bin row. The payload is the thing that was removed,
     /// kept with the notebook and parent it came from.</summary>
-    private sealed record TrashRec(TrashItem Item, object Payload, string NotebookId, string? ParentId);
-
-    private sealed partial record Extra(
-        string? TeamId = null,
-        string[]? Tags = null,
-        string? Time = null,
-        Jalrivio.Native.TaskRecurrence? Rule = null,
-        List<ReminderInfo>? Reminders = null,
-        List<SubtaskInfo>? Subs = null);
-}
+    private sealed record TrashRec(TrashItem Item, object Payload, string NotebookId, string? ParentId);}

@@ -3,17 +3,6 @@ using System.Linq;
 
 namespace Jalrivio.Windows.Text;
 
-public sealed record PSpan(
-    string Text,
-    bool Bold = false,
-    bool Italic = false,
-    bool Underline = false,
-    bool Strike = false,
-    bool Code = false,
-    string? Color = null);
-
-public enum PKind { Body, Quote, H1, H2, H3, H4 }
-
 public abstract record PBlock
 {
     public int Indent { get; init; }

@@ -21,13 +21,8 @@ namespace Jalrivio.Windows.Text
 	public sealed record PrintPageDoc(string PageId, string Title, string Icon, string Sub, IReadOnlyList<PBox> Boxes,
 		bool Selection = false, IReadOnlyList<PInk>? Ink = null) : PrintDoc;
 
-	/// <summary>
-	/// Kinds of contents entries; ContentsNode does not enforce any nesting order among page,
-	/// section, box and item.
-	/// </summary>
-	public enum ContentsKind { Page, Section, Box, Item }
-
-	/// <summary>An entry in the printed table of contents.</summary>
+	/// <summary>An entry in the printed table of contents (notebook, section or page; ContentsNode
+	/// does not enforce any nesting order among them).</summary>
 	public sealed record ContentsNode(ContentsKind Kind, string Id, string Title, string Icon, IReadOnlyList<ContentsNode> Children);
 
 	/// <summary>The printed contents page: a tree of contents entries.</summary>
