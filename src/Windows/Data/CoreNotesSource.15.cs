@@ -126,7 +126,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     // Point the view at another workspace at once, then load its tree: a
     // cached tree shows straight away, otherwise the core fetches it.
-    public async void SwitchWorkspace(string id)
+    public async void SelectWorkspace(string id)
     {
         if (_disposed) return;
         // This must be computed before _wsId is overwritten.

@@ -38,7 +38,7 @@ internal sealed partial class CoreNotesSource : INotesSource
         return string.IsNullOrEmpty(title) ? "Untitled" : title;
     }
 
-    public IReadOnlyList<(PageSummary page, string notebook, string crumb)> RecentPages(int count)
+    public IReadOnlyList<(PageSummary Page, string NotebookName, string SectionName)> RecentPages(int count)
     {
         if (_tree is null) return Array.Empty<(PageSummary, string, string)>();
         var sections = _tree.Sections.ToDictionary(s => s.Id);
@@ -354,7 +354,7 @@ internal sealed partial class CoreNotesSource : INotesSource
     }
 
     /// <summary>Members plus, when there is no member list, the signed-in user.</summary>
-    public IReadOnlyList<(string id, string name, string email, string? color)> People(string query)
+    public IReadOnlyList<(string Id, string Name, string Email, string? Color)> People(string query)
     {
         // At most eight members are listed, with the email standing in for an empty name.
         var list = _members

@@ -262,13 +262,39 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         }
         return r;
     }
+    /// <summary>The workspace's shareable people and team shapes.</summary>
     public global::System.Threading.Tasks.Task<PageToolResult<ShareCandidatesInfo>> LoadShareCandidates(string workspaceId)
-        => GrantTool(async () => { ShareCandidates c = await _session.CallAsync(x => x.ShareCandidates(workspaceId)); return new ShareCandidatesInfo([.. c.Teams.Select(t => new TeamInfo(t.Id, t.Name, TaskLogic.TeamLabel(t.Name, t.ParentId is { } p ? c.Teams.FirstOrDefault(x => x.Id == p)?.Name : null), t.Color, t.ParentId, t.Count))],
-            [.. c.Workspaces.Select(w => new WorkspaceShareInfo(w.Id, w.Name, w.MemberCount))]); });
+        => GrantTool(async () =>
+        {
+            var w = await _session.CallAsync(c => c.ShareCandidates(workspaceId));
+            return new ShareCandidatesInfo(
+                w.WorkspaceId,
+                w.WorkspaceName,
+                w.People.Select(m => new MemberInfo(m.Id, m.Name, m.Email, m.Color, m.Role)).ToList(),
+                w.Teams.Select(t => new TeamDetail(t.Id, t.Name, t.Color, t.ParentId, t.MemberIds)).ToList());
+        });
+    /// <summary>Every notebook in a workspace with its grants, creator-named.</summary>
     public global::System.Threading.Tasks.Task<PageToolResult<IReadOnlyList<AdminNotebookInfo>>> LoadAdminNotebooks(string workspaceId)
-        => GrantTool<IReadOnlyList<AdminNotebookInfo>>(async () => [.. (await _session.CallAsync(c => c.NotebooksOfWorkspaceForAdmin(workspaceId))).Select(g => new AdminNotebookInfo(g.NotebookId, g.WorkspaceId,
-            Map(new NotebookGrants(g.NotebookId, g.WorkspaceId, g.CreatedBy,
-                g.Grants.Select(x => new NotebookGrant(x.NotebookId, x.PrincipalKind, x.PrincipalId, x.Role, x.Name, x.CreatedAt)).ToArray()))))]);
+        => GrantTool<IReadOnlyList<AdminNotebookInfo>>(async () =>
+        {
+            (AdminNotebook[] nbs, WorkspacePeople? people) = await _session.CallAsync(c =>
+                (c.AdminNotebooks(workspaceId), CoreNotesSource.Try(() => c.WorkspacePeople(workspaceId))));
+            // Resolves a member id to a display name, using the email when the name is empty. Yields
+            // null when the people list is null or no member has that id.
+            string? Name(string id) => people?.Members.FirstOrDefault(m => m.Id == id) is { } m ? (m.Name.Length > 0 ? m.Name : m.Email) : null;
+            // A grant's own name wins. Only user grants fall back to the member lookup, and anything
+            // unresolved becomes an empty string rather than null.
+            return nbs.Select(n => new AdminNotebookInfo(
+                n.Id,
+                n.Name,
+                n.Color,
+                n.CreatedBy,
+                Name(n.CreatedBy),
+                n.Mine,
+                n.InTrash,
+                n.Grants.Select(g => new GrantInfo(Kind(g.PrincipalKind), g.PrincipalId, Level(g.Role), g.Name ?? (g.PrincipalKind == GrantPrincipalKind.User ? Name(g.PrincipalId) ?? "" : ""), null)).ToList()))
+             .ToList();
+        });
     public async global::System.Threading.Tasks.Task<string> TakeOverNotebook(string notebookId)
     {
         var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.TakeOverNotebook(notebookId))));

@@ -72,8 +72,8 @@ public interface INotesSource
     void CreateTask(string id, string title, bool done, string pageId);
     void DeleteTask(string id);
 
-    IReadOnlyList<(string Id, string Title, string Section)> SearchPages(string query, int max);
-    IReadOnlyList<(string Id, string Display, string Initial, string Color)> People(string query);
+    IReadOnlyList<(string Id, string Title, string Where)> SearchPages(string query, int max);
+    IReadOnlyList<(string Id, string Name, string Email, string? Color)> People(string query);
 
     TaskCounts GetTaskCounts();
     TodayStats GetTodayStats();
@@ -145,7 +145,7 @@ public interface INotesSource
     /// The default answers null rather than an empty list, so callers need a null check that the
     /// hit tests above don't.
     /// </summary>
-    IReadOnlyList<(string Id, string Positions)>? MoveInkStrokes(
+    IReadOnlyList<(string oldId, string newId)>? MoveInkStrokes(
         string pageId, IReadOnlyList<string> ids, float dx, float dy) => null;
 
     bool DeleteInkStrokes(string pageId, IReadOnlyList<string> ids) => false;
@@ -719,7 +719,7 @@ public interface INotesSource
     Task<string> DeleteTemplate(string templateId)
         => Task.FromResult("Not available.");
     Task<string> SetTemplateScope(
-        string templateId, IReadOnlyList<(string SectionId, bool IsDefault)> sections)
+        string templateId, IReadOnlyList<(string sectionId, bool includeSubsections)> sections)
         => Task.FromResult("Not available.");
     Task<PageToolResult<SectionDefault>> LoadSectionDefault(string sectionId)
         => Task.FromResult(PageToolResult<SectionDefault>.Fail("Not available."));

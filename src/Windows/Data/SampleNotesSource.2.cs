@@ -286,6 +286,8 @@ public sealed partial class SampleNotesSource : INotesSource
         => _made.GetValueOrDefault(taskId);
 
     public string? PageTitleOf(string pageId) => _pages.GetValueOrDefault(pageId)?.Title;
+    /// <summary>The page's emoji, or null for one that has none or an unknown page.</summary>
+    public string? EmojiOfPage(string pageId) => _pages.GetValueOrDefault(pageId)?.Emoji is { Length: > 0 } e ? e : null;
 
     public string UserId => Me;
 
@@ -318,7 +320,7 @@ public sealed partial class SampleNotesSource : INotesSource
               .Take(max).ToList();
 
     // Share-popover people list: recipients by email, the owner offers themselves.
-    public IReadOnlyList<(string Id, string Name, string Email, string Color)> People(string query)
+    public IReadOnlyList<(string Id, string Name, string Email, string? Color)> People(string query)
     {
         var all = new[] { (Me, "Demo User", "demo@example.com", "#6366f1"), ("u2", "Sam Rivera", "sam@example.com", "#14b8a6"), ("u3", "Priya Nair", "priya@example.com", "#ec4899") };
         // Matches on the display name only, not on email. An empty query returns all three people.

@@ -465,8 +465,8 @@ public sealed partial class SampleNotesSource : INotesSource
 
     // A demo notebook tour for the Home screen list (RecentList).
     public System.Collections.Generic.IReadOnlyList<(
-        PageSummary Page, string Notebook, string Stamp)> RecentPages(int count) =>
-        Notebooks.SelectMany(n => n.Sections.SelectMany(s => s.Pages.Select(p => (p, n.Name + " · " + s.Name, "2h ago"))))
+        PageSummary Page, string NotebookName, string SectionName)> RecentPages(int count) =>
+        Notebooks.SelectMany(n => n.Sections.SelectMany(s => s.Pages.Select(p => (p, n.Name, s.Name))))
             .Take(count)
             .ToList();
 
