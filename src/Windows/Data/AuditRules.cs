@@ -30,6 +30,9 @@ public sealed record DeletionPreviewInfo(
 /// deletion wording, and the display-only link check.</summary>
 public static class AuditRules
 {
+	/// <summary>Rows fetched per page of the activity log and the inbox.</summary>
+	public const uint PageSize = 50;
+
 	/// <summary>The save state from the pending write queue: anything
 	/// unsent means saving (online) or changes kept (offline).</summary>
 	public static SaveState SaveOf(bool offline, long unsentUpdates, int unsentPages)

@@ -12,7 +12,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     {
         // The page id is read once so the title, the tasks and the document all come from the same
         // page, even if another page is opened during the render.
-        var pageId = _activePageId;
+        var pageId = _openId;
         var live = LivePageOf(pageId);
         if (live is null) throw new InvalidOperationException("Open the page first, and wait until it has loaded.");
 

@@ -34,7 +34,7 @@ internal sealed partial class CoreNotesSource : INotesSource
             var teamId = t.TeamId;
             if (teamId == null && t.TeamText is { } teamText)
             {
-                var teams = await _session.CallAsync(c => c.WorkspaceTeams(ws));
+                var teams = await _session.CallAsync(c => c.Teams(ws));
                 var hit = NvCore.ResolveTeam(teamText, teams);
                 if (hit != null) teamId = hit; else title += " +" + teamText;   // no such team → keep the words, as typed
             }
@@ -49,11 +49,11 @@ internal sealed partial class CoreNotesSource : INotesSource
             {
                 // Existing tags are fetched once; names are matched case-insensitively and
                 // unmatched ones are created one call at a time.
-                var have = await _session.CallAsync(c => c.WorkspaceTags(ws));
+                var have = await _session.CallAsync(c => c.Tags(ws));
                 var ids = new List<string>();
                 foreach (var name in t.Tags)
                     ids.Add(have.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase))?.Id
-                        ?? (await _session.CallAsync(c => c.NewTaskTag(ws, name))).Id);
+                        ?? (await _session.CallAsync(c => c.CreateTag(ws, name, null))).Id);
                 tagIds = ids.ToArray();
             }
 
@@ -98,7 +98,7 @@ internal sealed partial class CoreNotesSource : INotesSource
             string? icon;
             if (what == "claim")
             {
-                var c = await _session.CallAsync(n => n.ClaimTemplate());
+                var c = await _session.CallAsync(n => n.ClaimPendingTemplate(pageId, false));
                 if (c == null) return;                                                  // the claimed template isn't there
                 (json, kind, title, icon, name) = (c.ContentJson, c.Kind, FillWords(c.Title, now), c.Icon, c.Title);
             }
@@ -146,7 +146,7 @@ internal sealed partial class CoreNotesSource : INotesSource
             }
             else
             {
-                var c = await _session.CallAsync(n => n.LoadTemplate(t.Id));
+                var c = await _session.CallAsync(n => n.UseTemplate(t.Id, pageId));
                 (json, kind, title, icon, tasks) = (c.ContentJson, c.Kind, FillWords(c.Title, now), c.Icon, c.TaskIds);
                 icon = c.Icon ?? t.Icon;                                                // a custom template without one keeps its card's
             }

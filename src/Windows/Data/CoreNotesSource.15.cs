@@ -24,13 +24,13 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             byte[] bytes;
             if (live != null)
             {
-                bytes = await Task.Run(() => live.GetPageBytes());
+                bytes = await Task.Run(() => live.Document());
             }
             else
             {
-                bytes = await _session.CallAsync(c => c.GetPageBytes(pageId));
+                bytes = await _session.CallAsync(c => c.PageDocument(pageId));
             }
-            var p = await Task.Run(() => Native.PageBox.Parse(bytes));
+            var p = await Task.Run(() => NvCore.ReadPage(bytes));
             // Title and icon come from the page tree first; the shared list is consulted only for
             // a page missing from the tree.
             var meta = _tree?.Pages.FirstOrDefault(x => x.Id == pageId);
@@ -47,7 +47,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
                     CultureInfo.InvariantCulture,
                     DateTimeStyles.RoundtripKind, out var u) ? u.ToLocalTime() : null;
             var sub = PrintFormat.Sub(meta is null ? "" : SectionPathOf(meta.SectionId), updated);
-            var content = new PrintContent(PrintTask, ResolveMention);
+            var content = new PrintContent(PrintTask, PageTitleOf);
             var boxes = new List<PBox>();
             // Content with no box id is the page body. It prints as the "default" box at x 0, y
             // -1, width 1, wide, with height 0.
@@ -117,7 +117,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             // Embed the page's own icon so the picker can show it.
             var json = live.CanvasTemplateJson();
             var icon = _tree?.Pages.FirstOrDefault(p => p.Id == pageId)?.Icon;
-            await _session.CallAsync(c => c.SaveTemplateNvt(name, json, icon));
+            await _session.CallAsync(c => c.SavePageAsTemplate(pageId, name, icon, json, "canvas", null));
             return null;
         }
         catch (OperationCanceledException) { return "You were signed out. Sign in again."; }
@@ -162,7 +162,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             {
                 // The local cached tree is stored even if the user has switched away, but the view
                 // refreshes only when this workspace is still current.
-                var loaded = await Task.Run(() => _core!.TasksTree(id));
+                var loaded = await Task.Run(() => _session.Core.CachedTree(id));
                 if (loaded is not null && !_disposed)
                 {
                     _trees[id] = loaded;
@@ -184,7 +184,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             }
             if (_tree is null)
             {
-                var tree = await _session.CallAsync(c => c.TasksTree(id));
+                var tree = await _session.CallAsync(c => c.Tree(id));
                 _trees[id] = tree;
                 if (id != _wsId) return;
                 LoadError = null;

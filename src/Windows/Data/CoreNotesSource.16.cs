@@ -99,7 +99,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         // The update failed: take the workspace's tasks again so the local edit is undone.
         try
         {
-            var again = await _session.CallAsync(c => c.ListTasks(ws));
+            var again = await _session.CallAsync(c => c.Tasks(ws));
             if (!_disposed)
             {
                 SetWorkspaceTasks(ws, again);

@@ -30,6 +30,14 @@ internal sealed partial class CoreNotesSource : INotesSource
         }
     }
 
+    /// <summary>A tree section with its pages in position order, each with its open-task count, and
+    /// its subsections.</summary>
+    private Section ToSection(Native.Section s, Dictionary<string, int> open) => new(
+        s.Id, s.Name, s.Color,
+        [.. _tree!.Pages.Where(p => p.SectionId == s.Id).OrderBy(p => p.Position)
+            .Select(p => new PageSummary(p.Id, p.Title, open.GetValueOrDefault(p.Id), p.Icon is { Length: > 0 } i ? i : null, p.Locked))],
+        [.. _tree.Sections.Where(c => c.ParentId == s.Id).OrderBy(c => c.Position).Select(c => ToSection(c, open))]);
+
     /// <summary>The page's title from the tree or the trash, "Untitled" when it has none.</summary>
     private string PageTitle(string id)
     {
@@ -53,7 +61,7 @@ internal sealed partial class CoreNotesSource : INotesSource
                 sections.TryGetValue(p.SectionId, out var sec);
                 // A page with no section looks up "", misses, and gets an empty notebook name.
                 notebooks.TryGetValue(sec?.NotebookId ?? "", out var nb);
-                return (new PageSummary(p.Id, p.Title, open.TryGetValue(p.Id, out var tc) ? tc : 0, Ago(p.UpdatedAt), p.Kind), nb?.Name ?? "", sec?.Name ?? "");
+                return (new PageSummary(p.Id, p.Title, open.TryGetValue(p.Id, out var tc) ? tc : 0, p.Icon is { Length: > 0 } i ? i : null, p.Locked), nb?.Name ?? "", sec?.Name ?? "");
             })
             .ToList();
     }
@@ -205,7 +213,7 @@ internal sealed partial class CoreNotesSource : INotesSource
                 DropConnection();       // no link to hold - free the core's worker, connection and pump
                 _pageOffline = false;
                 // An end we asked for leaves the state as the caller set it.
-                if (end.Reason == LiveEnd.ByUs) break;
+                if (end.Reason == LiveEnd.Closed) break;
                 // A page whose lock lapsed also ends with no access; that is the lock headline,
                 // not a sign-in problem.
                 if (end.Reason == LiveEnd.NoAccess && _openId is { } endedId && IsLockedPage(endedId))

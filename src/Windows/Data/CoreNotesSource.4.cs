@@ -159,11 +159,11 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         var today = Today();
         var mine = Mine().ToList();
         var days = mine.Where(t => t.Done)
-            .Select(t => CompletedOn(t))
+            .Select(t => CompletedDay(t))
             .Where(d => d.HasValue)
             .Select(d => d!.Value)
             .ToHashSet();
-        var doneToday = mine.Count(t => t.Done && CompletedOn(t) == today);
+        var doneToday = mine.Count(t => t.Done && CompletedDay(t) == today);
         var left = mine.Count(t => !t.Done && Due(t) is { } d && d <= today);
 
         var streak = 0;

@@ -395,7 +395,7 @@ internal sealed partial class CoreNotesSource : INotesSource
         // Removed before applying so it runs once. When the live page is not ready yet, the entry
         // stays for a later try.
         _pendingTemplate.Remove(open);
-        ApplyPending(open, what, live);
+        ApplyTemplateAsync(open, what, live);
     }
 
     /// <summary>

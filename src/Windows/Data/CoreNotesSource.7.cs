@@ -49,7 +49,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     {
         var r = await Tool(async () =>
         {
-            var list = await _session.CallAsync(c => c.CommentsOnPage(pageId));
+            var list = await _session.CallAsync(c => c.PageComments(pageId));
             // The whole page map is replaced, so threads gone from the server drop out of the
             // cache.
             _threads[pageId] = list.ToDictionary(t => t.Id, t => t);
@@ -119,10 +119,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         WorkspaceRole != "viewer" && LivePageOf(pageId) != null;
 
     public Task<PageToolResult<IReadOnlyList<VersionInfo>>> LoadVersions(string pageId) =>
-        Tool(async () =>
-            (IReadOnlyList<VersionInfo>)(await _session.CallAsync(c => c.PageVersions(pageId)))
-            .Select(v => new VersionInfo(v.Id, PeopleName(v.ChangedBy, v.DeviceLabel), v.Detail, v.At))
-            .ToList());
+        Tool(() => PageVersionsAsync(pageId));
 
     // Decoded off the main thread.
     public Task<PageToolResult<string>> VersionPreview(string pageId, string versionId) =>
@@ -183,15 +180,15 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
             // An empty user id means sharing by email. That path returns either an invite or the
             // updated share list, and Shares is taken to be set whenever Invited is null.
             if (userId != "")
-                return ShareOutcome.DidShare(Map(await _session.CallAsync(c => c.SharePageWithUser(pageId, userId, canEdit))));
-            var outcome = await _session.CallAsync(c => c.SharePageWithEmail(pageId, email, canEdit));
+                return ShareOutcome.DidShare(Map(await _session.CallAsync(c => c.SharePageWithMember(pageId, userId, canEdit))));
+            var outcome = await _session.CallAsync(c => c.SharePageByEmail(pageId, email, canEdit));
             return outcome.Invited is { } invite
                 ? ShareOutcome.DidInvite(new InviteOutcome(invite.Id, invite.Email, invite.EmailSent))
                 : ShareOutcome.DidShare(Map(outcome.Shares!));
         });
 
     public async Task<PageToolResult<PageSharesInfo>> SetShareEdit(string pageId, string userId, bool canEdit) =>
-        await Tool(async () => Map(await _session.CallAsync(c => c.SetPageShareCanEdit(pageId, userId, canEdit))));
+        await Tool(async () => Map(await _session.CallAsync(c => c.SetPageShareEdit(pageId, userId, canEdit))));
 
     public async Task<PageToolResult<PageSharesInfo>> RemoveShare(string pageId, string userId) =>
         await Tool(async () => Map(await _session.CallAsync(c => c.RemovePageShare(pageId, userId))));
@@ -368,7 +365,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
 
     public async Task<PageToolResult<string>> ExportMarkdown(string pageId) =>
-        await Tool(async () => await _session.CallAsync(c => c.ExportPageMarkdown(pageId)));
+        await Tool(async () => await _session.CallAsync(c => NvCore.PageMarkdown(c.PageDocument(pageId), PageTitleOf(pageId) ?? "", new())));
 
     public async Task<string?> SetPageIcon(string pageId, string? icon)
     {
@@ -400,7 +397,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         var ws = Ws; if (ws is null) return NoWorkspace<InviteOutcome>();
         return await Tool(async () =>
         {
-            var invite = await _session.CallAsync(c => c.InviteToWorkspace(ws, email, role));
+            var invite = await _session.CallAsync(c => c.InviteMember(ws, email, role));
             return new InviteOutcome(invite.Id, invite.Email, invite.EmailSent);
         });
     }
@@ -410,7 +407,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         var ws = Ws; if (ws is null) return NoWorkspace<InviteOutcome>();
         return await Tool(async () =>
         {
-            var invite = await _session.CallAsync(c => c.ResendWorkspaceInvite(ws, email));
+            var invite = await _session.CallAsync(c => c.ResendInvite(ws, email));
             return new InviteOutcome(invite.Id, invite.Email, invite.EmailSent);
         });
     }
@@ -442,7 +439,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<InviteLinkInfo>> LookUpInvite(string token) =>
         await Tool(async () =>
         {
-            var i = await _session.CallAsync(c => c.LookupInvite(token));
+            var i = await _session.CallAsync(c => c.InviteInfo(token));
             return new InviteLinkInfo(i.Workspace, i.IsPage, i.Role, i.WorkspaceRole, i.Name,
                 i.AccountKey, i.CurrentAccount, i.CapReached);
         });
@@ -459,7 +456,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     // Re-read after the account has changed; falls back to the first one if the current one is gone.
     async Task ReloadWorkspacesAsync(string? select)
     {
-        var list = await _session.CallAsync(c => c.MyWorkspaces());
+        var list = await _session.CallAsync(c => c.Workspaces());
         // Disposal may have happened during the await.
         if (_disposed) return;
         _workspaces = list;

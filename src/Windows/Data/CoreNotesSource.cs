@@ -260,14 +260,10 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         if (AdminWs is not { } ws) return NoWorkspace<IReadOnlyList<ActivityItem>>();
         return await Tool(async () =>
         {
-            var events = await _session.CallAsync(core => core.ActivityEvents(ws, before ?? 0, AuditRules.PageSize));
+            var events = await _session.CallAsync(core => core.Activity(ws, AuditRules.PageSize, before));
             return (IReadOnlyList<ActivityItem>)events.Select(e => new ActivityItem(
-                e.Id, e.Kind, e.At, new MemberCore(
-                    e.ActorId ?? "", e.ActorName.Length > 0 ? e.ActorName : e.ActorEmail,
-                    MailFrom.New(e.ActorEmail), e.ActorColor,
-                    Workspace.InitialOf(e.ActorName.Length > 0 ? e.ActorName : e.ActorEmail)), e.Name, e.What,
-                e.Task is { } t ? new ActivityTarget(t.TaskId, t.Title) : null,
-                e.Page is { } pg ? new ActivityTarget(pg.PageId, pg.Title) : null)).ToList();
+                e.Id, e.ActorId is { } a ? PersonName(a) : "", _members.FirstOrDefault(m => m.Id == e.ActorId)?.Color ?? "",
+                e.Verb, e.TargetType, e.TargetId, e.Summary, e.CreatedAt)).ToList();
         });
     }
 
@@ -300,8 +296,8 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<InboxPage>> LoadInbox(string? before)
         => await Tool(async () =>
         {
-            var page = await _session.CallAsync(core => core.InboxPage(before ?? "", AuditRules.PageSize));
-            return new InboxPage(page.Notifications.Select(Map).ToArray(), page.HasMore, page.NextCursor);
+            var page = await _session.CallAsync(core => core.Notifications(AuditRules.PageSize, before));
+            return new InboxPage(page.Items.Select(Map).ToArray(), (int)page.Unread, page.NextBefore);
         });
 
     /// <summary>
@@ -375,15 +371,15 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
 
     public Task<PageToolResult<string?>> LoadShareLink(string pageId)
-        => Tool(() => _session.CallAsync<string?>(core => core.ShareLink(pageId)));
+        => Tool(() => _session.CallAsync<string?>(core => core.PageShareLink(pageId)));
 
     public Task<PageToolResult<string>> CreateShareLink(string pageId)
-        => Tool(() => _session.CallAsync(core => core.CreateShareLink(pageId)));
+        => Tool(() => _session.CallAsync(core => core.CreatePageShareLink(pageId)));
 
     public Task<PageToolResult<bool>> DeleteShareLink(string pageId)
         => Tool(async () =>
         {
-            await _session.CallAsync(core => core.DeleteShareLink(pageId));
+            await _session.CallAsync(core => core.DeletePageShareLink(pageId));
             return true;
         });
 
@@ -506,17 +502,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     /// Examples: "Ann Lee Park" gives "AP" (first and last word), "ann" gives "AN", "x" gives "X".
     /// An empty name falls back to the email's first letter, and then to "?".
     /// </summary>
-    private static string Initials(string name, string? email)
-    {
-        var parts = name.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (parts.Length >= 2)
-            return (parts[0][..1] + parts[^1][..1]).ToUpperInvariant();
-        if (parts.Length == 1)
-            return parts[0][..Math.Min(2, parts[0].Length)].ToUpperInvariant();
-        if (!string.IsNullOrEmpty(email))
-            return email[..1].ToUpperInvariant();
-        return "?";
-    }
+    private static string Initials(string name, string? email) => AccountRules.Initials(name, email);
 
     /// <summary>
     /// Runs as async void, so every failure has to be caught here; an escaped exception would not

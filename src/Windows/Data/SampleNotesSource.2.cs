@@ -122,9 +122,9 @@ public sealed partial class SampleNotesSource : INotesSource
         // "Empty section" renders the section row for a section with no pages.
         var empty = new Section("empty", "Empty section", "#14b8a6", Array.Empty<PageSummary>(), Array.Empty<Section>());
         Notebooks = new[] { new Notebook("look", "Look reference", "L", "#ec4899", false, new[] { corpus, empty }, GrantLevel.Manage) };
-        var launch = Task("t-launch", "Review the launch checklist", 1, "Yesterday", DueTone.Overdue, null, "Staff");
-        var welcome = Task("t-welcome", "Try checking off this task — it also completes on the Tasks dashboard", 2, "Today", DueTone.Today, "Welcome 👋", null);
-        var notes = Task("t-notes", "Send the meeting notes to the team", 2, "Today", DueTone.Today, "Weekly sync · Saturday 21 November", null);
+        var launch = MakeTask("t-launch", "Review the launch checklist", 1, "Yesterday", DueTone.Overdue, null, "Staff");
+        var welcome = MakeTask("t-welcome", "Try checking off this task — it also completes on the Tasks dashboard", 2, "Today", DueTone.Today, "Welcome 👋", null);
+        var notes = MakeTask("t-notes", "Send the meeting notes to the team", 2, "Today", DueTone.Today, "Weekly sync · Saturday 21 November", null);
         _pages["canvas"] = new NotePage("canvas", "Canvas", "Edited 10m ago by you", "Look reference", "#ec4899", new[] { "Corpus" },
             PageColour.None, RuleLines.None, new[]
         {
@@ -167,20 +167,20 @@ public sealed partial class SampleNotesSource : INotesSource
                 new TaskGroup("Overdue", 1, true, new[] { launch }),
                 new TaskGroup("Today · Sat 21 Nov", 2, false, new[] { welcome, notes }),
                 new TaskGroup("Later", 2, false, new[] {
-                    Task("t-plan", "Draft the Q4 roadmap", 3, "30 Nov", DueTone.Later, "Q4 roadmap", null),
-                    Task("t-slow", "Look into slow search", 0, "Mon", DueTone.Soon, "Weekly sync", "Staff", done: true) }),
+                    MakeTask("t-plan", "Draft the Q4 roadmap", 3, "30 Nov", DueTone.Later, "Q4 roadmap", null),
+                    MakeTask("t-slow", "Look into slow search", 0, "Mon", DueTone.Soon, "Weekly sync", "Staff", done: true) }),
             },
             [TaskViewKind.Upcoming] = new[]
             {
-                new TaskGroup("Sunday 22 Nov", 1, false, new[] { Task("t-up1", "Plan the week", 0, "Tomorrow", DueTone.Soon, "Weekly sync", null) }),
-                new TaskGroup("Monday 23 Nov", 1, false, new[] { Task("t-up2", "Look into slow search", 2, "Mon", DueTone.Soon, "Weekly sync", null) }),
+                new TaskGroup("Sunday 22 Nov", 1, false, new[] { MakeTask("t-up1", "Plan the week", 0, "Tomorrow", DueTone.Soon, "Weekly sync", null) }),
+                new TaskGroup("Monday 23 Nov", 1, false, new[] { MakeTask("t-up2", "Look into slow search", 2, "Mon", DueTone.Soon, "Weekly sync", null) }),
             },
             [TaskViewKind.All] = new[]
             {
                 new TaskGroup("Overdue", 1, true, new[] { launch }),
                 new TaskGroup("Today · Sat 21 Nov", 2, false, new[] { welcome, notes }),
-                new TaskGroup("No date", 1, false, new[] { Task("t-nodate", "Someday: tidy the sandbox", 0, null, DueTone.None, "Sandbox", null) }),
-                new TaskGroup("Later", 1, false, new[] { Task("t-other", "Sam: book the offsite", 3, "Wed", DueTone.Soon, "Weekly sync", null, assignee: "SR") }),
+                new TaskGroup("No date", 1, false, new[] { MakeTask("t-nodate", "Someday: tidy the sandbox", 0, null, DueTone.None, "Sandbox", null) }),
+                new TaskGroup("Later", 1, false, new[] { MakeTask("t-other", "Sam: book the offsite", 3, "Wed", DueTone.Soon, "Weekly sync", null, assignee: "SR") }),
             },
             [TaskViewKind.Team] = Array.Empty<TaskGroup>(),
         };
@@ -190,7 +190,7 @@ public sealed partial class SampleNotesSource : INotesSource
     /// Every helper task starts with no tags and both counts at zero. The assignee is "DU" unless
     /// one is given.
     /// </summary>
-    private static TaskItem Task(string id, string title, int priority, string? due, DueTone tone, string? page,
+    private static TaskItem MakeTask(string id, string title, int priority, string? due, DueTone tone, string? page,
         string? team, bool done = false, string assignee = "DU")
         => new(id, title, done, priority, due, tone, false, page, team, assignee, Array.Empty<string>(), 0, 0, null);
 
@@ -297,7 +297,7 @@ public sealed partial class SampleNotesSource : INotesSource
         if (!Offline) return;
         // The task stores the page title, not its id. The title is null when the page id isn't in
         // _pages.
-        _made[id] = Task(id, title, 0, null, DueTone.None, pageId == null ? null : PageTitleOf(pageId), null, done);
+        _made[id] = MakeTask(id, title, 0, null, DueTone.None, pageId == null ? null : PageTitleOf(pageId), null, done);
         if (pageId != null) OnPage(pageId).Add(id);
         Log($"create {id} {title}");
     }
