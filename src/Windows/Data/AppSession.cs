@@ -389,7 +389,7 @@ internal sealed class AppSession
         catch (System.Exception e)
         {
             if (!ReferenceEquals(core, _core)) return;
-            Busy = false; Error = ErrorText.Message(e, isSignIn: true); Raise();
+            Busy = false; Error = ErrorText.Message(e, signingIn: true); Raise();
         }
     }
 

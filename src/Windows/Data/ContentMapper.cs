@@ -166,7 +166,7 @@ internal sealed class ContentMapper
                 {
                     var text = PlainText(node);
                     if (text is not "")
-                        o.Add(new BoxBlock(quote ? BlockKind.Quote : BlockKind.Paragraph, text, Depth: depth));
+                        o.Add(new BoxBlock(quote ? BlockKind.Quote : BlockKind.Paragraph, text, Indent: depth));
                 }
                 break;
         }
@@ -183,23 +183,23 @@ internal sealed class ContentMapper
             if (first && child.Kind is NodeKind.Paragraph)
             {
                 var spans = Spans(child.Children);
-                o.Add(new BoxBlock(kind, string.Concat(spans.Select(s => s.Text)), Spans: spans, Marker: marker, Depth: depth, Checked: check ?? false));
+                o.Add(new BoxBlock(kind, string.Concat(spans.Select(s => s.Text)), Spans: spans, Marker: marker, Indent: depth, Checked: check ?? false));
             }
             else
             {
-                if (first) o.Add(new BoxBlock(kind, "", Marker: marker, Depth: depth, Checked: check ?? false));
+                if (first) o.Add(new BoxBlock(kind, "", Marker: marker, Indent: depth, Checked: check ?? false));
                 Walk(child, o, depth + 1, false);
             }
             first = false;
         }
         // An item with no children still shows its marker.
-        if (first) o.Add(new BoxBlock(kind, "", Marker: marker, Depth: depth, Checked: check ?? false));
+        if (first) o.Add(new BoxBlock(kind, "", Marker: marker, Indent: depth, Checked: check ?? false));
     }
 
     private void Add(List<BoxBlock> o, BlockKind kind, ContentNode node, int depth)
     {
         var spans = Spans(node.Children);
-        o.Add(new BoxBlock(kind, string.Concat(spans.Select(s => s.Text)), Spans: spans, Depth: depth));
+        o.Add(new BoxBlock(kind, string.Concat(spans.Select(s => s.Text)), Spans: spans, Indent: depth));
     }
 
     private List<TextSpan> Spans(IEnumerable<ContentNode> nodes)

@@ -23,7 +23,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable {
         var v = Map(await _session.CallAsync(c => c.UpdateTaskView(id, clean, queryJson, shared)));
         // The view keeps its position in the list. If no loaded view has this id, the list stays
         // as it was and the result is not added. The list is replaced, not edited in place.
-        SavedViews = SavedViews.Select(x => x.Id == id ? v : x).ToList();
+        _views = SavedViews.Select(x => x.Id == id ? v : x).ToList();
         return v;
     }
 
@@ -41,7 +41,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable {
     public async Task<bool> DeleteCommentThreadAsync(string threadId) {
         // Returns true whenever the core call completes. Failures surface as exceptions, never as
         // false.
-        await _session.CallAsync(c => c.DeleteCommentThread(threadId));
+        await _session.CallAsync(c => { c.DeleteCommentThread(threadId); return true; });
         return true;
     }
 
@@ -100,7 +100,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable {
 
     public async Task<bool> DeletePageShareLinkAsync(string pageId) {
         // As with thread deletion, true only means the call completed.
-        await _session.CallAsync(c => c.DeletePageShareLink(pageId));
+        await _session.CallAsync(c => { c.DeletePageShareLink(pageId); return true; });
         return true;
     }
 

@@ -58,12 +58,11 @@ internal sealed partial class CoreNotesSource : INotesSource
             }
 
             var input = new NewTaskInput(
-                title, BlockId: null,
+                title,
                 PageId: t.PageId,
-                DateLabel: null, AllDay: false,
-                Notes: t.Description.Length == 0 ? null : t.Description,
+                Description: t.Description.Length == 0 ? null : t.Description,
                 Priority: t.Priority,
-                DueDate: t.DueDate, DueTime: t.DueTime, Recurrence: t.Recurrence, Column: null,
+                DueDate: t.DueDate, DueTime: t.DueTime, Recurrence: t.Recurrence,
                 AssigneeId: assigneeId, TeamId: teamId,
                 TagIds: tagIds);
             // A page-owned task inherits the page's own scope; a loose one carries the explicit choice.

@@ -160,7 +160,7 @@ internal sealed partial class CoreNotesSource : INotesSource
                 _stateMessage = se.status == 404 ? "This page was deleted." : "You don't have access to this page.";
                 Raise(); return;
             }
-            _state = PageState.Offline; _stateMessage = ErrorText.Message(ex, offline: false); Raise();
+            _state = PageState.Offline; _stateMessage = ErrorText.Message(ex); Raise();
             RetryLater();
         }
     }
@@ -253,7 +253,7 @@ internal sealed partial class CoreNotesSource : INotesSource
         {
             if (g != _gen || _disposed || _state == PageState.Live) return;
             if (_pageOffline)
-            { _state = PageState.Offline; _stateMessage = ErrorText.Message(ex, offline: false); Raise(); }
+            { _state = PageState.Offline; _stateMessage = ErrorText.Message(ex); Raise(); }
         }
     }
 

@@ -31,7 +31,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         else
         {
             // An assignee who is not a member shows no initials.
-            var m = _members.FirstOrDefault(member => member.UserId == t.AssigneeId);
+            var m = _members.FirstOrDefault(member => member.Id == t.AssigneeId);
             assignee = m == null ? null : Initials(m.Name, m.Email);
         }
 
@@ -205,7 +205,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         {
             var items = tasks.Select(t => ToItem(t, today)).ToList();
             // Empty groups are left out, so a view can return an empty list.
-            if (items.Count > 0) groups.Add(new TaskGroup(title, overdue, items));
+            if (items.Count > 0) groups.Add(new TaskGroup(title, items.Count, overdue, items));
         }
 
         switch (view)

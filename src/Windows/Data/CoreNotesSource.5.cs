@@ -264,10 +264,10 @@ internal sealed partial class CoreNotesSource : INotesSource
     /// Each paste gets its own fresh empty dictionary.
     /// </summary>
     public PageToolResult<IReadOnlyList<string>> PasteBoxes(string pageId, string clipJson, double? x, double? y) =>
-        BoxCall(pageId, l => l.PasteBoxes(clipJson, x, y, new Dictionary<string, string>()));
+        BoxCall<IReadOnlyList<string>>(pageId, l => l.PasteBoxes(clipJson, x, y, new Dictionary<string, string>()));
 
     public PageToolResult<IReadOnlyList<string>> DuplicateBoxes(string pageId, IReadOnlyList<string> boxIds) =>
-        BoxCall(pageId, l => l.DuplicateBoxes(boxIds.ToArray()));
+        BoxCall<IReadOnlyList<string>>(pageId, l => l.DuplicateBoxes(boxIds.ToArray()));
 
     public PageToolResult<bool> DeleteBoxesWithContent(string pageId, IReadOnlyList<string> boxIds) =>
         BoxCall(pageId, l =>

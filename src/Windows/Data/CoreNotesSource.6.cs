@@ -23,7 +23,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         var clean = SavedViewRules.CleanName(name);
         if (clean is null) return PageToolResult<SavedView>.Fail("Give the view a name.");
         var made = await Tool(() => _session.CallAsync(core =>
-            core.CreateTaskView(ws, clean, queryJson, shared, _wsId == ws)));
+            Map(core.CreateTaskView(ws, clean, queryJson, shared))));
         if (made.Ok && ws == _wsId && made.Value is { } v)
         {
             // Appending breaks the order, so the list is sorted by Position again. _viewsFor
@@ -44,7 +44,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         if (name is not null && (clean = SavedViewRules.CleanName(name)) is null) return "Give the view a name.";
         string? ws = _wsId;
         var made = await Tool(() => _session.CallAsync(core =>
-            core.UpdateTaskView(id, clean, queryJson, shared)));
+            Map(core.UpdateTaskView(id, clean, queryJson, shared))));
         if (!made.Ok) return made.Error;
         // After a workspace switch the local list is left alone, but the server change stands and
         // success is still returned.
@@ -72,22 +72,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
 
     public Task<PageToolResult<IReadOnlyList<BacklinkItem>>> LoadBacklinks(string pageId) =>
-        Tool(() => _session.CallAsync(core =>
-        {
-            var nodes = core.Backlinks(pageId);
-            var found = new List<BacklinkItem>();
-            // A null result from the core counts as no backlinks.
-            for (int i = 0; i < (nodes?.Length ?? 0); i++)
-            {
-                var node = nodes![i];
-                if (node.Archived) continue;
-                var other = node.AsPage;
-                // An empty icon becomes null, so callers see one form of "no icon".
-                found.Add(new BacklinkItem(other.Id,
-                    other.Icon?.Length > 0 ? other.Icon : null, other.Title, other.UpdatedAt));
-            }
-            return (IReadOnlyList<BacklinkItem>)found;
-        }));
+        Tool(() => PageBacklinksAsync(pageId));
 
     // ---------- locked notes, sharing, settings, feedback, account data ----------
 

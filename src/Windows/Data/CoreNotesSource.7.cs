@@ -101,7 +101,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     public async Task<PageToolResult<bool>> DeleteThread(string threadId)
     {
-        var r = await Tool(() => _session.CallAsync(c => c.DeleteCommentThread(threadId)));
+        var r = await Tool(() => _session.CallAsync(c => { c.DeleteCommentThread(threadId); return true; }));
         if (r.Ok)
         {
             // The owning page is not known here, so the id is removed from every page's map.
@@ -177,14 +177,12 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<ShareOutcome>> SharePage(string pageId, string userId, string email, bool canEdit) =>
         await Tool(async () =>
         {
-            // An empty user id means sharing by email. That path returns either an invite or the
-            // updated share list, and Shares is taken to be set whenever Invited is null.
-            if (userId != "")
-                return ShareOutcome.DidShare(Map(await _session.CallAsync(c => c.SharePageWithMember(pageId, userId, canEdit))));
-            var outcome = await _session.CallAsync(c => c.SharePageByEmail(pageId, email, canEdit));
-            return outcome.Invited is { } invite
-                ? ShareOutcome.DidInvite(new InviteOutcome(invite.Id, invite.Email, invite.EmailSent))
-                : ShareOutcome.DidShare(Map(outcome.Shares!));
+            // An empty user id means sharing by email. Either way the reply says what happened
+            // (shared, invited, emailed or not) and carries the updated share list.
+            var outcome = userId != ""
+                ? await _session.CallAsync(c => c.SharePageWithMember(pageId, userId, canEdit))
+                : await _session.CallAsync(c => c.SharePageByEmail(pageId, email, canEdit));
+            return new ShareOutcome(Map(outcome.Shares), outcome.Status, outcome.Emailed, outcome.InviteUrl!);
         });
 
     public async Task<PageToolResult<PageSharesInfo>> SetShareEdit(string pageId, string userId, bool canEdit) =>
@@ -383,13 +381,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         // The workspace is read once before awaiting, so a switch mid-call does not redirect the
         // request.
         var ws = Ws; if (ws is null) return NoWorkspace<PeopleInfo>();
-        return await Tool(async () =>
-        {
-            var people = await _session.CallAsync(c => c.WorkspacePeople(ws));
-            return new PeopleInfo(
-                people.Members.Select(m => new MemberInfo(m.Id, m.Name, m.Email, m.Color, m.Role)).ToList(),
-                people.Invites.Select(i => new InviteInfo(i.Id, i.Email, i.Role, i.InvitedBy, i.ExpiresAt)).ToList());
-        });
+        return await Tool(() => WorkspacePeopleAsync(ws));
     }
 
     public async Task<PageToolResult<InviteOutcome>> InviteToWorkspace(string email, string role)
@@ -398,7 +390,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         return await Tool(async () =>
         {
             var invite = await _session.CallAsync(c => c.InviteMember(ws, email, role));
-            return new InviteOutcome(invite.Id, invite.Email, invite.EmailSent);
+            return new InviteOutcome(invite.Status, invite.Emailed, invite.InviteUrl);
         });
     }
 
@@ -408,40 +400,40 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         return await Tool(async () =>
         {
             var invite = await _session.CallAsync(c => c.ResendInvite(ws, email));
-            return new InviteOutcome(invite.Id, invite.Email, invite.EmailSent);
+            return new InviteOutcome(invite.Status, invite.Emailed, invite.InviteUrl);
         });
     }
 
     public async Task<PageToolResult<bool>> RevokeWorkspaceInvite(string email)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => c.RevokeWorkspaceInvite(ws, email)));
+        return await Tool(async () => await _session.CallAsync(c => { c.RevokeInvite(ws, email); return true; }));
     }
 
     public async Task<PageToolResult<bool>> SetMemberRole(string userId, string role)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => c.SetMemberRole(ws, userId, role)));
+        return await Tool(async () => await _session.CallAsync(c => { c.SetMemberRole(ws, userId, role); return true; }));
     }
 
     public async Task<PageToolResult<bool>> RemoveMember(string userId)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => c.RemoveMember(ws, userId)));
+        return await Tool(async () => await _session.CallAsync(c => { c.RemoveMember(ws, userId); return true; }));
     }
 
     public async Task<PageToolResult<bool>> LeaveWorkspace()
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => c.LeaveWorkspace(ws)));
+        return await Tool(async () => await _session.CallAsync(c => { c.LeaveWorkspace(ws); return true; }));
     }
 
     public async Task<PageToolResult<InviteLinkInfo>> LookUpInvite(string token) =>
         await Tool(async () =>
         {
             var i = await _session.CallAsync(c => c.InviteInfo(token));
-            return new InviteLinkInfo(i.Workspace, i.IsPage, i.Role, i.WorkspaceRole, i.Name,
-                i.AccountKey, i.CurrentAccount, i.CapReached);
+            return new InviteLinkInfo(i.WorkspaceId, i.WorkspaceName, i.InvitedByName, i.Email, i.Role, i.Expired,
+                i.Page?.Title ?? "", i.Page?.CanEdit ?? false);
         });
 
     public async Task<PageToolResult<JoinedInfo>> AcceptInvite(string token) =>
@@ -449,8 +441,8 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         {
             var r = await _session.CallAsync(c => c.AcceptInvite(token));
             // The joined workspace is selected if it appears in the new list.
-            await ReloadWorkspacesAsync(select: r.Workspace);
-            return new JoinedInfo(r.Workspace, r.IsPage, r.Role, r.Name);
+            await ReloadWorkspacesAsync(select: r.WorkspaceId);
+            return new JoinedInfo(r.WorkspaceId, r.PageId);
         });
 
     // Re-read after the account has changed; falls back to the first one if the current one is gone.
@@ -466,7 +458,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         foreach (var gone in _trees.Keys.Where(id => list.All(w => w.Id != id)).ToList())
         {
             _trees.Remove(gone);
-            _tasks = _tasks.Where(t => t.Workspace != gone).ToArray();
+            _tasks = _tasks.Where(t => t.WorkspaceId != gone).ToArray();
         }
         // A managed workspace that is gone is cleared.
         if (_adminWs is { } f && list.All(w => w.Id != f)) _adminWs = null;

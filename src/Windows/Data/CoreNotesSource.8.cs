@@ -298,7 +298,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     // Name only; no tree reload needed.
     public Task<string> RenameTemplate(string templateId, string name)
-        => TemplateCall(c => c.UpdateTemplate(templateId, name));
+        => TemplateCall(c => c.UpdateTemplate(templateId, name, null, null));
     public Task<string> DeleteTemplate(string templateId)
         => TemplateCall(c => c.DeleteTemplate(templateId));
     // An empty list clears the scope.

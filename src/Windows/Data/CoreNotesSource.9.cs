@@ -419,18 +419,15 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             // carry a workspace name.
             AccountSearchResults r = await _session.CallAsync(c => c.SearchAll(q, []));
             return new SearchOutcome(
-                [.. r.Pages.Select(p => new SearchPageHit(p.Page.Id, p.Page.Title, p.Snippet, p.WorkspaceId,
+                [.. r.Pages.Select(p => new SearchPageHit(p.Page.Id, p.Page.Title, CrumbOf(p.Page),
+                    [.. p.Snippet.Select(s => (s.Text, s.Matched))],
                     label ? _workspaces.FirstOrDefault(w => w.Id == p.WorkspaceId)?.Name : null))],
-                [.. r.Tasks.Select(h => new SearchTaskHit(
-                    new TaskDisplay(h.Task.Id, h.Task.Title, (TaskPriority)h.Task.Priority,
-                        TaskLogic.ScheduleLabel(UnifiedRules.AbsoluteDay(h.Task)),
-                        h.Task.Status is "cancelled" or "archived"
-                            ? UnifiedRules.InactiveStatus(h.Task.Status)
-                            : TaskLogic.RelativeLabel(UnifiedRules.AbsoluteDay(h.Task), today), label
-                            ? _workspaces.FirstOrDefault(w => w.Id == h.Task.WorkspaceId)?.Name : null,
-                        new TaskSearchInfo(UnifiedRules.StateName(h.Task, CompletedDay(h.Task), today),
-                            UnifiedRules.InactiveStatus(h.Task.Status) == null, h.Snippet
-                                ?? UnifiedRules.TaskNotes(h.Task).Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0)))))]);
+                [.. r.Tasks.Select(h =>
+                {
+                    var (due, tone) = DueText(TaskLogic.ParseDay(h.Task.DueDate), today);
+                    return new SearchTaskHit(h.Task.Id, h.Task.Title, due ?? "", tone, h.Task.Done,
+                        label ? _workspaces.FirstOrDefault(w => w.Id == h.Task.WorkspaceId)?.Name : null);
+                })]);
         }
         catch (Exception)
         {

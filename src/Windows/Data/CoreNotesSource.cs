@@ -37,8 +37,8 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     private DateTime? _prefetchedAt;
     private LockedNotesStatus _lock;
     private bool _keeping;
-    private (string, int, int)? _caretPending;
-    private (string, int, int)? _caretSent;
+    private (string boxId, int anchor, int head)? _caretPending;
+    private (string boxId, int anchor, int head)? _caretSent;
     private bool _caretScheduled;
     private bool _netDown;
     private string? _defaultWs;
@@ -371,15 +371,15 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
 
     public Task<PageToolResult<string?>> LoadShareLink(string pageId)
-        => Tool(() => _session.CallAsync<string?>(core => core.PageShareLink(pageId)));
+        => Tool(() => _session.CallAsync<string?>(core => core.PageShareLink(pageId)?.Url));
 
     public Task<PageToolResult<string>> CreateShareLink(string pageId)
-        => Tool(() => _session.CallAsync(core => core.CreatePageShareLink(pageId)));
+        => Tool(() => _session.CallAsync(core => core.CreatePageShareLink(pageId).Url));
 
     public Task<PageToolResult<bool>> DeleteShareLink(string pageId)
         => Tool(async () =>
         {
-            await _session.CallAsync(core => core.DeletePageShareLink(pageId));
+            await _session.CallAsync(core => { core.DeletePageShareLink(pageId); return true; });
             return true;
         });
 

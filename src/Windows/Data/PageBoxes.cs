@@ -17,7 +17,7 @@ internal static class PageBoxes
         {
             // A document page is one full-width column of loose content, and its boxes are
             // ignored.
-            return new[] { new CanvasBox(0, 0, DocumentWidth, true, mapper.Blocks(loose), Role: "default") };
+            return new[] { new CanvasBox(0, 0, DocumentWidth, true, mapper.Blocks(loose), Field: "default") };
         }
         var list = new List<CanvasBox>();
         // On a canvas, loose content whose text is all whitespace adds no column.
@@ -25,7 +25,7 @@ internal static class PageBoxes
         {
             // Sit it behind every box on the page, whatever order its boxes came in.
             var z = info.Boxes.Length == 0 ? 0 : info.Boxes.Min(b => b.Z) - 1;
-            list.Add(new CanvasBox(0, 0, DocumentWidth, true, mapper.Blocks(loose), Role: "default", Z: z));
+            list.Add(new CanvasBox(0, 0, DocumentWidth, true, mapper.Blocks(loose), Field: "default", Z: z));
         }
         foreach (var b in info.Boxes)
         {

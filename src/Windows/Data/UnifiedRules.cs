@@ -35,7 +35,7 @@ public static class UnifiedRules
 
     /// <summary>A workspace row's second line: the role and how many notebooks it shows.</summary>
     public static string WorkspaceLine(string role, int notebooks) =>
-        People.RoleLabel(role) + " · " + (notebooks == 1 ? "1 notebook" : $"{notebooks} notebooks");
+        PeopleRules.RoleLabel(role) + " · " + (notebooks == 1 ? "1 notebook" : $"{notebooks} notebooks");
 
     /// <summary>
     /// Whether task rows and search hits name their workspace: only with more than one workspace,

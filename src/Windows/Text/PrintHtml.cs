@@ -187,7 +187,7 @@ public static class PrintHtml
                     if (!close)
                     {
                         Flush();
-                        stack.Peek().Add(new PImage(attrs.GetValueOrDefault("src") ?? "", attrs.GetValueOrDefault("alt")) { Indent = taskDepth });
+                        stack.Peek().Add(new PImage(attrs.GetValueOrDefault("src") ?? "", attrs.GetValueOrDefault("alt"), 0, 0) { Indent = taskDepth });
                     }
                     break;
 
