@@ -57,7 +57,7 @@ public sealed partial class SampleNotesSource : INotesSource
     };
     private readonly List<TrashRec> _trash = new();
     private readonly Dictionary<string, string> _desc = new();
-    private readonly Dictionary<string, (string? Op, string? Target)> _extra = new();
+    private readonly Dictionary<string, (string? Due, string? Target)> _extra = new();
     private readonly Dictionary<string, Extra> _x = new();
     private readonly Dictionary<string, List<string>> _onPage = new()
     {
@@ -134,7 +134,7 @@ public sealed partial class SampleNotesSource : INotesSource
                 new TaskItem("t-box", "", false, 0, null, DueTone.None, false, null, null, "DU", Array.Empty<string>(), 0, 0, null)) }, null, null, 0),
             new CanvasBox(20, 381, 240, false, new[] { new BoxBlock(BlockKind.Paragraph, "Box a") }, null, null, 0),
             new CanvasBox(500, 330, 260, false, new[] { new BoxBlock(BlockKind.Heading2, "Right lower"), new BoxBlock(BlockKind.Paragraph, "Box c") }, null, null, 0),
-        }, OpenTasks: 1);
+        }, OpenTasks: 1, Comments: 0);
         // The "uitest" page exists only for an offline source. Its two boxes start at Z 0 and 1,
         // so the second box is on top.
         if (offline)
@@ -145,13 +145,13 @@ public sealed partial class SampleNotesSource : INotesSource
                 {
                     new CanvasBox(40, 40, 420, false, new[] { new BoxBlock(BlockKind.Paragraph, "") }, "box:a", "a", 0),
                     new CanvasBox(40, 220, 420, false, new[] { new BoxBlock(BlockKind.Paragraph, "Second box") }, "box:b", "b", 1),
-                });
+                }, OpenTasks: 0, Comments: 0);
         }
         // Skip(1) drops "canvas" because it is first in corpus.Pages and was built above.
         // Reordering the summaries would overwrite a different page.
         foreach (var p in corpus.Pages.Skip(1))   // canvas already seeded with the task note
             _pages[p.Id] = new NotePage(p.Id, p.Title, "Edited 2h ago by you", "Look reference", "#ec4899",
-                new[] { "Corpus" }, PageColour.None, RuleLines.None, new[] { new CanvasBox(20, 20, 560, true, new[] { new BoxBlock(BlockKind.Heading1, p.Title), new BoxBlock(BlockKind.Paragraph, "Sample text in a canvas box. The real box text view arrives with the editor session.") }, null, null, 0) }, OpenTasks: p.OpenTasks);
+                new[] { "Corpus" }, PageColour.None, RuleLines.None, new[] { new CanvasBox(20, 20, 560, true, new[] { new BoxBlock(BlockKind.Heading1, p.Title), new BoxBlock(BlockKind.Paragraph, "Sample text in a canvas box. The real box text view arrives with the editor session.") }, null, null, 0) }, OpenTasks: p.OpenTasks, Comments: 0);
         SeedShared();
         // Settings & ink shows a blue grid.
         _pages["settings-ink"] = _pages["settings-ink"] with { Colour = PageColour.Blue, Rules = RuleLines.Grid };
@@ -269,7 +269,7 @@ public sealed partial class SampleNotesSource : INotesSource
             // 43 steps of 0.15 rad cover 6.3 rad, just past one full turn (about 6.283). This
             // traces a circle of radius 40 around (420, 150).
             var orbit = Enumerable.Range(0, 43).Select(i => (X: 420 + 40 * Math.Cos(i * 0.15), Y: 150 + 40 * Math.Sin(i * 0.15)));
-            return _demoInk = new[] { Stroke("h", 1, 0xfacc1559, 18f, new[] { (0.0, 14.0), (60.0, 14.0), (130.0, 14.0) }), Stroke("w", 0, 0x1d4ed8ff, 4f, squiggle), Stroke("l", 0, 0xdc2626ff, 2.5f, orbit) };
+            return _demoInk = new[] { Meas("h", 1, 0xfacc1559, 18f, new[] { (0.0, 14.0), (60.0, 14.0), (130.0, 14.0) }), Meas("w", 0, 0x1d4ed8ff, 4f, squiggle), Meas("l", 0, 0xdc2626ff, 2.5f, orbit) };
         }
         catch (Exception)
         {
@@ -335,9 +335,9 @@ public sealed partial class SampleNotesSource : INotesSource
     public TaskCounts GetTaskCounts() => new(3, true, 15, 7);
 
     public TodayStats GetTodayStats()
-        => new(Done: 1, Total: 3, Streak: 1,
-            History: new[] { false, false, false, false, false, false, true },
-            CompletionRate: 0.25);
+        => new(DoneToday: 1, Left: 3, DayStreak: 1,
+            WeekDone: new[] { false, false, false, false, false, false, true },
+            Progress: 0.25);
 
     // Per-view subtitle text.
     public string TasksSubtitle(TaskViewKind view) => view switch

@@ -1,6 +1,7 @@
 using Jalrivio.Native;
 using Jalrivio.Windows.Text;
 using Json = System.Text.Json;
+using Task = System.Threading.Tasks.Task;
 
 namespace Jalrivio.Windows.Data;
 

@@ -1,5 +1,6 @@
 using Jalrivio.Windows.Text;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 
 namespace Jalrivio.Windows.Data;
 

@@ -144,9 +144,9 @@ public sealed partial class SampleNotesSource : INotesSource
         var bucket = day is null ? "No date" : rel < 0 ? "Overdue" : rel == 0 ? "Today" : "Later";
         // Only tasks dated today or earlier go on Today. The day check is needed because an
         // undated task also has rel 0.
-        if (rel <= 0 && day is not null) Inject(TaskViewKind.Today, bucket, rel < 0);
-        Inject(TaskViewKind.MyTasks, bucket, bucket == "Overdue");
-        Inject(TaskViewKind.All, bucket, bucket == "Overdue");
+        if (rel <= 0 && day is not null) Inject(TaskViewKind.Today, bucket, rel < 0, item);
+        Inject(TaskViewKind.MyTasks, bucket, bucket == "Overdue", item);
+        Inject(TaskViewKind.All, bucket, bucket == "Overdue", item);
         _tasksVersion++;
         Log("quickadd " + newId + " " + title);
         Raise();
@@ -159,25 +159,13 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public IReadOnlyList<CalendarTask> CalendarTasks(bool everyone)
     {
-        var today = TodayDay;
-        // DistinctBy keeps the first occurrence of each id. Open tasks labelled "" or "Today" are
-        // left out, and finished ones appear only when everyone is true.
+        // DistinctBy keeps the first occurrence of each id. Undated tasks are left out, and
+        // finished ones appear only when everyone is true.
         return AllTasks().DistinctBy(t => t.Id)
-            .Where(t => t is { Done: false, TodayLabel: not "", TodayLabel: not "Today" }
-                        || (t.Done && everyone))
-            .Select(t => new CalendarTask(
-                Task: t,
-                EpochDay: today.DayNumber + (t.TodayLabel switch
-                {
-                    "Overdue" => -1,
-                    "Later" => 3,
-                    "Estimated" or "" => 2,
-                    _ when t.TodayLabel.StartsWith("Due ") => 30,
-                    _ => 3,
-                }),
-                PushedFrom: t.Done && Big("D_" + t.Id) is { T: "date" }
-                    ? (OriginalDayCache.TryGetValue(t.Id, out var o) && o is { } oo ? oo.ToString(System.Globalization.CultureInfo.InvariantCulture) : "2026-04-07")
-                    : null))
+            .Where(t => !t.Done || everyone)
+            .Select(t => (Task: t, Day: SeedDue(t.Id)))
+            .Where(x => x.Day is not null)
+            .Select(x => new CalendarTask(TaskLogic.Day(x.Day!.Value), x.Task, X(x.Task.Id).Time))
             .ToList();
     }
 

@@ -13,26 +13,26 @@ public sealed partial class SampleNotesSource : INotesSource
                 Notebooks = ShellRules.Reorder(Notebooks, n => n.Id != id, index);
                 break;
             case TreeKind.Page:
-                var host = AllSections().FirstOrDefault(h => h.section.Pages.Any(p => p.Id == id));
-                var page = host.section?.Pages.FirstOrDefault(p => p.Id == id);
+                var host = AllSections().FirstOrDefault(h => h.Sec.Pages.Any(p => p.Id == id));
+                var page = host.Sec?.Pages.FirstOrDefault(p => p.Id == id);
                 if (page == null) return Task.FromResult(new TreeResult(null, "That page is gone."));
                 if (parentId == null) return Task.FromResult(new TreeResult(null, "Pick a section."));
                 // Take the page out of its current section before the target section is rebuilt.
                 // The null-forgiving access holds because a found page implies a found host.
-                MapTree(s => s.Id == host.section!.Id ? s.WithPages(s.Pages.Where(p => p.Id != id).ToList()) : s);
-                MapTree(s => s.Id == parentId ? s.WithPages(ShellRules.Reorder(s.Pages, p => p.Id != id, index)) : s);
+                MapTree(s => s.Id == host.Sec!.Id ? s with { Pages = s.Pages.Where(p => p.Id != id).ToList() } : s);
+                MapTree(s => s.Id == parentId ? s with { Pages = ShellRules.Reorder(s.Pages.Append(page), p => p.Id == id, index) } : s);
                 break;
             default:
-                var dragged = AllSections().FirstOrDefault(h => h.section.Id == id);
-                if (dragged.section == null) return Task.FromResult(new TreeResult(null, "That section is gone."));
+                var dragged = AllSections().FirstOrDefault(h => h.Sec.Id == id);
+                if (dragged.Sec == null) return Task.FromResult(new TreeResult(null, "That section is gone."));
                 // Dropping a section onto itself or anywhere inside it would form a cycle in the
                 // tree.
-                if (parentId == id || (parentId != null && IsInside(dragged.section, parentId)))
+                if (parentId == id || (parentId != null && IsInside(dragged.Sec, parentId)))
                     return Task.FromResult(new TreeResult(null, "A section can't go inside itself."));
                 // The section is removed from every notebook first, so it ends up in one place
                 // even when notebookId names a different notebook.
                 Notebooks = Notebooks.Select(n => ShellRules.RemoveSection(n, id)).ToList();
-                InsertSection(notebookId, parentId, dragged.section, index);
+                InsertSection(notebookId, parentId, dragged.Sec, index);
                 break;
         }
         Log($"move {kind.ToString().ToLowerInvariant()} {id} to {parentId ?? notebookId} at {index?.ToString() ?? "end"}");
@@ -248,7 +248,7 @@ public sealed partial class SampleNotesSource : INotesSource
         var teams = await LoadTeams();
         return new PageToolResult<ShareCandidatesInfo>(
             new ShareCandidatesInfo(workspaceId, Workspaces.FirstOrDefault(w => w.Id == workspaceId)?.Name ?? "Workspace",
-                Members(), teams.Value ?? Array.Empty<TeamDetail>()), null);
+                _people, teams.Value ?? Array.Empty<TeamDetail>()), null);
     }
     private static readonly RemoteCaret[] ViewerCaret = { new("u-viewer", "Sample Viewer", "#0ea5e9", "b", 7, 7) };
 
@@ -275,7 +275,7 @@ public sealed partial class SampleNotesSource : INotesSource
     {
         // The builder is disposed when the method returns, after Preview has produced the stroke
         // data.
-        using var b = new Jalrivio.Native.InkStrokeBuilder(tool, color, width, false, false);
+        using var b = Jalrivio.Native.InkStrokeBuilder.New(tool, color, width, false, false);
         var xs = new List<double>();
         int t = 0;
         // Each point adds six values. The sixth grows by 8 per point, giving 0, 8 and 16 for the

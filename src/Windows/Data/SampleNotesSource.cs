@@ -303,18 +303,13 @@ public sealed partial class SampleNotesSource : INotesSource
     /// rendering of the shared fact rule (TaskLogic.NormalizeFact).</summary>
     public System.Collections.Generic.IReadOnlyList<TaskFact> TaskFacts()
     {
-        var n = 0; // a fallback title id, as the tool has for a title with no letters
         return AllTasks()
-            .DistinctBy(t => t.ItemId)
-            .Select(t => new TaskFact(t.ItemId, t.AssignedTo, t.AssignedToTeam,
-                SampleAssignedBy(t.AssignedTo),
-                t.SourceId is not null ? PageIdOf(t.Source) : null,
-                localAccount.DeviceBound && t.AssignedTo == Me && t.AssignedBy is null,
-                System.ValueTuple.Create(SampleUser(t.AssignedDone), (string?)null),
-                SeedDue(t.ItemId), t.Group == TaskGroupKind.Completed,
-                System.ValueTuple.Create(t.Name, t.ItemId, (System.Collections.Generic.IEnumerable<string>?)System.Array.Empty<string>()),
-                _x.GetValueOrDefault(t.ItemId).Tags ?? [],
-                Block: t.SourceId, Workspace: "demo-ws"))
+            .DistinctBy(t => t.Id)
+            .Select(t => new TaskFact(t, t.Priority,
+                SeedDue(t.Id) is { } due ? TaskLogic.Day(due) : null, X(t.Id).Time,
+                SampleUser(t.Assignee), X(t.Id).TeamId, X(t.Id).Tags ?? [],
+                t.PageTitle is { } source ? PageIdOf(source) : null, null, null,
+                _desc.GetValueOrDefault(t.Id), SampleAssignedBy(SampleUser(t.Assignee))))
             .ToList();
     }
 

@@ -133,6 +133,14 @@ public static class ShellRules
         return l;
     }
 
+    /// <summary>The notebook without the section of this id, wherever it sits in the tree.</summary>
+    public static Notebook RemoveSection(Notebook notebook, string sectionId)
+    {
+        static List<Section> Without(IEnumerable<Section> sections, string id) =>
+            sections.Where(s => s.Id != id).Select(s => s with { Children = Without(s.Children, id) }).ToList();
+        return notebook with { Sections = Without(notebook.Sections, sectionId) };
+    }
+
     // Offline --------------------------------------------------------------------
 
     public const string OfflineText = "Offline. Changes sync when you reconnect.";
