@@ -12,7 +12,8 @@ public static partial class Left12Rules
     /// </summary>
     public static DeepLink? ParseLink(string? link)
     {
-        if (!Uri.TryCreate(link?.Trim(), UriKind.Absolute, out var uri)) return null;
+        // Only the app's own addresses (AppLinkRules) are links: its scheme, or https on its hosts under /w/.
+        if (!AppLinkRules.IsOurs(link) || !Uri.TryCreate(link?.Trim(), UriKind.Absolute, out var uri)) return null;
         string path;
         if (string.Equals(uri.Scheme, "jalrivio", StringComparison.OrdinalIgnoreCase))
             // jalrivio://w/ws/p/id puts "w" in the host; jalrivio:/w/… and jalrivio:///w/… don't.
@@ -23,8 +24,6 @@ public static partial class Left12Rules
         string? ws = null;
         if (parts.Length >= 2 && parts[0] == "w") { ws = parts[1]; parts = parts[2..]; }
         else if (parts.Length >= 1 && parts[0] == "w") return null;
-        // An https address is the app's only under /w/{workspace}.
-        if (ws is null && uri.Scheme == Uri.UriSchemeHttps) return null;
         return parts switch
         {
             [] or ["notes"] => new DeepLink(ws!, DeepLinkKind.Notes, null!),
