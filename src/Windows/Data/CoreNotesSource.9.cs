@@ -243,10 +243,10 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     private static NotebookGrantsInfo Map(NotebookGrants g) => new(g.NotebookId, g.WorkspaceId, g.CreatedBy,
         [.. g.Grants.Select(x => new GrantInfo(Kind(x.PrincipalKind), x.PrincipalId, Level(x.Role), x.Name ?? "", null))]);
     public global::System.Threading.Tasks.Task<PageToolResult<NotebookGrantsInfo>> LoadGrants(string notebookId)
-        => GrantTool(async () => Map(await _session.CallAsync(c => c.GrantsOfNotebook(notebookId))));
+        => GrantTool(async () => Map(await _session.CallAsync(c => c.NotebookGrants(notebookId))));
     public async global::System.Threading.Tasks.Task<PageToolResult<NotebookGrantsInfo>> AddGrant(string notebookId, GrantKind kind, string principalId, GrantLevel role)
     {
-        var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.GrantNotebook(notebookId, Kind(kind), principalId, Role(role)))));
+        var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.AddNotebookGrant(notebookId, Kind(kind), principalId, Role(role)))));
         if (r.Ok)
         {
             await AfterGrantChange(notebookId);
@@ -255,20 +255,46 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
     public async global::System.Threading.Tasks.Task<PageToolResult<NotebookGrantsInfo>> RemoveGrant(string notebookId, GrantKind kind, string principalId)
     {
-        var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.RevokeNotebook(notebookId, Kind(kind), principalId))));
+        var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.RemoveNotebookGrant(notebookId, Kind(kind), principalId))));
         if (r.Ok)
         {
             await AfterGrantChange(notebookId);
         }
         return r;
     }
+    /// <summary>The workspace's shareable people and team shapes.</summary>
     public global::System.Threading.Tasks.Task<PageToolResult<ShareCandidatesInfo>> LoadShareCandidates(string workspaceId)
-        => GrantTool(async () => { ShareCandidates c = await _session.CallAsync(x => x.ShareCandidates(workspaceId)); return new ShareCandidatesInfo([.. c.Teams.Select(t => new TeamInfo(t.Id, t.Name, TaskLogic.TeamLabel(t.Name, t.ParentId is { } p ? c.Teams.FirstOrDefault(x => x.Id == p)?.Name : null), t.Color, t.ParentId, t.Count))],
-            [.. c.Workspaces.Select(w => new WorkspaceShareInfo(w.Id, w.Name, w.MemberCount))]); });
+        => GrantTool(async () =>
+        {
+            var w = await _session.CallAsync(c => c.ShareCandidates(workspaceId));
+            return new ShareCandidatesInfo(
+                w.WorkspaceId,
+                w.WorkspaceName,
+                w.People.Select(m => new MemberInfo(m.Id, m.Name, m.Email, m.Color, m.Role)).ToList(),
+                w.Teams.Select(t => new TeamDetail(t.Id, t.Name, t.Color, t.ParentId, t.MemberIds)).ToList());
+        });
+    /// <summary>Every notebook in a workspace with its grants, creator-named.</summary>
     public global::System.Threading.Tasks.Task<PageToolResult<IReadOnlyList<AdminNotebookInfo>>> LoadAdminNotebooks(string workspaceId)
-        => GrantTool<IReadOnlyList<AdminNotebookInfo>>(async () => [.. (await _session.CallAsync(c => c.NotebooksOfWorkspaceForAdmin(workspaceId))).Select(g => new AdminNotebookInfo(g.NotebookId, g.WorkspaceId,
-            Map(new NotebookGrants(g.NotebookId, g.WorkspaceId, g.CreatedBy,
-                g.Grants.Select(x => new NotebookGrant(x.NotebookId, x.PrincipalKind, x.PrincipalId, x.Role, x.Name, x.CreatedAt)).ToArray()))))]);
+        => GrantTool<IReadOnlyList<AdminNotebookInfo>>(async () =>
+        {
+            (AdminNotebook[] nbs, WorkspacePeople? people) = await _session.CallAsync(c =>
+                (c.AdminNotebooks(workspaceId), CoreNotesSource.Try(() => c.WorkspacePeople(workspaceId))));
+            // Resolves a member id to a display name, using the email when the name is empty. Yields
+            // null when the people list is null or no member has that id.
+            string? Name(string id) => people?.Members.FirstOrDefault(m => m.Id == id) is { } m ? (m.Name.Length > 0 ? m.Name : m.Email) : null;
+            // A grant's own name wins. Only user grants fall back to the member lookup, and anything
+            // unresolved becomes an empty string rather than null.
+            return nbs.Select(n => new AdminNotebookInfo(
+                n.Id,
+                n.Name,
+                n.Color,
+                n.CreatedBy,
+                Name(n.CreatedBy),
+                n.Mine,
+                n.InTrash,
+                n.Grants.Select(g => new GrantInfo(Kind(g.PrincipalKind), g.PrincipalId, Level(g.Role), g.Name ?? (g.PrincipalKind == GrantPrincipalKind.User ? Name(g.PrincipalId) ?? "" : ""), null)).ToList()))
+             .ToList();
+        });
     public async global::System.Threading.Tasks.Task<string> TakeOverNotebook(string notebookId)
     {
         var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.TakeOverNotebook(notebookId))));
@@ -391,20 +417,17 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         {
             // The search always runs with an empty filter. workspaceIds only decides whether hits
             // carry a workspace name.
-            AccountSearchResults r = await _session.CallAsync(c => c.SearchAccount(q, []));
+            AccountSearchResults r = await _session.CallAsync(c => c.SearchAll(q, []));
             return new SearchOutcome(
-                [.. r.Pages.Select(p => new SearchPageHit(p.Page.Id, p.Page.Title, p.Snippet, p.WorkspaceId,
+                [.. r.Pages.Select(p => new SearchPageHit(p.Page.Id, p.Page.Title, CrumbOf(p.Page),
+                    [.. p.Snippet.Select(s => (s.Text, s.Matched))],
                     label ? _workspaces.FirstOrDefault(w => w.Id == p.WorkspaceId)?.Name : null))],
-                [.. r.Tasks.Select(h => new SearchTaskHit(
-                    new TaskDisplay(h.Task.Id, h.Task.Title, (TaskPriority)h.Task.Priority,
-                        TaskLogic.ScheduleLabel(UnifiedRules.AbsoluteDay(h.Task)),
-                        h.Task.Status is "cancelled" or "archived"
-                            ? UnifiedRules.InactiveStatus(h.Task.Status)
-                            : TaskLogic.RelativeLabel(UnifiedRules.AbsoluteDay(h.Task), today), label
-                            ? _workspaces.FirstOrDefault(w => w.Id == h.Task.WorkspaceId)?.Name : null,
-                        new TaskSearchInfo(UnifiedRules.StateName(h.Task, CompletedDay(h.Task), today),
-                            UnifiedRules.InactiveStatus(h.Task.Status) == null, h.Snippet
-                                ?? UnifiedRules.TaskNotes(h.Task).Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0)))))]);
+                [.. r.Tasks.Select(h =>
+                {
+                    var (due, tone) = DueText(TaskLogic.ParseDay(h.Task.DueDate), today);
+                    return new SearchTaskHit(h.Task.Id, h.Task.Title, due ?? "", tone, h.Task.Done,
+                        label ? _workspaces.FirstOrDefault(w => w.Id == h.Task.WorkspaceId)?.Name : null);
+                })]);
         }
         catch (Exception)
         {

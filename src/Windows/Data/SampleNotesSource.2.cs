@@ -57,7 +57,7 @@ public sealed partial class SampleNotesSource : INotesSource
     };
     private readonly List<TrashRec> _trash = new();
     private readonly Dictionary<string, string> _desc = new();
-    private readonly Dictionary<string, (string? Op, string? Target)> _extra = new();
+    private readonly Dictionary<string, (string? Due, string? Target)> _extra = new();
     private readonly Dictionary<string, Extra> _x = new();
     private readonly Dictionary<string, List<string>> _onPage = new()
     {
@@ -122,9 +122,9 @@ public sealed partial class SampleNotesSource : INotesSource
         // "Empty section" renders the section row for a section with no pages.
         var empty = new Section("empty", "Empty section", "#14b8a6", Array.Empty<PageSummary>(), Array.Empty<Section>());
         Notebooks = new[] { new Notebook("look", "Look reference", "L", "#ec4899", false, new[] { corpus, empty }, GrantLevel.Manage) };
-        var launch = Task("t-launch", "Review the launch checklist", 1, "Yesterday", DueTone.Overdue, null, "Staff");
-        var welcome = Task("t-welcome", "Try checking off this task — it also completes on the Tasks dashboard", 2, "Today", DueTone.Today, "Welcome 👋", null);
-        var notes = Task("t-notes", "Send the meeting notes to the team", 2, "Today", DueTone.Today, "Weekly sync · Saturday 21 November", null);
+        var launch = MakeTask("t-launch", "Review the launch checklist", 1, "Yesterday", DueTone.Overdue, null, "Staff");
+        var welcome = MakeTask("t-welcome", "Try checking off this task — it also completes on the Tasks dashboard", 2, "Today", DueTone.Today, "Welcome 👋", null);
+        var notes = MakeTask("t-notes", "Send the meeting notes to the team", 2, "Today", DueTone.Today, "Weekly sync · Saturday 21 November", null);
         _pages["canvas"] = new NotePage("canvas", "Canvas", "Edited 10m ago by you", "Look reference", "#ec4899", new[] { "Corpus" },
             PageColour.None, RuleLines.None, new[]
         {
@@ -134,7 +134,7 @@ public sealed partial class SampleNotesSource : INotesSource
                 new TaskItem("t-box", "", false, 0, null, DueTone.None, false, null, null, "DU", Array.Empty<string>(), 0, 0, null)) }, null, null, 0),
             new CanvasBox(20, 381, 240, false, new[] { new BoxBlock(BlockKind.Paragraph, "Box a") }, null, null, 0),
             new CanvasBox(500, 330, 260, false, new[] { new BoxBlock(BlockKind.Heading2, "Right lower"), new BoxBlock(BlockKind.Paragraph, "Box c") }, null, null, 0),
-        }, OpenTasks: 1);
+        }, OpenTasks: 1, Comments: 0);
         // The "uitest" page exists only for an offline source. Its two boxes start at Z 0 and 1,
         // so the second box is on top.
         if (offline)
@@ -145,13 +145,13 @@ public sealed partial class SampleNotesSource : INotesSource
                 {
                     new CanvasBox(40, 40, 420, false, new[] { new BoxBlock(BlockKind.Paragraph, "") }, "box:a", "a", 0),
                     new CanvasBox(40, 220, 420, false, new[] { new BoxBlock(BlockKind.Paragraph, "Second box") }, "box:b", "b", 1),
-                });
+                }, OpenTasks: 0, Comments: 0);
         }
         // Skip(1) drops "canvas" because it is first in corpus.Pages and was built above.
         // Reordering the summaries would overwrite a different page.
         foreach (var p in corpus.Pages.Skip(1))   // canvas already seeded with the task note
             _pages[p.Id] = new NotePage(p.Id, p.Title, "Edited 2h ago by you", "Look reference", "#ec4899",
-                new[] { "Corpus" }, PageColour.None, RuleLines.None, new[] { new CanvasBox(20, 20, 560, true, new[] { new BoxBlock(BlockKind.Heading1, p.Title), new BoxBlock(BlockKind.Paragraph, "Sample text in a canvas box. The real box text view arrives with the editor session.") }, null, null, 0) }, OpenTasks: p.OpenTasks);
+                new[] { "Corpus" }, PageColour.None, RuleLines.None, new[] { new CanvasBox(20, 20, 560, true, new[] { new BoxBlock(BlockKind.Heading1, p.Title), new BoxBlock(BlockKind.Paragraph, "Sample text in a canvas box. The real box text view arrives with the editor session.") }, null, null, 0) }, OpenTasks: p.OpenTasks, Comments: 0);
         SeedShared();
         // Settings & ink shows a blue grid.
         _pages["settings-ink"] = _pages["settings-ink"] with { Colour = PageColour.Blue, Rules = RuleLines.Grid };
@@ -167,20 +167,20 @@ public sealed partial class SampleNotesSource : INotesSource
                 new TaskGroup("Overdue", 1, true, new[] { launch }),
                 new TaskGroup("Today · Sat 21 Nov", 2, false, new[] { welcome, notes }),
                 new TaskGroup("Later", 2, false, new[] {
-                    Task("t-plan", "Draft the Q4 roadmap", 3, "30 Nov", DueTone.Later, "Q4 roadmap", null),
-                    Task("t-slow", "Look into slow search", 0, "Mon", DueTone.Soon, "Weekly sync", "Staff", done: true) }),
+                    MakeTask("t-plan", "Draft the Q4 roadmap", 3, "30 Nov", DueTone.Later, "Q4 roadmap", null),
+                    MakeTask("t-slow", "Look into slow search", 0, "Mon", DueTone.Soon, "Weekly sync", "Staff", done: true) }),
             },
             [TaskViewKind.Upcoming] = new[]
             {
-                new TaskGroup("Sunday 22 Nov", 1, false, new[] { Task("t-up1", "Plan the week", 0, "Tomorrow", DueTone.Soon, "Weekly sync", null) }),
-                new TaskGroup("Monday 23 Nov", 1, false, new[] { Task("t-up2", "Look into slow search", 2, "Mon", DueTone.Soon, "Weekly sync", null) }),
+                new TaskGroup("Sunday 22 Nov", 1, false, new[] { MakeTask("t-up1", "Plan the week", 0, "Tomorrow", DueTone.Soon, "Weekly sync", null) }),
+                new TaskGroup("Monday 23 Nov", 1, false, new[] { MakeTask("t-up2", "Look into slow search", 2, "Mon", DueTone.Soon, "Weekly sync", null) }),
             },
             [TaskViewKind.All] = new[]
             {
                 new TaskGroup("Overdue", 1, true, new[] { launch }),
                 new TaskGroup("Today · Sat 21 Nov", 2, false, new[] { welcome, notes }),
-                new TaskGroup("No date", 1, false, new[] { Task("t-nodate", "Someday: tidy the sandbox", 0, null, DueTone.None, "Sandbox", null) }),
-                new TaskGroup("Later", 1, false, new[] { Task("t-other", "Sam: book the offsite", 3, "Wed", DueTone.Soon, "Weekly sync", null, assignee: "SR") }),
+                new TaskGroup("No date", 1, false, new[] { MakeTask("t-nodate", "Someday: tidy the sandbox", 0, null, DueTone.None, "Sandbox", null) }),
+                new TaskGroup("Later", 1, false, new[] { MakeTask("t-other", "Sam: book the offsite", 3, "Wed", DueTone.Soon, "Weekly sync", null, assignee: "SR") }),
             },
             [TaskViewKind.Team] = Array.Empty<TaskGroup>(),
         };
@@ -190,7 +190,7 @@ public sealed partial class SampleNotesSource : INotesSource
     /// Every helper task starts with no tags and both counts at zero. The assignee is "DU" unless
     /// one is given.
     /// </summary>
-    private static TaskItem Task(string id, string title, int priority, string? due, DueTone tone, string? page,
+    private static TaskItem MakeTask(string id, string title, int priority, string? due, DueTone tone, string? page,
         string? team, bool done = false, string assignee = "DU")
         => new(id, title, done, priority, due, tone, false, page, team, assignee, Array.Empty<string>(), 0, 0, null);
 
@@ -269,7 +269,7 @@ public sealed partial class SampleNotesSource : INotesSource
             // 43 steps of 0.15 rad cover 6.3 rad, just past one full turn (about 6.283). This
             // traces a circle of radius 40 around (420, 150).
             var orbit = Enumerable.Range(0, 43).Select(i => (X: 420 + 40 * Math.Cos(i * 0.15), Y: 150 + 40 * Math.Sin(i * 0.15)));
-            return _demoInk = new[] { Stroke("h", 1, 0xfacc1559, 18f, new[] { (0.0, 14.0), (60.0, 14.0), (130.0, 14.0) }), Stroke("w", 0, 0x1d4ed8ff, 4f, squiggle), Stroke("l", 0, 0xdc2626ff, 2.5f, orbit) };
+            return _demoInk = new[] { Meas("h", 1, 0xfacc1559, 18f, new[] { (0.0, 14.0), (60.0, 14.0), (130.0, 14.0) }), Meas("w", 0, 0x1d4ed8ff, 4f, squiggle), Meas("l", 0, 0xdc2626ff, 2.5f, orbit) };
         }
         catch (Exception)
         {
@@ -286,6 +286,8 @@ public sealed partial class SampleNotesSource : INotesSource
         => _made.GetValueOrDefault(taskId);
 
     public string? PageTitleOf(string pageId) => _pages.GetValueOrDefault(pageId)?.Title;
+    /// <summary>The page's emoji, or null for one that has none or an unknown page.</summary>
+    public string? EmojiOfPage(string pageId) => _pages.GetValueOrDefault(pageId)?.Emoji is { Length: > 0 } e ? e : null;
 
     public string UserId => Me;
 
@@ -295,7 +297,7 @@ public sealed partial class SampleNotesSource : INotesSource
         if (!Offline) return;
         // The task stores the page title, not its id. The title is null when the page id isn't in
         // _pages.
-        _made[id] = Task(id, title, 0, null, DueTone.None, pageId == null ? null : PageTitleOf(pageId), null, done);
+        _made[id] = MakeTask(id, title, 0, null, DueTone.None, pageId == null ? null : PageTitleOf(pageId), null, done);
         if (pageId != null) OnPage(pageId).Add(id);
         Log($"create {id} {title}");
     }
@@ -318,7 +320,7 @@ public sealed partial class SampleNotesSource : INotesSource
               .Take(max).ToList();
 
     // Share-popover people list: recipients by email, the owner offers themselves.
-    public IReadOnlyList<(string Id, string Name, string Email, string Color)> People(string query)
+    public IReadOnlyList<(string Id, string Name, string Email, string? Color)> People(string query)
     {
         var all = new[] { (Me, "Demo User", "demo@example.com", "#6366f1"), ("u2", "Sam Rivera", "sam@example.com", "#14b8a6"), ("u3", "Priya Nair", "priya@example.com", "#ec4899") };
         // Matches on the display name only, not on email. An empty query returns all three people.
@@ -333,9 +335,9 @@ public sealed partial class SampleNotesSource : INotesSource
     public TaskCounts GetTaskCounts() => new(3, true, 15, 7);
 
     public TodayStats GetTodayStats()
-        => new(Done: 1, Total: 3, Streak: 1,
-            History: new[] { false, false, false, false, false, false, true },
-            CompletionRate: 0.25);
+        => new(DoneToday: 1, Left: 3, DayStreak: 1,
+            WeekDone: new[] { false, false, false, false, false, false, true },
+            Progress: 0.25);
 
     // Per-view subtitle text.
     public string TasksSubtitle(TaskViewKind view) => view switch
