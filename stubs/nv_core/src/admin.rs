@@ -2,6 +2,7 @@
 // every notebook and taking one over, and a workspace's export and import.
 
 use crate::ffi::{arg_bytes, arg_str, ret, ret_buf, CoreError, Reader, RustBuffer, Writer};
+use crate::pages::{PageData, PageDoc};
 use crate::settings::DataExportFile;
 use crate::sharing::NotebookGrant;
 use crate::store::{iso, now_ms, Core, Service};
@@ -69,7 +70,7 @@ export!(fn uniffi_nv_core_fn_method_core_server_admin_stats(core: &Core) -> Rust
         let done = tasks.clone().filter(|t| t.done).count() as u64;
         w.u64(tasks.count() as u64 - done).u64(done).u64(s.tokens.len() as u64).u64(0).u64(0).u64(0).u64(0);
         w.u64(n.activity.len() as u64).u64(0).f64(0.0).f64(0.0).u64(0).f64(0.0).f64(0.0);
-        w.u64(n.pages.iter().map(|p| p.text.len() as u64).max().unwrap_or(0));
+        w.u64(s.pages.values().map(|p| p.doc.text().len() as u64).max().unwrap_or(0));
         w.str(&iso(start)).u64(calls).u64(0).put(&vec![("ok".to_string(), calls)]);
         w.u64(0).u64(0).u64(0).u64(0);
         Ok(ret_buf(w))
@@ -121,7 +122,8 @@ export!(fn uniffi_nv_core_fn_method_core_export_workspace(core: &Core, workspace
         let name = n.workspace(&ws).unwrap().name.clone();
         let nbs: Vec<Notebook> = n.notebooks.iter().filter(|x| x.workspace_id == ws).cloned().collect();
         let secs: Vec<Section> = n.sections.iter().filter(|x| n.ws_of(TrashKind::Section, &x.id) == ws).cloned().collect();
-        let pages: Vec<Page> = n.pages.iter().filter(|x| n.ws_of(TrashKind::Page, &x.id) == ws).cloned().collect();
+        let doc = |id: &str| crate::pages::page_content(s, id).map(|p| p.doc.clone()).unwrap_or_default();
+        let pages: Vec<(Page, PageDoc)> = n.pages.iter().filter(|x| n.ws_of(TrashKind::Page, &x.id) == ws).map(|x| (x.clone(), doc(&x.id))).collect();
         let mut w = Writer(EXPORT_MAGIC.to_vec());
         w.put(&(name.clone(), nbs, secs, pages));
         let file: String = name.chars().map(|c| if c.is_alphanumeric() || c == '-' { c } else { '_' }).collect();
@@ -138,7 +140,7 @@ export!(fn uniffi_nv_core_fn_method_core_import_workspace(core: &Core, zip: Rust
         return Err(bad());
     }
     let mut r = Reader::new(data[EXPORT_MAGIC.len()..].to_vec());
-    let parsed = std::panic::catch_unwind(std::panic::AssertUnwindSafe(|| r.get::<(String, Vec<Notebook>, Vec<Section>, Vec<Page>)>()));
+    let parsed = std::panic::catch_unwind(std::panic::AssertUnwindSafe(|| r.get::<(String, Vec<Notebook>, Vec<Section>, Vec<(Page, PageDoc)>)>()));
     let (name, nbs, secs, pages) = parsed.map_err(|_| bad())?;
     core.with_service(|s| {
         let ws = s.create_workspace(&me, &name)?;
@@ -153,8 +155,9 @@ export!(fn uniffi_nv_core_fn_method_core_import_workspace(core: &Core, zip: Rust
             let parent = sec.parent_id.as_deref().map(|p| fresh(s, "sec", p));
             s.notes.sections.push(Section { id, notebook_id: nb, parent_id: parent, ..sec });
         }
-        for p in pages {
+        for (p, doc) in pages {
             let (id, sec) = (fresh(s, "pg", &p.id), fresh(s, "sec", &p.section_id));
+            s.pages.insert(id.clone(), PageData { doc, versions: vec![] });
             s.notes.pages.push(Page { id, section_id: sec, created_by: me.clone(), ..p });
         }
         s.notes.log(&ws, &me, "imported", "workspace", &ws, format!("imported workspace {name}"));

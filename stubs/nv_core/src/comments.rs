@@ -1,6 +1,7 @@
 // Comment threads on pages: a thread quotes the text it is on and holds its comments.
 
 use crate::ffi::{arg_str, ret, CoreError, RustBuffer};
+use crate::livepage::can_read;
 use crate::store::{now, Core, Service};
 
 #[derive(Default, Clone)]
@@ -46,9 +47,7 @@ fn on_thread(core: &Core, id: &str, f: impl FnOnce(&mut Thread, &str) -> Result<
     let me = core.me()?;
     core.with_service(|s| {
         let page = thread_mut(s, id)?.page_id.clone();
-        if !crate::livepage::readable(s, &page, &me) {
-            return Err(CoreError::forbidden("This page is locked"));
-        }
+        can_read(s, &page, &me)?;
         let t = thread_mut(s, id)?;
         f(t, &me)?;
         Ok(ret(&*t))
@@ -66,9 +65,7 @@ export!(fn uniffi_nv_core_fn_func_new_comment_thread_id() -> RustBuffer {
 export!(fn uniffi_nv_core_fn_method_core_page_comments(core: &Core, page_id: RustBuffer) -> RustBuffer {
     let (me, page) = (core.me()?, arg_str(page_id));
     core.with_service(|s| {
-        if !crate::livepage::readable(s, &page, &me) {
-            return Err(CoreError::forbidden("This page is locked"));
-        }
+        can_read(s, &page, &me)?;
         let list: Vec<Thread> = s.page_extras.threads.iter().filter(|t| t.page_id == page).cloned().collect();
         Ok(ret(&list))
     })
@@ -81,17 +78,12 @@ export!(fn uniffi_nv_core_fn_method_core_add_comment_thread(core: &Core, page_id
         return Err(CoreError::invalid("A thread needs an id"));
     }
     core.with_service(|s| {
-        if crate::pages::page_content(s, &page).is_none() {
-            return Err(CoreError::not_found("Page"));
-        }
-        if !crate::livepage::readable(s, &page, &me) {
-            return Err(CoreError::forbidden("This page is locked"));
-        }
+        can_read(s, &page, &me)?;
         if s.page_extras.threads.iter().any(|t| t.id == id) {
             return Err(CoreError::server(409, "That comment thread already exists", "conflict"));
         }
         let c = new_comment(s, &id, &me, body);
-        let workspace_id = crate::pages::page_content(s, &page).map(|p| p.workspace_id.clone()).unwrap_or_default();
+        let workspace_id = s.notes.ws_of(crate::tree::TrashKind::Page, &page);
         let t = Thread { id, page_id: page, workspace_id, quote, created_by: me.clone(), created_at: now(), comments: vec![c], ..Default::default() };
         s.page_extras.threads.push(t.clone());
         Ok(ret(&t))

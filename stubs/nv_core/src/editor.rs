@@ -692,10 +692,9 @@ impl EditorSession {
         let Some(p) = &self.page else { return };
         let lines = lock(&self.ed).lines.clone();
         let ok = p.core.with_service(|s| {
-            let pd = page_mut(s, &p.page_id);
-            let Some(f) = pd.doc.field_mut(&self.field) else { return false };
+            let Some(f) = page_mut(s, &p.page_id).and_then(|pd| pd.doc.field_mut(&self.field)) else { return false };
             *f = lines;
-            pd.updated_at = crate::store::now();
+            touch(s, &p.page_id);
             true
         });
         if ok {

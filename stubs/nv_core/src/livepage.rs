@@ -71,28 +71,29 @@ fn status_ended(reason: i32) -> Vec<u8> {
     { let mut w = Writer::new(); w.i32(5).i32(reason).str(""); w.0 }
 }
 
-/// Whether `account` may read the page now (not locked, or its locked notes are unlocked).
+/// Whether `account` may read the page's content now (not locked, or its locked notes are unlocked).
 pub fn readable(s: &Service, page_id: &str, account: &str) -> bool {
-    match page_content(s, page_id).and_then(|p| p.locked_by.as_deref()) {
+    match s.notes.page(page_id).and_then(|p| p.locked_by.as_deref()) {
         None => true,
         Some(_) => crate::locks::unlocked(s, account),
     }
 }
 
-fn locked_error() -> CoreError {
-    CoreError::forbidden("This page is locked")
+/// Checks that `user` may read the page: a live page of the tree that they see (404 otherwise, see
+/// sharing.rs) and that is not locked to them (403).
+pub fn can_read(s: &Service, page_id: &str, user: &str) -> Result<(), CoreError> {
+    s.page_for_reading(page_id, user)?;
+    match readable(s, page_id, user) {
+        true => Ok(()),
+        false => Err(CoreError::forbidden("This page is locked")),
+    }
 }
 
 impl LivePage {
     fn open(core: Arc<Core>, page_id: String, listener: u64) -> Result<Arc<LivePage>, CoreError> {
         let me = core.me()?;
-        if page_id.trim().is_empty() {
-            return Err(CoreError::InvalidPage("empty page id".into()));
-        }
         core.with_service(|s| {
-            if !readable(s, &page_id, &me) {
-                return Err(locked_error());
-            }
+            can_read(s, &page_id, &me)?;
             page_mut(s, &page_id);
             Ok(())
         })?;
@@ -115,16 +116,16 @@ impl LivePage {
             if !readable(s, &self.page_id, &self.user) {
                 return Err(BoxError::Invalid("This page is locked".into()));
             }
-            let p = page_mut(s, &self.page_id);
+            let p = page_mut(s, &self.page_id).ok_or(BoxError::Closed)?;
             let before = p.doc.clone();
             let r = f(&mut p.doc)?;
             if p.doc != before {
-                p.updated_at = now();
                 if let Some(step) = diff(&before, &p.doc) {
                     let mut h = lock(&self.hist);
                     h.undo.push(step);
                     h.redo.clear();
                 }
+                touch(s, &self.page_id);
             }
             Ok(r)
         })?;
@@ -149,7 +150,7 @@ impl LivePage {
             return Ok(false);
         };
         self.core.with_service(|s| {
-            let p = page_mut(s, &self.page_id);
+            let Some(p) = page_mut(s, &self.page_id) else { return };
             for (id, before, after) in &step.boxes {
                 let want = if undo { before } else { after };
                 let at = p.doc.find(id);
@@ -165,7 +166,7 @@ impl LivePage {
                 p.doc.color = c.clone();
                 p.doc.rules = r.clone();
             }
-            p.updated_at = now();
+            touch(s, &self.page_id);
         });
         let sessions: Vec<Arc<EditorSession>> = step.linked.iter().filter_map(Weak::upgrade).collect();
         for s in sessions {
@@ -218,8 +219,9 @@ impl crate::ffi::FfiError for PageUndoClosedErr {
 /// Keeps the page's document as a new version.
 pub fn keep_version(s: &mut Service, page_id: &str, author: Option<&str>, reason: &str) -> Option<String> {
     let id = s.new_id("ver");
+    let title = s.notes.page(page_id)?.title.clone();
     let p = s.pages.get_mut(page_id)?;
-    p.versions.push(Version { id: id.clone(), title: p.title.clone(), author_id: author.map(String::from), reason: reason.into(), at: now(), doc: p.doc.clone() });
+    p.versions.push(Version { id: id.clone(), title, author_id: author.map(String::from), reason: reason.into(), at: now(), doc: p.doc.clone() });
     if p.versions.len() > 100 {
         p.versions.remove(0);
     }
@@ -288,7 +290,7 @@ fn add_copies(d: &mut PageDoc, boxes: Vec<BoxData>, dx: f64, dy: f64, tasks: &BT
         .collect()
 }
 
-fn fill(text: &str, date: &str, time: &str) -> String {
+pub fn fill(text: &str, date: &str, time: &str) -> String {
     text.replace("{{date}}", date).replace("{{time}}", time)
 }
 
@@ -303,11 +305,13 @@ pub extern "C" fn uniffi_nv_core_fn_method_core_open_live_page(core: u64, page_i
 
 fn page_doc_bytes(core: &Core, id: &str, cached: bool) -> Result<Option<Vec<u8>>, CoreError> {
     let me = core.me()?;
-    core.with_service(|s| match page_content(s, id) {
-        None if cached => Ok(None),
-        None => Err(CoreError::not_found("Page")),
-        Some(_) if !readable(s, id, &me) => Err(locked_error()),
-        Some(p) => Ok(Some(encode_doc(&p.doc))),
+    core.with_service(|s| {
+        if cached && s.page_for_reading(id, &me).is_err() {
+            return Ok(None);
+        }
+        can_read(s, id, &me)?;
+        let doc = page_content(s, id).map(|p| encode_doc(&p.doc));
+        Ok(if cached { doc } else { Some(doc.unwrap_or_else(|| encode_doc(&PageDoc::default()))) })
     })
 }
 

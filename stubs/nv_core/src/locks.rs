@@ -1,5 +1,6 @@
-// Locked notes: one password per account locks pages; unlocking opens them all for a while.
-// A locked page's content is not given out while its notes are locked.
+// Locked notes: one password per account locks pages (the tree page's `locked_by`, which the tree
+// shows as `locked`); unlocking opens them all for a while. A locked page's content is not given
+// out while its notes are locked.
 
 use crate::account::hash_password;
 use crate::ffi::{arg_opt_str, arg_str, CoreError, RustBuffer, Writer};
@@ -92,9 +93,9 @@ export!(fn uniffi_nv_core_fn_method_core_set_locked_notes_password(core: &Core, 
 export!(fn uniffi_nv_core_fn_method_core_lock_page(core: &Core, page_id: RustBuffer) -> () {
     let (me, page) = (core.me()?, arg_str(page_id));
     core.with_service(|s| {
+        s.page_for_reading(&page, &me)?;
         notes(s, &me).ok_or_else(no_password)?;
-        let p = crate::pages::page_mut(s, &page);
-        p.locked_by = Some(me.clone());
+        s.notes.page_mut(&page).locked_by = Some(me.clone());
         Ok(())
     })
 });
@@ -102,9 +103,9 @@ export!(fn uniffi_nv_core_fn_method_core_lock_page(core: &Core, page_id: RustBuf
 export!(fn uniffi_nv_core_fn_method_core_remove_page_lock(core: &Core, page_id: RustBuffer, password: RustBuffer) -> () {
     let (me, page, password) = (core.me()?, arg_str(page_id), arg_str(password));
     core.with_service(|s| {
+        s.page_for_reading(&page, &me)?;
         check(notes(s, &me).ok_or_else(no_password)?, &password)?;
-        let p = s.pages.get_mut(&page).ok_or_else(|| CoreError::not_found("Page"))?;
-        p.locked_by = None;
+        s.notes.page_mut(&page).locked_by = None;
         Ok(())
     })
 });
@@ -146,7 +147,7 @@ export!(fn uniffi_nv_core_fn_method_core_locked_notes_status(core: &Core) -> Rus
     let me = core.me()?;
     let w = core.with_service(|s| {
         let open = unlocked(s, &me);
-        let pages = s.pages.values().filter(|p| p.locked_by.as_deref() == Some(me.as_str())).count() as u32;
+        let pages = s.notes.pages.iter().filter(|p| p.locked_by.as_deref() == Some(me.as_str())).count() as u32;
         let l = notes(s, &me).cloned().unwrap_or_default();
         let t = now_ms();
         let blocked = l.blocked_until.filter(|b| *b > t);

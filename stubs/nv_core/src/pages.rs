@@ -1,8 +1,10 @@
-// Page content: a plain page store keyed by page id (created on first open), a page's boxes and
-// their lines, the document bytes, PageInfo, and the JSON the app copies boxes and templates with.
+// Page content: what the boxes, body and ink of a page hold, keyed by page id, a page's versions,
+// the document bytes, PageInfo, and the JSON the app copies boxes and templates with. The page
+// itself (title, icon, section, workspace, lock, trash) is the tree's (tree.rs): content is kept
+// only for pages the tree has, and goes when the tree drops the page.
 //
-// Other modules: `page_content(s, id)` looks a page up, `page_mut(s, id)` creates it on first use,
-// `set_page_kind(s, id, kind)` makes a page a document page (issue 5's create_page).
+// Other modules: `page_content(s, id)` reads a page's content, `page_mut(s, id)` makes it on first
+// use, `touch(s, id)` marks the page changed, `page_text(s, id, user)` is what search reads.
 
 use crate::ffi::{CoreError, FfiError, Reader, Writer};
 use crate::json::Json;
@@ -158,19 +160,13 @@ pub struct Version {
 }
 persist!(Version { id, title, author_id, reason, at, doc });
 
-/// A page in this module's store.
+/// A page's content and its versions.
 #[derive(Default, Clone)]
 pub struct PageData {
-    pub id: String,
-    pub title: String,
-    pub workspace_id: String,
-    pub updated_at: String,
     pub doc: PageDoc,
     pub versions: Vec<Version>,
-    /// Locked with the owner's locked-notes password (see locks.rs).
-    pub locked_by: Option<String>,
 }
-persist!(PageData { id, title, workspace_id, updated_at, doc, versions, locked_by });
+persist!(PageData { doc, versions });
 
 impl PageDoc {
     pub fn find(&self, id: &str) -> Option<usize> {
@@ -228,27 +224,48 @@ persist!(Extras { threads, templates, section_defaults, files, locked_notes });
 
 // ---- the store ----
 
-/// A page's content, if this store has it.
+/// A page's content, once opened or written.
 pub fn page_content<'a>(s: &'a Service, id: &str) -> Option<&'a PageData> {
     s.pages.get(id)
 }
 
-/// A page's content, created (an empty canvas) on first use.
-pub fn page_mut<'a>(s: &'a mut Service, id: &str) -> &'a mut PageData {
-    s.pages.entry(id.to_string()).or_insert_with(|| PageData {
-        id: id.to_string(),
-        updated_at: now(),
-        doc: PageDoc { body: vec![], ..Default::default() },
-        ..Default::default()
-    })
+/// The content of a live page of the tree, made (an empty canvas) on first use; None when the tree
+/// has no such page out of the trash.
+pub fn page_mut<'a>(s: &'a mut Service, id: &str) -> Option<&'a mut PageData> {
+    s.notes.page_live(id).then(|| s.pages.entry(id.to_string()).or_default())
 }
 
-/// Makes a page a document page (or a canvas), creating it when new.
-pub fn set_page_kind(s: &mut Service, id: &str, kind: Kind) {
-    let p = page_mut(s, id);
-    p.doc.kind = kind;
-    if kind == Kind::Document && p.doc.body.is_empty() {
-        p.doc.body.push(Line::para(""));
+/// Marks the page changed now (the tree's updated_at, which sync and search order by).
+pub fn touch(s: &mut Service, id: &str) {
+    if let Some(p) = s.notes.pages.iter_mut().find(|p| p.id == id) {
+        p.updated_at = now();
+    }
+}
+
+/// The page's text as search and exports read it ("" while the page is locked to `user`).
+pub fn page_text(s: &Service, id: &str, user: &str) -> String {
+    match page_content(s, id) {
+        Some(p) if crate::livepage::readable(s, id, user) => p.doc.text(),
+        _ => String::new(),
+    }
+}
+
+/// Gives page `to` a copy of the content of page `from` (not its versions).
+pub fn copy_content(s: &mut Service, from: &str, to: &str) {
+    if let Some(doc) = page_content(s, from).map(|p| p.doc.clone()) {
+        s.pages.insert(to.to_string(), PageData { doc, versions: vec![] });
+    }
+}
+
+/// Drops what belonged to pages the tree removed for good: their content, comments and the link
+/// of their tasks.
+pub fn drop_removed_pages(s: &mut Service) {
+    let threads = s.page_extras.threads.iter().map(|t| &t.page_id);
+    let gone: Vec<String> = s.pages.keys().chain(threads).filter(|id| s.notes.page(id).is_none()).cloned().collect();
+    s.pages.retain(|id, _| !gone.contains(id));
+    s.page_extras.threads.retain(|t| !gone.contains(&t.page_id));
+    for t in s.tasks.tasks.iter_mut().filter(|t| t.page_id.as_ref().is_some_and(|p| gone.contains(p))) {
+        t.page_id = None;
     }
 }
 

@@ -4,7 +4,6 @@
 use crate::ffi::{arg, arg_str, ret, CoreError, Reader, RustBuffer, Writer};
 use crate::store::{Core, Persist, Service};
 use crate::tree::{page_meta, Page, PageMeta, TrashKind};
-use crate::workspace::Notes;
 
 /// SnippetRun = { text, matched }
 #[derive(Default, Clone)]
@@ -133,11 +132,12 @@ fn words(query: &str) -> Vec<Vec<char>> {
     query.split_whitespace().map(|w| w.chars().map(low).collect()).collect()
 }
 
-/// Live pages of `ws` that `user` sees and that hold every word, title hits first.
-fn search_ws<'a>(notes: &'a Notes, ws: &str, user: &str, words: &[Vec<char>]) -> Vec<(&'a Page, Vec<SnippetRun>)> {
+/// Live pages of `ws` that `user` sees and whose title or content holds every word, title hits first.
+fn search_ws<'a>(s: &'a Service, ws: &str, user: &str, words: &[Vec<char>]) -> Vec<(&'a Page, Vec<SnippetRun>)> {
+    let notes = &s.notes;
     let mut found: Vec<(bool, &Page, Vec<SnippetRun>)> = (notes.pages.iter())
         .filter(|p| notes.page_live(&p.id) && notes.ws_of(TrashKind::Page, &p.id) == ws && notes.reach(TrashKind::Page, &p.id, user, false).is_ok())
-        .filter_map(|p| matches(&p.title, &p.text, words).map(|(t, s)| (t, p, s)))
+        .filter_map(|p| matches(&p.title, &crate::pages::page_text(s, &p.id, user), words).map(|(t, s)| (t, p, s)))
         .collect();
     found.sort_by(|a, b| b.0.cmp(&a.0).then(b.1.updated_at.cmp(&a.1.updated_at)));
     found.into_iter().map(|(_, p, s)| (p, s)).collect()
@@ -161,7 +161,7 @@ export!(fn uniffi_nv_core_fn_method_core_search(core: &Core, workspace_id: RustB
     core.with_service(|s| {
         s.notes.member(&ws, &me)?;
         let n = &s.notes;
-        let pages = search_ws(n, &ws, &me, &words).into_iter().take(limit.unwrap_or(50) as usize).map(|(p, snippet)| {
+        let pages = search_ws(s, &ws, &me, &words).into_iter().take(limit.unwrap_or(50) as usize).map(|(p, snippet)| {
             let sec = n.section(&p.section_id).unwrap();
             PageSearchHit {
                 page_id: p.id.clone(),
@@ -188,7 +188,7 @@ export!(fn uniffi_nv_core_fn_method_core_search_all(core: &Core, query: RustBuff
     core.with_service(|s| {
         let mine: Vec<String> = s.notes.mine(&me).map(|w| w.id.clone()).filter(|w| ids.is_empty() || ids.contains(w)).collect();
         let hits = (mine.iter())
-            .flat_map(|ws| search_ws(&s.notes, ws, &me, &words).into_iter().map(move |(p, snippet)| AccountPageHit { page: page_meta(p), snippet, workspace_id: ws.clone() }))
+            .flat_map(|ws| search_ws(s, ws, &me, &words).into_iter().map(move |(p, snippet)| AccountPageHit { page: page_meta(p), snippet, workspace_id: ws.clone() }))
             .take(limit.unwrap_or(50) as usize);
         let tasks = mine.iter().flat_map(|ws| search_tasks(s, ws, &me, &words)).take(limit.unwrap_or(50) as usize).collect();
         Ok(ret(&AccountSearchResults { pages: hits.collect(), tasks }))

@@ -265,7 +265,7 @@ export!(fn uniffi_nv_core_fn_method_core_export_my_data(core: &Core) -> RustBuff
                 .map(|x| format!("{{\"id\":{},\"notebook\":{},\"name\":{}}}", json(&x.id), json(&x.notebook_id), json(&x.name)))
                 .collect();
             let pages: Vec<String> = (tree.pages.iter())
-                .map(|x| format!("{{\"id\":{},\"section\":{},\"title\":{},\"text\":{}}}", json(&x.id), json(&x.section_id), json(&x.title), json(&n.page(&x.id).unwrap().text)))
+                .map(|x| format!("{{\"id\":{},\"section\":{},\"title\":{},\"text\":{}}}", json(&x.id), json(&x.section_id), json(&x.title), json(&crate::pages::page_text(s, &x.id, &me))))
                 .collect();
             format!(
                 "{{\"id\":{},\"name\":{},\"notebooks\":[{}],\"sections\":[{}],\"pages\":[{}]}}",
@@ -306,6 +306,7 @@ export!(fn uniffi_nv_core_fn_method_core_delete_account(core: &Core, password: R
         }
         let private: Vec<String> = s.notes.notebooks.iter().filter(|n| n.created_by == me && n.visibility == "private").map(|n| n.id.clone()).collect();
         private.iter().for_each(|n| s.notes.remove_notebook(n));
+        crate::pages::drop_removed_pages(s);
         s.notes.defaults.remove(&me);
         s.inbox.notices.retain(|n| n.user != me);
         s.settings.users.remove(&me);

@@ -146,7 +146,7 @@ impl Service {
 
     /// A live page of the tree for one who reads it: a member who sees its notebook, or one it was
     /// shared with; not_found otherwise (unknown, in the trash or unseen).
-    fn page_for_reading(&self, id: &str, me: &str) -> Result<PageRef, CoreError> {
+    pub fn page_for_reading(&self, id: &str, me: &str) -> Result<PageRef, CoreError> {
         let seen = self.notes.reach(TrashKind::Page, id, me, false).is_ok() || self.share_of(id, me).is_some();
         match seen && self.notes.page_live(id) {
             true => Ok(PageRef { id: id.into(), workspace_id: self.notes.ws_of(TrashKind::Page, id) }),

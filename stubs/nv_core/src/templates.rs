@@ -2,19 +2,18 @@
 // templates, and uploaded files (the bytes uploaded come back).
 
 use crate::ffi::{arg, arg_bytes, arg_opt_str, arg_str, obj_in, ret, ret_str, CoreError, RustBuffer, RustCallStatus, Writer};
-use crate::livepage::{keep_version, notify, readable, LivePage};
-use crate::pages::{doc_json, page_content};
-use crate::store::{now, Core};
+use crate::livepage::{can_read, keep_version, notify, LivePage};
+use crate::pages::{box_from_json, doc_json, lines_from_json, page_content, page_mut, touch, Kind, PageDoc};
+use crate::store::{now, Core, Service};
+use crate::tree::TrashKind;
 
 // ---- versions ----
 
+/// The caller, when they may read the page.
 fn page_for(core: &Core, page: &str) -> Result<String, CoreError> {
     let me = core.me()?;
-    core.with_service(|s| match page_content(s, page) {
-        None => Err(CoreError::not_found("Page")),
-        Some(_) if !readable(s, page, &me) => Err(CoreError::forbidden("This page is locked")),
-        Some(_) => Ok(me.clone()),
-    })
+    core.with_service(|s| can_read(s, page, &me))?;
+    Ok(me)
 }
 
 fn write_version(w: &mut Writer, v: &crate::pages::Version) {
@@ -51,10 +50,9 @@ pub extern "C" fn uniffi_nv_core_fn_method_core_restore_version(core: u64, page:
         let me = page_for(&core, &page.page_id)?;
         page.live().map_err(|_| CoreError::InvalidPage("the page is closed".into()))?;
         let doc = core.with_service(|s| {
-            let p = s.pages.get_mut(&page.page_id)?;
-            let doc = p.versions.iter().find(|v| v.id == vid)?.doc.clone();
-            p.doc = doc.clone();
-            p.updated_at = now();
+            let doc = page_content(s, &page.page_id)?.versions.iter().find(|v| v.id == vid)?.doc.clone();
+            page_mut(s, &page.page_id)?.doc = doc.clone();
+            touch(s, &page.page_id);
             keep_version(s, &page.page_id, Some(&me), "restore");
             Some(doc)
         });
@@ -64,23 +62,28 @@ pub extern "C" fn uniffi_nv_core_fn_method_core_restore_version(core: u64, page:
     })
 }
 
-// Pages whose text links to this one (a link mark or the page's id in the text).
+// Pages the caller reads whose text links to this one (a link mark or the page's id in the text),
+// newest first, with their section and notebook names.
 export!(fn uniffi_nv_core_fn_method_core_backlinks(core: &Core, page_id: RustBuffer) -> RustBuffer {
     let id = arg_str(page_id);
-    let me = core.me()?;
-    let hits = core.with_service(|s| {
-        s.pages
-            .values()
-            .filter(|p| p.id != id && readable(s, &p.id, &me))
-            .filter(|p| p.doc.all_lines().iter().any(|l| l.text.contains(&id) || l.marks.iter().any(|m| m.value.as_deref().is_some_and(|v| v.contains(&id)))))
-            .map(|p| (p.id.clone(), p.title.clone(), p.updated_at.clone()))
-            .collect::<Vec<_>>()
+    let me = page_for(core, &id)?;
+    let w = core.with_service(|s| {
+        let n = &s.notes;
+        let links = |d: &PageDoc| d.all_lines().iter().any(|l| l.text.contains(&id) || l.marks.iter().any(|m| m.value.as_deref().is_some_and(|v| v.contains(&id))));
+        let mut hits: Vec<&crate::tree::Page> = (s.pages.iter())
+            .filter(|(pid, p)| **pid != id && can_read(s, pid, &me).is_ok() && links(&p.doc))
+            .filter_map(|(pid, _)| n.page(pid))
+            .collect();
+        hits.sort_by(|a, b| b.updated_at.cmp(&a.updated_at));
+        let mut w = Writer::new();
+        w.i32(hits.len() as i32);
+        for p in hits {
+            let sec = n.section(&p.section_id);
+            let nb = sec.and_then(|x| n.notebook(&x.notebook_id));
+            w.str(&p.id).str(&p.title).put(&p.icon).str(sec.map_or("", |x| &x.name)).str(nb.map_or("", |x| &x.name)).str(&p.updated_at);
+        }
+        w
     });
-    let mut w = Writer::new();
-    w.i32(hits.len() as i32);
-    for (pid, title, at) in hits {
-        w.str(&pid).str(&title).u8(0).str("").str("").str(&at);
-    }
     Ok(crate::ffi::ret_buf(w))
 });
 
@@ -122,7 +125,10 @@ fn template_ret(core: &Core, t: &Template) -> Result<RustBuffer, CoreError> {
 
 export!(fn uniffi_nv_core_fn_method_core_templates(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
     let (me, ws) = (core.me()?, arg_str(workspace_id));
-    let list: Vec<Template> = core.with_service(|s| s.page_extras.templates.iter().filter(|t| t.workspace_id == ws).cloned().collect());
+    let list: Vec<Template> = core.with_service(|s| {
+        s.notes.member(&ws, &me)?;
+        Ok::<_, CoreError>(s.page_extras.templates.iter().filter(|t| t.workspace_id == ws).cloned().collect())
+    })?;
     let mut w = Writer::new();
     w.i32(list.len() as i32);
     list.iter().for_each(|t| write_template(&mut w, t, &me));
@@ -140,7 +146,7 @@ export!(fn uniffi_nv_core_fn_method_core_save_page_as_template(core: &Core, page
         return Err(CoreError::invalid("The template content is not JSON"));
     }
     let t = core.with_service(|s| {
-        let workspace_id = page_content(s, &page).map(|p| p.workspace_id.clone()).unwrap_or_default();
+        let workspace_id = s.notes.ws_of(TrashKind::Page, &page);
         let t = Template { id: s.new_id("tpl"), workspace_id, name: name.trim().into(), icon, kind, created_by: me, created_at: now(), updated_at: now(), content, sections: sections.unwrap_or_default() };
         s.page_extras.templates.push(t.clone());
         t
@@ -191,12 +197,12 @@ export!(fn uniffi_nv_core_fn_method_core_delete_template(core: &Core, id: RustBu
 });
 
 export!(fn uniffi_nv_core_fn_method_core_section_default_templates(core: &Core, workspace_id: RustBuffer) -> RustBuffer {
-    let ws = arg_str(workspace_id);
-    core.me()?;
+    let (me, ws) = (core.me()?, arg_str(workspace_id));
     let list: Vec<(String, Option<String>, bool)> = core.with_service(|s| {
-        let in_ws = |t: &String| s.page_extras.templates.iter().any(|x| &x.id == t && x.workspace_id == ws);
-        s.page_extras.section_defaults.iter().filter(|(_, t)| t.as_ref().map_or(true, in_ws)).map(|(sec, t)| (sec.clone(), t.clone(), t.is_none())).collect()
-    });
+        s.notes.member(&ws, &me)?;
+        let in_ws = |sec: &String| s.notes.ws_of(TrashKind::Section, sec) == ws;
+        Ok::<_, CoreError>(s.page_extras.section_defaults.iter().filter(|(sec, _)| in_ws(sec)).map(|(sec, t)| (sec.clone(), t.clone(), t.is_none())).collect())
+    })?;
     Ok(ret(&list))
 });
 
@@ -210,10 +216,11 @@ export!(fn uniffi_nv_core_fn_method_core_set_section_default_template(core: &Cor
         3 => Some(Some(r.string())),
         t => return Err(CoreError::invalid(&format!("unknown template choice {t}"))),
     };
-    core.me()?;
+    let me = core.me()?;
     core.with_service(|s| {
+        let ws = s.notes.reach_live(TrashKind::Section, &section, &me, true)?;
         if let Some(Some(t)) = &choice {
-            if !s.page_extras.templates.iter().any(|x| &x.id == t) {
+            if !s.page_extras.templates.iter().any(|x| &x.id == t && x.workspace_id == ws) {
                 return Err(CoreError::not_found("Template"));
             }
         }
@@ -224,6 +231,43 @@ export!(fn uniffi_nv_core_fn_method_core_set_section_default_template(core: &Cor
         Ok(())
     })
 });
+
+/// The title and content a new page in `section` starts with from `template`: a template of the
+/// section's workspace, or "default" (the section's default template, else its parents'; None when
+/// there is none).
+pub fn content_for(s: &Service, section: &str, template: &str) -> Result<Option<(String, PageDoc)>, CoreError> {
+    let mut sec = s.notes.section(section);
+    let id = match template {
+        "default" => loop {
+            let Some(x) = sec else { return Ok(None) };
+            match s.page_extras.section_defaults.get(&x.id) {
+                Some(Some(t)) => break t.clone(),
+                Some(None) => return Ok(None),
+                None => sec = x.parent_id.as_deref().and_then(|p| s.notes.section(p)),
+            }
+        },
+        t => t.to_string(),
+    };
+    let ws = s.notes.ws_of(TrashKind::Section, section);
+    let t = s.page_extras.templates.iter().find(|t| t.id == id && t.workspace_id == ws).ok_or_else(|| CoreError::not_found("Template"))?;
+    let j = crate::json::Json::parse(&t.content).unwrap_or_default();
+    let mut doc = PageDoc {
+        kind: if t.kind == "document" { Kind::Document } else { Kind::Canvas },
+        color: j.get("color").str().unwrap_or("").into(),
+        rules: j.get("rules").str().unwrap_or("").into(),
+        body: lines_from_json(j.get("body")),
+        boxes: j.get("boxes").arr().iter().filter_map(box_from_json).collect(),
+        ink: vec![],
+    };
+    let at = now();
+    for b in doc.boxes.iter_mut().filter(|b| b.id.is_empty()) {
+        b.id = crate::livepage::new_box_id();
+    }
+    for l in doc.body.iter_mut().chain(doc.boxes.iter_mut().flat_map(|b| b.lines.iter_mut())) {
+        l.text = crate::livepage::fill(&l.text, &at[..10], &at[11..16]);
+    }
+    Ok(Some((t.name.clone(), doc)))
+}
 
 // ---- files ----
 

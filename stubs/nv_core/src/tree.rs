@@ -63,12 +63,11 @@ pub struct Page {
     pub position: f64,
     pub created_by: String,
     pub updated_at: String,
-    pub locked: bool,
-    /// The page's text as search reads it (kept by whoever edits the page's content).
-    pub text: String,
+    /// Locked with this account's locked-notes password (locks.rs). The content is pages.rs's.
+    pub locked_by: Option<String>,
     pub trashed: Option<Trash>,
 }
-persist!(Page { id, section_id, title, icon, position, created_by, updated_at, locked, text, trashed });
+persist!(Page { id, section_id, title, icon, position, created_by, updated_at, locked_by, trashed });
 
 // ---- wire records ----
 
@@ -271,7 +270,7 @@ impl Notes {
     fn section_mut(&mut self, id: &str) -> &mut Section {
         self.sections.iter_mut().find(|n| n.id == id).unwrap()
     }
-    fn page_mut(&mut self, id: &str) -> &mut Page {
+    pub fn page_mut(&mut self, id: &str) -> &mut Page {
         self.pages.iter_mut().find(|n| n.id == id).unwrap()
     }
 
@@ -711,7 +710,9 @@ impl Notes {
         reorder(&mut self.sections, sec_key, |x| x.notebook_id == notebook && x.parent_id == parent, &new, None);
         let pages: Vec<Page> = self.pages.iter().filter(|p| p.section_id == id && p.trashed.is_none()).cloned().collect();
         for p in pages {
-            self.pages.push(Page { id: s.id("pg"), section_id: new.clone(), updated_at: now(), ..p });
+            let copy = s.id("pg");
+            s.1.push((p.id.clone(), copy.clone()));
+            self.pages.push(Page { id: copy, section_id: new.clone(), updated_at: now(), ..p });
         }
         let kids: Vec<Section> = self.sections.iter().filter(|k| k.parent_id.as_deref() == Some(id) && k.trashed.is_none()).cloned().collect();
         for k in kids {
@@ -721,8 +722,9 @@ impl Notes {
     }
 }
 
-/// Id source for copies made while the tree is borrowed apart from the service.
-struct Ids<'a>(&'a mut u64);
+/// Id source for copies made while the tree is borrowed apart from the service, and the (page,
+/// copy) pairs made.
+struct Ids<'a>(&'a mut u64, Vec<(String, String)>);
 impl Ids<'_> {
     fn id(&mut self, prefix: &str) -> String {
         *self.0 += 1;
@@ -735,7 +737,7 @@ pub fn section_out(s: &Section) -> SectionOut {
 }
 
 pub fn page_meta(p: &Page) -> PageMeta {
-    PageMeta { id: p.id.clone(), section_id: p.section_id.clone(), title: p.title.clone(), icon: p.icon.clone(), position: p.position, updated_at: p.updated_at.clone(), locked: p.locked }
+    PageMeta { id: p.id.clone(), section_id: p.section_id.clone(), title: p.title.clone(), icon: p.icon.clone(), position: p.position, updated_at: p.updated_at.clone(), locked: p.locked_by.is_some() }
 }
 
 impl Service {
@@ -754,6 +756,7 @@ impl Service {
         self.notes.pages.push(Page { id: new.clone(), section_id: section.clone(), title: title.clone(), created_by: me.into(), updated_at: now(), trashed: None, ..src });
         let after = self.notes.page(id).filter(|p| p.section_id == section).map(|p| p.position as u32);
         reorder(&mut self.notes.pages, page_key, |p| p.section_id == section, &new, after);
+        crate::pages::copy_content(self, id, &new);
         self.notes.log(&ws, me, "copied", "page", &new, format!("copied page {title}"));
         Ok(new)
     }
@@ -767,8 +770,11 @@ impl Service {
         };
         self.notes.reach_live(TrashKind::Notebook, &notebook, me, true)?;
         let name = name.unwrap_or_else(|| format!("{} (copy)", src.name));
-        let mut ids = Ids(&mut self.next_id);
+        let mut ids = Ids(&mut self.next_id, Vec::new());
         let new = self.notes.copy_section(&mut ids, id, &notebook, parent, name.clone());
+        for (from, to) in std::mem::take(&mut ids.1) {
+            crate::pages::copy_content(self, &from, &to);
+        }
         self.notes.log(&ws, me, "copied", "section", &new, format!("copied section {name}"));
         Ok(new)
     }
@@ -886,24 +892,33 @@ export!(fn uniffi_nv_core_fn_method_core_copy_section(core: &Core, section_id: R
     Ok(ret_str(&core.with_service(|s| s.copy_section(&me, &id, notebook, name))?))
 });
 
-fn create_page(core: &Core, section: String, title: Option<String>) -> Result<String, CoreError> {
+/// Makes a page, filled from a template ("default": the section's default template) when given; an
+/// untitled page takes the template's name.
+fn create_page(core: &Core, section: String, title: Option<String>, template: Option<String>) -> Result<String, CoreError> {
     let me = core.online()?;
     core.with_service(|s| {
+        let content = match template {
+            Some(t) => crate::templates::content_for(s, &section, &t)?,
+            None => None,
+        };
+        let title = title.or_else(|| content.as_ref().map(|c| c.0.clone())).unwrap_or_default();
         let id = s.new_id("pg");
-        s.apply(&me, &Op::CreatePage { id: id.clone(), section, title: title.unwrap_or_default() })?;
+        s.apply(&me, &Op::CreatePage { id: id.clone(), section, title })?;
+        if let Some((_, doc)) = content {
+            s.pages.insert(id.clone(), crate::pages::PageData { doc, versions: vec![] });
+        }
         Ok(id)
     })
 }
 
 export!(fn uniffi_nv_core_fn_method_core_create_page(core: &Core, section_id: RustBuffer, title: RustBuffer) -> RustBuffer {
-    Ok(ret_str(&create_page(core, arg_str(section_id), arg_opt_str(title))?))
+    Ok(ret_str(&create_page(core, arg_str(section_id), arg_opt_str(title), None)?))
 });
 
-// CreatedPage = { id, pending_template: Option<PendingTemplate> }: templates are kept by the page
-// module, so the page is made here with no template content pending.
+// CreatedPage = { id, pending_template: Option<PendingTemplate> }: the page is made holding the
+// template's content, so nothing is left pending.
 export!(fn uniffi_nv_core_fn_method_core_create_page_from_template(core: &Core, section_id: RustBuffer, title: RustBuffer, template: RustBuffer) -> RustBuffer {
-    let _template = arg_opt_str(template);
-    let id = create_page(core, arg_str(section_id), arg_opt_str(title))?;
+    let id = create_page(core, arg_str(section_id), arg_opt_str(title), arg_opt_str(template))?;
     Ok(ret(&(id, None::<(String, String)>)))
 });
 
@@ -924,6 +939,7 @@ export!(fn uniffi_nv_core_fn_method_core_trash(core: &Core, workspace_id: RustBu
     core.with_service(|s| {
         s.notes.member(&ws, &me)?;
         purge(&mut s.notes);
+        crate::pages::drop_removed_pages(s);
         let mut list = s.notes.trash(&ws, &me);
         for e in list.iter_mut() {
             e.deleted_by_name = e.deleted_by.as_deref().and_then(|by| s.account(by)).map(|a| a.user.name.clone());
@@ -953,7 +969,11 @@ export!(fn uniffi_nv_core_fn_method_core_restore_from_trash(core: &Core, workspa
 
 export!(fn uniffi_nv_core_fn_method_core_delete_forever(core: &Core, workspace_id: RustBuffer, kind: RustBuffer, id: RustBuffer) -> () {
     let (me, ws, kind, id) = (core.online()?, arg_str(workspace_id), arg::<TrashKind>(kind), arg_str(id));
-    core.with_service(|s| s.notes.delete_forever(&ws, kind, &id, &me))
+    core.with_service(|s| {
+        s.notes.delete_forever(&ws, kind, &id, &me)?;
+        crate::pages::drop_removed_pages(s);
+        Ok(())
+    })
 });
 
 export!(fn uniffi_nv_core_fn_method_core_empty_trash(core: &Core, workspace_id: RustBuffer) -> u32 {
@@ -962,6 +982,7 @@ export!(fn uniffi_nv_core_fn_method_core_empty_trash(core: &Core, workspace_id: 
         s.notes.editor(&ws, &me)?;
         let entries = s.notes.trash(&ws, &me);
         let n = entries.iter().filter(|e| s.notes.delete_forever(&ws, e.kind, &e.id, &me).is_ok()).count();
+        crate::pages::drop_removed_pages(s);
         Ok(n as u32)
     })
 });

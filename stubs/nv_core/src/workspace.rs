@@ -261,6 +261,7 @@ export!(fn uniffi_nv_core_fn_method_core_delete_workspace(core: &Core, workspace
             return Err(CoreError::forbidden("Only the workspace's owner can delete it"));
         }
         s.notes.drop_workspace(&ws);
+        crate::pages::drop_removed_pages(s);
         Ok(())
     })
 });

@@ -32,12 +32,19 @@ public class PageEditorTests
         return core;
     }
 
+    /// <summary>A page made as the tree's Queue calls make it, in a new notebook and section of the home workspace.</summary>
+    internal static string NewPage(Core core, string title = "Notes")
+    {
+        var nb = core.QueueCreateNotebook(core.Workspaces().Single().Id, "Work", "", "private");
+        return core.QueueCreatePage(core.QueueCreateSection(nb, null, "Plans", ""), title);
+    }
+
     [Fact]
     public void TypeTwoLinesInABoxRenderThemAndUndo()
     {
         using var core = SignedIn();
         var heard = new Heard();
-        using var page = core.OpenLivePage("page-1", heard);
+        using var page = core.OpenLivePage(NewPage(core), heard);
         Assert.IsType<LiveStatus.Synced>(heard.Statuses.Single());
 
         var id = NvCore.NewBoxId();
@@ -64,7 +71,8 @@ public class PageEditorTests
     public void BoxesMoveUndoAndRefuseMistakes()
     {
         using var core = SignedIn();
-        using var page = core.OpenLivePage("page-2", new Heard());
+        using var page = core.OpenLivePage(NewPage(core), new Heard());
+        Assert.Equal(404, Assert.Throws<CoreException.Server>(() => core.OpenLivePage("pg_unknown", new Heard())).status);
         page.CreateBoxWithId("a", 10, 10, 200, 0);
         page.MoveBox("a", 300, 40);
         Assert.Equal(300, page.Info().Boxes.Single().X);
@@ -79,7 +87,7 @@ public class PageEditorTests
     public void ConvertToTaskTellsTheAppAndAnUnknownCommandIsRefused()
     {
         using var core = SignedIn();
-        using var page = core.OpenLivePage("page-3", new Heard());
+        using var page = core.OpenLivePage(NewPage(core), new Heard());
         page.CreateBoxWithId("t", 0, 0, 300, 0);
         var tasks = new Tasks();
         using var box = EditorSession.OpenLive(page, "box:t", tasks);
@@ -95,11 +103,12 @@ public class PageEditorTests
     public void PageMarkdownReadsTheDocument()
     {
         using var core = SignedIn();
-        using var page = core.OpenLivePage("page-4", new Heard());
+        var id = NewPage(core);
+        using var page = core.OpenLivePage(id, new Heard());
         page.CreateBoxWithId("m", 0, 0, 300, 0);
         using var box = EditorSession.OpenLive(page, "box:m", new Tasks());
         box.InsertText("# Plan");
-        var md = NvCore.PageMarkdown(core.PageDocument("page-4"), "Week", new());
+        var md = NvCore.PageMarkdown(core.PageDocument(id), "Week", new());
         Assert.Equal("# Week\n\n# Plan", md);
         Assert.Throws<CoreException.InvalidPage>(() => NvCore.ReadPage(new byte[] { 1, 2, 3 }));
     }

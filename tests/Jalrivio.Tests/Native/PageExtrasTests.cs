@@ -10,7 +10,7 @@ public class PageExtrasTests
     public void AStrokeIsAddedAndErased()
     {
         using var core = PageEditorTests.SignedIn();
-        using var page = core.OpenLivePage("ink-1", new PageEditorTests.Heard());
+        using var page = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
         using var pen = InkStrokeBuilder.New(0, 0xFF0000FF, 2, false, false);
         pen.PushMany(new double[] { 10, 10, 0.5, 1.57, 0, 0, 50, 10, 0.5, 1.57, 0, 8 });
         Assert.Equal(2u, pen.PointCount());
@@ -29,13 +29,14 @@ public class PageExtrasTests
     public void ACommentThreadIsAddedRepliedToAndResolved()
     {
         using var core = PageEditorTests.SignedIn();
-        using var page = core.OpenLivePage("c-1", new PageEditorTests.Heard());
+        var pageId = PageEditorTests.NewPage(core);
+        using var page = core.OpenLivePage(pageId, new PageEditorTests.Heard());
         var id = NvCore.NewCommentThreadId();
-        core.AddCommentThread("c-1", id, "milk", "Oat or dairy?");
+        core.AddCommentThread(pageId, id, "milk", "Oat or dairy?");
         core.ReplyToCommentThread(id, "Oat");
         var done = core.ResolveCommentThread(id);
         Assert.True(done.Resolved);
-        Assert.Equal(new[] { "Oat or dairy?", "Oat" }, core.PageComments("c-1").Single().Comments.Select(c => c.Body));
+        Assert.Equal(new[] { "Oat or dairy?", "Oat" }, core.PageComments(pageId).Single().Comments.Select(c => c.Body));
         Assert.Throws<CoreException.Server>(() => core.ReplyToCommentThread(id, "  "));
     }
 
@@ -43,11 +44,12 @@ public class PageExtrasTests
     public void AVersionIsRestored()
     {
         using var core = PageEditorTests.SignedIn();
-        var first = core.OpenLivePage("v-1", new PageEditorTests.Heard());
+        var id = PageEditorTests.NewPage(core);
+        var first = core.OpenLivePage(id, new PageEditorTests.Heard());
         first.CreateBoxWithId("b", 0, 0, 300, 0);
         using (var box = EditorSession.OpenLive(first, "box:b", new PageEditorTests.Tasks())) box.InsertText("first");
         first.Close();
-        using var page = core.OpenLivePage("v-1", new PageEditorTests.Heard());
+        using var page = core.OpenLivePage(id, new PageEditorTests.Heard());
         using (var box = EditorSession.OpenLive(page, "box:b", new PageEditorTests.Tasks()))
         {
             box.Key("End");
@@ -55,7 +57,7 @@ public class PageExtrasTests
         }
         Assert.Contains("first and second", page.Info().Text);
 
-        var version = core.PageVersions("v-1").Single();
+        var version = core.PageVersions(id).Single();
         core.RestoreVersion(page, version.Id);
         Assert.Equal("first", page.Info().Text);
         Assert.Throws<CoreException.Server>(() => core.RestoreVersion(page, "ver_nope"));
@@ -65,31 +67,37 @@ public class PageExtrasTests
     public void ALockedPageOpensWithTheRightPasswordOnly()
     {
         using var core = PageEditorTests.SignedIn();
-        core.OpenLivePage("l-1", new PageEditorTests.Heard()).Close();
+        var id = PageEditorTests.NewPage(core);
+        core.OpenLivePage(id, new PageEditorTests.Heard()).Close();
         core.SetLockedNotesPassword("secret", null);
-        core.LockPage("l-1");
+        core.LockPage(id);
+        Assert.True(core.Tree(core.Workspaces().Single().Id).Pages.Single().Locked);
         core.LockLockedNotes();
-        var shut = Assert.Throws<CoreException.Server>(() => core.PageDocument("l-1"));
+        var shut = Assert.Throws<CoreException.Server>(() => core.PageDocument(id));
         Assert.Equal(403, shut.status);
 
         var wrong = Assert.Throws<CoreException.Server>(() => core.UnlockLockedNotes("guess"));
         Assert.Equal(401, wrong.status);
         core.UnlockLockedNotes("secret");
-        using var page = core.OpenLivePage("l-1", new PageEditorTests.Heard());
-        Assert.NotEmpty(core.PageDocument("l-1"));
+        using var page = core.OpenLivePage(id, new PageEditorTests.Heard());
+        Assert.NotEmpty(core.PageDocument(id));
     }
 
     [Fact]
     public void APageSavedAsATemplateFillsAnotherPage()
     {
         using var core = PageEditorTests.SignedIn();
-        using var source = core.OpenLivePage("t-1", new PageEditorTests.Heard());
+        var ws = core.Workspaces().Single().Id;
+        var sourceId = PageEditorTests.NewPage(core);
+        using var source = core.OpenLivePage(sourceId, new PageEditorTests.Heard());
         source.CreateBoxWithId("b", 0, 0, 300, 0);
         using (var box = EditorSession.OpenLive(source, "box:b", new PageEditorTests.Tasks())) box.InsertText("Standup {{date}}");
-        var saved = core.SavePageAsTemplate("t-1", "Standup", null, source.CanvasTemplateJson(), "canvas", null);
-        Assert.Equal("Standup", core.Templates(saved.WorkspaceId).Single().Name);
+        var saved = core.SavePageAsTemplate(sourceId, "Standup", null, source.CanvasTemplateJson(), "canvas", null);
+        Assert.Equal(("Standup", ws), (core.Templates(ws).Single().Name, saved.WorkspaceId));
+        var made = core.CreatePageFromTemplate(core.Tree(ws).Pages.Single().SectionId, null, saved.Id);
+        Assert.StartsWith("Standup 20", NvCore.ReadPage(core.PageDocument(made.Id)).Text);
 
-        using var target = core.OpenLivePage("t-2", new PageEditorTests.Heard());
+        using var target = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
         Assert.Single(target.InsertTemplateContent(source.CanvasTemplateJson(), "canvas", "2024-05-01", "09:00"));
         Assert.Equal("Standup 2024-05-01", target.Info().Text);
         Assert.Throws<BoxException.Invalid>(() => target.InsertTemplateContent("not json", "canvas", "", ""));
@@ -99,7 +107,7 @@ public class PageExtrasTests
     public void UploadedBytesComeBack()
     {
         using var core = PageEditorTests.SignedIn();
-        var file = core.UploadFile("ws", null, "notes.txt", new byte[] { 1, 2, 3 });
+        var file = core.UploadFile(core.Workspaces().Single().Id, null, "notes.txt", new byte[] { 1, 2, 3 });
         Assert.Equal(new byte[] { 1, 2, 3 }, core.DownloadFile(file.Url).Bytes);
         Assert.Throws<CoreException.Server>(() => core.DownloadFile("/files/nope/x.txt"));
     }

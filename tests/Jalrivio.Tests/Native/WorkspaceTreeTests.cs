@@ -134,7 +134,7 @@ public class WorkspaceTreeTests
     }
 
     [Fact]
-    public void SearchFindsAPageByAWordOfItsTitle()
+    public void SearchFindsAPageByAWordOfItsTitleOrTypedInIt()
     {
         using var core = SignedUp();
         var ws = Home(core);
@@ -146,6 +146,13 @@ public class WorkspaceTreeTests
         Assert.Equal("Work › Plans", hit.Path);
         Assert.Contains(hit.Snippet, r => r.Matched && r.Text == "budget");
         Assert.Equal(page, core.SearchAll("review budget", [], null).Pages.Single().Page.Id);
+        using (var live = core.OpenLivePage(page, new PageEditorTests.Heard()))
+        {
+            live.CreateBoxWithId("b", 0, 0, 300, 0);
+            using var box = EditorSession.OpenLive(live, "box:b", new PageEditorTests.Tasks());
+            box.InsertText("Figures for the auditors");
+        }
+        Assert.Contains(core.Search(ws, "auditors", null).Pages.Single().Snippet, r => r.Matched && r.Text == "auditors");
         Assert.Equal(404, Assert.Throws<CoreException.Server>(() => core.Search("ws_unknown", "budget", null)).status);
     }
 
