@@ -12,16 +12,13 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Icons;
-using Jalrivio.Windows.Model;
-using Jalrivio.Windows.Services;
 using Jalrivio.Windows.Text;
-using Jalrivio.Windows.Window;
 using Windows.Foundation;
 using Windows.UI.Text;
 using static System.Math;
-using static Jalrivio.Windows.Icons.Icons;
 
 namespace Jalrivio.Windows.Controls;
 

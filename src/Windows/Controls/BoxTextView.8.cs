@@ -10,6 +10,7 @@ using Microsoft.UI.Xaml.Media;
 using Windows.Foundation;
 using Windows.UI;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;
 using Jalrivio.Windows.Views;

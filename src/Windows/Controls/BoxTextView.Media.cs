@@ -13,6 +13,7 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;
 
@@ -304,13 +305,6 @@ internal sealed partial class BoxTextView : UserControl
 		// Any scheme other than http, https or mailto gives null, so the caller opens nothing.
 		return Uri.TryCreate(value, UriKind.Absolute, out var uri)
 			&& uri.Scheme is "http" or "https" or "mailto" ? uri : null;
-	}
-
-	[SuppressMessage("Design", "CA1031:Do not catch general exception types", Justification = "Ported behaviour")]
-	private static async void OpenAddress(string href)
-	{
-		try { await global::Windows.System.Launcher.LaunchUriAsync(Openable(href)!); }
-		catch { }
 	}
 
 	// MARK: Mouse — atom clicks, links

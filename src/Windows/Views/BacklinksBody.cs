@@ -49,7 +49,7 @@ internal sealed class BacklinksBody : ThemedControl
         // Empty state — short explainer when nothing links in.
         if (_m.Loaded && _m.Failure == null && _m.Items.Count == 0)
         {
-            col.Children.Add(Ui.Text("Type [[ in another page and pick this one to link to it.", 12.5, B("TextMuted"), linePx: 18)
+            col.Children.Add(Ui.Text("Type [[ in another page and pick this one to link to it.", 12.5, B("TextMuted"), lineHeight: 18)
                 .With(t =>
                 {
                     t.TextWrapping = TextWrapping.Wrap;
@@ -70,9 +70,9 @@ internal sealed class BacklinksBody : ThemedControl
                 ? new TextBlock { Text = item.Icon, FontSize = 15, FontFamily = new FontFamily("Segoe UI Emoji"), VerticalAlignment = VerticalAlignment.Top }
                 : new Icon("file-text", 16, B("TextMuted")) { VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(0, 2, 0, 0) });
             var stack = new StackPanel();
-            stack.Children.Add(Ui.Text(item.Title.Length == 0 ? "Untitled" : item.Title, 14, B("Text"), weight: 500, linePx: 19));
+            stack.Children.Add(Ui.Text(item.Title.Length == 0 ? "Untitled" : item.Title, 14, B("Text"), weight: 500, lineHeight: 19));
             // The separator is added only when Updated is non-empty, so no trailing " · " appears.
-            stack.Children.Add(Ui.Text(item.Where + (item.Updated.Length > 0 ? " · " + item.Updated : ""), 12, B("TextMuted"), linePx: 16));
+            stack.Children.Add(Ui.Text(item.Where + (item.Updated.Length > 0 ? " · " + item.Updated : ""), 12, B("TextMuted"), lineHeight: 16));
             Grid.SetColumn(stack, 1);
             row.Children.Add(stack);
             var btn = new Button { Style = Ui.Style("GhostButtonStyle"), HorizontalAlignment = HorizontalAlignment.Stretch, HorizontalContentAlignment = HorizontalAlignment.Stretch, Padding = new Thickness(8), CornerRadius = new CornerRadius(8), Content = row };

@@ -72,7 +72,7 @@ internal sealed class CheckEmailView : UserControl
         AutomationProperties.SetName(form, "Check your email");
         form.Children.Add(AuthParts.Logo(B));
         form.Children.Add(Ui.Text("Check your email", 22, B("Text"), 700,
-            letterSpacing: -0.02).With(t => t.Margin = new(0, 20, 0, 0)));
+            tracking: -0.02).With(t => t.Margin = new(0, 20, 0, 0)));
         // With no user the address is empty and the sentence still renders around it.
         var email = _session.User?.Email ?? "";
         var note = new TextBlock { TextWrapping = TextWrapping.Wrap, FontSize = 13.5, FontFamily = Ui.Font, Foreground = B("TextMuted"), LineHeight = 20, Margin = new(0, 4, 0, 0) };

@@ -215,7 +215,7 @@ internal static class Dialogs
             {
                 // Disabled notebook header — the .npicker-nb equivalent.
                 list.Children.Add(Ui.Text(dest.Label.ToUpperInvariant(), 11.5, B("TextMuted"), 600,
-                    letterSpacing: 0.04).With(t => t.Margin = new Thickness(10, list.Children.Count == 0 ? 2 : 12, 0, 4)));
+                    tracking: 0.04).With(t => t.Margin = new Thickness(10, list.Children.Count == 0 ? 2 : 12, 0, 4)));
                 continue;
             }
             var picked = dest;

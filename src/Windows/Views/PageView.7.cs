@@ -2,6 +2,7 @@ namespace Jalrivio.Windows.Views;
 
 using System.Collections.Concurrent;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;
@@ -366,13 +367,7 @@ internal sealed partial class PageView : ThemedControl
             Bar.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
             Handle.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
         }
-
-        /// <summary>A grid whose only purpose is to show the given pointer cursor over it.</summary>
-        private sealed class CursorBorder : Microsoft.UI.Xaml.Controls.Grid
-        {
-            public CursorBorder(InputSystemCursorShape shape) { ProtectedCursor = InputSystemCursor.Create(shape); }
-        }
     }
 
-    private sealed record Target(BoxFrame Frame, int Line, bool After, double X, double Y, double Width);
+    private sealed partial record Target(BoxFrame Frame, int Line, bool After, double X, double Y, double Width);
 }

@@ -18,6 +18,7 @@ using Windows.System;
 using Brush = Microsoft.UI.Xaml.Media.Brush;
 using Button = Microsoft.UI.Xaml.Controls.Button;
 using Panel = Microsoft.UI.Xaml.Controls.Panel;
+using DispatcherQueueTimer = Microsoft.UI.Dispatching.DispatcherQueueTimer;
 using static Jalrivio.Windows.Controls.Ui;
 
 namespace Jalrivio.Windows.Views

@@ -252,7 +252,7 @@ internal static class PeopleDialogs
             if (data.Invites.Count > 0)
             {
                 list.Children.Add(Ui.Text("PENDING INVITES", 11, PageDialogs.Br(o, "TextMuted"), weight: 600,
-                                          charSpacing: 0.04).With(t => t.Margin = new(0, 10, 0, 2)));
+                                          tracking: 0.04).With(t => t.Margin = new(0, 10, 0, 2)));
                 foreach (var inv in data.Invites)
                 {
                     var row = new Grid { ColumnSpacing = 6, Margin = new(0, 4, 0, 4) };

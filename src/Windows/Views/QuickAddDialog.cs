@@ -10,6 +10,7 @@ using Jalrivio.Windows.Data;
 using Jalrivio.Native;
 using Windows.System;
 using Windows.UI.Text;
+using CommunityToolkit.WinUI.Controls;
 
 namespace Jalrivio.Windows.Views;
 

@@ -8,9 +8,7 @@ using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using Jalrivio.Windows.Controls;
-using Jalrivio.Windows.Core;
 using Jalrivio.Windows.Data;
-using Jalrivio.Windows.Services;
 
 namespace Jalrivio.Windows.Views;
 

@@ -8,7 +8,6 @@ using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
-using Jalrivio.Windows.Resources;
 using Jalrivio.Windows.Text;
 
 namespace Jalrivio.Windows.Views;

@@ -12,11 +12,8 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.Windows.AppLifecycle;
 using Jalrivio.Windows.Controls;
-using Jalrivio.Windows.Crypto;
 using Jalrivio.Windows.Data;
-using Jalrivio.Windows.Sync;
 using Jalrivio.Windows.Text;
-using Jalrivio.Windows.Views.Editor;
 using ApplicationTheme = Microsoft.UI.Xaml.ApplicationTheme;
 
 namespace Jalrivio.Windows.Views;

@@ -545,7 +545,7 @@ internal sealed class SidebarView : ThemedControl
         Grid.SetColumn(bar, 1);
         cols.Children.Add(bar);
         var label = Ui.Text(s.Name, 14, selected ? B("Accent") : B("Text2"),
-            fontWeight: selected ? 600 : 400);
+            weight: selected ? 600 : 400);
         Grid.SetColumn(label, 2);
         cols.Children.Add(label);
 
@@ -716,7 +716,7 @@ internal sealed class SidebarView : ThemedControl
         cols.ColumnSpacing = 6;
         cols.Children.Add(PageGlyph(p.Emoji, selected));
         var label = Ui.Text(p.Title, 14, selected ? B("Accent") : B("Text2"),
-            fontWeight: selected ? 500 : 400);
+            weight: selected ? 500 : 400);
         Grid.SetColumn(label, 1);
         cols.Children.Add(label);
         // A lock takes the place of the open-task count, so a locked page never shows a count.

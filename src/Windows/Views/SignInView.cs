@@ -10,7 +10,6 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls.Primitives;
-using WinRTTextAlignment = Windows.UI.Text.TextAlignment;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
 using Jalrivio.Native;
@@ -123,7 +122,7 @@ internal sealed class SignInView : UserControl
         var panel = new StackPanel { Spacing = 0 };
         panel.Children.Add(AuthParts.Logo(B));
         panel.Children.Add(Ui.Text(_register ? "Create your account" : "Welcome back", 22, B("Text"),
-            weight: 700, letterSpacing: -0.02).With(t => t.Margin = new Thickness(0, 20, 0, 0)));
+            weight: 700, tracking: -0.02).With(t => t.Margin = new Thickness(0, 20, 0, 0)));
         panel.Children.Add(Ui.Text("Notes and tasks, connected — for you and your team.", 13.5, B("TextMuted"))
             .With(t => t.Margin = new Thickness(0, 4, 0, 0)));
 

@@ -13,6 +13,7 @@ using System.Globalization;
 using System.Linq;
 using Windows.Foundation;
 using Windows.System;
+using CommunityToolkit.WinUI.Controls;
 
 namespace Jalrivio.Windows.Views;
 
