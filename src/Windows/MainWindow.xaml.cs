@@ -78,7 +78,7 @@ public sealed partial class MainWindow : Window
         }
         else if (string.Equals(env, "signup", System.StringComparison.OrdinalIgnoreCase))
         {
-            _session = new AppSession(welcome: true);
+            _session = new AppSession(preview: true);
             _session.Changed += ShowPhase;
             ShowPhase();
         }

@@ -293,7 +293,7 @@ public sealed partial class ShellView : UserControl
 
             // To-do: today's quick add, handed the title.
             RunShellKey(ShellKey.Today);
-            QuickAddDialog.Show(_host, new QuickAddDialog.Seed(text: content.QuickAdd));
+            QuickAddDialog.Show(_host, new QuickAddDialog.Seed(Text: content.QuickAdd));
         }
         catch (Exception e) { _host.Toast("Couldn’t add the shared item: " + ErrorText.Message(e), true); }
     }

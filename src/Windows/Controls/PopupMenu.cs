@@ -220,7 +220,7 @@ internal static class PopupMenu
         // The menu moves up only when it would overflow the bottom edge, and never above 8.
         if (top + height > winH - 8) top = Math.Max(8, winH - height - 8);
         layer = host.Show(card, HorizontalAlignment.Left, VerticalAlignment.Top,
-            new Thickness(left, top, 0, 0), modal: false);
+            new Thickness(left, top, 0, 0), dim: false);
         // Focus is set only once the card is loaded in the tree.
         card.Loaded += (_, _) =>
         {

@@ -116,7 +116,7 @@ internal sealed class CalendarMonthView : ThemedControl
         if (tip == "Tags")
         {
             var tags = _source.Tags();
-            if (tags.Count == 0) { items.Add(new MenuEntry("No tags yet", slug: "menu-tags-none")); }
+            if (tags.Count == 0) { items.Add(new MenuEntry("No tags yet", Id: "menu-tags-none")); }
             foreach (var t in tags)
             {
                 var id = t.Id;
@@ -129,7 +129,7 @@ internal sealed class CalendarMonthView : ThemedControl
                     AppSettings.CalendarTags = list;
                     changed();
                     Rebuild();
-                }, check: Tags.Contains(id), slug: "menu-tag-" + id));
+                }, Check: Tags.Contains(id), Id: "menu-tag-" + id));
             }
             // The remove entry appears only while at least one tag is selected.
             if (Tags.Count > 0)
@@ -140,14 +140,14 @@ internal sealed class CalendarMonthView : ThemedControl
                     AppSettings.CalendarTags = Array.Empty<string>();
                     changed();
                     Rebuild();
-                }, slug: "menu-tags-remove"));
+                }, Id: "menu-tags-remove"));
             }
         }
         else if (tip == "Team")
         {
             _source.LoadTaskTeams();
             var teams = _source.Teams();
-            if (teams.Count == 0) { items.Add(new MenuEntry("No teams yet", slug: "menu-team-none-yet")); }
+            if (teams.Count == 0) { items.Add(new MenuEntry("No teams yet", Id: "menu-team-none-yet")); }
             else
             {
                 foreach (var t in teams) { Add(t.Label, null, t.Id); }
@@ -160,18 +160,18 @@ internal sealed class CalendarMonthView : ThemedControl
                 AppSettings.CalendarTeam = null;
                 changed();
                 Rebuild();
-            }, slug: "menu-team-remove")); }
+            }, Id: "menu-team-remove")); }
         }
         // An unknown tip leaves no entries, so no menu opens.
         if (items.Count == 0) { return; }
-        PopupMenu.Show(Host.Overlay, items, anchor, slug: $"menu-{PopupMenu.Slug(tip)}");
+        PopupMenu.Show(Host.Overlay, items, anchor, id: $"menu-{PopupMenu.Slug(tip)}");
 
         void Add(string label, string? icon, string id) => items.Add(new MenuEntry(label, icon, () =>
         {
             AppSettings.CalendarTeam = id;
             changed();
             Rebuild();
-        }, check: Team == id, slug: "menu-team-" + id));
+        }, Check: Team == id, Id: "menu-team-" + id));
     }
 
     public void SetEveryone(bool everyone)
@@ -257,10 +257,10 @@ internal sealed class CalendarMonthView : ThemedControl
         AutomationProperties.SetItemStatus(chip, $"status={name.ToLowerInvariant()}");
         chip.Click += (_, _) => PopupMenu.Show(Host!.Overlay, new[]
         {
-            new MenuEntry("Open", null, () => SetStatus(CalendarStatus.Open), check: status == CalendarStatus.Open, slug: "calendar-status-open"),
-            new MenuEntry("Completed", null, () => SetStatus(CalendarStatus.Completed), check: status == CalendarStatus.Completed, slug: "calendar-status-completed"),
-            new MenuEntry("All", null, () => SetStatus(CalendarStatus.All), check: status == CalendarStatus.All, slug: "calendar-status-all")
-        }, chip, true, slug: "menu-calendar-status", width: 180);
+            new MenuEntry("Open", null, () => SetStatus(CalendarStatus.Open), Check: status == CalendarStatus.Open, Id: "calendar-status-open"),
+            new MenuEntry("Completed", null, () => SetStatus(CalendarStatus.Completed), Check: status == CalendarStatus.Completed, Id: "calendar-status-completed"),
+            new MenuEntry("All", null, () => SetStatus(CalendarStatus.All), Check: status == CalendarStatus.All, Id: "calendar-status-all")
+        }, chip, true, id: "menu-calendar-status", width: 180);
         select.Children.Add(chip);
         return select;
     }

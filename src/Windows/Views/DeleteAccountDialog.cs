@@ -69,8 +69,8 @@ internal static class DeleteAccountDialog
             HorizontalAlignment = HorizontalAlignment.Right,
             Margin = new Thickness(0, 6, 0, 0),
         };
-        Button cancel = Dialogs.Btn(o, "Cancel", icon: false, danger: false, automationId: "delete-account-cancel");
-        Button ok = Dialogs.Btn(o, "Delete account", icon: false, danger: true, automationId: "delete-account-confirm");
+        Button cancel = Dialogs.Btn(o, "Cancel", primary: false, danger: false, id: "delete-account-cancel");
+        Button ok = Dialogs.Btn(o, "Delete account", primary: false, danger: true, id: "delete-account-confirm");
         ok.IsEnabled = false;
         actions.Children.Add(cancel);
         actions.Children.Add(ok);

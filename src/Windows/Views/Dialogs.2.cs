@@ -94,8 +94,8 @@ internal sealed class TrashDialog {
             // Two-step: the first click only arms the "*" state and redraws as a destructive
             // button; the second click does the work.
             Button empty = _confirming == "*"
-                ? Dialogs.Btn(_o, "Empty Trash forever", destructive: true, automationId: "trash-empty-confirm")
-                : Dialogs.Btn(_o, "Empty Trash", automationId: "trash-empty");
+                ? Dialogs.Btn(_o, "Empty Trash forever", danger: true, id: "trash-empty-confirm")
+                : Dialogs.Btn(_o, "Empty Trash", id: "trash-empty");
             empty.Click += async (_, _) => {
                 if (_confirming != "*") {
                     _confirming = "*"; Draw(); return;
@@ -157,7 +157,7 @@ internal sealed class TrashDialog {
         StackPanel act = new() { Orientation = Orientation.Horizontal, Spacing = 4, VerticalAlignment = VerticalAlignment.Center };
         // Only the armed row swaps Restore and the trash icon for the destructive confirm button.
         if (_confirming == e.Id) {
-            Button yes = Dialogs.Btn(_o, "Delete forever", destructive: true, automationId: "trash-forever-confirm-" + e.Id);
+            Button yes = Dialogs.Btn(_o, "Delete forever", danger: true, id: "trash-forever-confirm-" + e.Id);
             yes.Click += async (_, _) => {
                 _confirming = null;
                 TreeResult r = await _h.Source.DeleteForever(e);

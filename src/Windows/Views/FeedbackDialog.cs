@@ -93,12 +93,11 @@ internal static class FeedbackDialog
 
     OverlayHost.Layer layer = o.Show(
       Dialogs.Card(o, 480.0, card),
-      horizontal: HorizontalAlignment.Center,
-      vertical: VerticalAlignment.Top,
+      h: HorizontalAlignment.Center,
+      v: VerticalAlignment.Top,
       margin: new(0.0, 100.0, 0.0, 0.0),
-      track: true,
-      onClose: null,
-      modal: true
+      closed: null,
+      dim: true
     );
 
     var busy = false;

@@ -339,14 +339,14 @@ internal static class NotebookShareDialog
             // mark.
             var cur = noAccess ? null : (GrantLevel?)current();
             var entries = UnifiedRules.Roles.Select(r => new MenuEntry(UnifiedRules.RoleLabel(r),
-                check: cur == r, note: r switch
+                Check: cur == r, Hint: r switch
                 {
                     GrantLevel.View => "Read only",
                     GrantLevel.Edit => "Write pages",
                     _ => "Edit + share",
-                }, action: () => pick(r), automationId: id + "-" + UnifiedRules.RoleLabel(r).ToLowerInvariant())).ToList();
+                }, Click: () => pick(r), Id: id + "-" + UnifiedRules.RoleLabel(r).ToLowerInvariant())).ToList();
             // With no remove action, picking this entry does nothing.
-            if (offerNone) entries.Add(new MenuEntry("No access", check: !cur.HasValue, action: () => none?.Invoke(), automationId: id + "-none"));
+            if (offerNone) entries.Add(new MenuEntry("No access", Check: !cur.HasValue, Click: () => none?.Invoke(), Id: id + "-none"));
             PopupMenu.Show(o, entries, b, menuW: 200, automationId: "menu-" + id);
         };
         return b;

@@ -144,7 +144,7 @@ internal static class PageDialogs
     internal static OverlayHost.Layer Open(OverlayHost o, double width, UIElement content, double top = 90)
     {
         return o.Show(Dialogs.Card(o, width, content), HorizontalAlignment.Center, VerticalAlignment.Top,
-            new Thickness(0, top, 0, 0), dismiss: true);
+            new Thickness(0, top, 0, 0), closeOnScrim: true);
     }
 
     /// <summary>
@@ -681,8 +681,8 @@ internal static class PageDialogs
                 {
                     PopupMenu.Show(o,
                     [
-                        new("Can view", null, () => Apply(false), rule: !edit, id: "share-opt-view"),
-                        new("Can edit", null, () => Apply(true), rule: edit, id: "share-opt-edit"),
+                        new("Can view", null, () => Apply(false), Check: !edit, Id: "share-opt-view"),
+                        new("Can edit", null, () => Apply(true), Check: edit, Id: "share-opt-edit"),
                     ], lvl, width: 160);
                 };
                 Grid.SetColumn(lvl, 1);

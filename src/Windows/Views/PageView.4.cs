@@ -132,8 +132,8 @@ sealed partial class PageView : ThemedControl
             {
                 double surfaceHeight = _surface.Height;
                 double surfaceWidth = _surface.ActualWidth;
-                _inkUnder = new InkLayer(pen: true) { Height = surfaceHeight, Width = surfaceWidth };
-                _inkOver = new InkLayer(pen: false) { Height = surfaceHeight, Width = surfaceWidth };
+                _inkUnder = new InkLayer(highlighters: true) { Height = surfaceHeight, Width = surfaceWidth };
+                _inkOver = new InkLayer(highlighters: false) { Height = surfaceHeight, Width = surfaceWidth };
                 // Layer order is pen ink at -1 under every box, boxes from 0 up, highlighter at
                 // 10000 and the tool overlay at 20000.
                 Microsoft.UI.Xaml.Controls.Canvas.SetZIndex(_inkUnder, -1);

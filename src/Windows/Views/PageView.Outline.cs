@@ -235,7 +235,7 @@ internal sealed partial class PageView
         var entries = OutlineNow();
         var menu = new List<MenuEntry>();
         if (entries.Count == 0)
-            menu.Add(new MenuEntry("No headings on this page", null, null, AutomationId: "outline-empty"));
+            menu.Add(new MenuEntry("No headings on this page", null, null, Id: "outline-empty"));
         else
         {
             menu.Add(MenuEntry.Label("On this page"));
@@ -247,9 +247,9 @@ internal sealed partial class PageView
                 var e = entries[i];
                 // Three spaces of indent per step returned by OutlineRules.Indent.
                 menu.Add(new MenuEntry(new string(' ', 3 * OutlineRules.Indent(entries, e)) + e.Text, null, () => JumpTo(e),
-                    false, "H" + e.Level, Active: i == active, AutomationId: "outline-item-" + i));
+                    false, "H" + e.Level, Check: i == active, Id: "outline-item-" + i));
             }
-            if (entries.Count > 16) menu.Add(new MenuEntry("and " + (entries.Count - 16) + " more", null, null, AutomationId: "outline-more"));
+            if (entries.Count > 16) menu.Add(new MenuEntry("and " + (entries.Count - 16) + " more", null, null, Id: "outline-more"));
         }
         PopupMenu.Show(Host.Overlay, menu, anchor, endAlign, null, "menu-outline", 300);
     }

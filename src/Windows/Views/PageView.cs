@@ -153,13 +153,13 @@ namespace Jalrivio.Windows.Views
             if (Host is null || _selectedBox is null) return;
             var items = new List<MenuEntry>
             {
-                new("Cut", "scissors", () => RunBoxAction("cut"), Shortcut: "Ctrl+X", NameOverride: "menu-box-cut"),
-                new("Copy", "copy", () => RunBoxAction("copy"), Shortcut: "Ctrl+C", NameOverride: "menu-box-copy"),
-                new("Paste", "clipboard-paste", () => { _pasteAt = null; _ = PasteAsync(null); }, Shortcut: "Ctrl+V", NameOverride: "menu-box-paste"),
-                new("Duplicate", "copy-plus", () => RunBoxAction("duplicate"), Shortcut: "Ctrl+D", NameOverride: "menu-box-duplicate"),
-                new("Print selection", "printer", () => PrintSelectionOnly(), NameOverride: "menu-box-print"),
+                new("Cut", "scissors", () => RunBoxAction("cut"), Hint: "Ctrl+X", Id: "menu-box-cut"),
+                new("Copy", "copy", () => RunBoxAction("copy"), Hint: "Ctrl+C", Id: "menu-box-copy"),
+                new("Paste", "clipboard-paste", () => { _pasteAt = null; _ = PasteAsync(null); }, Hint: "Ctrl+V", Id: "menu-box-paste"),
+                new("Duplicate", "copy-plus", () => RunBoxAction("duplicate"), Hint: "Ctrl+D", Id: "menu-box-duplicate"),
+                new("Print selection", "printer", () => PrintSelectionOnly(), Id: "menu-box-print"),
                 MenuEntry.Sep(),
-                new("Delete", "trash", () => RunBoxAction("delete"), true, Shortcut: "Del", NameOverride: "menu-box-delete"),
+                new("Delete", "trash", () => RunBoxAction("delete"), true, Hint: "Del", Id: "menu-box-delete"),
             };
             PopupMenu.Show(Host.Overlay, items, null, false, at, "menu-box");
         }
@@ -177,7 +177,7 @@ namespace Jalrivio.Windows.Views
             var onCanvas = e.GetPosition((UIElement)sender);
             // Clamped so a paste is never placed above or left of the canvas origin.
             var place = new global::Windows.Foundation.Point(Math.Max(onCanvas.X, 0), Math.Max(onCanvas.Y, 0));
-            var items = new List<MenuEntry> { new("Paste", "clipboard-paste", () => _ = PasteAsync(place), Shortcut: "Ctrl+V", NameOverride: "menu-canvas-paste") };
+            var items = new List<MenuEntry> { new("Paste", "clipboard-paste", () => _ = PasteAsync(place), Hint: "Ctrl+V", Id: "menu-canvas-paste") };
             // The menu uses window coordinates while the paste point stays in canvas coordinates.
             PopupMenu.Show(Host.Overlay, items, null, false, e.GetPosition(null), "menu-canvas");
         }

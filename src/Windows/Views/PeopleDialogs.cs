@@ -94,7 +94,7 @@ internal static class PeopleDialogs
         Grid.SetColumn(roleBtn, 1);
         compose.Children.Add(roleBtn);
 
-        var invite = Dialogs.Btn(o, "Invite", primary: true, automationId: "members-invite-submit");
+        var invite = Dialogs.Btn(o, "Invite", primary: true, id: "members-invite-submit");
         Grid.SetColumn(invite, 2);
         compose.Children.Add(invite);
         panel.Children.Add(compose);
@@ -232,8 +232,8 @@ internal static class PeopleDialogs
                     [.. PeopleRules.RolesFor(myRole).Select(r => new MenuEntry(PeopleRules.RoleLabel(r), null,
                         () => _ = ChangeRole(m, r),
                         false, null, false, null, r == m.Role,
-                        automationId: "member-role-opt-" + r))],
-                    rb, underlap: true, width: 160);
+                        Id: "member-role-opt-" + r))],
+                    rb, width: 160);
                 Grid.SetColumn(rb, 1);
                 row.Children.Add(rb);
 
@@ -298,23 +298,23 @@ internal static class PeopleDialogs
             // confirm button.
             if (confirmLeave)
             {
-                var cancel = Dialogs.Btn(o, "Cancel", automationId: "members-leave-cancel");
+                var cancel = Dialogs.Btn(o, "Cancel", id: "members-leave-cancel");
                 cancel.Click += (_, _) => { confirmLeave = false; RenderFoot(); };
-                var go = Dialogs.Btn(o, "Leave “" + wsName + "”", destructive: true, automationId: "members-leave-confirm");
+                var go = Dialogs.Btn(o, "Leave “" + wsName + "”", danger: true, id: "members-leave-confirm");
                 go.IsEnabled = !busy;
                 go.Click += (_, _) => _ = Leave();
                 footR.Children.Add(cancel); footR.Children.Add(go);
                 return;
             }
 
-            var leave = Dialogs.Btn(o, "Leave workspace", automationId: "members-leave");
+            var leave = Dialogs.Btn(o, "Leave workspace", id: "members-leave");
             // Starting the confirm step hides any earlier error.
             leave.Click += (_, _) => { confirmLeave = true; error.Visibility = Visibility.Collapsed; RenderFoot(); };
             footL.Children.Add(leave);
 
             if (!embedded)
             {
-                var done = Dialogs.Btn(o, "Done", primary: true, automationId: "members-done");
+                var done = Dialogs.Btn(o, "Done", primary: true, id: "members-done");
                 done.Click += (_, _) => layer?.Close();
                 footR.Children.Add(done);
             }
@@ -427,8 +427,8 @@ internal static class PeopleDialogs
             [.. PeopleRules.RolesFor(myRole).Select(r => new MenuEntry(PeopleRules.RoleLabel(r), null,
                 () => { inviteRole = r; RenderCompose(); },
                 false, null, false, null, r == inviteRole,
-                automationId: "members-invite-role-" + r))],
-            roleBtn, underlap: true, width: 160);
+                Id: "members-invite-role-" + r))],
+            roleBtn, width: 160);
 
         email.TextChanged += (_, _) => RenderCompose();
         // Enter is marked handled. Send re-checks busy, permission and the address itself.
@@ -466,8 +466,8 @@ internal static class PeopleDialogs
                                               () => layer?.Close(), "join-x"));
 
         var input = PageDialogs.Field(o, "join-input", "Paste the link from your email");
-        var go = Dialogs.Btn(o, "Continue", primary: true, automationId: "join-continue");
-        var cancel = Dialogs.Btn(o, "Cancel", automationId: "join-cancel");
+        var go = Dialogs.Btn(o, "Continue", primary: true, id: "join-continue");
+        var cancel = Dialogs.Btn(o, "Cancel", id: "join-cancel");
 
         var body = new StackPanel { Spacing = 6 };
         var error = PageDialogs.Note(o, "", true, "join-error");

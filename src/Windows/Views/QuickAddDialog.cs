@@ -313,7 +313,7 @@ internal sealed class QuickAddDialog
     private void ShowWorkspaceMenu(Button anchor)
     {
         PopupMenu.Show(_o, _h.Source.Workspaces.Select(w => new MenuEntry(w.Name,
-            Chosen: w.Id == _wsId, Act: () =>
+            Check: w.Id == _wsId, Click: () =>
             {
                 if (w.Id != _wsId)
                 {
@@ -328,7 +328,7 @@ internal sealed class QuickAddDialog
                 }
                 Picked();
             }, Id: "quickadd-ws-" + PopupMenu.Slug(w.Name))).ToList(),
-            anchor, idBase: "menu-quickadd-workspace", minWidth: 220);
+            anchor, id: "menu-quickadd-workspace", width: 220);
     }
 
     private async void ShowAudienceMenu(Button anchor)
@@ -341,12 +341,12 @@ internal sealed class QuickAddDialog
         var menu = new List<MenuEntry>
         {
             new(UnifiedRules.AudienceLabel(TaskAudienceKind.Private), Icon: "lock",
-                Chosen: _audience == TaskAudienceKind.Private,
-                Act: () => { _audience = TaskAudienceKind.Private; _audienceTeamId = _audienceTeamName = null; Picked(); },
+                Check: _audience == TaskAudienceKind.Private,
+                Click: () => { _audience = TaskAudienceKind.Private; _audienceTeamId = _audienceTeamName = null; Picked(); },
                 Id: "quickadd-audience-private"),
             new("Everyone in " + wsName, Icon: "globe",
-                Chosen: _audience == TaskAudienceKind.Workspace,
-                Act: () => { _audience = TaskAudienceKind.Workspace; _audienceTeamId = _audienceTeamName = null; Picked(); },
+                Check: _audience == TaskAudienceKind.Workspace,
+                Click: () => { _audience = TaskAudienceKind.Workspace; _audienceTeamId = _audienceTeamName = null; Picked(); },
                 Id: "quickadd-audience-workspace"),
         };
         if (teams.Count > 0)
@@ -358,11 +358,11 @@ internal sealed class QuickAddDialog
         {
             var team = t;
             menu.Add(new MenuEntry(t.Label, Icon: "users-round",
-                Chosen: _audience == TaskAudienceKind.Team && _audienceTeamId == t.Id,
-                Act: () => { _audience = TaskAudienceKind.Team; _audienceTeamId = team.Id; _audienceTeamName = team.Name; Picked(); },
+                Check: _audience == TaskAudienceKind.Team && _audienceTeamId == t.Id,
+                Click: () => { _audience = TaskAudienceKind.Team; _audienceTeamId = team.Id; _audienceTeamName = team.Name; Picked(); },
                 Id: "quickadd-audience-team-" + PopupMenu.Slug(t.Name)));
         }
-        PopupMenu.Show(_o, menu, anchor, idBase: "menu-quickadd-audience", minWidth: 260);
+        PopupMenu.Show(_o, menu, anchor, id: "menu-quickadd-audience", width: 260);
     }
 
     /// <summary>Words for the date chip: today/tomorrow/yesterday or a short date, plus the time.</summary>
@@ -408,10 +408,10 @@ internal sealed class QuickAddDialog
     private void ShowPriorityMenu(Button anchor)
     {
         // Choosing "No priority" stores 4 as an override, so it also cancels a typed p1–p3.
-        MenuEntry P(byte n) => new(n == 4 ? "No priority" : "Priority " + n, Icon: "flag", Chosen: Priority == n,
-            Act: () => { _priorityOverride = n; Refresh(); _text.Focus(FocusState.Programmatic); },
+        MenuEntry P(byte n) => new(n == 4 ? "No priority" : "Priority " + n, Icon: "flag", Check: Priority == n,
+            Click: () => { _priorityOverride = n; Refresh(); _text.Focus(FocusState.Programmatic); },
             Id: "quickadd-priority-" + n);
-        PopupMenu.Show(_o, [P(1), P(2), P(3), P(4)], anchor, idBase: "menu-quickadd-priority", minWidth: 200);
+        PopupMenu.Show(_o, [P(1), P(2), P(3), P(4)], anchor, id: "menu-quickadd-priority", width: 200);
     }
 
     private void DueMenu(Button anchor)
@@ -429,12 +429,12 @@ internal sealed class QuickAddDialog
             ? 7 : (1 - (int)today.DayOfWeek + 7) % 7);
         PopupMenu.Show(_o, new MenuEntry[]
         {
-            new("Today", Icon: "sun", Act: () => Set(today), Id: "quickadd-due-today"),
-            new("Tomorrow", Icon: "calendar-days", Act: () => Set(today.AddDays(1)), Id: "quickadd-due-tomorrow"),
-            new("Next week", Icon: "calendar-range", Act: () => Set(nextMonday), Id: "quickadd-due-nextweek"),
-            new("No date", Icon: "x", Act: () => { _dueCleared = true; _dueOverride = null; Refresh(); },
+            new("Today", Icon: "sun", Click: () => Set(today), Id: "quickadd-due-today"),
+            new("Tomorrow", Icon: "calendar-days", Click: () => Set(today.AddDays(1)), Id: "quickadd-due-tomorrow"),
+            new("Next week", Icon: "calendar-range", Click: () => Set(nextMonday), Id: "quickadd-due-nextweek"),
+            new("No date", Icon: "x", Click: () => { _dueCleared = true; _dueOverride = null; Refresh(); },
                 Id: "quickadd-due-none"),
-        }, anchor, idBase: "menu-quickadd-due", minWidth: 200);
+        }, anchor, id: "menu-quickadd-due", width: 200);
     }
 
     private async void Submit(bool keepOpen)

@@ -109,10 +109,10 @@ internal sealed class RailView : ThemedControl
                 MenuEntry.Label("Theme"),
                 MenuEntry.Block(ThemeSwitch, 48),
                 MenuEntry.Sep(),
-                new MenuEntry("Workspaces", "building-complex", () => Host?.OpenSettingsAt("workspaces"), IdOverride: "menu-workspaces"),
-                new MenuEntry("Join with invite link", "link-2", () => { if (Host is { } h1) PeopleDialogs.JoinInvite(h1); }, IdOverride: "menu-join-invite"),
-                new MenuEntry("Settings", "settings", () => Host?.OpenSettings(), IdOverride: "menu-settings"),
-                new MenuEntry("Keyboard shortcuts", "keyboard", () => Host?.OpenShortcuts(), Trailing: "?", IdOverride: "menu-shortcuts"),
+                new MenuEntry("Workspaces", "building-complex", () => Host?.OpenSettingsAt("workspaces"), Id: "menu-workspaces"),
+                new MenuEntry("Join with invite link", "link-2", () => { if (Host is { } h1) PeopleDialogs.JoinInvite(h1); }, Id: "menu-join-invite"),
+                new MenuEntry("Settings", "settings", () => Host?.OpenSettings(), Id: "menu-settings"),
+                new MenuEntry("Keyboard shortcuts", "keyboard", () => Host?.OpenShortcuts(), Hint: "?", Id: "menu-shortcuts"),
             ];
             // Sign out is listed only when the owner supplied a callback.
             if (_signOut is not null)

@@ -55,8 +55,8 @@ internal static class SavedViewsUi
         Dialogs.Confirm(h.Overlay, "Delete view?",
             $"“{v.Name}” is deleted for " +
             (v.Shared ? "everyone it is shared with." : "you.") + " The tasks stay.",
-            "Delete", destructive: true,
-            onConfirm: async () =>
+            "Delete", danger: true,
+            run: async () =>
             {
                 var err = await h.Source.DeleteSavedView(v.Id);
                 if (err == null) h.Toast("View deleted");
@@ -71,7 +71,7 @@ internal static class SavedViewsUi
     private static async void Update(ShellHost h, SavedView v, string? query = null,
                                      bool? shared = null, string? done = null)
     {
-        var err = await h.Source.UpdateSavedView(v.Id, query: query, shared: shared);
+        var err = await h.Source.UpdateSavedView(v.Id, queryJson: query, shared: shared);
         h.Toast(err ?? done ?? "View updated", err != null);
     }
 
@@ -81,15 +81,15 @@ internal static class SavedViewsUi
     {
         var entries = new List<MenuEntry>
         {
-            new("Open", "list-checks", () => h.OpenSavedView(v), testTag: "menu-view-open"),
-            new("Rename…", "pencil", () => Rename(h, v), testTag: "menu-view-rename"),
+            new("Open", "list-checks", () => h.OpenSavedView(v), Id: "menu-view-open"),
+            new("Rename…", "pencil", () => Rename(h, v), Id: "menu-view-rename"),
         };
         // Offered only when filters are on screen and they differ from what this view already
         // holds.
         if (current != null && !SavedViewRules.Same(current, v.QueryJson))
             entries.Add(new MenuEntry("Update to the filters on screen", "rotate-cw",
                 () => Update(h, v, query: SavedViewRules.ToQueryJson(current),
-                    done: "View updated"), testTag: "menu-view-update"));
+                    done: "View updated"), Id: "menu-view-update"));
         // Only owners and admins may change sharing; the label and icon flip with the view's
         // current state.
         if (h.Source.WorkspaceRole is "owner" or "admin")
@@ -97,12 +97,12 @@ internal static class SavedViewsUi
                 v.Shared ? "user" : "users-round",
                 () => Update(h, v, shared: !v.Shared,
                     done: v.Shared ? "Only you see this view" : "Shared with the workspace"),
-                testTag: "menu-view-share"));
+                Id: "menu-view-share"));
         entries.Add(MenuEntry.Sep());
         entries.Add(new MenuEntry("Delete view…", "trash", () => Delete(h, v),
-            destructive: true, testTag: "menu-view-delete"));
-        PopupMenu.Show(h.Overlay, entries, anchor, anchorTrailing: true,
-            panelWidth: 252, testTag: "menu-view");
+            Danger: true, Id: "menu-view-delete"));
+        PopupMenu.Show(h.Overlay, entries, anchor, endAlign: true,
+            width: 252, id: "menu-view");
     }
 
     // The dropdown in the saved-views ribbon. Picking a view opens it at once;
@@ -120,20 +120,20 @@ internal static class SavedViewsUi
             ? null : SavedViewRules.Matching(views, current);
         // With no views there is a placeholder entry; the separator and "New view" still follow.
         if (views.Count == 0)
-            entries.Add(new MenuEntry("No saved views yet", testTag: "menu-views-none"));
+            entries.Add(new MenuEntry("No saved views yet", Id: "menu-views-none"));
         foreach (var v in views)
             entries.Add(new MenuEntry(v.Name, v.Shared ? "users-round" : "bookmark",
-                () => h.OpenSavedView(v), tick: active?.Id == v.Id,
-                testTag: "menu-view-" + v.Id));
+                () => h.OpenSavedView(v), Check: active?.Id == v.Id,
+                Id: "menu-view-" + v.Id));
         entries.Add(MenuEntry.Sep());
         entries.Add(new MenuEntry("New view", "plus", () => h.NewTasksView(),
-            testTag: "menu-views-new"));
+            Id: "menu-views-new"));
         // Saving is offered only on the all-tasks screen when the filters on screen are not the
         // default.
         if (onAll && current is { IsDefault: false })
             entries.Add(new MenuEntry("Save the filters as a view…", "bookmark-plus",
-                () => Save(h, current), testTag: "menu-views-save"));
-        PopupMenu.Show(h.Overlay, entries, anchor, anchorTrailing: false, panelWidth: 260,
-            testTag: "menu-saved-views");
+                () => Save(h, current), Id: "menu-views-save"));
+        PopupMenu.Show(h.Overlay, entries, anchor, endAlign: false, width: 260,
+            id: "menu-saved-views");
     }
 }

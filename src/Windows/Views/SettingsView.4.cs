@@ -177,7 +177,7 @@ internal sealed partial class SettingsView
             // that result, and the toast appears only on success.
             deleteBtn.Click += (_, _) => Dialogs.Confirm(_h(), $"Delete “{ws.Name}”?",
                 "Every notebook, page and task in it is removed for everyone. This cannot be undone.", "Delete workspace",
-                danger: true, action: async () =>
+                danger: true, run: async () =>
                 {
                     var err = await _source.DeleteWorkspace();
                     if (err is null) Toast("Workspace deleted");
@@ -196,7 +196,7 @@ internal sealed partial class SettingsView
             leaveBtn.HorizontalAlignment = Microsoft.UI.Xaml.HorizontalAlignment.Left;
             leaveBtn.Click += (_, _) => Dialogs.Confirm(_h(), $"Leave “{ws.Name}”?",
                 "You lose access to its notebooks, pages and tasks until someone invites you again.", "Leave workspace",
-                danger: true, action: async () =>
+                danger: true, run: async () =>
                 {
                     var err = await _source.LeaveWorkspace();
                     if (err is not null) return err;
@@ -387,7 +387,7 @@ internal sealed partial class SettingsView
             // Only a top-level team warns that its subteams are deleted with it.
             del.Click += (_, _) => Dialogs.Confirm(_h(), $"Delete the team “{t.Name}”?",
                 depth == 0 ? "Its subteams go with it, and their tasks lose the team." : "Its tasks lose the team.",
-                "Delete team", danger: true, action: async () =>
+                "Delete team", danger: true, run: async () =>
                 {
                     var e = await _source.DeleteTeam(t.Id); if (e is null) await reload(); return e;
                 });

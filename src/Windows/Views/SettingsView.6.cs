@@ -25,7 +25,7 @@ internal sealed partial class SettingsView : ThemedControl
     {
         var s = Page("Workspaces", "Every workspace you’re in: people, Teams, tags, notebooks, and which one is your default.");
         var actions = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8, Margin = new Thickness(0, 0, 0, 16) };
-        var newBtn = Act("New workspace", "ws-new", subtle: false, accent: true);
+        var newBtn = Act("New workspace", "ws-new", primary: true);
         newBtn.Click += (_, _) => NewWorkspace();
         actions.Children.Add(newBtn);
         s.Children.Add(actions);
@@ -93,9 +93,9 @@ internal sealed partial class SettingsView : ThemedControl
                     new("Activity", "activity", () => OpenWorkspace(wsId, "ws-activity")),
                     new("Trash", "trash", () => { _source.FocusWorkspace(wsId); Host?.OpenTrash(); }),
                     MenuEntry.Sep(),
-                    new("Leave workspace", "log-out", () => OpenWorkspace(wsId, "ws-general"), destructive: true),
+                    new("Leave workspace", "log-out", () => OpenWorkspace(wsId, "ws-general"), Danger: true),
                 };
-                PopupMenu.Show(_h(), entries, more, leftAligned: true, width: 252, automationId: "menu-ws-more");
+                PopupMenu.Show(_h(), entries, more, width: 252, id: "menu-ws-more");
             };
             Grid.SetColumn(more, 3);
             row.Children.Add(more);
@@ -202,7 +202,7 @@ internal sealed partial class SettingsView : ThemedControl
     {
         // The members panel needs the host, so without one only a placeholder line is shown.
         if (Host == null) return Sentence("Not available.");
-        var panel = PeopleDialogs.MembersPanel(Host, inPage: true);
+        var panel = PeopleDialogs.MembersPanel(Host, embedded: true);
         return Card(panel);
     }
 

@@ -51,8 +51,8 @@ internal static class ShareDialog
         // Clicking outside also closes the layer, which then reports null just like Cancel.
         OverlayHost.Layer layer = o.Show(
           Dialogs.Card(o, 400, body), HorizontalAlignment.Center, VerticalAlignment.Top,
-          new Thickness(0, 140, 0, 0), closeOnBlur: true,
-          onClose: () => done(picked), window: true);
+          new Thickness(0, 140, 0, 0), closeOnScrim: true,
+          closed: () => done(picked));
         // These handlers are wired after the layer exists because they close it. The choice is set
         // before Close, since onClose reads it.
         task.Click += (_, _) => { picked = ShareChoice.Task; layer.Close(); };

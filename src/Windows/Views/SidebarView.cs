@@ -293,7 +293,7 @@ internal sealed class SidebarView : ThemedControl
                         // The popover closes first, and the reopen is queued on the dispatcher so
                         // it runs after the close has been processed.
                         picker.DispatcherQueue.TryEnqueue(() => OpenPicker(picker));
-                    }), rowHeight: 30));
+                    }), height: 30));
                 if (folded) continue;
                 foreach (var g in group.Notebooks)
                 {
@@ -302,12 +302,12 @@ internal sealed class SidebarView : ThemedControl
                     // workspaces open on click but carry no drag id and no drop handler.
                     var current = wsId == _source.CurrentWorkspaceId;
                     // Only rows of the current workspace can be dragged to reorder.
-                    entries.Add(new MenuEntry(g.Name, onClick: () =>
+                    entries.Add(new MenuEntry(g.Name, Click: () =>
                     {
                         _source.OpenNotebook(wsId, id);
                         Rebuild();
-                    }, check: id == nb.Id, dot: g.ColorHex, dimmed: g.OnlyMe,
-                        testId: "notebook-" + PopupMenu.Slug(g.Name),
+                    }, Check: id == nb.Id, TileColor: g.ColorHex,
+                        Id: "notebook-" + PopupMenu.Slug(g.Name),
                         dragId: _source.CanEditTree & current ? id : null,
                         onDrop: current ? (from, after) =>
                         {
@@ -316,14 +316,14 @@ internal sealed class SidebarView : ThemedControl
                 }
                 foreach (var o in group.Others)
                     entries.Add(new MenuEntry(o.Name,
-                        onClick: () => Host?.Tree.OtherNotebookInfo(o),
-                        caption: "not shared", dot: o.ColorHex, dimmed: true,
-                        testId: "other-notebook-" + PopupMenu.Slug(o.Name)));
+                        Click: () => Host?.Tree.OtherNotebookInfo(o),
+                        Hint: "not shared", TileColor: o.ColorHex,
+                        Id: "other-notebook-" + PopupMenu.Slug(o.Name)));
                 // Viewers and read-only sessions get no "New notebook" entry.
                 if (_source.CanEditTree && group.Role != "viewer")
                     entries.Add(new MenuEntry("New notebook", "book-plus",
                         () => Host?.Tree.NewNotebook(wsId),
-                        testId: _source.NotebookGroups.Count > 1
+                        Id: _source.NotebookGroups.Count > 1
                             ? "new-notebook-" + PopupMenu.Slug(group.Name)
                             : "new-notebook"));
             }
@@ -468,7 +468,7 @@ internal sealed class SidebarView : ThemedControl
         // Recent starts closed (_recentOpen defaults to false) and shows at most five pages. Only
         // the page part of each tuple is used.
         if (_recentOpen)
-            foreach (var (p, _, _) in _source.RecentPages(limit: 5)) stack.Children.Add(PageRow(p));
+            foreach (var (p, _, _) in _source.RecentPages(count: 5)) stack.Children.Add(PageRow(p));
         return stack;
     }
 

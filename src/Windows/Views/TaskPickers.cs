@@ -27,7 +27,7 @@ internal static class TaskPickers
     /// </summary>
     public static void Assignee(OverlayHost o, INotesSource src, FrameworkElement anchor, TaskDetailItem? d,
                                 Action<TaskPatch> patch)
-        => AssigneeMenu(o, src, anchor, d?.AssigneeId, id => patch(id is null ? new TaskPatch(UnassignUserId: true) : new TaskPatch(AssigneeUserId: id)), d?.TeamId);
+        => AssigneeMenu(o, src, anchor, d?.AssigneeId, id => patch(id is null ? new TaskPatch(ClearAssignee: true) : new TaskPatch(AssigneeId: id)), d?.TeamId);
 
     // People groups: the signed-in user first, then the assignee groups built from the
     // workspace's teams, with the task's own team ahead of the others.
@@ -167,16 +167,16 @@ internal static class TaskPickers
     /// As for assignees, null means clear the team.
     /// </summary>
     public static void Team(OverlayHost o, INotesSource src, FrameworkElement anchor, string? current, Action<TaskPatch> patch)
-        => TeamMenu(o, src, anchor, current, id => patch(id is null ? new TaskPatch(UnassignTeam: true) : new TaskPatch(TeamId: id)));
+        => TeamMenu(o, src, anchor, current, id => patch(id is null ? new TaskPatch(ClearTeam: true) : new TaskPatch(TeamId: id)));
 
     public static void TeamMenu(OverlayHost o, INotesSource src, FrameworkElement anchor, string? current, Action<string?> pick)
     {
         // "No team" comes first and is checked when no team is set.
-        var entries = new List<MenuEntry> { new("No team", "users", () => pick(null), checkmark: current is null ? "✓" : null, automationId: "pick-team-none") };
+        var entries = new List<MenuEntry> { new("No team", "users", () => pick(null), Check: current is null ? "✓" : null, Id: "pick-team-none") };
         var teams = src.Teams();
-        foreach (var t in teams) { var id = t.Id; entries.Add(new MenuEntry(t.Label, null, () => pick(id), checkmark: current == id ? "✓" : null, swatch: t.Color, automationId: "pick-team-" + id)); }
+        foreach (var t in teams) { var id = t.Id; entries.Add(new MenuEntry(t.Label, null, () => pick(id), Check: current == id ? "✓" : null, TileColor: t.Color, Id: "pick-team-" + id)); }
         // An empty workspace gets one disabled line rather than an empty menu.
-        if (teams.Count == 0) entries.Add(new MenuEntry("No teams in this workspace", null, null, disabled: true));
+        if (teams.Count == 0) entries.Add(new MenuEntry("No teams in this workspace", null, null, Heading: true));
         PopupMenu.Show(o, entries, anchor, false, null, "menu-pick-team", 252);
     }
 
@@ -291,7 +291,7 @@ internal static class TaskPickers
     }
 
     public static void Due(OverlayHost o, FrameworkElement anchor, string? current, Action<TaskPatch> patch)
-        => DueMenu(o, anchor, current, day => patch(day is null ? new TaskPatch(UnsetDue: true) : new TaskPatch(Due: day)));
+        => DueMenu(o, anchor, current, day => patch(day is null ? new TaskPatch(ClearDue: true) : new TaskPatch(DueDate: day)));
 
     // An open calendar, not month chevrons, so any day is one click away.
     public static void DueMenu(OverlayHost o, FrameworkElement anchor, string? current, Action<string?> pick)
@@ -306,9 +306,9 @@ internal static class TaskPickers
         var nextMonday = today.AddDays(days == 0 ? 7 : days);
         var entries = new List<MenuEntry>
         {
-            new("Today", "sun", () => pick(TaskLogic.Day(today)), checkmark: today.ToString("ddd"), automationId: "pick-due-today"),
-            new("Tomorrow", "calendar-days", () => pick(TaskLogic.Day(today.AddDays(1))), checkmark: today.AddDays(1).ToString("ddd"), automationId: "pick-due-tomorrow"),
-            new("Next week", "calendar-range", () => pick(TaskLogic.Day(nextMonday)), checkmark: nextMonday.ToString("ddd d MMM"), automationId: "pick-due-nextweek"),
+            new("Today", "sun", () => pick(TaskLogic.Day(today)), Check: today.ToString("ddd"), Id: "pick-due-today"),
+            new("Tomorrow", "calendar-days", () => pick(TaskLogic.Day(today.AddDays(1))), Check: today.AddDays(1).ToString("ddd"), Id: "pick-due-tomorrow"),
+            new("Next week", "calendar-range", () => pick(TaskLogic.Day(nextMonday)), Check: nextMonday.ToString("ddd d MMM"), Id: "pick-due-nextweek"),
             MenuEntry.Block((B, close) =>
             {
                 var cal = new CalendarView
@@ -338,7 +338,7 @@ internal static class TaskPickers
                 return new Border { Padding = new Thickness(0, 4, 0, 4), Child = cal };
             }, 372),
             MenuEntry.Sep(),
-            new("No date", "x", () => pick(null), automationId: "pick-due-none"),
+            new("No date", "x", () => pick(null), Id: "pick-due-none"),
         };
         PopupMenu.Show(o, entries, anchor, false, null, "menu-pick-due", 320);
     }
@@ -357,18 +357,18 @@ internal static class TaskPickers
             var rule = presets[i].Rule;
             // Rules are compared by Key, not by reference, so an equal rule loaded from the task
             // still shows as checked.
-            entries.Add(new MenuEntry(presets[i].Label, "repeat", () => pick(rule), @checked: current is not null && TaskLogic.Key(current) == TaskLogic.Key(rule), automationId: "pick-repeat-" + i));
+            entries.Add(new MenuEntry(presets[i].Label, "repeat", () => pick(rule), Check: current is not null && TaskLogic.Key(current) == TaskLogic.Key(rule), Id: "pick-repeat-" + i));
         }
         // True only when a rule is set and no preset has the same Key.
         var extra = current is not null && presets.All(p => TaskLogic.Key(p.Rule) != TaskLogic.Key(current));
         entries.Add(MenuEntry.Sep());
-        entries.Add(new MenuEntry("Custom…", null, () => CustomRepeatDialog.Show(o, current, anchorDay, pick), checkmark: extra ? TaskLogic.Describe(current, due) : null, @checked: extra, automationId: "pick-repeat-custom"));
+        entries.Add(new MenuEntry("Custom…", null, () => CustomRepeatDialog.Show(o, current, anchorDay, pick), Check: extra ? TaskLogic.Describe(current, due) : null, Check: extra, Id: "pick-repeat-custom"));
         if (current is not null)
-            entries.Add(new MenuEntry("Does not repeat", "x", () => patch(new TaskPatch(Recurrence: null, ClearRecurrence: true)), automationId: "pick-repeat-none"));
+            entries.Add(new MenuEntry("Does not repeat", "x", () => patch(new TaskPatch(Recurrence: null, ClearRecurrence: true)), Id: "pick-repeat-none"));
         PopupMenu.Show(o, entries, anchor, false, null, "menu-pick-repeat", 340);
         // A task with no due date is given the rule's first occurrence counting from today. A task
         // that has one passes Due as null.
-        void pick(TaskRecurrence rule) => patch(new TaskPatch(Recurrence: rule, Due: due is null ? TaskLogic.FirstOccurrence(rule, TaskLogic.Day(Today)) : null));
+        void pick(TaskRecurrence rule) => patch(new TaskPatch(Recurrence: rule, DueDate: due is null ? TaskLogic.FirstOccurrence(rule, TaskLogic.Day(Today)) : null));
     }
 
     public static void Reminder(OverlayHost o, INotesSource src, FrameworkElement anchor, bool hasDue, Action<ReminderInput> add)
@@ -382,11 +382,11 @@ internal static class TaskPickers
             {
                 // The minute count is part of each entry's automation id.
                 var mins = r.Minutes;
-                entries.Add(new MenuEntry(r.Label, "bell", () => add(new ReminderInput(Minutes: mins)), automationId: "pick-reminder-" + mins));
+                entries.Add(new MenuEntry(r.Label, "bell", () => add(new ReminderInput(BeforeMinutes: mins)), Id: "pick-reminder-" + mins));
             }
             entries.Add(MenuEntry.Sep());
         }
-        entries.Add(new MenuEntry("At a time…", "clock", () => AtTime(o, anchor, add), automationId: "pick-reminder-at"));
+        entries.Add(new MenuEntry("At a time…", "clock", () => AtTime(o, anchor, add), Id: "pick-reminder-at"));
         PopupMenu.Show(o, entries, anchor, false, null, "menu-pick-reminder", 280);
     }
 

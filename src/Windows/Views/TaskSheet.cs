@@ -284,7 +284,7 @@ internal sealed class TaskSheet
         EventHandler changed = (_, _) => Sync();
         _h.Source.Changed += changed;
         _layer = _o.Show(card, HorizontalAlignment.Right, VerticalAlignment.Stretch,
-            new Thickness(0), clickAway: true, onClose: () =>
+            new Thickness(0), closeOnScrim: true, closed: () =>
             {
                 // Unsubscribes before the commits below. The Changed events they raise then no
                 // longer reach Sync on a sheet that is closing.
@@ -293,7 +293,7 @@ internal sealed class TaskSheet
                 // when the sheet closes by click-away or the close button.
                 CommitTitle();
                 CommitDescription();
-            }, modal: true);
+            }, dim: true);
         // Runs after _layer is assigned, so Sync can close the layer if the task is already gone.
         Sync(first: true);
         // Called after subscribing to Changed, so any Changed it raises reaches Sync.
@@ -696,7 +696,7 @@ internal sealed class TaskSheet
             int pp = i;
             // pp is a per-iteration copy, so each entry patches its own value.
             items.Add(new MenuEntry(names[i], "flag", () => Patch(new TaskPatch(Priority: pp)),
-                check: cur == i ? "✓" : null));
+                Check: cur == i ? "✓" : null));
         }
         PopupMenu.Show(_o, items, _priority, width: 252);
     }
@@ -705,7 +705,7 @@ internal sealed class TaskSheet
     {
         string t = _d?.Title ?? "this task";
         Dialogs.Confirm(_o, "Delete task?", "“" + t + "” will be deleted for good. This can't be undone.",
-            "Delete", destructive: true, onConfirm: () =>
+            "Delete", danger: true, run: () =>
             {
                 // Closing first unsubscribes from Changed and commits pending edits before the
                 // delete, so the deletion's Changed does not reach this sheet.

@@ -761,7 +761,7 @@ internal sealed class TasksView : ThemedControl
         var items = new List<MenuEntry>();
 
         MenuEntry Check(string text, bool on, Action act, string id, string? icon = null) =>
-            new(text, icon, () => { act(); Apply(); }, false, null, false, null, on, AutomationId: id);
+            new(text, icon, () => { act(); Apply(); }, false, null, false, null, on, Id: id);
 
         switch (tip)
         {
@@ -784,7 +784,7 @@ internal sealed class TasksView : ThemedControl
             case "Tags":
                 var tags = _source.Tags();
                 if (tags.Count == 0)
-                    items.Add(new MenuEntry("No tags yet", null, null, AutomationId: "menu-tags-none"));
+                    items.Add(new MenuEntry("No tags yet", null, null, Id: "menu-tags-none"));
                 foreach (var t in tags)
                     items.Add(Check(t.Name, s.Tags.Contains(t.Id), () => TaskViewState.Toggle(s.Tags, t.Id),
                         "menu-tag-" + t.Id, "tag"));
@@ -816,19 +816,19 @@ internal sealed class TasksView : ThemedControl
                         "menu-due-" + d.ToString().ToLowerInvariant()));
                 items.Add(MenuEntry.Sep());
                 items.Add(new MenuEntry("Source", "chevron-right", () => ShowPopover("Source", anchor),
-                    AutomationId: "menu-more-source"));
+                    Id: "menu-more-source"));
                 items.Add(new MenuEntry("Assigned by", "chevron-right", () => ShowPopover("Assigned by", anchor),
-                    AutomationId: "menu-more-assignedby"));
+                    Id: "menu-more-assignedby"));
                 items.Add(new MenuEntry("Notebook", "chevron-right", () => ShowPopover("Notebook", anchor),
-                    AutomationId: "menu-more-notebook"));
+                    Id: "menu-more-notebook"));
                 items.Add(new MenuEntry("Section", "chevron-right", () => ShowPopover("Section", anchor),
-                    AutomationId: "menu-more-section"));
+                    Id: "menu-more-section"));
                 items.Add(new MenuEntry("Without tags", "chevron-right", () =>
                 {
                     // With no tags, the popover does not open, so the user gets a toast instead of
                     // nothing.
                     if (!ShowPopover("Without tags", anchor)) Host?.Toast("There are no tags yet.");
-                }, AutomationId: "menu-more-notags"));
+                }, Id: "menu-more-notags"));
                 break;
             case "Clear filters":
                 FilterPopover.Close();
@@ -1361,26 +1361,26 @@ internal sealed class TasksView : ThemedControl
         if (me is not null)
             items.Add(new("Me", "user", () =>
                 BulkPatch(new TaskPatch(AssigneeId: me), "Reassigned"),
-                AutomationId: "bulk-assign-me"));
+                Id: "bulk-assign-me"));
         items.Add(new("Unassigned", "user-minus", () =>
-            BulkPatch(new TaskPatch(ClearAssignee: true), "Reassigned"), AutomationId: "bulk-assign-none"));
+            BulkPatch(new TaskPatch(ClearAssignee: true), "Reassigned"), Id: "bulk-assign-none"));
         // The current user is left out because "Me" already covers them. Viewers are left out too.
         foreach (var m in _source.Members().Where(m => m.Id != _source.UserId && m.Role != "viewer"))
         {
             var id = m.Id;
             items.Add(new(m.Name.Length > 0 ? m.Name : m.Email, null,
                 () => BulkPatch(new TaskPatch(AssigneeId: id), "Reassigned"),
-                AutomationId: "bulk-assign-" + id));
+                Id: "bulk-assign-" + id));
         }
         return items;
     }
 
     private List<MenuEntry> DateMenu() => new()
     {
-        new("Today", "sun", () => BulkDate(0, "Moved to today"), AutomationId: "bulk-date-today"),
-        new("Tomorrow", "calendar-clock", () => BulkDate(1, "Moved to tomorrow"), AutomationId: "bulk-date-tomorrow"),
-        new("Next week", "calendar-range", () => BulkDate(7, "Moved to next week"), AutomationId: "bulk-date-nextweek"),
-        new("No date", "x", () => BulkPatch(new TaskPatch(ClearDue: true), "Date removed"), AutomationId: "bulk-date-none"),
+        new("Today", "sun", () => BulkDate(0, "Moved to today"), Id: "bulk-date-today"),
+        new("Tomorrow", "calendar-clock", () => BulkDate(1, "Moved to tomorrow"), Id: "bulk-date-tomorrow"),
+        new("Next week", "calendar-range", () => BulkDate(7, "Moved to next week"), Id: "bulk-date-nextweek"),
+        new("No date", "x", () => BulkPatch(new TaskPatch(ClearDue: true), "Date removed"), Id: "bulk-date-none"),
     };
 
     /// Shows the bulk bar at the bottom while bulk mode is open: big
@@ -1445,7 +1445,7 @@ internal sealed class TasksView : ThemedControl
         stack.Children.Add(BarButton("flag", "Priority", "bulk-priority",
             b => BarMenu(b, "bulk-priority-menu",
                 Enumerable.Range(1, 4).Select(n => new MenuEntry(TaskViewState.PriorityLabel(n), "flag",
-                    () => BulkPatch(new TaskPatch(Priority: n), "Priority set"), AutomationId: "bulk-priority-" + n)).ToList()),
+                    () => BulkPatch(new TaskPatch(Priority: n), "Priority set"), Id: "bulk-priority-" + n)).ToList()),
             count > 0));
         var assign = BarButton("user", "Assign", "bulk-assign",
             b => BarMenu(b, "bulk-assign-menu", AssignMenu()), count > 0);
@@ -1478,7 +1478,7 @@ internal sealed class TasksView : ThemedControl
         // clamped to 8.
         var h = items.Sum(i => i.Height) + 14;
         var p = anchor.TransformToVisual(null).TransformPoint(new global::Windows.Foundation.Point(0, 0));
-        PopupMenu.Show(Host.Overlay, items, null, anchorPoint: new global::Windows.Foundation.Point(p.X, Math.Max(8, p.Y - h - 6)),
+        PopupMenu.Show(Host.Overlay, items, null, at: new global::Windows.Foundation.Point(p.X, Math.Max(8, p.Y - h - 6)),
             id: id, width: 220);
     }
 
@@ -1493,7 +1493,7 @@ internal sealed class TasksView : ThemedControl
         // Only completing a non-recurring task gets a toast. Reopening a task gets none, and
         // neither does completing a recurring one.
         if (!t.Done && !t.Recurring)
-            Host?.Toast("Task completed", action: was.Count > 0 ? () =>
+            Host?.Toast("Task completed", undo: was.Count > 0 ? () =>
             {
                 foreach (var (taskId, patch) in was) _source.UpdateTask(taskId, patch);
             } : null);
@@ -1571,7 +1571,7 @@ internal sealed class TasksView : ThemedControl
     {
         // BulkRules.Day owns the date rule.
         var day = BulkRules.Day(DateOnly.FromDateTime(DateTime.Now), addDays);
-        BulkPatch(new TaskPatch(Due: day), said);
+        BulkPatch(new TaskPatch(DueDate: day), said);
     }
 
     private void BulkPatch(TaskPatch patch, string said)
@@ -1581,7 +1581,7 @@ internal sealed class TasksView : ThemedControl
         var ids = _sel.Ids.ToList();
         if (ids.Count == 0) return;
         var was = _source.BulkUpdateTasks(ids, patch);
-        Host?.Toast(BulkRules.Said(said, ids.Count), action: was.Count > 0 ? () =>
+        Host?.Toast(BulkRules.Said(said, ids.Count), undo: was.Count > 0 ? () =>
         {
             foreach (var (id, p) in was) _source.UpdateTask(id, p);
         } : null);

@@ -47,9 +47,9 @@ internal sealed class TreeActions
         {
             items.Add(MenuEntry.Colours(nb.ColorHex, c => Recolour(TreeKind.Notebook, nb.Id, c)));
             items.Add(MenuEntry.Sep());
-            items.Add(new MenuEntry("Delete notebook", "trash", () => DeleteDialog(TreeKind.Notebook, nb.Id, nb.Name), danger: true));
+            items.Add(new MenuEntry("Delete notebook", "trash", () => DeleteDialog(TreeKind.Notebook, nb.Id, nb.Name), Danger: true));
         }
-        PopupMenu.Show(O, items, anchor, Id: "menu-notebook", width: 252);
+        PopupMenu.Show(O, items, anchor, id: "menu-notebook", width: 252);
     }
 
     /// <summary>A section's menu. <paramref name="nb"/> says which notebook the folder belongs to;
@@ -71,8 +71,8 @@ internal sealed class TreeActions
         AddMoveSteps(items, TreeKind.Section, s.Id);
         items.Add(MenuEntry.Colours(s.ColorHex, c => Recolour(TreeKind.Section, s.Id, c)));
         items.Add(MenuEntry.Sep());
-        items.Add(new MenuEntry("Delete section", "trash", () => DeleteDialog(TreeKind.Section, s.Id, s.Name), danger: true));
-        PopupMenu.Show(O, items, anchor, Id: "menu-section", width: 252, at: at);
+        items.Add(new MenuEntry("Delete section", "trash", () => DeleteDialog(TreeKind.Section, s.Id, s.Name), Danger: true));
+        PopupMenu.Show(O, items, anchor, id: "menu-section", width: 252, at: at);
     }
 
     /// <summary>The per-page menu. Favourite changes go through <see cref="ShellHost.SetFavourites"/>.</summary>
@@ -120,8 +120,8 @@ internal sealed class TreeActions
         }
         else items.Add(new MenuEntry("Lock page", "lock", () => PageDialogs.Lock(_h, LockMode.LockPage, p.Id, p.Title), Id: "menu-lock-page"));
         items.Add(MenuEntry.Sep());
-        items.Add(new MenuEntry("Delete page", "trash", () => DeleteDialog(TreeKind.Page, p.Id, p.Title), danger: true));
-        PopupMenu.Show(O, items, anchor, titleHeader: true, at: at, Id: "menu-page", width: 252);
+        items.Add(new MenuEntry("Delete page", "trash", () => DeleteDialog(TreeKind.Page, p.Id, p.Title), Danger: true));
+        PopupMenu.Show(O, items, anchor, at: at, id: "menu-page", width: 252);
     }
 
     /// <summary>For a page that has no node of its own — reached from search, a stack or a link. Turns
