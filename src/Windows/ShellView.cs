@@ -284,7 +284,7 @@ public sealed partial class ShellView : UserControl
                                     + ", but the page didn’t open in time to fill it", true);
                         return;
                     }
-                    var imported = await _source.ImportMarkdown(id, body, dryRun: false);
+                    var imported = await _source.ImportMarkdown(id, body, namePage: false, y: 0);
                     if (!imported.Ok) { _host.Toast(imported.Error ?? "Couldn’t fill the page", true); return; }
                 }
                 _host.Toast(ShareRules.SavedTo(_source.Notebooks, section));

@@ -16,7 +16,7 @@ namespace Jalrivio.Windows.Views;
 /// (same labels, ids and button roles), re-expressed as native cards.</summary>
 internal static class Dialogs
 {
-    public static Button Btn(OverlayHost host, string text, bool primary, bool danger = false, string? id = null)
+    public static Button Btn(OverlayHost host, string text, bool primary = false, bool danger = false, string? id = null)
     {
         Brush B(string k) => ThemeBrushes.Get(k, host);
         var b = new Button

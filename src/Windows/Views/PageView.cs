@@ -375,7 +375,7 @@ namespace Jalrivio.Windows.Views
             var label = AuditRules.SaveText(show);
             saved.Children.Clear();
             saved.Children.Add(new Icon(offline ? "cloud-off" : show == SaveState.Saving ? "loader-circle" : "check", 14, offline ? B("Warn") : B("Text2")));
-            saved.Children.Add(Text(label, 12, offline ? B("Warn") : B("Text2")));
+            saved.Children.Add(Ui.Text(label, 12, offline ? B("Warn") : B("Text2")));
             AutomationProperties.SetName(saved, label);
             // The tip may be null; the help text then falls back to empty.
             var tip = OfflineRules.WaitingTip(offline, _source.PendingChanges);

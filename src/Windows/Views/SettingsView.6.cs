@@ -52,9 +52,9 @@ internal sealed partial class SettingsView : ThemedControl
             // The tile is built from the name, at 30 here and 44 on the detail header.
             row.Children.Add(Tile(B("AccentSolid"), B("TextOnAccent"), g.Name, 30).With(t => t.VerticalAlignment = VerticalAlignment.Center));
             var labels = new StackPanel { Spacing = 1, VerticalAlignment = VerticalAlignment.Center };
-            labels.Children.Add(Text(g.Name, 14, B("Text"), 600));
+            labels.Children.Add(Ui.Text(g.Name, 14, B("Text"), 600));
             // The role and notebook count make up the second line under the name.
-            labels.Children.Add(Text(UnifiedRules.WorkspaceLine(g.Role, g.Notebooks.Count), 12.5, B("TextMuted")));
+            labels.Children.Add(Ui.Text(UnifiedRules.WorkspaceLine(g.Role, g.Notebooks.Count), 12.5, B("TextMuted")));
             Grid.SetColumn(labels, 1);
             row.Children.Add(labels);
 
@@ -62,7 +62,7 @@ internal sealed partial class SettingsView : ThemedControl
             // straight away, before the save returns. The Rebuild on failure redraws them from the
             // source.
             bool isDefault = g.IsDefault;
-            var defPick = new RadioButton { Content = Text("Default", 13, B("Text2")), IsChecked = isDefault,
+            var defPick = new RadioButton { Content = Ui.Text("Default", 13, B("Text2")), IsChecked = isDefault,
                 GroupName = "default-ws", MinWidth = 0, VerticalAlignment = VerticalAlignment.Center };
             // Automation ids are built from the name through Slug, not from the workspace id.
             AutomationProperties.SetAutomationId(defPick, "ws-default-" + Slug(g.Name));
@@ -108,7 +108,7 @@ internal sealed partial class SettingsView : ThemedControl
             list.Children.Add(row);
         }
         s.Children.Add(new Border { Background = B("BgElevated"), BorderBrush = B("Border"), BorderThickness = new(1), CornerRadius = new(12), Child = list });
-        var note = Text("Notebooks and tasks from every workspace show up together. The default workspace is where new notebooks and tasks go unless you pick another one. Quiet hours and reminders are in Notifications.", 12.5, B("TextMuted"), lineHeight: 19).With(t => { t.TextWrapping = TextWrapping.Wrap; t.TextTrimming = TextTrimming.None; t.Margin = new Thickness(4, 14, 0, 0); });
+        var note = Ui.Text("Notebooks and tasks from every workspace show up together. The default workspace is where new notebooks and tasks go unless you pick another one. Quiet hours and reminders are in Notifications.", 12.5, B("TextMuted"), lineHeight: 19).With(t => { t.TextWrapping = TextWrapping.Wrap; t.TextTrimming = TextTrimming.None; t.Margin = new Thickness(4, 14, 0, 0); });
         s.Children.Add(note);
         return s;
     }
@@ -124,7 +124,7 @@ internal sealed partial class SettingsView : ThemedControl
         back.Content = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 4, Children =
         {
             new Icon("chevron-left", 13, B("Accent")) { VerticalAlignment = VerticalAlignment.Center },
-            Text("Workspaces", 13.5, B("Accent"), 500),
+            Ui.Text("Workspaces", 13.5, B("Accent"), 500),
         } };
         AutomationProperties.SetAutomationId(back, "ws-back");
         AutomationProperties.SetName(back, "Back to Workspaces");
@@ -136,10 +136,10 @@ internal sealed partial class SettingsView : ThemedControl
         head.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
         head.Children.Add(Tile(B("AccentSolid"), B("TextOnAccent"), info.Name, 44));
         var labels = new StackPanel { VerticalAlignment = VerticalAlignment.Center, Spacing = 1 };
-        labels.Children.Add(Text(info.Name, 19, B("Text"), 700).With(t => t.TextTrimming = TextTrimming.CharacterEllipsis));
+        labels.Children.Add(Ui.Text(info.Name, 19, B("Text"), 700).With(t => t.TextTrimming = TextTrimming.CharacterEllipsis));
         // Upper-cases only the first letter, so "owner" shows as "Owner". A null or empty role
         // shows an empty line.
-        labels.Children.Add(Text(info.Role is { Length: > 0 } r ? char.ToUpperInvariant(r[0]) + r[1..] : "", 12.5, B("TextMuted")));
+        labels.Children.Add(Ui.Text(info.Role is { Length: > 0 } r ? char.ToUpperInvariant(r[0]) + r[1..] : "", 12.5, B("TextMuted")));
         Grid.SetColumn(labels, 1);
         head.Children.Add(labels);
         var actions = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8, VerticalAlignment = VerticalAlignment.Center };
@@ -165,7 +165,7 @@ internal sealed partial class SettingsView : ThemedControl
             var inner = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 6, Children =
             {
                 new Icon(glyph, 14, on ? B("Text") : B("TextMuted")) { VerticalAlignment = VerticalAlignment.Center },
-                Text(label, 14, on ? B("Text") : B("TextMuted"), on ? 600 : 500),
+                Ui.Text(label, 14, on ? B("Text") : B("TextMuted"), on ? 600 : 500),
             } };
             var b = new Button { Style = Ui.Style("GhostButtonStyle"), Height = 36, Padding = new Thickness(12, 0, 12, 0), CornerRadius = new(0),
                 Content = inner, BorderBrush = on ? B("Accent") : null, BorderThickness = new(0, 0, 0, on ? 2 : 0) };
@@ -236,7 +236,7 @@ internal sealed partial class SettingsView : ThemedControl
                 row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                 row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
                 row.Children.Add(Tile(B("AccentSolid"), B("TextOnAccent"), nb.Prop("name") ?? "", 36));
-                var name = Text(nb.Prop("name") ?? "", 14, B("Text"), 600);
+                var name = Ui.Text(nb.Prop("name") ?? "", 14, B("Text"), 600);
                 Grid.SetColumn(name, 1);
                 row.Children.Add(name);
                 var trash = IconButton("trash", 14, 32, 32, "Delete " + (nb.Prop("name") ?? "notebook"));

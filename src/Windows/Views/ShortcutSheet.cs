@@ -30,14 +30,14 @@ internal static class ShortcutSheet
         Brush B(string k) => ThemeBrushes.Get(k, o);
         foreach (ShellRules.ShortcutGroup group in ShellRules.Shortcuts)
         {
-            list.Children.Add(Text(group.Title.ToUpperInvariant(), 11.5, B("TextMuted"), 600, letterSpacingEm: 0.04)
+            list.Children.Add(Ui.Text(group.Title.ToUpperInvariant(), 11.5, B("TextMuted"), 600, tracking: 0.04)
                 .With(t => t.Margin = new Thickness(2, list.Children.Count == 0 ? 2 : 16, 0, 4)));
             foreach (ShellRules.Shortcut s in group.Items)
             {
                 var row = new Grid { Height = 30, Padding = new Thickness(2, 0, 2, 0) };
                 row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                 row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                row.Children.Add(Text(s.Title, 14, B("Text")).With(t => t.VerticalAlignment = VerticalAlignment.Center));
+                row.Children.Add(Ui.Text(s.Title, 14, B("Text")).With(t => t.VerticalAlignment = VerticalAlignment.Center));
                 var keys = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 4, VerticalAlignment = VerticalAlignment.Center };
                 foreach (string k in s.Keys) keys.Children.Add(Cap(k, B));
                 Grid.SetColumn(keys, 1); row.Children.Add(keys);
@@ -48,7 +48,7 @@ internal static class ShortcutSheet
             }
         }
         // Help section — link to send feedback
-        list.Children.Add(Text("HELP", 11.5, B("TextMuted"), 600, letterSpacingEm: 0.04)
+        list.Children.Add(Ui.Text("HELP", 11.5, B("TextMuted"), 600, tracking: 0.04)
             .With(t => t.Margin = new Thickness(2, 16, 0, 4)));
         var feedbackLink = AuthParts.Link(B, "Send feedback", 14, "shortcuts-feedback", false);
         feedbackLink.Margin = new Thickness(2, 2, 0, 6);
@@ -93,6 +93,6 @@ internal static class ShortcutSheet
     {
         MinWidth = 22, Height = 22, Padding = new Thickness(6, 0, 6, 0),
         CornerRadius = new CornerRadius(5), Background = b("BgSubtle"), BorderBrush = b("Border"), BorderThickness = new Thickness(1, 1, 1, 2),
-        Child = Text(key, 12, b("Text2"), 500).With(t => { t.HorizontalAlignment = HorizontalAlignment.Center; t.VerticalAlignment = VerticalAlignment.Center; t.FontFamily = Ui.Mono; }),
+        Child = Ui.Text(key, 12, b("Text2"), 500).With(t => { t.HorizontalAlignment = HorizontalAlignment.Center; t.VerticalAlignment = VerticalAlignment.Center; t.FontFamily = Ui.Mono; }),
     };
 }

@@ -308,8 +308,8 @@ internal sealed class SidebarView : ThemedControl
                         Rebuild();
                     }, Check: id == nb.Id, TileColor: g.ColorHex,
                         Id: "notebook-" + PopupMenu.Slug(g.Name),
-                        dragId: _source.CanEditTree & current ? id : null,
-                        onDrop: current ? (from, after) =>
+                        DragId: _source.CanEditTree & current ? id : null,
+                        DropOn: current ? (from, after) =>
                         {
                             Host?.Tree.DropNotebook(from, id, after);
                         } : null));

@@ -172,9 +172,9 @@ internal static class TaskPickers
     public static void TeamMenu(OverlayHost o, INotesSource src, FrameworkElement anchor, string? current, Action<string?> pick)
     {
         // "No team" comes first and is checked when no team is set.
-        var entries = new List<MenuEntry> { new("No team", "users", () => pick(null), Check: current is null ? "✓" : null, Id: "pick-team-none") };
+        var entries = new List<MenuEntry> { new("No team", "users", () => pick(null), Check: current is null, Id: "pick-team-none") };
         var teams = src.Teams();
-        foreach (var t in teams) { var id = t.Id; entries.Add(new MenuEntry(t.Label, null, () => pick(id), Check: current == id ? "✓" : null, TileColor: t.Color, Id: "pick-team-" + id)); }
+        foreach (var t in teams) { var id = t.Id; entries.Add(new MenuEntry(t.Label, null, () => pick(id), Check: current == id, TileColor: t.Color, Id: "pick-team-" + id)); }
         // An empty workspace gets one disabled line rather than an empty menu.
         if (teams.Count == 0) entries.Add(new MenuEntry("No teams in this workspace", null, null, Heading: true));
         PopupMenu.Show(o, entries, anchor, false, null, "menu-pick-team", 252);
@@ -306,9 +306,9 @@ internal static class TaskPickers
         var nextMonday = today.AddDays(days == 0 ? 7 : days);
         var entries = new List<MenuEntry>
         {
-            new("Today", "sun", () => pick(TaskLogic.Day(today)), Check: today.ToString("ddd"), Id: "pick-due-today"),
-            new("Tomorrow", "calendar-days", () => pick(TaskLogic.Day(today.AddDays(1))), Check: today.AddDays(1).ToString("ddd"), Id: "pick-due-tomorrow"),
-            new("Next week", "calendar-range", () => pick(TaskLogic.Day(nextMonday)), Check: nextMonday.ToString("ddd d MMM"), Id: "pick-due-nextweek"),
+            new("Today", "sun", () => pick(TaskLogic.Day(today)), Hint: today.ToString("ddd"), Id: "pick-due-today"),
+            new("Tomorrow", "calendar-days", () => pick(TaskLogic.Day(today.AddDays(1))), Hint: today.AddDays(1).ToString("ddd"), Id: "pick-due-tomorrow"),
+            new("Next week", "calendar-range", () => pick(TaskLogic.Day(nextMonday)), Hint: nextMonday.ToString("ddd d MMM"), Id: "pick-due-nextweek"),
             MenuEntry.Block((B, close) =>
             {
                 var cal = new CalendarView
@@ -362,7 +362,7 @@ internal static class TaskPickers
         // True only when a rule is set and no preset has the same Key.
         var extra = current is not null && presets.All(p => TaskLogic.Key(p.Rule) != TaskLogic.Key(current));
         entries.Add(MenuEntry.Sep());
-        entries.Add(new MenuEntry("Custom…", null, () => CustomRepeatDialog.Show(o, current, anchorDay, pick), Check: extra ? TaskLogic.Describe(current, due) : null, Check: extra, Id: "pick-repeat-custom"));
+        entries.Add(new MenuEntry("Custom…", null, () => CustomRepeatDialog.Show(o, current, anchorDay, pick), Hint: extra ? TaskLogic.Describe(current, due) : null, Check: extra, Id: "pick-repeat-custom"));
         if (current is not null)
             entries.Add(new MenuEntry("Does not repeat", "x", () => patch(new TaskPatch(Recurrence: null, ClearRecurrence: true)), Id: "pick-repeat-none"));
         PopupMenu.Show(o, entries, anchor, false, null, "menu-pick-repeat", 340);

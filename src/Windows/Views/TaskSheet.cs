@@ -696,7 +696,7 @@ internal sealed class TaskSheet
             int pp = i;
             // pp is a per-iteration copy, so each entry patches its own value.
             items.Add(new MenuEntry(names[i], "flag", () => Patch(new TaskPatch(Priority: pp)),
-                Check: cur == i ? "✓" : null));
+                Check: cur == i));
         }
         PopupMenu.Show(_o, items, _priority, width: 252);
     }

@@ -107,7 +107,7 @@ internal sealed class TreeActions
         items.Add(new MenuEntry("Version history", "rotate-ccw", () => PageDialogs.VersionHistory(_h, p.Id), Id: "menu-version-history"));
         if (current && !p.Locked) items.Add(new MenuEntry("Use a template…", "layout-template", () => PageView.Current?.OpenTemplates(), Id: "menu-use-template"));
         if (current && !p.Locked) items.Add(new MenuEntry("Save as template…", "layout-template", () => TemplatePicker.Save(_h, p.Id, p.Title == "Untitled" ? "" : p.Title), Id: "menu-save-template"));
-        if (current && !p.Locked) items.Add(new MenuEntry("Print…", "printer", () => PageView.Current?.Print(), "Ctrl+P", Id: "menu-print"));
+        if (current && !p.Locked) items.Add(new MenuEntry("Print…", "printer", () => PageView.Current?.Print(), Hint: "Ctrl+P", Id: "menu-print"));
         if (current && !p.Locked) items.Add(new MenuEntry("Export as PDF", "file-down", () => PageView.Current?.ExportPdf(), Id: "menu-export-pdf"));
         if (current) items.Add(new MenuEntry("Export as Markdown", "download", () => PageDialogs.ExportMarkdown(_h, p.Id, p.Title == "Untitled" ? "" : p.Title), Id: "menu-export-markdown"));
         if (current && !p.Locked && S.CanEditBoxes(p.Id)) items.Add(new MenuEntry("Import Markdown…", "file-up", () => PageView.PickAndImport(), Id: "menu-import-markdown"));
