@@ -20,7 +20,7 @@ public partial class App : Application
             catch { }
             ErrorReporter.Report("error", e.Exception);
         };
-        ErrorReporter.Install();
+        ErrorReporter.Install(null);
     }
 
     protected override void OnLaunched(LaunchActivatedEventArgs args)

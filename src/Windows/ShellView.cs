@@ -117,7 +117,7 @@ public sealed partial class ShellView : UserControl
         if (!IsLoaded) { _updateAsked = false; return; }
         Dialogs.Confirm(_overlay, $"Jalrivio {offer.Version} is available",
             $"You have {UpdateService.CurrentVersion}. Jalrivio will download the update, then close and restart to install it.",
-            "Update and restart", async () =>
+            "Update and restart", false, async () =>
             {
                 string? error = await UpdateService.InstallAsync(offer);
                 // Quits only on success. A non-null error is handed back to the confirmation
@@ -615,7 +615,7 @@ public sealed partial class ShellView : UserControl
         };
         _ribbon.PageSettingChosen += OnPageSetting;
         _ribbon.OutlineRequested += anchor => _page.ShowOutline(anchor);
-        var activated = () => DispatcherQueue.TryEnqueue(() =>
+        Action activated = () => DispatcherQueue.TryEnqueue(() =>
         {
             // Coming back to the foreground runs the inbox AND pulls the server.
             _host.Inbox.Refresh();
@@ -1236,7 +1236,7 @@ public sealed partial class ShellView : UserControl
     {
         // At least 1280 is Wide, above 1023 is Medium, anything else Compact: 1300 gives Wide,
         // 1100 Medium and 1000 Compact.
-        var mode = width >= 1280 ? RibbonMode.Wide : width > 1023 ? RibbonMode.Medium : RibbonMode.Compact;
+        var mode = width >= 1280 ? RibbonMode.Full : width > 1023 ? RibbonMode.Compact : RibbonMode.Smallest;
         _ribbon.Update(_route, mode, _taskView,
             _route != AppRoute.Notes || _pageId != null, width);
         UpdateInkBar();

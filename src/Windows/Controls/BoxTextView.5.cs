@@ -334,7 +334,7 @@ internal sealed partial class BoxTextView : UserControl
                 // service's requested end means the core moved the caret itself, so that position
                 // is kept rather than overwritten. All other outcomes are reset to the selection
                 // the service asked for.
-                if (kind == UpdateKind.Text && incoming.Length > 0 && applied.Anchor == applied.Head
+                if (kind == UpdateKind.Insert && incoming.Length > 0 && applied.Anchor == applied.Head
                     && (int)applied.Head != Math.Min(range.StartCaretPosition, range.EndCaretPosition) + incoming.Length
                     && applied.Head != wanted.Item2)
                 { /* The core placed the caret itself: keep it */ }

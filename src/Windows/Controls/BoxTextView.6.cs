@@ -115,7 +115,7 @@ internal sealed partial class BoxTextView : UserControl
                 var pickOn = PageView.Current?.PicksOnPage() == true;
                 if (mediaDeco is { Line: >= 0 })
                     _session.SetViewSelection(_r.View.Lines[mediaDeco.Line].Offset, _r.View.Lines[mediaDeco.Line].Offset + 1);
-                else if (pickOn && _session.PickHit((uint)offset) != PickHit.haNone)
+                else if (pickOn && _session.PickHit((uint)offset) != PickHit.Outside)
                     _session.PickCommitSelection();
                 else if (offset < selLo || offset > selHi)
                     _session.SetViewSelection((uint)offset, (uint)offset);
@@ -390,7 +390,7 @@ internal sealed partial class BoxTextView : UserControl
             PickSlashMedia(slashId);
             return true;
         }
-        if (suggestOpen && _r.Suggestion.Trigger != SuggestKind.skNone && !ctrl && !alt)
+        if (suggestOpen && _r.Suggestion != null && !ctrl && !alt)
         {
             // The count is at least 1, so the modulo never divides by zero. Example: 3 items,
             // highlight 0, ArrowUp gives (0 + 3 − 1) % 3 = 2, wrapping to the last item.

@@ -221,13 +221,13 @@ sealed partial class PageView : ThemedControl
         if (!_frames.TryGetValue(field, out var f)) return;
         var v = f.View;
         if (v.IsLoaded)
-            DispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () => v.Focus());
+            DispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () => v.Focus(FocusState.Programmatic));
         else
         {
             // The handler is declared first so the lambda can unsubscribe itself, which makes it
             // fire on the first load only.
             RoutedEventHandler once = null;
-            once = (_, __) => { v.Loaded -= once; v.Focus(); };
+            once = (_, __) => { v.Loaded -= once; v.Focus(FocusState.Programmatic); };
             v.Loaded += once;
         }
     }

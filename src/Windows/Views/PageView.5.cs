@@ -284,7 +284,7 @@ internal sealed partial class PageView : ThemedControl
         // A line with no block can't be moved, and the caller shows the refusal toast.
         if (span == null) return false;
         var move = PickRules.Plan(from == to, toLine, span.FirstLine, span.LastLine);
-        if (move == PickRules.Drop.No && !picks) return null;   // beside own block
+        if (move == PickRules.Drop.None && !picks) return null;   // beside own block
         return move == PickRules.Drop.Across
             ? BoxTextView.MoveAcross(from, line, picks, to, toLine, after,
                 PageId == null ? null : _source.LivePageOf(PageId))

@@ -267,8 +267,8 @@ internal sealed partial class PageView : ThemedControl
             items.Add(new MenuEntry(p.Name, null, () => ToggleFollow(who))
             {
                 Icon = _followId == p.Id ? "following" : PresenceRules.Role(p),
-                IconColor = p.Color, Selected = _followId == p.Id,
-                AutomationId = "presence-" + PopupMenu.Slug(p.Name),
+                TileColor = p.Color, Check = _followId == p.Id,
+                Id = "presence-" + PopupMenu.Slug(p.Name),
             });
         }
         items.Add(MenuEntry.Sep());

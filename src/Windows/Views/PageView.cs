@@ -201,7 +201,7 @@ namespace Jalrivio.Windows.Views
         static readonly string? SeedScript = Environment.GetEnvironmentVariable("NV_QA_SEED");
         bool _seeded;
         StackPanel? _saved;
-        RuleLines? _rules;
+        RuleLines _rules;
         bool _commentsTab;
         CommentsModel? _comments;
         readonly DispatcherTimer _saveTimer = new() { Interval = TimeSpan.FromSeconds(2) };
