@@ -43,7 +43,7 @@ internal sealed partial class BoxTextView : UserControl
     // DWrite baseline for a line with the given pitch: CanvasLineSpacingMode
     // .Uniform gives every line exactly `pitch`, and the baseline sits
     // ascent-plus-half-diff below the line box top.
-    private double Baseline(double pitch, double size, bool mono)
+    private double Baseline(double pitch, double size, bool mono = false)
     {
         double asc = mono ? 1 : 1.079;
         double desc = mono ? 0.3 : 0.251;
@@ -99,7 +99,7 @@ internal sealed partial class BoxTextView : UserControl
     {
         if (!Ruled) return Jalrivio.Windows.Text.Metrics.Of(l);
         var m = Jalrivio.Windows.Text.Metrics.Of(l);
-        m.Pitch = RuleUnit;
+        m = m with { Pitch = RuleUnit };
         return m;
     }
     // Ruled: every block ends on a rule line. No-op on the ruleless pane.

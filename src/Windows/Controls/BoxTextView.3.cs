@@ -10,7 +10,6 @@ using Microsoft.Graphics.Canvas.Geometry;
 using Microsoft.Graphics.Canvas.Text;
 using Microsoft.Graphics.Canvas.UI.Xaml;
 using Jalrivio.Native;
-using Color = Windows.UI.Color;
 using Jalrivio.Windows.Text;
 using UIElement = Microsoft.UI.Xaml.UIElement;
 using UTColors = Windows.UI.Color;

@@ -397,7 +397,7 @@ internal sealed partial class BoxTextView : UserControl
         ToolTipService.SetToolTip(link, "Link");
         AutomationProperties.SetAutomationId(link, "float-link"); AutomationProperties.SetName(link, "Link");
         // The current link's value is passed so the editor opens on the existing link.
-        link.Click += (_, _) => ShowLinkEditor(link, act.Marks.FirstOrDefault(m => m.Kind == ViewMarkKind.Link).Value, structural: false);
+        link.Click += (_, _) => ShowLinkEditor();
         row.Children.Add(link);
         // The comment button appears only when the page allows comments.
         if (PageId != null && _source.CanComment(PageId))

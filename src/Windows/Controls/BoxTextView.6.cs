@@ -706,7 +706,7 @@ internal sealed partial class BoxTextView : UserControl
         Microsoft.UI.Xaml.Automation.AutomationProperties.SetAutomationId(printSel, "ctx-print-selection");
         menu.Items.Add(printSel);
         menu.Items.Add(new MenuFlyoutSeparator());
-        MenuFlyoutItem pickLine = MenuItem("Pick this line", () => PickContextLine(), enabled: true, accelerator: "Ctrl+Shift+Space");
+        MenuFlyoutItem pickLine = MenuItem("Pick this line", () => PickCaretLine(), enabled: true, accelerator: "Ctrl+Shift+Space");
         Microsoft.UI.Xaml.Automation.AutomationProperties.SetAutomationId(pickLine, "ctx-pick-line");
         menu.Items.Add(pickLine);
         menu.Items.Add(MenuItem("Select all", () => SelectAll(), enabled: true, accelerator: "Ctrl+A"));

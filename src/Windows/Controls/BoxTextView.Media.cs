@@ -200,7 +200,7 @@ internal sealed partial class BoxTextView : UserControl
 			var open = Ui.IconButton("external-link", 15, tooltip: "Open link");
 			// Reads the href under the session's selection at click time, which ShowLinkEditor has
 			// already widened to the link.
-			open.Click += (_, _) => { if (HrefAt(_session is { } ? (int)_session.Selected.Start : 0) is { } h) OpenAddress(h); };
+			open.Click += (_, _) => { if (HrefAt(_r is { } sr ? (int)Math.Min(sr.View.Selection.Anchor, sr.View.Selection.Head) : 0) is { } h) OpenAddress(h); };
 			var unlink = Ui.IconButton("link-2-off", 15, tooltip: "Remove link");
 			unlink.Click += (_, _) => RemoveLink();
 			Grid.SetRow(open, 1); Grid.SetColumn(open, 2);

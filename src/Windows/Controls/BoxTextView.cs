@@ -61,7 +61,7 @@ internal sealed partial class BoxTextView : UserControl
     string _menuSig = "";
     int _appHi;
     string _appQuery = "";
-    List<(string Title, string Id, string Provider)> _appItems = [];
+    List<(string Id, string Label, string Description)> _appItems = [];
     DispatcherQueue? _dq;
     static BoxTextView? _lastEdited;
 

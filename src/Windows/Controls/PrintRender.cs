@@ -131,11 +131,11 @@ internal static partial class PrintRender
         ? Ink
         : name.StartsWith('#') && name.Length == 7
             ? Hex(name)
-            : Text.TextColors.Text(name) is { } c ? Hex(c) : Ink;
+            : Text.TextColors.Text(name, false) is { } c ? Hex(c) : Ink;
 
     private static UI.Color NamedHighlight(string name) => name.StartsWith('#') && name.Length == 7
         ? Hex(name)
-        : Hex(Text.TextColors.Highlight(name));
+        : Hex(Text.TextColors.Highlight(name, false));
 
     // ---- Text layouts ------------------------------------------------------------------
 
@@ -323,6 +323,36 @@ internal static partial class PrintRender
             ds.DrawLine(x + s * 0.27f, y + s * 0.52f, x + s * 0.44f, y + s * 0.7f, White, 1.4f);
             ds.DrawLine(x + s * 0.44f, y + s * 0.7f, x + s * 0.76f, y + s * 0.32f, White, 1.4f);
         }
+    }
+
+    /// <summary>
+    /// A paragraph or heading, with its list marker or check box in a 17-wide gutter. Headings
+    /// are bold and larger, with more room around them; a ticked line is struck through.
+    /// </summary>
+    private static Item TextItem(PText t, float left, float avail, Ctx cx)
+    {
+        var hx = t.Kind switch
+        {
+            PKind.H1 => cx with { Size = cx.Size * 1.75, Line = 1.3, Weight = 700 },
+            PKind.H2 => cx with { Size = cx.Size * 1.35, Line = 1.35, Weight = 700 },
+            PKind.H3 => cx with { Size = cx.Size * 1.12, Line = 1.5, Weight = 700 },
+            _ => cx,
+        };
+        float lead = t.Marker != null || t.Check != null ? 17 : 0;
+        var run = MakeRun(t.Spans, hx, avail - lead, strikeAll: t.Check == true);
+        var marker = t.Check == null && t.Marker is { } m ? Plain(m, hx.Size, hx.Pitch, hx.Weight) : null;
+        float gap = t.Kind == PKind.Paragraph ? 3.8f : 10f;
+        var ink = hx.Muted || t.Check == true ? Muted : Ink;
+        return new Item
+        {
+            H = run.H(hx.Pitch), Above = gap, Below = gap,
+            Draw = (ds, x, y) =>
+            {
+                if (t.Check is bool done) DrawBox(ds, x + left, y + (float)((hx.Pitch - 11) / 2) + 1, 11, done, round: false);
+                else marker?.Draw(ds, x + left, y, ink);
+                run.Draw(ds, x + left + lead, y, ink);
+            },
+        };
     }
 
     private static Item TaskItem(PTask k, float left, float avail, Ctx cx)
@@ -695,7 +725,7 @@ internal static partial class PrintRender
                 foreach (var s in p.Ink)
                 {
                     using var geo = InkGeometry.Build(ds, s.Ops);
-                    ds.FillGeometry(geo, InkGeometry.Color(s.Color));
+                    ds.FillGeometry(geo, InkGeometry.Color(s.Color, false));
                 }
                 ds.Transform = old;
             }});

@@ -246,7 +246,7 @@ sealed partial class PageView : ThemedControl
     {
         WireHandle(f);
         f.View.PageLinkOpened += id => _source.OpenPage(id);
-        f.View.TaskOpened = id => _source.OpenInCenter(id);
+        f.View.TaskOpened = id => TaskOpened?.Invoke(id);
         f.View.Left += () => RemoveIfEmpty(f.Field);
         if (!f.CanDrag) return;
         // The press state is shared by the bar and the handle closures of this frame, so only one
