@@ -191,7 +191,7 @@ public sealed partial class ShellView : UserControl
         var notebook = _source.Notebooks.FirstOrDefault(n => n.Id == _source.CurrentNotebookId)
                        ?? _source.Notebooks.FirstOrDefault();
         if (notebook == null) { _host.Toast("Create a notebook first"); return; }
-        _host.Tree.NewSection(notebook.Id);
+        _host.Tree.NewSection(notebook.Id, null);
     }
 
     // OneNote import runs in the browser: the workspace's import link opens there,

@@ -60,4 +60,15 @@ internal sealed partial class BoxTextView
         _session.Key(chord);
         Render();
     }
+
+    /// <summary>
+    /// Moves keyboard focus to the control, trying again on the next dispatcher turns while the
+    /// window is still settling (a page opened by a click keeps focus on the clicked element).
+    /// </summary>
+    internal static void ForceFocus(Control control, int tries = 5)
+    {
+        if (control.Focus(FocusState.Programmatic) || tries <= 1) return;
+        control.DispatcherQueue?.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low,
+            () => ForceFocus(control, tries - 1));
+    }
 }

@@ -88,7 +88,7 @@ internal static class Ui
     public static Brush Hex(string hex) => new SolidColorBrush(ColorOf(hex));
 
     /// <summary>A round badge with white initials on the given colour.</summary>
-    public static UIElement Avatar(string initials, int size, string hex) => new Border
+    public static Border Avatar(string initials, int size, string hex) => new()
     {
         Width = size,
         Height = size,
@@ -153,17 +153,4 @@ internal static class Ui
     /// <summary>Opens the menu under the element.</summary>
     public static void Menu(MenuFlyout menu, FrameworkElement target) =>
         menu.ShowAt(target, new FlyoutShowOptions { Placement = FlyoutPlacementMode.BottomEdgeAlignedLeft });
-
-    /// <summary>A code name made readable: "WrongPassword" becomes "Wrong password".</summary>
-    public static string TextSource(string name)
-    {
-        var sb = new System.Text.StringBuilder();
-        for (var i = 0; i < name.Length; i++)
-        {
-            var c = name[i];
-            if (i > 0 && char.IsUpper(c)) sb.Append(' ').Append(char.ToLowerInvariant(c));
-            else sb.Append(c);
-        }
-        return sb.ToString();
-    }
 }

@@ -1101,7 +1101,7 @@ internal static class PageDialogs
                 };
                 // The id is the emoji's index in the full icon list, not in the filtered matches,
                 // so a given emoji keeps the same id whatever the search text.
-                AutomationProperties.SetAutomationId(b, "icon-pick-" + PageToolRules.Icons.ToList().FindIndex(x => x.Emoji == emoji));
+                AutomationProperties.SetAutomationId(b, "icon-pick-" + PageToolRules.Icons.ToList().FindIndex(x => x.Glyph == emoji));
                 AutomationProperties.SetName(b, name.Split(" ")[0]);
                 b.Click += (_, _) => Apply(emoji);
                 // Never null here: i starts at 0, and 0 % 9 == 0 creates the first line.
@@ -1131,7 +1131,7 @@ internal static class PageDialogs
             // tried as an emoji, and text that is neither does nothing.
             if (matches.Count > 0)
             {
-                Apply(matches[0].Emoji);
+                Apply(matches[0].Glyph);
             }
             else if (PageToolRules.AsEmoji(search.Text) is { } typed)
             {
@@ -1139,7 +1139,7 @@ internal static class PageDialogs
             }
         };
         // The random pick draws from the whole icon list and ignores the search filter.
-        random.Click += (_, _) => Apply(PageToolRules.Icons[Random.Shared.Next(PageToolRules.Icons.Count)].Emoji);
+        random.Click += (_, _) => Apply(PageToolRules.Icons[Random.Shared.Next(PageToolRules.Icons.Count)].Glyph);
         remove.Click += (_, _) => Apply(null);
         Render();
         search.Loaded += (_, _) => search.Focus(FocusState.Programmatic);

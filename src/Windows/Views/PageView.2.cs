@@ -345,19 +345,19 @@ internal sealed partial class PageView : ThemedControl
             busy = true; var from = ok.Content; ok.Content = Host.ToolWashed("Busy");
             try
             {   // the slow KDF runs off the UI thread and the wait is showed in the button
-                var outcome = await _source.Unlock(page.Id, secret.Password);
+                var outcome = await _source.UnlockLocked(secret.Password);
                 busy = false; ok.Content = from;
-                // Only Opened proceeds. Any other outcome is shown under the password box using
-                // the outcome's name.
-                if (outcome == UnlockOutcome.Opened) Combine();
-                else { error.Text = Ui.TextSource(outcome.ToString()); error.Visibility = Visibility.Visible; }
+                // Only a clean unlock (no message) proceeds. Any other answer is shown under the
+                // password box.
+                if (outcome == null) Rebuild();
+                else { error.Text = outcome; error.Visibility = Visibility.Visible; }
             }
             catch (Exception error1)
             {
                 // When the unlock throws, the button is restored and a toast shows the message.
                 // The inline error text is left unchanged.
                 busy = false; ok.Content = from;
-                new NativeToast(BoxText.Cap(error1.Message), theme: Host.Theme.Name).HostedIn(Host.Root.XamlRoot);
+                new NativeToast(BoxText.Cap(error1.Message), theme: Host.Theme.ToString()).HostedIn(Host.Root.XamlRoot);
                 return;
             }
         };

@@ -130,7 +130,7 @@ internal sealed partial class SettingsView
         {
             // Enter is honoured only while the button is enabled, so an unchanged or blank name
             // does nothing.
-            if (e.Key == global::Windows.System.VirtualKey.Enter && rename.IsEnabled) rename.RaiseEvent();
+            if (e.Key == global::Windows.System.VirtualKey.Enter && rename.IsEnabled) rename.RaiseClick();
         };
 
         nameCard.Children.Add(Ui.Text($"Your role: {role} — {RoleHelp(role)}", 13, B("TextMuted"), 400, 19).With(t => t.TextWrapping = Microsoft.UI.Xaml.TextWrapping.Wrap));
@@ -255,9 +255,9 @@ internal sealed partial class SettingsView
         var create = Act("New team", "team-new", false, false, true);
         create.Click += async (_, _) =>
         {
-            Say(status, "Creating…");
+            Say(status, "Creating…", B("TextMuted"));
             // "Creating…" shows while the call runs, and then the result replaces it.
-            Say(status, await _source.CreateTeam("New team"));
+            Say(status, await _source.CreateTeam("New team", null), B("Danger"));
         };
         bar.Children.Add(create);
         page.Children.Add(bar);

@@ -43,7 +43,7 @@ internal sealed partial class SettingsView : ThemedControl
             var pwBtn = Dialogs.Btn(_h(), PageToolRules.PasswordButton(info.HasPassword), false, false,
                 "settings-locked-password-button");
             pwBtn.Click += (s, e) =>
-                PageDialogs.Lock(Host, info.HasPassword ? LockMode.Change : LockMode.Create);
+                PageDialogs.Lock(Host, info.HasPassword ? LockMode.ChangePassword : LockMode.SetPassword);
             body.Children.Add(RowOf("Locked-notes password", pwLine, "settings-locked-password", pwBtn));
 
             if (info.HasPassword)
@@ -235,7 +235,7 @@ internal sealed partial class SettingsView : ThemedControl
         {
             // The list is reloaded before returning, so the new team appears when the prompt
             // closes.
-            var err = await _source.CreateTeam(n);
+            var err = await _source.CreateTeam(n, null);
             if (err == null) await Fill();
             return err;
         });

@@ -24,6 +24,23 @@ sealed class ShellHost
     { Source = source; Overlay = overlay; Tree = new TreeActions(this); Inbox = new InboxState(source); }
     public INotesSource Source { get; }
     public OverlayHost Overlay { get; }
+    /// <summary>The element the shell's dialogs live in; its XamlRoot is the window's.</summary>
+    public FrameworkElement Root => Overlay;
+    /// <summary>The theme the shell is shown in now.</summary>
+    public ElementTheme Theme => Overlay.ActualTheme;
+    /// <summary>
+    /// What a tool button shows while its action runs: a small spinner and the word, in the
+    /// colour of text on the accent.
+    /// </summary>
+    public UIElement ToolWashed(string label)
+    {
+        var fg = ThemeBrushes.Get("TextOnAccent", Overlay);
+        var row = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8 };
+        row.Children.Add(new ProgressRing { IsActive = true, Width = 14, Height = 14, Foreground = fg });
+        row.Children.Add(Ui.Text(label + "…", 14, fg, 600));
+        AutomationProperties.SetName(row, label);
+        return row;
+    }
     /// <summary>
     /// Favourites are stored per workspace. With no current workspace, reads and writes share one
     /// fallback key.
