@@ -273,7 +273,7 @@ internal sealed partial class PageView : ThemedControl
         if (_comments is null || _comments.PageId != pageId)
         {
             _comments = new CommentsModel(_source, pageId, id => RemoveCommentMark(id));
-            _ = _comments.Reload();
+            _comments.Reload();
         }
         return _comments;
     }

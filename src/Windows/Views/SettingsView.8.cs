@@ -43,7 +43,7 @@ internal sealed partial class SettingsView : ThemedControl
             var pwBtn = Dialogs.Btn(_h(), PageToolRules.PasswordButton(info.HasPassword), false, false,
                 "settings-locked-password-button");
             pwBtn.Click += (s, e) =>
-                PageDialogs.Lock(Host, info.HasPassword ? LockMode.ChangePassword : LockMode.SetPassword);
+                PageDialogs.Lock(Host, info.HasPassword ? LockMode.ChangePassword : LockMode.SetPassword, "");
             body.Children.Add(RowOf("Locked-notes password", pwLine, "settings-locked-password", pwBtn));
 
             if (info.HasPassword)

@@ -1,0 +1,53 @@
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Automation;
+using Microsoft.UI.Xaml.Controls;
+using Jalrivio.Windows.Controls;
+using Jalrivio.Windows.Data;
+using Windows.System;
+
+namespace Jalrivio.Windows.Views;
+
+internal sealed partial class PageView
+{
+    /// <summary>
+    /// The page's title over its boxes. Where the page may be renamed it is a frameless text box:
+    /// Enter or leaving it saves a changed, non-blank title, and Esc puts the old one back.
+    /// </summary>
+    private FrameworkElement TitleHost(NotePage page)
+    {
+        var shown = page.Title.Length == 0 ? "Untitled" : page.Title;
+        if (!page.CanEdit || !_source.CanEditTree || page.Trashed)
+        {
+            var text = Ui.Text(shown, 32, B("Text"), 700, lineHeight: 40);
+            text.TextWrapping = TextWrapping.Wrap;
+            text.TextTrimming = TextTrimming.None;
+            AutomationProperties.SetAutomationId(text, "page-title");
+            return text;
+        }
+        var box = new TextBox
+        {
+            Text = page.Title, PlaceholderText = "Untitled", FontSize = 32, FontFamily = Ui.Font,
+            FontWeight = new global::Windows.UI.Text.FontWeight { Weight = 700 },
+            Style = Ui.Style("PlainTextBoxStyle"), TextWrapping = TextWrapping.Wrap, Foreground = B("Text"),
+        };
+        AutomationProperties.SetAutomationId(box, "page-title");
+        AutomationProperties.SetName(box, "Page title");
+        var saved = page.Title;
+        async void Save()
+        {
+            var name = box.Text.Trim();
+            if (name.Length == 0) { box.Text = saved; return; }
+            if (name == saved) return;
+            saved = name;
+            var r = await _source.Rename(TreeKind.Page, page.Id, name);
+            if (!r.Ok) { Host?.Toast(r.Error ?? "Couldn’t rename the page", true); box.Text = saved = page.Title; }
+        }
+        box.KeyDown += (_, e) =>
+        {
+            if (e.Key == VirtualKey.Enter) { e.Handled = true; Save(); Focus(FocusState.Programmatic); }
+            else if (e.Key == VirtualKey.Escape) { e.Handled = true; box.Text = saved; Focus(FocusState.Programmatic); }
+        };
+        box.LostFocus += (_, _) => Save();
+        return box;
+    }
+}
