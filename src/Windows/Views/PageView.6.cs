@@ -299,7 +299,7 @@ internal sealed partial class PageView : ThemedControl
 
     private bool StripWanted(NotePage page)
     {
-        if (Host == null || PageId == null || page.State != NotePageState.Active
+        if (Host == null || PageId == null || page.State != PageState.Live
             || page.Locked || !page.CanEdit) return false;
         // After a template is applied the page is no longer blank. This keeps the strip showing so
         // the user can still go back.

@@ -21,35 +21,35 @@ internal sealed partial class PageView : ThemedControl
         if (Host is null || line < 0) return;
         var can = view.BlockCan(line);
         // When the line allows no block operations, no menu is shown at all.
-        if (!can.Can) return;
+        if (!can.delete) return;
         var items = new List<MenuEntry>();
         var tgl = view.ToggleOfLine(line);
         // The collapse entry appears only when the line belongs to a toggle.
         if (tgl >= 0)
         {
             var open = view.ToggleIsOpen(tgl);
-            items.Add(new MenuEntry(ToggleRules.MenuText(open), open ? "chevron-up" : "chevron-down", () => view.ToggleCollapse(), Id: "block-menu-toggle"));
+            items.Add(new MenuEntry(ToggleRules.MenuText(open), open ? "chevron-up" : "chevron-down", () => view.FlipToggle(tgl), Id: "block-menu-toggle"));
         }
-        if (can.Up) items.Add(new MenuEntry("Move up", "arrow-up", () => MoveUp(view, false), Hint: "Alt+Shift+↑", Id: "block-menu-up"));
-        if (can.Down) items.Add(new MenuEntry("Move down", "arrow-down", () => MoveDown(view, false), Hint: "Alt+Shift+↓", Id: "block-menu-down"));
+        if (can.up) items.Add(new MenuEntry("Move up", "arrow-up", () => view.BlockMove(line, true), Hint: "Alt+Shift+↑", Id: "block-menu-up"));
+        if (can.down) items.Add(new MenuEntry("Move down", "arrow-down", () => view.BlockMove(line, false), Hint: "Alt+Shift+↓", Id: "block-menu-down"));
         var views = OrderedViews();
         var nextBox = PickRules.Neighbour(views, view, true);
-        if (nextBox is not null) items.Add(new MenuEntry("Move to next box", "arrow-down", () => MoveToNeighbourBox(view, nextBox), Id: "block-menu-next-box"));
+        if (nextBox is not null) items.Add(new MenuEntry("Move to next box", "arrow-down", () => MoveToBox(view, line, nextBox, true), Id: "block-menu-next-box"));
         var prevBox = PickRules.Neighbour(views, view, false);
-        if (prevBox is not null) items.Add(new MenuEntry("Move to previous box", "arrow-up", () => MoveToNeighbourBox(view, prevBox), Id: "block-menu-prev-box"));
-        if (can.Dup) items.Add(new MenuEntry("Duplicate", "copy", () => Duplicate(view, false), Id: "block-menu-duplicate"));
+        if (prevBox is not null) items.Add(new MenuEntry("Move to previous box", "arrow-up", () => MoveToBox(view, line, prevBox, false), Id: "block-menu-prev-box"));
+        if (can.delete) items.Add(new MenuEntry("Duplicate", "copy", () => view.BlockDuplicate(line), Id: "block-menu-duplicate"));
         // Delete is offered whatever BlockCan reports.
-        items.Add(new MenuEntry("Delete", "trash", () => DeleteLines(view, false), true, Id: "block-menu-delete"));
+        items.Add(new MenuEntry("Delete", "trash", () => view.BlockDelete(line), true, Id: "block-menu-delete"));
         items.Add(MenuEntry.Sep());
         items.Add(MenuEntry.Label("Turn into"));
         foreach (var (label, type, key) in BlockOps.TurnInto)
         {
             var symbol = label switch { "Heading 1" => "heading-1", "Heading 2" => "heading-2", "Heading 3" => "heading-3",
                 "Bulleted list" => "list", "Numbered list" => "list-ordered", "Quote" => "quote", "Code block" => "code", _ => "pilcrow" };
-            items.Add(new MenuEntry(label, symbol, () => TurnInto(view, type), Id: "block-turn-" + PopupMenu.Slug(label)));
+            items.Add(new MenuEntry(label, symbol, () => view.BlockTurn(line, type, key), Id: "block-turn-" + PopupMenu.Slug(label)));
         }
         if (anchor is not null) PopupMenu.Show(Host.Overlay, items, anchor, false, null, "menu-block", 240);
-        else { var band = view.LineBand(line); var p = view.TransformToVisual(null).TransformPoint(new global::Windows.Foundation.Point(0, (band?.Y ?? 0) + (band?.Height ?? 24))); PopupMenu.Show(Host.Overlay, items, null, false, new global::Windows.Foundation.Point(p.X, p.Y + 4), "menu-block", 240); }
+        else { var band = view.LineBand(line); var p = view.TransformToVisual(null).TransformPoint(new global::Windows.Foundation.Point(0, (band?.y ?? 0) + (band?.h ?? 24))); PopupMenu.Show(Host.Overlay, items, null, false, new global::Windows.Foundation.Point(p.X, p.Y + 4), "menu-block", 240); }
     }
 
     /// <summary>The trash banner above a trashed page and its restore action.</summary>

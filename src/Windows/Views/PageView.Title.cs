@@ -1,6 +1,7 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Input;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
 using Windows.System;
@@ -49,5 +50,13 @@ internal sealed partial class PageView
         };
         box.LostFocus += (_, _) => Save();
         return box;
+    }
+
+    /// <summary>Keys that reach the page itself: Escape drops every pick on the page.</summary>
+    private void OnPageKey(object sender, KeyRoutedEventArgs e)
+    {
+        if (e.Key != VirtualKey.Escape || !OrderedViews().Any(v => v.HasPicks)) return;
+        ClearAllPicks(true);
+        e.Handled = true;
     }
 }

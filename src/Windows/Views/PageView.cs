@@ -206,7 +206,7 @@ namespace Jalrivio.Windows.Views
         CommentsModel? _comments;
         readonly DispatcherTimer _saveTimer = new() { Interval = TimeSpan.FromSeconds(2) };
         Border? _dropLine, _dropRing, _dropHint;
-        (BoxFrame, int, bool)? _dragSrc;
+        (BoxFrame From, int Line, bool Picks)? _dragSrc;
         global::Windows.Foundation.Point _dragStart;
         bool _dragMoving;
         bool _suppressClick;
@@ -219,7 +219,7 @@ namespace Jalrivio.Windows.Views
         DispatcherQueueTimer? _followTimer;
         StackPanel? _presence;
         Border? _strip;
-        (string, TemplateApplied)? _applied;
+        (string pageId, TemplateApplied applied)? _applied;
         bool _linksTab;
         BacklinksModel? _links;
         Border? _linksBadge;
