@@ -81,6 +81,7 @@ public sealed class CanvasDrawingSession : ICanvasResourceCreator, IDisposable
     public void FillRectangle(float x, float y, float w, float h, Color color) { }
     public void DrawRectangle(Rect rect, Color color) { }
     public void DrawRectangle(Rect rect, Color color, float strokeWidth) { }
+    public void DrawRectangle(Rect rect, Color color, float strokeWidth, CanvasStrokeStyle strokeStyle) { }
     public void DrawRectangle(float x, float y, float w, float h, Color color) { }
     public void DrawRectangle(float x, float y, float w, float h, Color color, float strokeWidth) { }
 

@@ -123,7 +123,7 @@ internal sealed partial class SettingsView
             // On failure the error stays in the status line in the danger colour and nothing is
             // refreshed.
             if (err is not null) return;
-            await _source.Refresh();
+            await _source.SyncNow(false);
             Toast("Workspace renamed");
         };
         name.KeyDown += (_, e) =>
@@ -198,8 +198,8 @@ internal sealed partial class SettingsView
                 "You lose access to its notebooks, pages and tasks until someone invites you again.", "Leave workspace",
                 danger: true, run: async () =>
                 {
-                    var err = await _source.LeaveWorkspace();
-                    if (err is not null) return err;
+                    var left = await _source.LeaveWorkspace();
+                    if (!left.Ok) return left.Error;
                     Toast("You left the workspace");
                     return null;
                 });
@@ -271,11 +271,11 @@ internal sealed partial class SettingsView
         // A subteam shows under its parent, indented.
         async Task Reload()
         {
-            await _source.Refresh();
+            var loaded = await _source.LoadTeams();
             // The list is cleared only after the refresh, so the old rows stay up while it runs
             // and repeated reloads do not stack duplicate rows.
             list.Children.Clear();
-            var teams = _source.Teams;
+            var teams = loaded.Value ?? [];
             if (teams.Count == 0)
             {
                 list.Children.Add(Parts.EmptyState("tag", "No teams", admin ? "Create one above. Tasks, notebooks and pages each take one team, whoever is assigned to them." : "Tasks, notebooks and pages each take one team, whoever is assigned to them."));

@@ -162,7 +162,7 @@ internal sealed partial class SettingsView : ThemedControl
             import.IsEnabled = !on;
         }
 
-        export = Ui.Button(Icon(Icons.Directions.ChevronDown), async (_, __) =>
+        export = Ui.Button(new Icon(Icons.Directions.ChevronDown), async (_, __) =>
         {
             // Ignores a click that arrives while either action is running.
             if (busy) return;
@@ -185,7 +185,7 @@ internal sealed partial class SettingsView : ThemedControl
             SetBusy(false);
         });
 
-        import = Ui.Button(Icon(Icons.Directions.ChevronUp), async (_, __) =>
+        import = Ui.Button(new Icon(Icons.Directions.ChevronUp), async (_, __) =>
         {
             if (busy) return;
             SetBusy(true);

@@ -200,7 +200,7 @@ internal sealed class SidebarView : ThemedControl
         {
             // The plan has to be computed before _drag is cleared, because plan reads _drag and
             // would otherwise return null.
-            var pl = plan(e, out _);
+            var pl = plan(e, out var _);
             var drag = _drag;
             ClearHot();
             _drag = null;

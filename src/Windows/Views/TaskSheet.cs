@@ -6,6 +6,7 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;

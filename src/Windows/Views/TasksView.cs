@@ -1277,7 +1277,7 @@ internal sealed class TasksView : ThemedControl
                 Redraw(); e.Handled = true; break;
             case global::Windows.System.VirtualKey.Space:
                 // Space with no cursor steps once to set one, and then toggles that row.
-                if (_sel.Cursor == null) _sel.Step(_order, 1);
+                if (_sel.Cursor == null) _sel.Step(_order, 1, false);
                 if (_sel.Cursor is { } c) _sel.Toggle(c);
                 _reveal = true;
                 Redraw(); e.Handled = true; break;
