@@ -247,7 +247,7 @@ sealed partial class PageView : ThemedControl
         WireHandle(f);
         f.View.PageLinkOpened += id => _source.OpenPage(id);
         f.View.TaskOpened = id => TaskOpened?.Invoke(id);
-        f.View.Left += () => RemoveIfEmpty(f.Field);
+        f.View.Left += () => RemoveIfEmpty(f.Box.Field);
         if (!f.CanDrag) return;
         // The press state is shared by the bar and the handle closures of this frame, so only one
         // drag per frame is tracked.
@@ -255,8 +255,8 @@ sealed partial class PageView : ThemedControl
         (double X, double Y, double W) orig = default;
         bool moved = false;
         // Right-click on the bar or the handle opens the box's menu.
-        f.Bar.RightTapped += (_, e) => { f.Select(); e.Handled = true; OpenMenu(); };
-        f.Handle.RightTapped += (_, e) => { f.Select(); e.Handled = true; OpenMenu(); };
+        f.Bar.RightTapped += (_, e) => { Select(f.Box.Field); e.Handled = true; ShowBoxMenu(e.GetPosition(null)); };
+        f.Handle.RightTapped += (_, e) => { Select(f.Box.Field); e.Handled = true; ShowBoxMenu(e.GetPosition(null)); };
         void Drag(UIElement h, bool resize)
         {
             h.PointerPressed += (s, e) =>
@@ -265,7 +265,7 @@ sealed partial class PageView : ThemedControl
                 start = e.GetCurrentPoint((UIElement)s).Position;
                 orig = (f.Box.X, f.Box.Y, f.Box.Width);
                 moved = false;
-                f.Select();
+                Select(f.Box.Field);
                 _dragging = f;
                 ((UIElement)s).CapturePointer(e.Pointer);
             };
@@ -294,7 +294,7 @@ sealed partial class PageView : ThemedControl
                     double newW = Math.Clamp(orig.W + dx, Defaults.BoxMinWidth, 1100);
                     ResizeBox(f.Box, newW);
                     // On resize we keep the handle drag scoped to this box only.
-                    f.SetGeometry(f.Box.X, f.Box.Y - pad, BoxWidthOf(f.Box), bottom);
+                    f.SetGeometry(f.Box.X, f.Box.Y - pad, BoxWidthOf(f.Box));
                 }
                 else
                 {
@@ -304,7 +304,7 @@ sealed partial class PageView : ThemedControl
                     {
                         if (t.Kind == VKind.TextBox) ResizeBox(o, o.Width);
                         if (_frames.TryGetValue(o.Field, out var of))
-                            of.SetGeometry(o.X + dxc, o.Y + dyc - pad, BoxWidthOf(o), bottom);
+                            of.SetGeometry(o.X + dxc, o.Y + dyc - pad, BoxWidthOf(o));
                     }
                 }
                 ApplyBoxLayerOrder();
@@ -320,7 +320,7 @@ sealed partial class PageView : ThemedControl
                 // A press without movement writes nothing back.
                 if (!moved) return;
                 // Persist from the boxes' own coordinates.
-                if (_source.GetPage(f.Box.PageId ?? "") != null)
+                if (_source.GetPage(PageId ?? "") != null)
                 {
                     var originals = (f.Box.Id != null ? ResolveSelectionItems() : [])
                         .Where(z => ItemBox(z) != null).Select(z => (z, ItemBox(z)!)).ToList();
@@ -330,11 +330,11 @@ sealed partial class PageView : ThemedControl
                         // Only text boxes with ids are saved. Other selected kinds move on screen
                         // but are not persisted here.
                         if (t.Kind == VKind.TextBox && f.Box.Id != null && t.Id != null)
-                            _source.MoveBox(f.Box.PageId, t.Id, o.X, o.Y);
+                            _source.MoveBox(PageId!, t.Id, o.X, o.Y);
                     }
                 }
                 // This re-snaps every frame to the saved coordinates and Z order.
-                ApplyGeometry(_source.GetPage(f.Box.PageId));
+                ApplyGeometry(_source.GetPage(PageId!));
             }
             h.PointerReleased += End;
             Wire(h, resize, s => { var x = new MenuFlyout(); OtherActions(x); Ui.Menu(x, s); });
