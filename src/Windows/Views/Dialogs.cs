@@ -16,6 +16,9 @@ namespace Jalrivio.Windows.Views;
 /// (same labels, ids and button roles), re-expressed as native cards.</summary>
 internal static class Dialogs
 {
+    /// <summary>The padding inside a settings list or dialog body.</summary>
+    public static readonly Thickness Inset = new(20);
+
     public static Button Btn(OverlayHost host, string text, bool primary = false, bool danger = false, string? id = null)
     {
         Brush B(string k) => ThemeBrushes.Get(k, host);

@@ -75,9 +75,9 @@ internal sealed partial class SettingsView : ThemedControl
 		async Task reload()
 		{
 			// A failed load is treated as an empty list and shows "No tags yet."
-			var tags = await _source.LoadTags() ?? new List<TagInfo>();
+			var tags = (await _source.LoadTags()).Value ?? new List<TagInfo>();
 			list.Children.Clear();
-			if (tags.Count == 0) { list.Children.Add(Note("No tags yet.", "ws-tags-none", false)); return; }
+			if (tags.Count == 0) { list.Children.Add(Note("ws-tags-none").With(t => t.Text = "No tags yet.")); return; }
 			foreach (var tag in tags) list.Children.Add(TagRow(tag, admin, reload, status));
 		}
 		var toolbar = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8,
@@ -88,13 +88,15 @@ internal sealed partial class SettingsView : ThemedControl
 			// The colour is chosen first and the name prompt opens from its callback, so a tag is
 			// never created without a colour. The colour step itself reports no error; only the
 			// create call can fail.
-			PromptColour(WindowHost(), "New tag", "Colour", "ff3b30", async color =>
+			PromptColour(_h(), "New tag", "Colour", "ff3b30", async color =>
 			{
-				Dialogs.Prompt(WindowHost(), "New tag", "Tag name", "", "Create", async name =>
+				Dialogs.Prompt(_h(), "New tag", "Tag name", "", "Create", async name =>
 				{
-					var err = await _source.CreateTag(name, color);
+					var made = await _source.CreateTag(name);
 					// Reload only on success; on failure the error goes back to the name prompt.
-					if (err is null) await reload();
+					if (made is null) return "That tag couldn't be made.";
+					var err = await _source.RecolorTag(made.Id, color);
+					await reload();
 					return err;
 				});
 				return null;
@@ -158,7 +160,7 @@ internal sealed partial class SettingsView : ThemedControl
 		{
 			var actions = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 2 };
 			var rename = Small("pencil", "Rename " + t.Name, "tag-rename-" + slug);
-			rename.Click += (_, _) => Dialogs.Prompt(WindowHost(), "Rename tag", "Tag name", t.Name, "Rename", async n =>
+			rename.Click += (_, _) => Dialogs.Prompt(_h(), "Rename tag", "Tag name", t.Name, "Rename", async n =>
 			{
 				var err = await _source.RenameTag(t.Id, n);
 				if (err is null) await reload();
@@ -166,7 +168,7 @@ internal sealed partial class SettingsView : ThemedControl
 			});
 			actions.Children.Add(rename);
 			var delete = Small("trash", "Delete " + t.Name, "tag-delete-" + slug);
-			delete.Click += (_, _) => Dialogs.Confirm(WindowHost(), "Delete the tag “" + t.Name + "”?",
+			delete.Click += (_, _) => Dialogs.Confirm(_h(), "Delete the tag “" + t.Name + "”?",
 				"It comes off every task that has it. This can’t be undone.", "Delete tag", true,
 				async () => { var err = await _source.DeleteTag(t.Id);
 					if (err is null) await reload();
@@ -199,7 +201,7 @@ internal sealed partial class SettingsView : ThemedControl
 		{
 			// A first page starts over: drops the cursor and the rows already listed.
 			if (first) { last = null; list.Children.Clear(); status.Visibility = Visibility.Visible; }
-			var rows = await _source.LoadActivity(50, last) ?? new List<ActivityItem>();
+			var rows = (await _source.LoadActivity(last)).Value ?? new List<ActivityItem>();
 			foreach (var a in rows) list.Children.Add(ActivityRow(a));
 			// An empty page leaves the cursor where it was.
 			if (rows.Count > 0) last = rows[^1].Id;
@@ -254,11 +256,9 @@ internal sealed partial class SettingsView : ThemedControl
 		AutomationProperties.SetName(go, label);
 		go.Click += (_, _) =>
 		{
-			// The entry's workspace gets the focus first so the task or page is opened in the
-			// workspace it belongs to.
-			if (a.Workspace is { } w && w != _source.FocusedWorkspaceId) _source.FocusWorkspace(w);
-			if (a.TargetType == "task") OpenTask(a.TargetId, ReadOnlyTask(a));
-			else if (a.Target is not null) Select(a.Target);
+			// A task opens its sheet; anything else that can be opened is a page.
+			if (a.TargetType == "task") Host?.OpenTask(a.TargetId);
+			else Host?.OpenPage(a.TargetId);
 		};
 		return HoverHighlight(go);
 	}
