@@ -800,7 +800,7 @@ public sealed partial class ShellView : UserControl
         // reminder below.
         if (PushRules.Parse(args) is { } push)
         {
-            if (push.Kind == PushRules.Kind.SnoozeOption)
+            if (push.Kind == PushToastKind.Snooze)
             {
                 // Worker call off the caller's thread; the toast says what the
                 // ack said.
