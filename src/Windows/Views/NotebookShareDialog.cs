@@ -347,7 +347,7 @@ internal static class NotebookShareDialog
                 }, Click: () => pick(r), Id: id + "-" + UnifiedRules.RoleLabel(r).ToLowerInvariant())).ToList();
             // With no remove action, picking this entry does nothing.
             if (offerNone) entries.Add(new MenuEntry("No access", Check: !cur.HasValue, Click: () => none?.Invoke(), Id: id + "-none"));
-            PopupMenu.Show(o, entries, b, menuW: 200, automationId: "menu-" + id);
+            PopupMenu.Show(o, entries, b, width: 200, id: "menu-" + id);
         };
         return b;
     }

@@ -122,7 +122,7 @@ internal sealed partial class PageView : ThemedControl
             lineHeight: 18.75);
         subtitle.Margin = new Thickness(51, 4, 0, 22);
         Grid.SetRow(subtitle, 2);
-        if (page.State != PageState.OK)
+        if (page.State != PageState.Live)
         {
             // Connecting is muted and Offline is a warning with "Trying again…" added. Every other
             // non-OK state is shown as an error, with a fallback text when the page gives no

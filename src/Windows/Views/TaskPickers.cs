@@ -382,7 +382,7 @@ internal static class TaskPickers
             {
                 // The minute count is part of each entry's automation id.
                 var mins = r.Minutes;
-                entries.Add(new MenuEntry(r.Label, "bell", () => add(new ReminderInput(BeforeMinutes: mins)), Id: "pick-reminder-" + mins));
+                entries.Add(new MenuEntry(r.Label, "bell", () => add(new ReminderInput(BeforeMinutes: mins, At: null!)), Id: "pick-reminder-" + mins));
             }
             entries.Add(MenuEntry.Sep());
         }
@@ -424,7 +424,7 @@ internal static class TaskPickers
                 close();
                 // Sent as UTC in a fixed invariant format with zero milliseconds. For example,
                 // 09:00 local at UTC+2 becomes "…T07:00:00.000Z", whatever the user's culture.
-                add(new ReminderInput(At: when.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss.000'Z'", System.Globalization.CultureInfo.InvariantCulture)));
+                add(new ReminderInput(BeforeMinutes: null, At: when.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss.000'Z'", System.Globalization.CultureInfo.InvariantCulture)));
             };
             panel.Children.Add(date);
             panel.Children.Add(time);
