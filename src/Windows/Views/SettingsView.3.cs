@@ -311,7 +311,7 @@ sealed partial class SettingsView
 			Say(status, "", B("TextMuted"));
 			bool saved = false;
 			// The click also checks the role, even though the button is only shown to admins.
-			if (WorkspaceDataRules.UseWorkspaceExport(_ws, IsAdmin))
+			if (IsAdmin && _source.FocusedWorkspaceId is not null)
 			{
 				var result = await _source.ExportWorkspace();
 				if (result != null && result.Ok && result.Value is { } file)
@@ -321,7 +321,7 @@ sealed partial class SettingsView
 			}
 			else
 			{
-				Say(status, WorkspaceDataRules.ExportNeedsAdmin, B("Danger"));
+				Say(status, "Only owners and admins can export a workspace.", B("Danger"));
 			}
 			busy = false;
 			export.IsEnabled = true;
@@ -332,33 +332,29 @@ sealed partial class SettingsView
 		import.Click += async (_, _) =>
 		{
 			if (busy) return;
-			var pick = await MediaPicker.Pick("workspace export", new Dictionary<string, IList<string>>
-			{
-				["Workspace export"] = [".zip"],
-				["JSON"] = [".json"],
-			});
+			var pick = (await MediaPicker.PickAsync(false)).FirstOrDefault();
 			if (pick == null) return;
 			// The file's name and byte length are checked before anything is sent.
-			if (!WorkspaceDataRules.IsImportFile(pick.Value.Name, pick.Value.Bytes.Length))
+			if (WorkspaceDataRules.ImportProblem(pick.Name, pick.Size) != null)
 			{
 				Say(status, AccountErrorRules.Str(AccountString.ImportWrongFile), B("Danger"));
 				return;
 			}
 			Say(status, AccountErrorRules.Str(AccountString.ImportWorking), B("TextMuted"));
 			busy = true;
-			RefreshRoleControls();
-			var result = await WorkspaceTasks.GenerateAsync(() => _source.ImportWorkspace(pick.Value.Name, pick.Value.Bytes));
+			export.IsEnabled = import.IsEnabled = false;
+			var result = await _source.ImportWorkspace(await pick.Read());
 			busy = false;
-			RefreshRoleControls();
+			export.IsEnabled = import.IsEnabled = true;
 			if (result != null && result.Ok)
 			{
-				Say(status, NoteRules.ToastText(AccountErrorRules.Str(AccountString.ImportDone)), B("TextMuted"));
+				Say(status, AccountErrorRules.Str(AccountString.ImportDone), B("TextMuted"));
 			}
 			else Say(status, AccountErrorRules.Sync(result!.Error, result.Offline), B("Danger"));
 		};
 		// Only admins get the export row. Import is offered to everyone.
-		if (IsAdmin) body.Children.Add(LabeledRow("Export workspace", "A .zip of this workspace: its notebooks, pages, files, tasks and people. Owners and admins can export it.", export));
-		body.Children.Add(LabeledRow("Import from export", "Make a new workspace from a .zip that Export workspace made. You become its owner.", import));
+		if (IsAdmin) body.Children.Add(Row("Export workspace", "A .zip of this workspace: its notebooks, pages, files, tasks and people. Owners and admins can export it.", export));
+		body.Children.Add(Row("Import from export", "Make a new workspace from a .zip that Export workspace made. You become its owner.", import));
 		body.Children.Add(status);
 		var card = Card(body);
 		card.Margin = new Thickness(0, 16, 0, 0);
