@@ -117,7 +117,7 @@ public sealed partial class ShellView : UserControl
         if (!IsLoaded) { _updateAsked = false; return; }
         Dialogs.Confirm(_overlay, $"Jalrivio {offer.Version} is available",
             $"You have {UpdateService.CurrentVersion}. Jalrivio will download the update, then close and restart to install it.",
-            "Update and restart", async () =>
+            "Update and restart", false, async () =>
             {
                 string? error = await UpdateService.InstallAsync(offer);
                 // Quits only on success. A non-null error is handed back to the confirmation
@@ -191,7 +191,7 @@ public sealed partial class ShellView : UserControl
         var notebook = _source.Notebooks.FirstOrDefault(n => n.Id == _source.CurrentNotebookId)
                        ?? _source.Notebooks.FirstOrDefault();
         if (notebook == null) { _host.Toast("Create a notebook first"); return; }
-        _host.Tree.NewSection(notebook.Id);
+        _host.Tree.NewSection(notebook.Id, null);
     }
 
     // OneNote import runs in the browser: the workspace's import link opens there,
@@ -284,7 +284,7 @@ public sealed partial class ShellView : UserControl
                                     + ", but the page didn’t open in time to fill it", true);
                         return;
                     }
-                    var imported = await _source.ImportMarkdown(id, body, dryRun: false);
+                    var imported = await _source.ImportMarkdown(id, body, namePage: false, y: 0);
                     if (!imported.Ok) { _host.Toast(imported.Error ?? "Couldn’t fill the page", true); return; }
                 }
                 _host.Toast(ShareRules.SavedTo(_source.Notebooks, section));
@@ -293,7 +293,7 @@ public sealed partial class ShellView : UserControl
 
             // To-do: today's quick add, handed the title.
             RunShellKey(ShellKey.Today);
-            QuickAddDialog.Show(_host, new QuickAddDialog.Seed(text: content.QuickAdd));
+            QuickAddDialog.Show(_host, new QuickAddDialog.Seed(Text: content.QuickAdd));
         }
         catch (Exception e) { _host.Toast("Couldn’t add the shared item: " + ErrorText.Message(e), true); }
     }
@@ -615,7 +615,7 @@ public sealed partial class ShellView : UserControl
         };
         _ribbon.PageSettingChosen += OnPageSetting;
         _ribbon.OutlineRequested += anchor => _page.ShowOutline(anchor);
-        var activated = () => DispatcherQueue.TryEnqueue(() =>
+        Action activated = () => DispatcherQueue.TryEnqueue(() =>
         {
             // Coming back to the foreground runs the inbox AND pulls the server.
             _host.Inbox.Refresh();
@@ -800,7 +800,7 @@ public sealed partial class ShellView : UserControl
         // reminder below.
         if (PushRules.Parse(args) is { } push)
         {
-            if (push.Kind == PushRules.Kind.SnoozeOption)
+            if (push.Kind == PushToastKind.Snooze)
             {
                 // Worker call off the caller's thread; the toast says what the
                 // ack said.
@@ -1236,7 +1236,7 @@ public sealed partial class ShellView : UserControl
     {
         // At least 1280 is Wide, above 1023 is Medium, anything else Compact: 1300 gives Wide,
         // 1100 Medium and 1000 Compact.
-        var mode = width >= 1280 ? RibbonMode.Wide : width > 1023 ? RibbonMode.Medium : RibbonMode.Compact;
+        var mode = width >= 1280 ? RibbonMode.Full : width > 1023 ? RibbonMode.Compact : RibbonMode.Smallest;
         _ribbon.Update(_route, mode, _taskView,
             _route != AppRoute.Notes || _pageId != null, width);
         UpdateInkBar();

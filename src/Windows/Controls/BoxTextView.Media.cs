@@ -13,6 +13,7 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;
 
@@ -199,7 +200,7 @@ internal sealed partial class BoxTextView : UserControl
 			var open = Ui.IconButton("external-link", 15, tooltip: "Open link");
 			// Reads the href under the session's selection at click time, which ShowLinkEditor has
 			// already widened to the link.
-			open.Click += (_, _) => { if (HrefAt(_session is { } ? (int)_session.Selected.Start : 0) is { } h) OpenAddress(h); };
+			open.Click += (_, _) => { if (HrefAt(_r is { } sr ? (int)Math.Min(sr.View.Selection.Anchor, sr.View.Selection.Head) : 0) is { } h) OpenAddress(h); };
 			var unlink = Ui.IconButton("link-2-off", 15, tooltip: "Remove link");
 			unlink.Click += (_, _) => RemoveLink();
 			Grid.SetRow(open, 1); Grid.SetColumn(open, 2);
@@ -304,13 +305,6 @@ internal sealed partial class BoxTextView : UserControl
 		// Any scheme other than http, https or mailto gives null, so the caller opens nothing.
 		return Uri.TryCreate(value, UriKind.Absolute, out var uri)
 			&& uri.Scheme is "http" or "https" or "mailto" ? uri : null;
-	}
-
-	[SuppressMessage("Design", "CA1031:Do not catch general exception types", Justification = "Ported behaviour")]
-	private static async void OpenAddress(string href)
-	{
-		try { await global::Windows.System.Launcher.LaunchUriAsync(Openable(href)!); }
-		catch { }
 	}
 
 	// MARK: Mouse — atom clicks, links

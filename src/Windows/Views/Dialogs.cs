@@ -16,7 +16,10 @@ namespace Jalrivio.Windows.Views;
 /// (same labels, ids and button roles), re-expressed as native cards.</summary>
 internal static class Dialogs
 {
-    public static Button Btn(OverlayHost host, string text, bool primary, bool danger = false, string? id = null)
+    /// <summary>The padding inside a settings list or dialog body.</summary>
+    public static readonly Thickness Inset = new(20);
+
+    public static Button Btn(OverlayHost host, string text, bool primary = false, bool danger = false, string? id = null)
     {
         Brush B(string k) => ThemeBrushes.Get(k, host);
         var b = new Button
@@ -215,7 +218,7 @@ internal static class Dialogs
             {
                 // Disabled notebook header — the .npicker-nb equivalent.
                 list.Children.Add(Ui.Text(dest.Label.ToUpperInvariant(), 11.5, B("TextMuted"), 600,
-                    letterSpacing: 0.04).With(t => t.Margin = new Thickness(10, list.Children.Count == 0 ? 2 : 12, 0, 4)));
+                    tracking: 0.04).With(t => t.Margin = new Thickness(10, list.Children.Count == 0 ? 2 : 12, 0, 4)));
                 continue;
             }
             var picked = dest;

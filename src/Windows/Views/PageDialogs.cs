@@ -144,7 +144,7 @@ internal static class PageDialogs
     internal static OverlayHost.Layer Open(OverlayHost o, double width, UIElement content, double top = 90)
     {
         return o.Show(Dialogs.Card(o, width, content), HorizontalAlignment.Center, VerticalAlignment.Top,
-            new Thickness(0, top, 0, 0), dismiss: true);
+            new Thickness(0, top, 0, 0), closeOnScrim: true);
     }
 
     /// <summary>
@@ -681,8 +681,8 @@ internal static class PageDialogs
                 {
                     PopupMenu.Show(o,
                     [
-                        new("Can view", null, () => Apply(false), rule: !edit, id: "share-opt-view"),
-                        new("Can edit", null, () => Apply(true), rule: edit, id: "share-opt-edit"),
+                        new("Can view", null, () => Apply(false), Check: !edit, Id: "share-opt-view"),
+                        new("Can edit", null, () => Apply(true), Check: edit, Id: "share-opt-edit"),
                     ], lvl, width: 160);
                 };
                 Grid.SetColumn(lvl, 1);
@@ -1101,7 +1101,7 @@ internal static class PageDialogs
                 };
                 // The id is the emoji's index in the full icon list, not in the filtered matches,
                 // so a given emoji keeps the same id whatever the search text.
-                AutomationProperties.SetAutomationId(b, "icon-pick-" + PageToolRules.Icons.ToList().FindIndex(x => x.Emoji == emoji));
+                AutomationProperties.SetAutomationId(b, "icon-pick-" + PageToolRules.Icons.ToList().FindIndex(x => x.Glyph == emoji));
                 AutomationProperties.SetName(b, name.Split(" ")[0]);
                 b.Click += (_, _) => Apply(emoji);
                 // Never null here: i starts at 0, and 0 % 9 == 0 creates the first line.
@@ -1131,7 +1131,7 @@ internal static class PageDialogs
             // tried as an emoji, and text that is neither does nothing.
             if (matches.Count > 0)
             {
-                Apply(matches[0].Emoji);
+                Apply(matches[0].Glyph);
             }
             else if (PageToolRules.AsEmoji(search.Text) is { } typed)
             {
@@ -1139,7 +1139,7 @@ internal static class PageDialogs
             }
         };
         // The random pick draws from the whole icon list and ignores the search filter.
-        random.Click += (_, _) => Apply(PageToolRules.Icons[Random.Shared.Next(PageToolRules.Icons.Count)].Emoji);
+        random.Click += (_, _) => Apply(PageToolRules.Icons[Random.Shared.Next(PageToolRules.Icons.Count)].Glyph);
         remove.Click += (_, _) => Apply(null);
         Render();
         search.Loaded += (_, _) => search.Focus(FocusState.Programmatic);

@@ -122,7 +122,7 @@ internal sealed partial class PageView : ThemedControl
             lineHeight: 18.75);
         subtitle.Margin = new Thickness(51, 4, 0, 22);
         Grid.SetRow(subtitle, 2);
-        if (page.State != PageState.OK)
+        if (page.State != PageState.Live)
         {
             // Connecting is muted and Offline is a warning with "Trying again…" added. Every other
             // non-OK state is shown as an error, with a fallback text when the page gives no
@@ -273,7 +273,7 @@ internal sealed partial class PageView : ThemedControl
         if (_comments is null || _comments.PageId != pageId)
         {
             _comments = new CommentsModel(_source, pageId, id => RemoveCommentMark(id));
-            _ = _comments.Reload();
+            _comments.Reload();
         }
         return _comments;
     }
@@ -345,19 +345,19 @@ internal sealed partial class PageView : ThemedControl
             busy = true; var from = ok.Content; ok.Content = Host.ToolWashed("Busy");
             try
             {   // the slow KDF runs off the UI thread and the wait is showed in the button
-                var outcome = await _source.Unlock(page.Id, secret.Password);
+                var outcome = await _source.UnlockLocked(secret.Password);
                 busy = false; ok.Content = from;
-                // Only Opened proceeds. Any other outcome is shown under the password box using
-                // the outcome's name.
-                if (outcome == UnlockOutcome.Opened) Combine();
-                else { error.Text = Ui.TextSource(outcome.ToString()); error.Visibility = Visibility.Visible; }
+                // Only a clean unlock (no message) proceeds. Any other answer is shown under the
+                // password box.
+                if (outcome == null) Rebuild();
+                else { error.Text = outcome; error.Visibility = Visibility.Visible; }
             }
             catch (Exception error1)
             {
                 // When the unlock throws, the button is restored and a toast shows the message.
                 // The inline error text is left unchanged.
                 busy = false; ok.Content = from;
-                new NativeToast(BoxText.Cap(error1.Message), theme: Host.Theme.Name).HostedIn(Host.Root.XamlRoot);
+                new NativeToast(BoxText.Cap(error1.Message), theme: Host.Theme.ToString()).HostedIn(Host.Root.XamlRoot);
                 return;
             }
         };

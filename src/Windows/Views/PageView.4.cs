@@ -132,8 +132,8 @@ sealed partial class PageView : ThemedControl
             {
                 double surfaceHeight = _surface.Height;
                 double surfaceWidth = _surface.ActualWidth;
-                _inkUnder = new InkLayer(pen: true) { Height = surfaceHeight, Width = surfaceWidth };
-                _inkOver = new InkLayer(pen: false) { Height = surfaceHeight, Width = surfaceWidth };
+                _inkUnder = new InkLayer(highlighters: true) { Height = surfaceHeight, Width = surfaceWidth };
+                _inkOver = new InkLayer(highlighters: false) { Height = surfaceHeight, Width = surfaceWidth };
                 // Layer order is pen ink at -1 under every box, boxes from 0 up, highlighter at
                 // 10000 and the tool overlay at 20000.
                 Microsoft.UI.Xaml.Controls.Canvas.SetZIndex(_inkUnder, -1);
@@ -221,13 +221,13 @@ sealed partial class PageView : ThemedControl
         if (!_frames.TryGetValue(field, out var f)) return;
         var v = f.View;
         if (v.IsLoaded)
-            DispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () => v.Focus());
+            DispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () => v.Focus(FocusState.Programmatic));
         else
         {
             // The handler is declared first so the lambda can unsubscribe itself, which makes it
             // fire on the first load only.
             RoutedEventHandler once = null;
-            once = (_, __) => { v.Loaded -= once; v.Focus(); };
+            once = (_, __) => { v.Loaded -= once; v.Focus(FocusState.Programmatic); };
             v.Loaded += once;
         }
     }
@@ -246,8 +246,8 @@ sealed partial class PageView : ThemedControl
     {
         WireHandle(f);
         f.View.PageLinkOpened += id => _source.OpenPage(id);
-        f.View.TaskOpened = id => _source.OpenInCenter(id);
-        f.View.Left += () => RemoveIfEmpty(f.Field);
+        f.View.TaskOpened = id => TaskOpened?.Invoke(id);
+        f.View.Left += () => RemoveIfEmpty(f.Box.Field);
         if (!f.CanDrag) return;
         // The press state is shared by the bar and the handle closures of this frame, so only one
         // drag per frame is tracked.
@@ -255,8 +255,8 @@ sealed partial class PageView : ThemedControl
         (double X, double Y, double W) orig = default;
         bool moved = false;
         // Right-click on the bar or the handle opens the box's menu.
-        f.Bar.RightTapped += (_, e) => { f.Select(); e.Handled = true; OpenMenu(); };
-        f.Handle.RightTapped += (_, e) => { f.Select(); e.Handled = true; OpenMenu(); };
+        f.Bar.RightTapped += (_, e) => { Select(f.Box.Field); e.Handled = true; ShowBoxMenu(e.GetPosition(null)); };
+        f.Handle.RightTapped += (_, e) => { Select(f.Box.Field); e.Handled = true; ShowBoxMenu(e.GetPosition(null)); };
         void Drag(UIElement h, bool resize)
         {
             h.PointerPressed += (s, e) =>
@@ -265,7 +265,7 @@ sealed partial class PageView : ThemedControl
                 start = e.GetCurrentPoint((UIElement)s).Position;
                 orig = (f.Box.X, f.Box.Y, f.Box.Width);
                 moved = false;
-                f.Select();
+                Select(f.Box.Field);
                 _dragging = f;
                 ((UIElement)s).CapturePointer(e.Pointer);
             };
@@ -294,7 +294,7 @@ sealed partial class PageView : ThemedControl
                     double newW = Math.Clamp(orig.W + dx, Defaults.BoxMinWidth, 1100);
                     ResizeBox(f.Box, newW);
                     // On resize we keep the handle drag scoped to this box only.
-                    f.SetGeometry(f.Box.X, f.Box.Y - pad, BoxWidthOf(f.Box), bottom);
+                    f.SetGeometry(f.Box.X, f.Box.Y - pad, BoxWidthOf(f.Box));
                 }
                 else
                 {
@@ -304,7 +304,7 @@ sealed partial class PageView : ThemedControl
                     {
                         if (t.Kind == VKind.TextBox) ResizeBox(o, o.Width);
                         if (_frames.TryGetValue(o.Field, out var of))
-                            of.SetGeometry(o.X + dxc, o.Y + dyc - pad, BoxWidthOf(o), bottom);
+                            of.SetGeometry(o.X + dxc, o.Y + dyc - pad, BoxWidthOf(o));
                     }
                 }
                 ApplyBoxLayerOrder();
@@ -320,7 +320,7 @@ sealed partial class PageView : ThemedControl
                 // A press without movement writes nothing back.
                 if (!moved) return;
                 // Persist from the boxes' own coordinates.
-                if (_source.GetPage(f.Box.PageId ?? "") != null)
+                if (_source.GetPage(PageId ?? "") != null)
                 {
                     var originals = (f.Box.Id != null ? ResolveSelectionItems() : [])
                         .Where(z => ItemBox(z) != null).Select(z => (z, ItemBox(z)!)).ToList();
@@ -330,11 +330,11 @@ sealed partial class PageView : ThemedControl
                         // Only text boxes with ids are saved. Other selected kinds move on screen
                         // but are not persisted here.
                         if (t.Kind == VKind.TextBox && f.Box.Id != null && t.Id != null)
-                            _source.MoveBox(f.Box.PageId, t.Id, o.X, o.Y);
+                            _source.MoveBox(PageId!, t.Id, o.X, o.Y);
                     }
                 }
                 // This re-snaps every frame to the saved coordinates and Z order.
-                ApplyGeometry(_source.GetPage(f.Box.PageId));
+                ApplyGeometry(_source.GetPage(PageId!));
             }
             h.PointerReleased += End;
             Wire(h, resize, s => { var x = new MenuFlyout(); OtherActions(x); Ui.Menu(x, s); });

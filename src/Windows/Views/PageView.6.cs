@@ -267,8 +267,8 @@ internal sealed partial class PageView : ThemedControl
             items.Add(new MenuEntry(p.Name, null, () => ToggleFollow(who))
             {
                 Icon = _followId == p.Id ? "following" : PresenceRules.Role(p),
-                IconColor = p.Color, Selected = _followId == p.Id,
-                AutomationId = "presence-" + PopupMenu.Slug(p.Name),
+                TileColor = p.Color, Check = _followId == p.Id,
+                Id = "presence-" + PopupMenu.Slug(p.Name),
             });
         }
         items.Add(MenuEntry.Sep());
@@ -299,7 +299,7 @@ internal sealed partial class PageView : ThemedControl
 
     private bool StripWanted(NotePage page)
     {
-        if (Host == null || PageId == null || page.State != NotePageState.Active
+        if (Host == null || PageId == null || page.State != PageState.Live
             || page.Locked || !page.CanEdit) return false;
         // After a template is applied the page is no longer blank. This keeps the strip showing so
         // the user can still go back.

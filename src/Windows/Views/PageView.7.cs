@@ -2,6 +2,7 @@ namespace Jalrivio.Windows.Views;
 
 using System.Collections.Concurrent;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;
@@ -20,35 +21,35 @@ internal sealed partial class PageView : ThemedControl
         if (Host is null || line < 0) return;
         var can = view.BlockCan(line);
         // When the line allows no block operations, no menu is shown at all.
-        if (!can.Can) return;
+        if (!can.delete) return;
         var items = new List<MenuEntry>();
         var tgl = view.ToggleOfLine(line);
         // The collapse entry appears only when the line belongs to a toggle.
         if (tgl >= 0)
         {
             var open = view.ToggleIsOpen(tgl);
-            items.Add(new MenuEntry(ToggleRules.MenuText(open), open ? "chevron-up" : "chevron-down", () => view.ToggleCollapse(), Slug: "block-menu-toggle"));
+            items.Add(new MenuEntry(ToggleRules.MenuText(open), open ? "chevron-up" : "chevron-down", () => view.FlipToggle(tgl), Id: "block-menu-toggle"));
         }
-        if (can.Up) items.Add(new MenuEntry("Move up", "arrow-up", () => MoveUp(view, false), Shortcut: "Alt+Shift+↑", Slug: "block-menu-up"));
-        if (can.Down) items.Add(new MenuEntry("Move down", "arrow-down", () => MoveDown(view, false), Shortcut: "Alt+Shift+↓", Slug: "block-menu-down"));
+        if (can.up) items.Add(new MenuEntry("Move up", "arrow-up", () => view.BlockMove(line, true), Hint: "Alt+Shift+↑", Id: "block-menu-up"));
+        if (can.down) items.Add(new MenuEntry("Move down", "arrow-down", () => view.BlockMove(line, false), Hint: "Alt+Shift+↓", Id: "block-menu-down"));
         var views = OrderedViews();
         var nextBox = PickRules.Neighbour(views, view, true);
-        if (nextBox is not null) items.Add(new MenuEntry("Move to next box", "arrow-down", () => MoveToNeighbourBox(view, nextBox), Slug: "block-menu-next-box"));
+        if (nextBox is not null) items.Add(new MenuEntry("Move to next box", "arrow-down", () => MoveToBox(view, line, nextBox, true), Id: "block-menu-next-box"));
         var prevBox = PickRules.Neighbour(views, view, false);
-        if (prevBox is not null) items.Add(new MenuEntry("Move to previous box", "arrow-up", () => MoveToNeighbourBox(view, prevBox), Slug: "block-menu-prev-box"));
-        if (can.Dup) items.Add(new MenuEntry("Duplicate", "copy", () => Duplicate(view, false), Slug: "block-menu-duplicate"));
+        if (prevBox is not null) items.Add(new MenuEntry("Move to previous box", "arrow-up", () => MoveToBox(view, line, prevBox, false), Id: "block-menu-prev-box"));
+        if (can.delete) items.Add(new MenuEntry("Duplicate", "copy", () => view.BlockDuplicate(line), Id: "block-menu-duplicate"));
         // Delete is offered whatever BlockCan reports.
-        items.Add(new MenuEntry("Delete", "trash", () => DeleteLines(view, false), true, Slug: "block-menu-delete"));
+        items.Add(new MenuEntry("Delete", "trash", () => view.BlockDelete(line), true, Id: "block-menu-delete"));
         items.Add(MenuEntry.Sep());
         items.Add(MenuEntry.Label("Turn into"));
         foreach (var (label, type, key) in BlockOps.TurnInto)
         {
             var symbol = label switch { "Heading 1" => "heading-1", "Heading 2" => "heading-2", "Heading 3" => "heading-3",
                 "Bulleted list" => "list", "Numbered list" => "list-ordered", "Quote" => "quote", "Code block" => "code", _ => "pilcrow" };
-            items.Add(new MenuEntry(label, symbol, () => TurnInto(view, type), Slug: "block-turn-" + PopupMenu.Slug(label)));
+            items.Add(new MenuEntry(label, symbol, () => view.BlockTurn(line, type, key), Id: "block-turn-" + PopupMenu.Slug(label)));
         }
         if (anchor is not null) PopupMenu.Show(Host.Overlay, items, anchor, false, null, "menu-block", 240);
-        else { var band = view.LineBand(line); var p = view.TransformToVisual(null).TransformPoint(new global::Windows.Foundation.Point(0, (band?.Y ?? 0) + (band?.Height ?? 24))); PopupMenu.Show(Host.Overlay, items, null, false, new global::Windows.Foundation.Point(p.X, p.Y + 4), "menu-block", 240); }
+        else { var band = view.LineBand(line); var p = view.TransformToVisual(null).TransformPoint(new global::Windows.Foundation.Point(0, (band?.y ?? 0) + (band?.h ?? 24))); PopupMenu.Show(Host.Overlay, items, null, false, new global::Windows.Foundation.Point(p.X, p.Y + 4), "menu-block", 240); }
     }
 
     /// <summary>The trash banner above a trashed page and its restore action.</summary>
@@ -66,7 +67,7 @@ internal sealed partial class PageView : ThemedControl
         message.VerticalAlignment = VerticalAlignment.Center;
         Microsoft.UI.Xaml.Controls.Grid.SetColumn(message, 1);
         grid.Children.Add(message);
-        var restore = Dialogs.Btn(Host!.Overlay, _restoring ? "Restoring…" : "Restore", large: false, primary: false, slug: "trash-banner-restore");
+        var restore = Dialogs.Btn(Host!.Overlay, _restoring ? "Restoring…" : "Restore", primary: false, id: "trash-banner-restore");
         restore.IsEnabled = !_restoring;
         restore.Click += (_, _) => Restore();
         Microsoft.UI.Xaml.Controls.Grid.SetColumn(restore, 2);
@@ -366,13 +367,7 @@ internal sealed partial class PageView : ThemedControl
             Bar.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
             Handle.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
         }
-
-        /// <summary>A grid whose only purpose is to show the given pointer cursor over it.</summary>
-        private sealed class CursorBorder : Microsoft.UI.Xaml.Controls.Grid
-        {
-            public CursorBorder(InputSystemCursorShape shape) { ProtectedCursor = InputSystemCursor.Create(shape); }
-        }
     }
 
-    private sealed record Target(BoxFrame Frame, int Line, bool After, double X, double Y, double Width);
+    private sealed partial record Target(BoxFrame Frame, int Line, bool After, double X, double Y, double Width);
 }

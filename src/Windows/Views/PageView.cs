@@ -18,6 +18,7 @@ using Windows.System;
 using Brush = Microsoft.UI.Xaml.Media.Brush;
 using Button = Microsoft.UI.Xaml.Controls.Button;
 using Panel = Microsoft.UI.Xaml.Controls.Panel;
+using DispatcherQueueTimer = Microsoft.UI.Dispatching.DispatcherQueueTimer;
 using static Jalrivio.Windows.Controls.Ui;
 
 namespace Jalrivio.Windows.Views
@@ -152,13 +153,13 @@ namespace Jalrivio.Windows.Views
             if (Host is null || _selectedBox is null) return;
             var items = new List<MenuEntry>
             {
-                new("Cut", "scissors", () => RunBoxAction("cut"), Shortcut: "Ctrl+X", NameOverride: "menu-box-cut"),
-                new("Copy", "copy", () => RunBoxAction("copy"), Shortcut: "Ctrl+C", NameOverride: "menu-box-copy"),
-                new("Paste", "clipboard-paste", () => { _pasteAt = null; _ = PasteAsync(null); }, Shortcut: "Ctrl+V", NameOverride: "menu-box-paste"),
-                new("Duplicate", "copy-plus", () => RunBoxAction("duplicate"), Shortcut: "Ctrl+D", NameOverride: "menu-box-duplicate"),
-                new("Print selection", "printer", () => PrintSelectionOnly(), NameOverride: "menu-box-print"),
+                new("Cut", "scissors", () => RunBoxAction("cut"), Hint: "Ctrl+X", Id: "menu-box-cut"),
+                new("Copy", "copy", () => RunBoxAction("copy"), Hint: "Ctrl+C", Id: "menu-box-copy"),
+                new("Paste", "clipboard-paste", () => { _pasteAt = null; _ = PasteAsync(null); }, Hint: "Ctrl+V", Id: "menu-box-paste"),
+                new("Duplicate", "copy-plus", () => RunBoxAction("duplicate"), Hint: "Ctrl+D", Id: "menu-box-duplicate"),
+                new("Print selection", "printer", () => PrintSelectionOnly(), Id: "menu-box-print"),
                 MenuEntry.Sep(),
-                new("Delete", "trash", () => RunBoxAction("delete"), true, Shortcut: "Del", NameOverride: "menu-box-delete"),
+                new("Delete", "trash", () => RunBoxAction("delete"), true, Hint: "Del", Id: "menu-box-delete"),
             };
             PopupMenu.Show(Host.Overlay, items, null, false, at, "menu-box");
         }
@@ -176,7 +177,7 @@ namespace Jalrivio.Windows.Views
             var onCanvas = e.GetPosition((UIElement)sender);
             // Clamped so a paste is never placed above or left of the canvas origin.
             var place = new global::Windows.Foundation.Point(Math.Max(onCanvas.X, 0), Math.Max(onCanvas.Y, 0));
-            var items = new List<MenuEntry> { new("Paste", "clipboard-paste", () => _ = PasteAsync(place), Shortcut: "Ctrl+V", NameOverride: "menu-canvas-paste") };
+            var items = new List<MenuEntry> { new("Paste", "clipboard-paste", () => _ = PasteAsync(place), Hint: "Ctrl+V", Id: "menu-canvas-paste") };
             // The menu uses window coordinates while the paste point stays in canvas coordinates.
             PopupMenu.Show(Host.Overlay, items, null, false, e.GetPosition(null), "menu-canvas");
         }
@@ -200,12 +201,12 @@ namespace Jalrivio.Windows.Views
         static readonly string? SeedScript = Environment.GetEnvironmentVariable("NV_QA_SEED");
         bool _seeded;
         StackPanel? _saved;
-        RuleLines? _rules;
+        RuleLines _rules;
         bool _commentsTab;
         CommentsModel? _comments;
         readonly DispatcherTimer _saveTimer = new() { Interval = TimeSpan.FromSeconds(2) };
         Border? _dropLine, _dropRing, _dropHint;
-        (BoxFrame, int, bool)? _dragSrc;
+        (BoxFrame From, int Line, bool Picks)? _dragSrc;
         global::Windows.Foundation.Point _dragStart;
         bool _dragMoving;
         bool _suppressClick;
@@ -218,7 +219,7 @@ namespace Jalrivio.Windows.Views
         DispatcherQueueTimer? _followTimer;
         StackPanel? _presence;
         Border? _strip;
-        (string, TemplateApplied)? _applied;
+        (string pageId, TemplateApplied applied)? _applied;
         bool _linksTab;
         BacklinksModel? _links;
         Border? _linksBadge;
@@ -374,7 +375,7 @@ namespace Jalrivio.Windows.Views
             var label = AuditRules.SaveText(show);
             saved.Children.Clear();
             saved.Children.Add(new Icon(offline ? "cloud-off" : show == SaveState.Saving ? "loader-circle" : "check", 14, offline ? B("Warn") : B("Text2")));
-            saved.Children.Add(Text(label, 12, offline ? B("Warn") : B("Text2")));
+            saved.Children.Add(Ui.Text(label, 12, offline ? B("Warn") : B("Text2")));
             AutomationProperties.SetName(saved, label);
             // The tip may be null; the help text then falls back to empty.
             var tip = OfflineRules.WaitingTip(offline, _source.PendingChanges);

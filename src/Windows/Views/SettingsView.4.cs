@@ -123,14 +123,14 @@ internal sealed partial class SettingsView
             // On failure the error stays in the status line in the danger colour and nothing is
             // refreshed.
             if (err is not null) return;
-            await _source.Refresh();
+            await _source.SyncNow(false);
             Toast("Workspace renamed");
         };
         name.KeyDown += (_, e) =>
         {
             // Enter is honoured only while the button is enabled, so an unchanged or blank name
             // does nothing.
-            if (e.Key == global::Windows.System.VirtualKey.Enter && rename.IsEnabled) rename.RaiseEvent();
+            if (e.Key == global::Windows.System.VirtualKey.Enter && rename.IsEnabled) rename.RaiseClick();
         };
 
         nameCard.Children.Add(Ui.Text($"Your role: {role} — {RoleHelp(role)}", 13, B("TextMuted"), 400, 19).With(t => t.TextWrapping = Microsoft.UI.Xaml.TextWrapping.Wrap));
@@ -177,7 +177,7 @@ internal sealed partial class SettingsView
             // that result, and the toast appears only on success.
             deleteBtn.Click += (_, _) => Dialogs.Confirm(_h(), $"Delete “{ws.Name}”?",
                 "Every notebook, page and task in it is removed for everyone. This cannot be undone.", "Delete workspace",
-                danger: true, action: async () =>
+                danger: true, run: async () =>
                 {
                     var err = await _source.DeleteWorkspace();
                     if (err is null) Toast("Workspace deleted");
@@ -196,10 +196,10 @@ internal sealed partial class SettingsView
             leaveBtn.HorizontalAlignment = Microsoft.UI.Xaml.HorizontalAlignment.Left;
             leaveBtn.Click += (_, _) => Dialogs.Confirm(_h(), $"Leave “{ws.Name}”?",
                 "You lose access to its notebooks, pages and tasks until someone invites you again.", "Leave workspace",
-                danger: true, action: async () =>
+                danger: true, run: async () =>
                 {
-                    var err = await _source.LeaveWorkspace();
-                    if (err is not null) return err;
+                    var left = await _source.LeaveWorkspace();
+                    if (!left.Ok) return left.Error;
                     Toast("You left the workspace");
                     return null;
                 });
@@ -255,9 +255,9 @@ internal sealed partial class SettingsView
         var create = Act("New team", "team-new", false, false, true);
         create.Click += async (_, _) =>
         {
-            Say(status, "Creating…");
+            Say(status, "Creating…", B("TextMuted"));
             // "Creating…" shows while the call runs, and then the result replaces it.
-            Say(status, await _source.CreateTeam("New team"));
+            Say(status, await _source.CreateTeam("New team", null), B("Danger"));
         };
         bar.Children.Add(create);
         page.Children.Add(bar);
@@ -271,11 +271,11 @@ internal sealed partial class SettingsView
         // A subteam shows under its parent, indented.
         async Task Reload()
         {
-            await _source.Refresh();
+            var loaded = await _source.LoadTeams();
             // The list is cleared only after the refresh, so the old rows stay up while it runs
             // and repeated reloads do not stack duplicate rows.
             list.Children.Clear();
-            var teams = _source.Teams;
+            var teams = loaded.Value ?? [];
             if (teams.Count == 0)
             {
                 list.Children.Add(Parts.EmptyState("tag", "No teams", admin ? "Create one above. Tasks, notebooks and pages each take one team, whoever is assigned to them." : "Tasks, notebooks and pages each take one team, whoever is assigned to them."));
@@ -387,7 +387,7 @@ internal sealed partial class SettingsView
             // Only a top-level team warns that its subteams are deleted with it.
             del.Click += (_, _) => Dialogs.Confirm(_h(), $"Delete the team “{t.Name}”?",
                 depth == 0 ? "Its subteams go with it, and their tasks lose the team." : "Its tasks lose the team.",
-                "Delete team", danger: true, action: async () =>
+                "Delete team", danger: true, run: async () =>
                 {
                     var e = await _source.DeleteTeam(t.Id); if (e is null) await reload(); return e;
                 });

@@ -6,6 +6,7 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Jalrivio.Native;
+using Task = System.Threading.Tasks.Task;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
 using Jalrivio.Windows.Text;
@@ -13,6 +14,7 @@ using System.Globalization;
 using System.Linq;
 using Windows.Foundation;
 using Windows.System;
+using CommunityToolkit.WinUI.Controls;
 
 namespace Jalrivio.Windows.Views;
 
@@ -283,7 +285,7 @@ internal sealed class TaskSheet
         EventHandler changed = (_, _) => Sync();
         _h.Source.Changed += changed;
         _layer = _o.Show(card, HorizontalAlignment.Right, VerticalAlignment.Stretch,
-            new Thickness(0), clickAway: true, onClose: () =>
+            new Thickness(0), closeOnScrim: true, closed: () =>
             {
                 // Unsubscribes before the commits below. The Changed events they raise then no
                 // longer reach Sync on a sheet that is closing.
@@ -292,7 +294,7 @@ internal sealed class TaskSheet
                 // when the sheet closes by click-away or the close button.
                 CommitTitle();
                 CommitDescription();
-            }, modal: true);
+            }, dim: true);
         // Runs after _layer is assigned, so Sync can close the layer if the task is already gone.
         Sync(first: true);
         // Called after subscribing to Changed, so any Changed it raises reaches Sync.
@@ -695,7 +697,7 @@ internal sealed class TaskSheet
             int pp = i;
             // pp is a per-iteration copy, so each entry patches its own value.
             items.Add(new MenuEntry(names[i], "flag", () => Patch(new TaskPatch(Priority: pp)),
-                check: cur == i ? "✓" : null));
+                Check: cur == i));
         }
         PopupMenu.Show(_o, items, _priority, width: 252);
     }
@@ -704,7 +706,7 @@ internal sealed class TaskSheet
     {
         string t = _d?.Title ?? "this task";
         Dialogs.Confirm(_o, "Delete task?", "“" + t + "” will be deleted for good. This can't be undone.",
-            "Delete", destructive: true, onConfirm: () =>
+            "Delete", danger: true, run: () =>
             {
                 // Closing first unsubscribes from Changed and commits pending edits before the
                 // delete, so the deletion's Changed does not reach this sheet.
