@@ -433,9 +433,9 @@ internal sealed partial class BoxTextView : UserControl
             // The range stays the same after converting, so the signature is cleared to let the
             // bar rebuild with the new task state.
             _barSig = "";
-            // act is captured when the bar is built. A line whose Task is "typed" converts back to
-            // a paragraph, and anything else becomes a task.
-            RunCommand(act.Task == "typed" ? "convertToParagraph" : "convertToTask", "{}");
+            // act is captured when the bar is built. A line that is already a task (its block a
+            // taskRef) converts back to a paragraph, and anything else becomes a task.
+            RunCommand(act.Block == "taskRef" ? "convertToParagraph" : "convertToTask", "{}");
             Focus(FocusState.Programmatic);
         };
         row.Children.Add(task);

@@ -19,7 +19,9 @@ public sealed record Workspace(
     string Initial,
     string UserInitials,
     string UserName,
-    string UserEmail);
+    string UserEmail,
+    /// <summary>The workspace's address as text, one line per line; null when it has none.</summary>
+    string? AddressLines = null);
 
 /// <summary>
 /// Role defaults to Manage when the caller omits it.

@@ -52,6 +52,17 @@ public static partial class Left12Rules
     public static string PreviewText(IReadOnlyList<DateOnly> dates) =>
         "Next: " + (dates.Count == 0 ? "—" : string.Join(", ", dates.Select(TaskLogic.Day)));
 
+    /// <summary>Whether a task passes the calendar's Tags and Team filters: any chosen tag keeps it;
+    /// the team "none" keeps a task with no team, any other team keeps its own tasks and those of its
+    /// direct subteams (one level, as the task views' team filter).</summary>
+    public static bool CalendarPasses(IReadOnlyList<string> tagIds, string? teamId, IReadOnlyList<string> tags, string? team, IReadOnlyList<TeamInfo> teams)
+    {
+        if (tags.Count > 0 && !tagIds.Any(tags.Contains)) return false;
+        if (team is null) return true;
+        if (team == "none") return teamId is null;
+        return teamId is not null && (teamId == team || teams.Any(t => t.Id == teamId && t.ParentId == team));
+    }
+
     /// <summary>The one place turning a task page's view name into a rail entry (pane rule).</summary>
     public static ShellKey TasksKey(string view) => view switch
     {

@@ -212,7 +212,7 @@ internal sealed class InkOverlay : UserControl
                 // Without a stroke style the press starts nothing and mode stays None.
                 if (style is not { } s) return;
                 _style = s;
-                _builder = new InkStrokeBuilder(s.Tool, s.RGBA, s.Width, _pen, _pen);
+                _builder = InkStrokeBuilder.New(s.Tool, s.RGBA, s.Width, _pen, _pen);
                 try { _builder.PushMany(Sample(p)); } catch (Exception) { }
                 _mode = Mode.Stroke;
                 DrawLive();

@@ -135,10 +135,12 @@ internal sealed partial class SettingsView : ThemedControl
     // ---- Teams -----------------------------------------------------------
     UIElement workspaceCard(Workspace ws)
     {
-        var admin = ws.Role == "owner" || ws.Role == "admin";
-        var role = Str(Loc["role.owner"]);
-        var name = Dialogs.Field(Host, "Name", ws.Name);
-        var rename = Dialogs.Btn(_h(), Str(Loc["settings.rename"]), true); rename.IsEnabled = false;
+        // The role is the signed-in user's in the current workspace; a null role reads as member.
+        var wsRole = _source.WorkspaceRole ?? "member";
+        var admin = wsRole == "owner" || wsRole == "admin";
+        var role = PeopleRules.RoleLabel(wsRole);
+        var name = Box(ws.Name);
+        var rename = Dialogs.Btn(_h(), "Rename", true); rename.IsEnabled = false;
         var status = Ui.Text("", 12.5, B("Danger"), 500);
         status.Visibility = Visibility.Collapsed;
         // Renaming needs admin rights and a trimmed name that is non-blank and differs from the
@@ -172,7 +174,7 @@ internal sealed partial class SettingsView : ThemedControl
                 admin ? name.With(t => { t.Width = 260; t.HorizontalAlignment = HorizontalAlignment.Left; }) : null));
             b.Children.Add(RowOf("Address", null, "ws-address-current", null,
                 AddressBook.ViewOf(Host, AddressBook.ReadLines(ws.AddressLines), admin, false)));
-            var createBtn = Dialogs.Btn(_h(), Str(Loc["settings.newWorkspace"]), false);
+            var createBtn = Dialogs.Btn(_h(), "New workspace", false);
             createBtn.Click += (s, e) => NewWorkspace();
             b.Children.Add(new StackPanel { Spacing = 6 }.With(a =>
             {
@@ -183,8 +185,8 @@ internal sealed partial class SettingsView : ThemedControl
             b.Children.Add(status);
             if (admin) b.Children.Add(Row("Rename", null, rename, "ws-rename"));
             // Only the owner can delete; admins and members get Leave instead.
-            if (ws.Role == "owner") {
-                var del = Dialogs.Btn(_h(), Str(Loc["settings.deleteWorkspace"]), false, true); // destructive
+            if (wsRole == "owner") {
+                var del = Dialogs.Btn(_h(), "Delete workspace", false, true); // destructive
                 del.Click += (s, e) => Dialogs.Confirm(_h(), $"Delete “{ws.Name}”?",
                     "This removes every notebook, page, task and file in it for everyone, and cannot be undone.",
                     "Delete workspace", true, async () =>

@@ -260,20 +260,9 @@ internal sealed partial class SettingsView : ThemedControl
                          t.Margin = new Thickness(0, -6, 0, 0); }));
         var delBtn = Dialogs.Btn(_h(), "Delete account…", primary: false, id: "settings-delete-account");
         delBtn.HorizontalAlignment = HorizontalAlignment.Left;
-        delBtn.Click += (_, _) =>
-        {
-            // Prepare before the dialog opens, so the consequences and the email to type are ready
-            // to show. Only the confirmed action runs the delete.
-            var prepare = _source.PrepareDeleteAccount();
-            _ = ConfirmTypeController.Show(_h(), "Delete your account?", prepare.Consequences,
-                "Delete account", prepare.Email, async () =>
-                {
-                    var r = await prepare.Delete();
-                    // Turn the result into the (ok, error) pair the dialog expects. A failure
-                    // keeps the dialog open with the server's message.
-                    return r.Ok ? (true, null) : (false, r.Error);
-                });
-        };
+        // The dialog loads what will happen to each workspace first (LoadDeletionPreview), and
+        // only the confirmed password runs the delete.
+        delBtn.Click += (_, _) => DeleteAccountDialog.Show(Host, _signOut);
         del.Children.Add(delBtn);
         page.Children.Add(new Microsoft.UI.Xaml.Controls.Border
         {
@@ -375,72 +364,12 @@ internal sealed partial class SettingsView : ThemedControl
         page.Children.Add(Card(local));
         page.Children.Add(Card(body));
 
-        // Rebuilds the whole card from the current workspace state. It runs again after every
-        // successful save, so the toggles reflect what was stored.
+        // The card holds what the account's notification settings carry, with quiet hours, the
+        // calendar feed and the test notification after them (FillNotifications).
         async void render()
         {
             body.Children.Clear();
-            var ws = _source.Workspace;
-            // No current user, or a user missing from the member list, leaves mine null and falls
-            // back to the defaults below.
-            var mine = ws.CurrentUserId != null && ws.Members.TryGetValue(ws.CurrentUserId, out var m)
-                ? m : null;
-            body.Children.Add(Ui.Text("A stored preference; desktops acting on them are on the Windows roadmap.", 12, B("TextMuted"))
-                .With(t => { t.Margin = new Thickness(0, -6, 0, 0); t.TextWrapping = Microsoft.UI.Xaml.TextWrapping.Wrap; }));
-
-            var ts = mine?.NotificationSettings ?? NotificationSettings.Defaults;
-            // Each save starts from the values this render showed and changes one field. In a test
-            // workspace the daily email is always sent as off, so saving another toggle can't
-            // switch it on.
-            Func<NotificationSettings> read = () => new NotificationSettings
-            {
-                AssignedTask = ts.AssignedTask, DueSoon = ts.DueSoon, CompletedByOther = ts.CompletedByOther,
-                DailySummaryEmail = isTestWorkspace(ws) ? false : ts.DailySummaryEmail,
-            };
-            async Task save(Func<NotificationSettings, NotificationSettings> f)
-            {
-                // Hide the previous error before the new attempt.
-                status.Visibility = Visibility.Collapsed;
-                var r = await _source.SaveNotificationSettings(f(read()));
-                if (r.Ok) render();
-                else { status.Visibility = Visibility.Visible; Say(status, r.Error ?? "Couldn’t save that.", B("Danger")); }
-            }
-
-            body.Children.Add(Toggle("assigned",
-                "Someone assigns me a task", ts.AssignedTask,
-                nextValue => save(s => s with { AssignedTask = nextValue }),
-                settingId: "assigned-task",
-                description: "When a task in the current workspace is assigned or reassigned to you."));
-
-            body.Children.Add(Toggle("due", "A task of mine is due soon", ts.DueSoon,
-                nextValue => save(s => s with { DueSoon = nextValue }),
-                settingId: "due-soon",
-                description: "Jalrivio's timely task reminder, personalised from your update history. Turn this off to stop being reminded for all tasks."));
-
-            body.Children.Add(Toggle("completed",
-                "Someone else completes my task", ts.CompletedByOther,
-                nextValue => save(s => s with { CompletedByOther = nextValue }),
-                settingId: "completed-by-other",
-                description: "Only when one of your assigned tasks is marked complete by someone else."));
-
-            body.Children.Add(Ui.HLine(B("Border")));
-
-            // Forced off in test workspaces. Below, it is also disabled there and given help text
-            // explaining why.
-            var summary = Toggle("daily",
-                "Daily summary email", isTestWorkspace(ws) ? false : (mine?.DailySummaryEmail ?? false),
-                nextValue => save(s => s with { DailySummaryEmail = nextValue }),
-                settingId: "daily-summary-email",
-                description: "Email, once per workspace per day, about tasks whose due date passed without being completed. Workspace administrators cannot set or read another member's personal choice.");
-            if (isTestWorkspace(ws))
-            {
-                AutomationProperties.SetHelpText(summary,
-                    "Unavailable for test workspaces; emails are restricted to allowed live recipients on the real server.");
-                body.Children.Add(summary.With(t => t.IsEnabled = false));
-                body.Children.Add(Ui.Text("Test workspaces never email members.", 12, B("TextMuted"))
-                    .With(t => { t.Margin = new Thickness(30, -6, 0, 0); t.TextWrapping = Microsoft.UI.Xaml.TextWrapping.Wrap; }));
-            }
-            else body.Children.Add(summary);
+            await FillNotifications(body, status);
         }
         render();
         return page;
@@ -452,93 +381,22 @@ internal sealed partial class SettingsView : ThemedControl
         var page = Page("Connected apps", "AI apps you allowed to read or write your notes.");
 
         var body = new Microsoft.UI.Xaml.Controls.StackPanel { Spacing = 0 };
-        var status = Note("settings-apps-status");
         var content = new Microsoft.UI.Xaml.Controls.StackPanel();
         content.Children.Add(body);
-        content.Children.Add(status);
         page.Children.Add(Card(content));
 
         void render()
         {
             body.Children.Clear();
-            // Revoked apps are left out. With none left, only the connection hint is shown.
-            var active = _source.ConnectedApps()
-                .Where(a => a.Status != ConnectedAppStatus.Revoked).ToList();
-            if (active.Count == 0)
-            {
-                var empty = Ui.Text("No apps are connected. Connect Claude or another MCP client with the secure URL " +
-                                    $"https://{_server}/mcp — approve the access on our server, never at a look-alike address.", 13, B("TextMuted"));
-                body.Children.Add(empty);
-            }
-            foreach (var a in active)
-            {
-                var st = Status(a.Status, a.StatusLabel);
-                Brush badge = st switch
-                {
-                    Tone.Ok => B("OkSoft"),
-                    Tone.Warn => B("WarnSoft"),
-                    _ => B("DownSoft"),
-                };
-                // The last-used line is red for every status except active and pending.
-                var lastBrush = a.Status is ConnectedAppStatus.Active or ConnectedAppStatus.RequestedPending
-                    ? B("TextMuted") : B("Danger");
-
-                var info = new Microsoft.UI.Xaml.Controls.StackPanel { Spacing = 4, VerticalAlignment = VerticalAlignment.Center };
-                var nameLine = new Microsoft.UI.Xaml.Controls.StackPanel { Orientation = Microsoft.UI.Xaml.Controls.Orientation.Horizontal, Spacing = 8 };
-                nameLine.Children.Add(Ui.Text(a.Name, 13.5, B("Text"), 500));
-                nameLine.Children.Add(new Microsoft.UI.Xaml.Controls.Border
-                {
-                    Background = badge, CornerRadius = new CornerRadius(8),
-                    Padding = new Thickness(7, 1, 7, 1), VerticalAlignment = VerticalAlignment.Center,
-                    Child = Ui.Text(a.StatusLabel, 11.5, B("Text"), 600),
-                });
-                info.Children.Add(nameLine);
-                info.Children.Add(Ui.Text(a.Description, 12, B("TextMuted")));
-                if (!string.IsNullOrWhiteSpace(a.ProfileNote))
-                    info.Children.Add(Ui.Text(a.ProfileNote, 11.5, B("TextMuted")));
-                info.Children.Add(Ui.Text(a.LastLabel, 11.5, lastBrush, 400));
-                // Only pending and denied requests get a primary action, and both lead to the same
-                // approval flow. Other statuses only offer Revoke.
-                var primaryButton = a.Status switch
-                {
-                    ConnectedAppStatus.RequestedPending => Act("Allow this app", "settings-app-allow-button"),
-                    ConnectedAppStatus.RequestedDenied => Act("Request again", "settings-app-retry-button"),
-                    _ => null,
-                };
-                var buttons = new Microsoft.UI.Xaml.Controls.StackPanel
-                {
-                    Orientation = Microsoft.UI.Xaml.Controls.Orientation.Horizontal,
-                    Spacing = 8, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right,
-                };
-                if (primaryButton != null)
-                {
-                    primaryButton.Click += (_, _) => ApproveRequestedClient(a);
-                    buttons.Children.Add(primaryButton);
-                }
-                // The app id is part of the automation id so each row's button can be told apart.
-                var revoke = Dialogs.Btn(_h(), "Revoke…", danger: true, id: "settings-revoke-app-" + a.Id);
-                revoke.Click += (_, _) => RevokeApp(a);
-                buttons.Children.Add(revoke);
-                var row = new Microsoft.UI.Xaml.Controls.Grid { Children = { info, buttons } };
-                body.Children.Add(row);
-                body.Children.Add(Ui.HLine(B("Border")));
-            }
-            // Pending requests without a client id aren't counted here, since there is no client
-            // waiting in a tab.
-            var pending = active.Where(a => a.Status == ConnectedAppStatus.RequestedPending
-                                         && a.ClientId != null).ToList();
-            if (pending.Count > 0)
-            {
-                var invite = new Microsoft.UI.Xaml.Controls.StackPanel { Spacing = 8 };
-                // One pending client reads "One client is waiting…"; three read "3 clients are
-                // waiting…".
-                invite.Children.Add(Ui.Text(pending.Count == 1
-                    ? "One client is waiting for you in its own browser tab."
-                    : $"{pending.Count} clients are waiting for you in their own browser tab.", 13, B("Text"), 600));
-                invite.Children.Add(Ui.Text("Ask the client for a new secure access link if the tab is no longer open. Check the browser address and connected-apps list before allowing.",
-                    12, B("TextMuted")).With(t => t.TextWrapping = Microsoft.UI.Xaml.TextWrapping.Wrap));
-                body.Children.Add(invite);
-            }
+            // The rows are the apps the account has connected, each with Disconnect (Load). The
+            // list is one panel for the view, so it leaves the page it was on before.
+            if (list.Parent is Microsoft.UI.Xaml.Controls.Panel old) old.Children.Remove(list);
+            body.Children.Add(list);
+            _ = Load();
+            var hint = Ui.Text("Connect Claude or another MCP client with the secure URL " +
+                               $"https://{_server}/mcp — approve the access on our server, never at a look-alike address.", 13, B("TextMuted"));
+            hint.Margin = new Thickness(0, 8, 0, 0);
+            body.Children.Add(hint);
             var note = Ui.Text("If you don't recognise an app, revoke its access at " + _server + ".", 12, B("TextMuted"));
             note.Margin = new Thickness(0, 8, 0, 0);
             body.Children.Add(note);
@@ -602,8 +460,9 @@ internal sealed partial class SettingsView : ThemedControl
         page.Children.Add(cards);
 
         // Refresh reloads the figures in place; the page also loads once when it is built.
-        refresh.Click += (_, _) => Load();
-        Load();
+        var loader = new StatsLoader { Refresh = refresh, Status = status, View = this, Cards = cards };
+        refresh.Click += loader.Clicked;
+        _ = loader.Load();
         return page;
     }
 
