@@ -351,16 +351,9 @@ internal sealed partial class SettingsView : ThemedControl
         AutomationProperties.SetAutomationId(localStatus, "settings-reminders-status");
         AutomationProperties.SetName(localStatus, ReminderToasts.StatusText);
         local.Children.Add(localStatus);
-        Action refreshLocal = () =>
-        {
-            localStatus.Text = ReminderToasts.StatusText;
-            AutomationProperties.SetName(localStatus, ReminderToasts.StatusText);
-        };
-        // Follow Windows' reminder state while the page is shown.
-        ReminderToasts.Changed += refreshLocal;
-        // Unsubscribe when the view unloads, so the handler doesn't keep updating a page that is
-        // gone.
-        Unloaded += (_, _) => ReminderToasts.Changed -= refreshLocal;
+        // Follow Windows' reminder state while the page is shown; the toast service may report
+        // from any thread, so the line is updated on the view's own (FollowReminderToasts).
+        FollowReminderToasts(localStatus);
         page.Children.Add(Card(local));
         page.Children.Add(Card(body));
 
