@@ -1,4 +1,7 @@
 using System.Text.RegularExpressions;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Jalrivio.Windows.Data;
 
 namespace Jalrivio.Windows.Text;
 
@@ -49,4 +52,49 @@ internal static class NotificationExtrasRules
     public static string TestResult(uint sent) => sent == 0
         ? "Nothing to send to — enable push or email first"
         : $"Test sent to {sent} destination{(sent == 1 ? "" : "s")}";
+
+    /// <summary>
+    /// One time box following the quiet-hours switch: shown while it is on, holding its default when
+    /// it has no time in it, hidden while it is off. <paramref name="shown"/> is whether the boxes
+    /// are showing; a row's two boxes share it.
+    /// </summary>
+    public static void SetText(TextBox box, ref bool shown, bool on, string fallback)
+    {
+        if (on && AccountRules.NormalizeTime(box.Text) == null) box.Text = fallback;
+        box.Visibility = on ? Visibility.Visible : Visibility.Collapsed;
+        shown = on;
+    }
+
+    /// <summary>
+    /// A row's state as one key, to tell whether it changed: the saved window's times when there
+    /// is one, else "off" or the typed times (null while they don't read like 22:00).
+    /// </summary>
+    public static string? Caught(bool on, string start, string end, QuietWindow? saved) =>
+        saved != null ? saved.Start + "–" + saved.End
+        : !on ? "off"
+        : AccountRules.NormalizeTime(start) is { } s && AccountRules.NormalizeTime(end) is { } e ? s + "–" + e : null;
+
+    /// <summary>
+    /// The row's key when it differs from <paramref name="sent"/>, the last one loaded or saved;
+    /// null when there is nothing new to send, or times to send that the boxes don't show or that
+    /// don't read like 22:00.
+    /// </summary>
+    public static string? Resend(bool shown, bool on, string start, string end, string? sent)
+    {
+        var now = on && !shown ? null : Caught(on, start, end, null);
+        return now == null || now == sent ? null : now;
+    }
+
+    /// <summary>The window to save, its times as 22:00; null when the row is off and the window is
+    /// cleared.</summary>
+    public static (string Start, string End)? Save(bool on, string start, string end) =>
+        on && AccountRules.NormalizeTime(start) is { } s && AccountRules.NormalizeTime(end) is { } e ? (s, e) : null;
+
+    /// <summary>The status line once quiet hours are saved.</summary>
+    public static string SavedQuiet() => "Quiet hours saved.";
+
+    /// <summary>What turning the feed off does to the calendars subscribed to it.</summary>
+    public static string FeedDeleted(int upcoming) =>
+        $"Calendars subscribed to the feed will drop {upcoming} upcoming task{(upcoming == 1 ? "" : "s")}. "
+        + "The link stops working; creating a new one later gives a new link.";
 }

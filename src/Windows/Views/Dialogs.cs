@@ -40,6 +40,36 @@ internal static class Dialogs
         return b;
     }
 
+    /// <summary>A one-line text field in the dialogs' look; the label is its spoken name.</summary>
+    public static TextBox Field(ShellHost host, string label, string value)
+    {
+        var box = new TextBox
+        {
+            Text = value, Height = 36, FontSize = 14,
+            Padding = new Thickness(10, 7, 10, 7), CornerRadius = new CornerRadius(8),
+            Foreground = ThemeBrushes.Get("Text", host.Overlay),
+        };
+        AutomationProperties.SetName(box, label);
+        return box;
+    }
+
+    /// <summary>
+    /// A yes/no question in the system dialog, themed like the window it opens over: the action
+    /// button, or Cancel (the default). True when the action was chosen.
+    /// </summary>
+    public static async Task<bool> ConfirmStyled(XamlRoot root, string title, string body, string action, string id)
+    {
+        var dialog = new ContentDialog
+        {
+            XamlRoot = root, Title = title,
+            Content = new TextBlock { Text = body, TextWrapping = TextWrapping.Wrap },
+            PrimaryButtonText = action, CloseButtonText = "Cancel", DefaultButton = ContentDialogButton.Close,
+            RequestedTheme = (root.Content as FrameworkElement)?.ActualTheme ?? ElementTheme.Default,
+        };
+        AutomationProperties.SetAutomationId(dialog, id);
+        return await dialog.ShowAsync() == ContentDialogResult.Primary;
+    }
+
     public static Border Card(OverlayHost host, double width, UIElement content) => new()
     {
         Width = width,

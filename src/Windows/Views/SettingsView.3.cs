@@ -127,8 +127,6 @@ sealed partial class SettingsView
 		// Rows go in before the status line. Incrementing at after each insert keeps the rows in
 		// workspace-list order instead of reversing them.
 		var at = body.Children.IndexOf(status);
-		// The rows share the windows last confirmed by the server and the status line.
-		var state = new QuietHoursState { Status = status, View = this, List = loaded };
 		foreach (var w in ws)
 		{
 			var id = w.Id;
@@ -148,15 +146,42 @@ sealed partial class SettingsView
 			var dash = Ui.Text("–", 14, B("TextMuted"));
 			dash.VerticalAlignment = VerticalAlignment.Center;
 			row.Children.Add(on); row.Children.Add(start); row.Children.Add(dash); row.Children.Add(end);
-			// The row saves through QuietHoursRow: turning it on saves 22:00–07:00, off clears the
-			// window, and leaving a box or pressing Enter saves times that read like 22:00.
-			var quiet = new QuietHoursRow { On = on, Start = start, End = end, Dash = dash, Id = id, State = state };
-			on.Toggled += quiet.Toggled;
-			start.LostFocus += quiet.StartLeft;
-			end.LostFocus += quiet.EndLeft;
-			start.KeyDown += quiet.KeyPressed;
-			end.KeyDown += quiet.KeyPressed;
-			quiet.Show(q);
+			// These are per-workspace state, captured by this row's handlers only. start and end
+			// share the one shown flag.
+			bool shown = true;
+			string? sent = null;
+			on.Toggled += async (_, _) =>
+			{
+				NotificationExtrasRules.SetText(start, ref shown, on.IsOn == true, "22:00");
+				NotificationExtrasRules.SetText(end, ref shown, on.IsOn == true, "07:00");
+				await Save();
+			};
+			// A save can come from the toggle, from either box losing focus, or from Enter.
+			start.LostFocus += async (_, _) => await Save();
+			end.LostFocus += async (_, _) => await Save();
+			foreach (var tb in new[] { start, end })
+				tb.KeyDown += async (_, ev) => { if (ev.Key == global::Windows.System.VirtualKey.Enter) await Save(); };
+			// sent holds the row's state as last loaded or saved. Resend compares against it.
+			void Catch(QuietWindow? w2) { sent = NotificationExtrasRules.Caught(on.IsOn == true, start.Text, end.Text, w2); }
+			// This seeds the baseline from the loaded window before any handler can run.
+			Catch(q);
+			async Task Save()
+			{
+				var resent = NotificationExtrasRules.Resend(shown, on.IsOn == true, start.Text, end.Text, sent);
+				// When Resend returns null there is nothing to send, so no request is made.
+				if (resent == null) return;
+				// A window is set as its two times, which follow the account's time zone; off clears it.
+				var result = NotificationExtrasRules.Save(on.IsOn == true, start.Text, end.Text) is var (from, to) ? await _source.SetQuietHours(id, from, to)
+					: await _source.ClearQuietHours(id) is var c ? new AccountResult<QuietWindow>(null, c.Error, c.Offline, c.Code) : null;
+				if (result != null && result.Ok)
+				{
+					// The baseline moves to the window the server returns; a cleared window returns none,
+					// and the baseline is then the row as sent.
+					Catch(result.Value);
+					Say(status, NotificationExtrasRules.SavedQuiet(), B("TextMuted"));
+				}
+				else SayFail(status, result!.Offline, result.Error);
+			}
 			var rowB = NsRow(NotificationExtrasRules.QuietTitle(w.Name, ws.Count),
 				"Reminders for this workspace wait until quiet hours end", null, row);
 			AutomationProperties.SetAutomationId(rowB, "settings-quiet-row-" + id);
@@ -200,9 +225,66 @@ sealed partial class SettingsView
 			TextWrapping = TextWrapping.Wrap, TextTrimming = TextTrimming.None, LineHeight = 18,
 		};
 		AutomationProperties.SetAutomationId(hint, "settings-feed-hint");
-		// CalendarFeed wires the buttons: Create resets the link and shows it, Turn off drops the
-		// feed, Copy and Subscribe use the link once it is shown.
-		CalendarFeed(enabled, null, hint, create, off, link, url, status, copy, sub);
+		string? shownUrl = null;
+		// Show is the single place that switches between the Create/Turn off buttons and the link
+		// panel. It keys only on shownUrl.
+		void Show()
+		{
+			hint.Text = NotificationExtrasRules.FeedHint(enabled, shownUrl != null);
+			url.Text = shownUrl ?? "";
+			link.Visibility = shownUrl != null ? Visibility.Visible : Visibility.Collapsed;
+			create.Visibility = off.Visibility = shownUrl == null ? Visibility.Visible : Visibility.Collapsed;
+		}
+		async Task TurnOn()
+		{
+			create.IsEnabled = false;
+			var res = await _source.ResetCalendarFeed();
+			// Show runs right after the request, whatever the outcome. It runs again once a new
+			// URL has been stored.
+			create.IsEnabled = true; Show();
+			// An empty Say clears any earlier message from the status line.
+			if (res != null && res.Ok) { if (res.Value != null) shownUrl = res.Value; Show(); Say(status, "", B("TextMuted")); }
+			else SayFail(status, res!.Offline, res.Error);
+		}
+		async Task TurnOff()
+		{
+			off.IsEnabled = false;
+			var res = await _source.DisableCalendarFeed();
+			off.IsEnabled = true; Show();
+			if (res != null && res.Ok) Say(status, "", B("TextMuted"));
+			else SayFail(status, res!.Offline, res.Error);
+		}
+		create.Click += async (_, _) => await TurnOn();
+		off.Click += async (_, _) =>
+		{
+			// The feed carries the dated tasks still to come, as the Upcoming list counts them.
+			var count = _source.GetTaskGroups(TaskViewKind.Upcoming).Sum(g => g.Tasks.Count);
+			// Confirmation is asked only when the count is above zero. Zero turns the feed off
+			// without asking.
+			if (count > 0 && !await Dialogs.ConfirmStyled(XamlRoot!, "Turn off calendar feed",
+				NotificationExtrasRules.FeedDeleted(count), "Turn off", "settings-feed-off-confirm"))
+			{
+				// Declining clears the status and leaves the feed on.
+				Say(status, "", B("TextMuted"));
+				return;
+			}
+			await TurnOff();
+		};
+		copy.Click += (_, _) =>
+		{
+			if (shownUrl == null) return;
+			var pkg = new global::Windows.ApplicationModel.DataTransfer.DataPackage();
+			pkg.SetText(shownUrl);
+			global::Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(pkg);
+			Say(status, "Copied.", B("TextMuted"));
+		};
+		sub.Click += async (_, _) =>
+		{
+			if (shownUrl == null) return;
+			await global::Windows.System.Launcher.LaunchUriAsync(new Uri(shownUrl));
+			Say(status, "", B("TextMuted"));
+		};
+		Show();
 		var row = NsRow("Calendar feed", "", null, controls);
 		// NsRow puts a plain hint at index 1, between the title and the controls. It is swapped
 		// for the hint whose text Show keeps current.

@@ -135,11 +135,9 @@ internal sealed partial class SettingsView : ThemedControl
     // ---- Teams -----------------------------------------------------------
     UIElement workspaceCard(Workspace ws)
     {
-        // The role is the signed-in user's in the current workspace; a null role reads as member.
-        var wsRole = _source.WorkspaceRole ?? "member";
-        var admin = wsRole == "owner" || wsRole == "admin";
-        var role = PeopleRules.RoleLabel(wsRole);
-        var name = Box(ws.Name);
+        var admin = _source.WorkspaceRole == "owner" || _source.WorkspaceRole == "admin";
+        var role = PeopleRules.RoleLabel(_source.WorkspaceRole ?? "member");
+        var name = Dialogs.Field(Host, "Name", ws.Name);
         var rename = Dialogs.Btn(_h(), "Rename", true); rename.IsEnabled = false;
         var status = Ui.Text("", 12.5, B("Danger"), 500);
         status.Visibility = Visibility.Collapsed;
@@ -185,7 +183,7 @@ internal sealed partial class SettingsView : ThemedControl
             b.Children.Add(status);
             if (admin) b.Children.Add(Row("Rename", null, rename, "ws-rename"));
             // Only the owner can delete; admins and members get Leave instead.
-            if (wsRole == "owner") {
+            if (_source.WorkspaceRole == "owner") {
                 var del = Dialogs.Btn(_h(), "Delete workspace", false, true); // destructive
                 del.Click += (s, e) => Dialogs.Confirm(_h(), $"Delete “{ws.Name}”?",
                     "This removes every notebook, page, task and file in it for everyone, and cannot be undone.",
