@@ -251,7 +251,8 @@ sealed partial class SettingsView
 			off.IsEnabled = false;
 			var res = await _source.DisableCalendarFeed();
 			off.IsEnabled = true; Show();
-			if (res != null && res.Ok) Say(status, "", B("TextMuted"));
+			// Once the feed is off the hint says so rather than offering a reset.
+			if (res != null && res.Ok) { enabled = false; Show(); Say(status, "", B("TextMuted")); }
 			else SayFail(status, res!.Offline, res.Error);
 		}
 		create.Click += async (_, _) => await TurnOn();

@@ -227,6 +227,8 @@ internal sealed partial class SettingsView : ThemedControl
             // reload is in flight.
             list.Children.Clear();
             if (reply.Ok != true || reply.Value == null) { status.Text = reply.Error ?? "Could not load notebooks."; return; }
+            // A good load clears "Loading…" (or an earlier error).
+            status.Text = "";
             foreach (var nb in reply.Value)
             {
                 // A notebook without an id gets an empty id, and that is what the delete sends.
