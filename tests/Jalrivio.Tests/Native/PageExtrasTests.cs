@@ -78,6 +78,7 @@ public class PageExtrasTests
 
         var wrong = Assert.Throws<CoreException.Server>(() => core.UnlockLockedNotes("guess"));
         Assert.Equal(401, wrong.status);
+        Assert.Equal((true, false, 1u), (core.LockedNotesStatus().HasPassword, core.LockedNotesStatus().Unlocked, core.LockedNotesStatus().Failures));
         core.UnlockLockedNotes("secret");
         using var page = core.OpenLivePage(id, new PageEditorTests.Heard());
         Assert.NotEmpty(core.PageDocument(id));

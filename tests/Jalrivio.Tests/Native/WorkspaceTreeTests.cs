@@ -178,9 +178,15 @@ public class WorkspaceTreeTests
         var s = core.UpdateNotificationSettings(new NotificationSettingsChange("Europe/Paris", false, "08:30", null, null));
         Assert.Equal(("Europe/Paris", false, "08:30"), (s.TimeZone, s.EmailEnabled, s.DefaultReminderTime));
 
+        Assert.Equal("08:30", core.NotificationSettings().DefaultReminderTime);
+
         Assert.Equal("22:00", core.SetQuietHours(ws, "22:00", "07:00").Start);
+        Assert.Contains(core.QuietHours(), q => q.Start == "22:00");
         core.ClearQuietHours(ws);
+        Assert.DoesNotContain(core.QuietHours(), q => q.Start == "22:00");
         Assert.False(core.CalendarFeedEnabled());
+        Assert.NotEmpty(core.ResetCalendarFeed());
+        Assert.True(core.CalendarFeedEnabled());
         Assert.Equal(400, Assert.Throws<CoreException.Server>(() => core.SetQuietHours(ws, "25:00", "07:00")).status);
     }
 
@@ -194,6 +200,7 @@ public class WorkspaceTreeTests
 
         core.ChangePassword("correct horse", "battery staple");
         Assert.Equal("#4DB6AC", core.UpdateProfile("Ada", "#4DB6AC").Color);
+        Assert.Equal("#4DB6AC", core.Profile().Color);
         using var second = Core.WithStore("http://localhost:1", store);
         Assert.Equal("Ada", second.SignIn("ada@example.com", "battery staple").User.Name);
         Assert.Throws<CoreException.Server>(() => second.SignIn("ada@example.com", "correct horse"));
@@ -235,5 +242,6 @@ public class WorkspaceTreeTests
         // Only the service's first account is its admin (the wrapper declares no CoreError, so the
         // refusal arrives as an undeclared error).
         Assert.ThrowsAny<Exception>(() => other.ServerAdminStats());
+        Assert.Equal((true, false), (core.IsServerAdmin(), other.IsServerAdmin()));
     }
 }
