@@ -12,10 +12,10 @@ internal sealed class InkTool
 {
     public InkKind Kind { get; private set; } = InkKind.Pen;
     public bool BarOpen { get; private set; }
-    public uint PenColor { get; private set; }
-    public float PenWidth { get; private set; }
-    public uint HighlighterColor { get; private set; }
-    public float HighlighterWidth { get; private set; }
+    public uint PenColor { get; private set; } = AppSettings.PenColor ?? PenColors[0].Hex;
+    public float PenWidth { get; private set; } = AppSettings.PenWidth ?? PenWidths[1];
+    public uint HighlighterColor { get; private set; } = AppSettings.HighlighterColor ?? HighlighterColors[0].Hex;
+    public float HighlighterWidth { get; private set; } = AppSettings.HighlighterWidth ?? HighlighterWidths[1];
     public int SelectionCount { get; private set; }
 
     /// <summary>Raised whenever anything the toolbar displays changes.</summary>

@@ -150,9 +150,7 @@ internal static class PushRegistration
         Environment.GetEnvironmentVariable("JALRIVIO_SERVER")?.Trim().TrimEnd('/') switch
         {
             { Length: > 0 } url => url,
-            _ => AppSettings.Staging
-                ? "https://staging.remindhub.example"
-                : "https://app.remindhub.example",
+            _ => AppSettings.Staging ? AppSession.Staging : AppSession.Production,
         };
 
     /// <summary>The push toast the app was launched with, if any.</summary>
@@ -194,7 +192,7 @@ internal sealed record PushToast(
 /// in PushRegistration so it's testable without package identity.</summary>
 internal static class PushRules
 {
-    private const string Acc = "https://app.remindhub.example";
+    private const string Acc = "https://app.notes-service.example";
 
     /// <summary>The snooze option vocabulary. A toast carrying anything else is dropped.</summary>
     public static readonly string[] SnoozeOptions = ["10m", "1h", "tomorrow"];

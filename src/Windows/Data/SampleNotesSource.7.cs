@@ -10,7 +10,7 @@ public sealed partial class SampleNotesSource : INotesSource
         {
             case TreeKind.Notebook:
                 if (Notebooks.All(n => n.Id != id)) return Task.FromResult(new TreeResult(null, "That notebook is gone."));
-                Notebooks = ShellRules.Reorder(Notebooks, n => n.Id != id, index);
+                Notebooks = ShellRules.Reorder(Notebooks, n => n.Id == id, index);
                 break;
             case TreeKind.Page:
                 var host = AllSections().FirstOrDefault(h => h.Sec.Pages.Any(p => p.Id == id));

@@ -31,6 +31,9 @@ public class RulesTests
         Assert.Null(Left12Rules.ParseLink("jalrivio://w/ws1/nowhere"));
         Assert.Equal("jalrivio://w/ws1/p/page-7",
             Left12Rules.LinkFromArgs(["--minimized", "jalrivio://w/ws1/p/page-7"]));
+
+        // A tapped push toast names a path; the link made of it opens that page.
+        Assert.Equal(new DeepLink("ws1", DeepLinkKind.Page, "page-7"), Left12Rules.ParseLink(PushRules.LinkOf("/w/ws1/p/page-7")));
     }
 
     [Fact]

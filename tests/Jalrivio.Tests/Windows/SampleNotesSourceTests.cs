@@ -73,6 +73,17 @@ public class SampleNotesSourceTests
     }
 
     [Fact]
+    public async Task ANotebookMovesUpAmongTheOthers()
+    {
+        var src = new SampleNotesSource();
+        var work = (await src.CreateNotebook("Work")).Id!;
+        var home = (await src.CreateNotebook("Home")).Id!;
+
+        Assert.Null((await src.MoveTo(TreeKind.Notebook, home, home, null, 0)).Error);
+        Assert.Equal([home, "look", work], src.Notebooks.Select(n => n.Id));
+    }
+
+    [Fact]
     public async Task AddATaskAndCompleteIt()
     {
         var src = new SampleNotesSource();

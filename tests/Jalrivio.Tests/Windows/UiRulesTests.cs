@@ -129,6 +129,15 @@ public class UiRulesTests
     }
 
     [Fact]
+    public void InkStartsWithTheSavedPenOrAListedOne()
+    {
+        // The pen draws with a colour and width from its lists, as saved or, with nothing saved, the defaults.
+        var style = new InkTool().StrokeStyle!.Value;
+        Assert.Contains(style.Width, InkTool.PenWidths);
+        Assert.Contains(style.RGBA >> 8, InkTool.PenColors.Select(c => c.Hex));
+    }
+
+    [Fact]
     public void QuickCaptureSavesOnlyWhenSignedInOnlineAndANoteHasASection()
     {
         Assert.Equal(QuickCaptureRules.SignedOut, QuickCaptureWindow.Problem(null, QuickMode.Task));
