@@ -605,7 +605,7 @@ impl Notes {
                 deleted_at: t.at.clone(),
                 deleted_by: Some(t.by.clone()),
                 deleted_by_name: None,
-                expires_at: crate::store::iso(ms_of(&t.at) + 30 * 86_400_000),
+                expires_at: crate::store::iso(ms_of(&t.at) + 60 * 86_400_000),
                 days_left: days_left(&t.at),
                 path,
                 pages,
@@ -924,7 +924,7 @@ export!(fn uniffi_nv_core_fn_method_core_create_page_from_template(core: &Core, 
 
 // ---- trash ----
 
-/// Drops what has been in the trash for 30 days.
+/// Drops what has been in the trash for 60 days.
 fn purge(notes: &mut Notes) {
     let old = |t: &Option<Trash>| t.as_ref().is_some_and(|t| days_left(&t.at) == 0);
     let nbs: Vec<String> = notes.notebooks.iter().filter(|n| old(&n.trashed)).map(|n| n.id.clone()).collect();

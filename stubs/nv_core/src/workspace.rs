@@ -315,8 +315,8 @@ pub fn ms_of(iso: &str) -> i64 {
     crate::store::parse_iso(iso).unwrap_or(0)
 }
 
-/// Days left of a 30-day keep from `at` (ISO).
+/// Days left of the 60 days the trash keeps an item, from `at` (ISO).
 pub fn days_left(at: &str) -> u32 {
-    let left = ms_of(at) + 30 * 86_400_000 - now_ms();
+    let left = ms_of(at) + 60 * 86_400_000 - now_ms();
     (left.max(0) as f64 / 86_400_000f64).ceil() as u32
 }
