@@ -425,7 +425,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<bool>> LeaveWorkspace()
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => { c.LeaveWorkspace(ws); return true; }));
+        return await Tool(async () => { await _session.CallAsync(c => { c.LeaveWorkspace(ws); return true; }); await ReloadWorkspacesAsync(null); return true; });
     }
 
     public async Task<PageToolResult<InviteLinkInfo>> LookUpInvite(string token) =>

@@ -296,8 +296,8 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<InboxPage>> LoadInbox(string? before)
         => await Tool(async () =>
         {
-            var page = await _session.CallAsync(core => core.Notifications(AuditRules.PageSize, before));
-            return new InboxPage(page.Items.Select(Map).ToArray(), (int)page.Unread, page.NextBefore);
+            var page = await _session.CallAsync(core => core.Notifications(AuditRules.PageSize, before is "" ? null : before));
+            return new InboxPage(page.Items.Select(Map).ToArray(), (int)page.Unread, page.NextBefore ?? "");
         });
 
     /// <summary>

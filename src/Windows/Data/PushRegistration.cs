@@ -194,7 +194,7 @@ internal sealed record PushToast(
 /// in PushRegistration so it's testable without package identity.</summary>
 internal static class PushRules
 {
-    private const string Acc = "https://app.remindhub.example";
+    private const string Acc = "https://app.notes-service.example";
 
     /// <summary>The snooze option vocabulary. A toast carrying anything else is dropped.</summary>
     public static readonly string[] SnoozeOptions = ["10m", "1h", "tomorrow"];

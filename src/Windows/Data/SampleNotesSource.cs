@@ -365,12 +365,12 @@ public sealed partial class SampleNotesSource : INotesSource
             "Due today", Iso(48 * 60), true, null, null, "t-notes"),
     };
     /// <summary>
-    /// `before` is not used: the whole inbox is one page, and the null cursor says there is no
+    /// `before` is not used: the whole inbox is one page, and the empty cursor says there is no
     /// more.
     /// </summary>
     public System.Threading.Tasks.Task<PageToolResult<InboxPage>> LoadInbox(string? before) =>
         System.Threading.Tasks.Task.FromResult(new PageToolResult<InboxPage>(
-            new InboxPage(Inbox.ToList(), Inbox.Count(i => !i.IsRead), null), null));
+            new InboxPage(Inbox.ToList(), Inbox.Count(i => !i.IsRead), ""), null));
     public System.Threading.Tasks.Task<int?> UnreadCount() =>
         System.Threading.Tasks.Task.FromResult<int?>(Inbox.Count(i => !i.IsRead));
     public System.Threading.Tasks.Task MarkNotificationRead(string id)

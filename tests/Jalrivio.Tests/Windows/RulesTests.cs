@@ -31,6 +31,8 @@ public class RulesTests
         Assert.Null(Left12Rules.ParseLink("jalrivio://w/ws1/nowhere"));
         Assert.Equal("jalrivio://w/ws1/p/page-7",
             Left12Rules.LinkFromArgs(["--minimized", "jalrivio://w/ws1/p/page-7"]));
+        // A push toast's path opens as a link too.
+        Assert.Equal(page, Left12Rules.ParseLink(PushRules.LinkOf("/w/ws1/p/page-7")));
     }
 
     [Fact]

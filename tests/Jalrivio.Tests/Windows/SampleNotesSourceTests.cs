@@ -121,4 +121,19 @@ public class SampleNotesSourceTests
         Assert.True(src.TasksVersion > version);
         Assert.True(Count(TaskViewKind.All) < all);
     }
+
+    [Fact]
+    public async Task TheInboxLoadsAndMarksAllRead()
+    {
+        var inbox = new global::Jalrivio.Windows.Views.InboxState(new SampleNotesSource());
+        await inbox.Load();
+        Assert.Null(inbox.Failure);
+        Assert.Equal(5, inbox.Items.Count);
+        Assert.Equal(3, inbox.Unread);
+        // The sample's inbox is one page: no cursor to an older one.
+        Assert.Equal("", inbox.NextBefore);
+
+        inbox.MarkAll();
+        Assert.Equal(0, inbox.Unread);
+    }
 }
