@@ -433,7 +433,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         {
             var i = await _session.CallAsync(c => c.InviteInfo(token));
             return new InviteLinkInfo(i.WorkspaceId, i.WorkspaceName, i.InvitedByName, i.Email, i.Role, i.Expired,
-                i.Page?.Title ?? "", i.Page?.CanEdit ?? false);
+                i.Page?.Title!, i.Page?.CanEdit ?? false);
         });
 
     public async Task<PageToolResult<JoinedInfo>> AcceptInvite(string token) =>

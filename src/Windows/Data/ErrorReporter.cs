@@ -53,7 +53,7 @@ internal static class ErrorReporter
             var (error, stack) = Jalrivio.Windows.Text.ErrorReportRules.Describe(
                 root, Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
 
-            if (Jalrivio.Windows.Text.ErrorReportRules.Ignore(error, e)) return;
+            if (Jalrivio.Windows.Text.ErrorReportRules.Ignore(error, root)) return;
 
             lock (Gate) { if (!Gate.Allow(error, stack)) return; }
 
