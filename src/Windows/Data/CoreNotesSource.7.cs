@@ -425,7 +425,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<bool>> LeaveWorkspace()
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => { c.LeaveWorkspace(ws); return true; }));
+        return await Tool(async () => { await _session.CallAsync(c => { c.LeaveWorkspace(ws); return true; }); await ReloadWorkspacesAsync(null); return true; });
     }
 
     public async Task<PageToolResult<InviteLinkInfo>> LookUpInvite(string token) =>
@@ -433,7 +433,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         {
             var i = await _session.CallAsync(c => c.InviteInfo(token));
             return new InviteLinkInfo(i.WorkspaceId, i.WorkspaceName, i.InvitedByName, i.Email, i.Role, i.Expired,
-                i.Page?.Title ?? "", i.Page?.CanEdit ?? false);
+                i.Page?.Title!, i.Page?.CanEdit ?? false);
         });
 
     public async Task<PageToolResult<JoinedInfo>> AcceptInvite(string token) =>
