@@ -13,7 +13,7 @@ namespace Jalrivio.Native {
         /// </summary>
         public void RemovePageLock(string pageId, string password) {
             CallWithPointer(thisPtr =>
-                _UniffiHelpers.RustCall((ref UniffiRustCallStatus statusInout) => {
+                _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
                     // Arguments are lowered in the native export's parameter order, with the
                     // status passed by ref last. Reordering them here would hand values to the
                     // wrong native parameters.
@@ -31,7 +31,7 @@ namespace Jalrivio.Native {
         /// </summary>
         public void RemoveUnlockDevice(string deviceId) {
             CallWithPointer(thisPtr =>
-                _UniffiHelpers.RustCall((ref UniffiRustCallStatus statusInout) => {
+                _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
                     _UniFFILib.uniffi_nv_core_fn_method_core_remove_unlock_device(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(deviceId), ref statusInout);

@@ -10,7 +10,7 @@ namespace Jalrivio.Windows.Data;
 /// </summary>
 internal sealed partial class CoreNotesSource : INotesSource
 {
-    public async Task<string?> CreateTaskAsync(NewTask t)
+    public async Task<string?> AddTask(NewTask t)
     {
         // The page's own workspace wins over any explicit choice, so a task made on a page always
         // lands beside it; only a loose task falls back through the explicit id, the rule and then
@@ -124,7 +124,7 @@ internal sealed partial class CoreNotesSource : INotesSource
 
     /// <summary>Drop a template into a page that's open; the page as it ends up lands in the editor.
     /// A page without a title or icon takes the template's.</summary>
-    public async Task<TemplateApplied> ApplyTemplateAsync(string pageId, TemplateItem t)
+    public async Task<TemplateApplied> ApplyTemplate(string pageId, TemplateItem t)
     {
         var live = LivePageOf(pageId);
         // Nothing is fetched until the page is open, because the content goes straight into its

@@ -14,7 +14,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
 {
     // A print needs the page's body in one shot. A live page hands over its
     // bytes from memory; a sleeping page is read through the core.
-    public async Task<PrintPageDoc?> LoadPrintPageAsync(string pageId)
+    public async Task<PrintPageDoc?> BuildPrintDoc(string pageId)
     {
         // A locked page gives no print document, and its bytes are never read.
         if (PageLockedNow(pageId)) return null;
@@ -89,7 +89,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     // Import a markdown file into the canvas page pageId, at height y. The
     // live page builds the content and reports the title it found and the box
     // it filled; a title renames the page.
-    public async Task<PageToolResult<MarkdownImportResult>> ImportMarkdownAsync(
+    public async Task<PageToolResult<MarkdownImportResult>> ImportMarkdown(
         string pageId, string markdown, bool namePage, double y)
     {
         if (_info is not { Kind: PageKind.Canvas })
@@ -108,7 +108,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
 
     // Save the open page's live canvas as a named template.
-    public async Task<string?> SaveTemplateAsync(string pageId, string name)
+    public async Task<string?> SaveAsTemplate(string pageId, string name)
     {
         var live = LivePageOf(pageId);
         if (live == null) return "Wait until the page has loaded.";

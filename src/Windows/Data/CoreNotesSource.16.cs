@@ -16,7 +16,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     /// once. The core's answer then overwrites the fields it returns. If the update fails, the
     /// workspace is reloaded instead.
     /// </summary>
-    public async void UpdateTaskAsync(string id, TaskPatch p)
+    public async void UpdateTask(string id, TaskPatch p)
     {
         var i = Array.FindIndex(_tasks, t => t.Id == id);
         if (i < 0) return;

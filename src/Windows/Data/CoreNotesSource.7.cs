@@ -177,9 +177,9 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<ShareOutcome>> SharePage(string pageId, string userId, string email, bool canEdit) =>
         await Tool(async () =>
         {
-            // An empty user id means sharing by email. Either way the reply says what happened
+            // A null or empty user id means sharing by email. Either way the reply says what happened
             // (shared, invited, emailed or not) and carries the updated share list.
-            var outcome = userId != ""
+            var outcome = !string.IsNullOrEmpty(userId)
                 ? await _session.CallAsync(c => c.SharePageWithMember(pageId, userId, canEdit))
                 : await _session.CallAsync(c => c.SharePageByEmail(pageId, email, canEdit));
             return new ShareOutcome(Map(outcome.Shares), outcome.Status, outcome.Emailed, outcome.InviteUrl!);

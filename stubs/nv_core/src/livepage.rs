@@ -40,7 +40,7 @@ struct Client {
     svc: usize,
     page: String,
     user: String,
-    announced: bool,
+    announced: Option<bool>,
     cursor: Option<(String, u32, u32)>,
     listener: Option<Arc<LivePageListenerRef>>,
 }
@@ -99,7 +99,7 @@ impl LivePage {
         })?;
         let client = NEXT_CLIENT.fetch_add(1, Ordering::Relaxed);
         let l = Arc::new(LivePageListenerRef::new(listener));
-        let c = Client { svc: svc_key(&core), page: page_id.clone(), user: me.clone(), announced: false, cursor: None, listener: Some(l.clone()) };
+        let c = Client { svc: svc_key(&core), page: page_id.clone(), user: me.clone(), announced: None, cursor: None, listener: Some(l.clone()) };
         lock(&CLIENTS).insert(client, c);
         l.on_status(status_synced());
         Ok(Arc::new(LivePage { core, page_id, user: me, client, closed: false.into(), changed: false.into(), hist: Default::default() }))
@@ -552,17 +552,21 @@ export!(fn uniffi_nv_core_fn_method_livepage_link_undo_steps(p: &LivePage, sessi
 });
 
 export!(fn uniffi_nv_core_fn_method_livepage_announce_presence(p: &LivePage, can_edit: i8) -> () {
-    let _ = can_edit;
-    p.with_client(|c| c.announced = true);
+    p.with_client(|c| c.announced = Some(can_edit != 0));
     Ok(())
 });
 
 export!(fn uniffi_nv_core_fn_method_livepage_presence(p: &LivePage) -> RustBuffer {
     let key = svc_key(&p.core);
-    let mut users: Vec<String> = lock(&CLIENTS).values().filter(|c| c.svc == key && c.page == p.page_id && c.announced).map(|c| c.user.clone()).collect();
-    users.sort();
-    users.dedup();
-    Ok(ret(&users))
+    let users: Vec<(String, bool)> = lock(&CLIENTS).values().filter(|c| c.svc == key && c.page == p.page_id).filter_map(|c| Some((c.user.clone(), c.announced?))).collect();
+    // One presence state per announced client: {"user":{id,name,color,canEdit}}.
+    let states: Vec<String> = (users.into_iter())
+        .map(|(u, edit)| {
+            let (name, color) = p.core.with_service(|s| s.account(&u).map(|a| (a.user.name.clone(), a.user.color.clone()))).unwrap_or_default();
+            Json::obj(vec![("user", Json::obj(vec![("id", Json::s(&u)), ("name", Json::s(&name)), ("color", Json::s(&color)), ("canEdit", Json::Bool(edit))]))]).dump()
+        })
+        .collect();
+    Ok(ret(&states))
 });
 
 export!(fn uniffi_nv_core_fn_method_livepage_remote_cursors(p: &LivePage) -> RustBuffer {

@@ -232,6 +232,21 @@ export!(fn uniffi_nv_core_fn_method_core_set_section_default_template(core: &Cor
     })
 });
 
+// TemplateContent = { title, icon?, kind, content_json, task_ids, template_id? }: a template of the
+// page's workspace, for the app to put on that open page.
+export!(fn uniffi_nv_core_fn_method_core_use_template(core: &Core, template_id: RustBuffer, page_id: RustBuffer) -> RustBuffer {
+    let (id, page) = (arg_str(template_id), arg_str(page_id));
+    page_for(core, &page)?;
+    let t = core.with_service(|s| {
+        let ws = s.notes.ws_of(TrashKind::Page, &page);
+        s.page_extras.templates.iter().find(|t| t.id == id && t.workspace_id == ws).cloned()
+    });
+    let t = t.ok_or_else(|| CoreError::not_found("Template"))?;
+    let mut w = Writer::new();
+    w.str(&t.name).put(&t.icon).str(&t.kind).str(&t.content).i32(0).put(&Some(t.id));
+    Ok(crate::ffi::ret_buf(w))
+});
+
 /// The title and content a new page in `section` starts with from `template`: a template of the
 /// section's workspace, or "default" (the section's default template, else its parents'; None when
 /// there is none).

@@ -82,6 +82,8 @@ public class PageExtrasTests
         core.UnlockLockedNotes("secret");
         using var page = core.OpenLivePage(id, new PageEditorTests.Heard());
         Assert.NotEmpty(core.PageDocument(id));
+        Assert.Equal(401, Assert.Throws<CoreException.Server>(() => core.RemovePageLock(id, "guess")).status);
+        Assert.Throws<CoreException.Server>(() => core.RemoveUnlockDevice("dev_nope"));
     }
 
     [Fact]
@@ -97,11 +99,26 @@ public class PageExtrasTests
         Assert.Equal(("Standup", ws), (core.Templates(ws).Single().Name, saved.WorkspaceId));
         var made = core.CreatePageFromTemplate(core.Tree(ws).Pages.Single().SectionId, null, saved.Id);
         Assert.StartsWith("Standup 20", NvCore.ReadPage(core.PageDocument(made.Id)).Text);
+        var used = core.UseTemplate(saved.Id, made.Id);
+        Assert.Equal(("Standup", "canvas", saved.Id), (used.Title, used.Kind, used.TemplateId));
 
         using var target = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
         Assert.Single(target.InsertTemplateContent(source.CanvasTemplateJson(), "canvas", "2024-05-01", "09:00"));
         Assert.Equal("Standup 2024-05-01", target.Info().Text);
         Assert.Throws<BoxException.Invalid>(() => target.InsertTemplateContent("not json", "canvas", "", ""));
+    }
+
+    [Fact]
+    public void PresenceCarriesEachAnnouncedClientAsTheAppReadsIt()
+    {
+        using var core = PageEditorTests.SignedIn();
+        var id = PageEditorTests.NewPage(core);
+        using var mine = core.OpenLivePage(id, new PageEditorTests.Heard());
+        using var other = core.OpenLivePage(id, new PageEditorTests.Heard());
+        Assert.Empty(mine.Presence());
+        other.AnnouncePresence(false);
+        var person = Jalrivio.Windows.Data.PresenceRules.From(mine.Presence(), "").Single();
+        Assert.Equal((core.User().Id, "Ada", false, 1), (person.Id, person.Name, person.CanEdit, person.Sessions));
     }
 
     [Fact]
