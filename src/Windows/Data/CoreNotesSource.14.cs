@@ -153,7 +153,7 @@ internal sealed partial class CoreNotesSource : INotesSource
             live.InsertTemplateContent(json, kind, TemplateRules.LongDate(now), TemplateRules.ShortTime(now));
             _info = live.Info(); Raise();
             var meta = _tree?.Pages.FirstOrDefault(p => p.Id == pageId);
-            // Here a page titled "Untitled" also counts as untitled, unlike the other overload.
+            // Here a page titled "Untitled" also counts as untitled, unlike ApplyTemplateAsync.
             var setTitle = meta != null && (meta.Title.Length == 0 || meta.Title == "Untitled") && title.Length > 0;
             var setIcon = meta is { Icon: null or "" } && !string.IsNullOrEmpty(icon);
             // Tasks are refreshed before renaming so they show even if the rename fails.
