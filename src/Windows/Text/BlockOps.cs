@@ -13,7 +13,7 @@ public sealed record BlockSpan(int FirstLine, int LastLine, int From, int To);
 public static class BlockOps
 {
 	/// <summary>The list nesting depth of a line: how many list items contain it.</summary>
-	private static int Items(ViewLine l) => l.Containers.Count(c => c == "listItem");
+	private static int Items(ViewLine l) => l.Containers.Count(c => c is "listItem" or "taskItem");
 
 	/// <summary>The range a block occupies: the line itself, a list item with everything nested in it, or the run of
 	/// lines sharing its outer container.</summary>
@@ -31,13 +31,13 @@ public static class BlockOps
 		if (depth > 0)
 		{
 			// A list nests inside an item, so a deeper marker belongs to an item of this list and a shallower one ends it.
-			while (first > 0 && (lines[first].Marker == null || Items(lines[first]) != depth) && Items(lines[first - 1]) >= depth)
+			while (first > 0 && (lines[first].Marker == null && lines[first].Checked == null || Items(lines[first]) != depth) && Items(lines[first - 1]) >= depth)
 				first--;
 
 			// Extends over deeper lines (nested items) and same-depth lines without a marker
 			// (continuations), stopping at the next marker at this depth or any shallower line.
 			while (last + 1 < lines.Count &&
-				(Items(lines[last + 1]) > depth || (Items(lines[last + 1]) == depth && lines[last + 1].Marker == null)))
+				(Items(lines[last + 1]) > depth || (Items(lines[last + 1]) == depth && lines[last + 1].Marker == null && lines[last + 1].Checked == null)))
 				last++;
 		}
 		else if (l.Containers.Length > 0)

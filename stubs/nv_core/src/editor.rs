@@ -748,6 +748,8 @@ impl EditorSession {
             (true, "z" | "Z") if shift => return self.redo(),
             (true, "z" | "Z") => return self.undo(),
             (true, "y" | "Y") => return self.redo(),
+            (true, "Enter") => return self.convert_to_task(),
+            (false, "ArrowUp" | "ArrowDown") if shift && mods.contains("alt") => return self.command(if key == "ArrowUp" { "moveBlockUp" } else { "moveBlockDown" }, "").unwrap_or(false),
             _ => {}
         }
         let typing = matches!(key, "Backspace" | "Delete");
@@ -771,9 +773,9 @@ impl EditorSession {
             (_, "Tab") => ed.indent(if shift { -1 } else { 1 }),
             (_, k @ ("Left" | "Right" | "Up" | "Down" | "Home" | "End")) => ed.move_caret(k, shift),
             (_, "Escape") => {
-                let h = ed.sel.1;
+                let (was, h) = (ed.sel, ed.sel.1);
                 ed.caret(h);
-                true
+                ed.sel != was
             }
             _ => false,
         })
@@ -841,6 +843,10 @@ impl EditorSession {
                 let on = ed.lines[ed.at(ed.sel.1).0].kind == "codeBlock";
                 ed.set_block(if on { "paragraph" } else { "codeBlock" }, 0, Some(""))
             }),
+            "indent" | "outdent" => {
+                let by = if name == "indent" { 1 } else { -1 };
+                Box::new(move |ed| ed.indent(by))
+            }
             "toggleBulletList" => Box::new(|ed| ed.toggle_list("bulletList")),
             "toggleOrderedList" => Box::new(|ed| ed.toggle_list("orderedList")),
             "toggleTaskList" => Box::new(|ed| ed.toggle_list("taskList")),

@@ -100,6 +100,31 @@ public class PageEditorTests
     }
 
     [Fact]
+    public void EditorKeysAndListCommandsAsTheViewSendsThem()
+    {
+        using var core = SignedIn();
+        using var page = core.OpenLivePage(NewPage(core), new Heard());
+        page.CreateBoxWithId("k", 0, 0, 300, 0);
+        var tasks = new Tasks();
+        using var box = EditorSession.OpenLive(page, "box:k", tasks);
+        box.InsertText("- a");
+        box.Key("Enter");
+        box.InsertText("b");
+
+        Assert.True(box.Command("indent", "{}"));
+        Assert.Equal(4, box.ViewRender().View.Lines[1].Containers.Length);
+        Assert.True(box.Command("outdent", "{}"));
+        Assert.True(box.Key("Alt+Shift+ArrowUp"));
+        Assert.Equal("b\na", box.ViewRender().View.Text);
+        Assert.False(box.Key("Escape"));
+
+        box.SetViewSelection(0, 1);
+        Assert.True(box.Key("Mod+Enter"));
+        Assert.Equal(("task-1", "b"), tasks.Made.Single());
+        Assert.Equal("taskRef", box.ViewRender().View.Lines[0].Kind);
+    }
+
+    [Fact]
     public void PageMarkdownReadsTheDocument()
     {
         using var core = SignedIn();

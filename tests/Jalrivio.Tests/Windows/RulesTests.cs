@@ -37,6 +37,14 @@ public class RulesTests
     }
 
     [Fact]
+    public void ABlockInAChecklistIsOneItem()
+    {
+        Jalrivio.Native.ViewLine Item(uint at) => new(at, 1, at, true, "paragraph", 0, ["taskList", "taskItem"], null!, false, null!, [], [], null!);
+        var lines = new[] { Item(0), Item(2), Item(4) };
+        Assert.Equal(new BlockSpan(1, 1, 2, 3), BlockOps.Of(lines, 1));
+    }
+
+    [Fact]
     public void PageSettingsPatchOnlyKnownValuesAndSnapBoxesOnRuledPages()
     {
         Assert.Equal(("yellow", (string?)null), PageSettingsRules.Patch("colour", " Yellow "));
