@@ -47,14 +47,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     public async Task<PageToolResult<IReadOnlyList<CommentThreadInfo>>> LoadComments(string pageId)
     {
-        var r = await Tool(async () =>
-        {
-            var list = await _session.CallAsync(c => c.PageComments(pageId));
-            // The whole page map is replaced, so threads gone from the server drop out of the
-            // cache.
-            _threads[pageId] = list.ToDictionary(t => t.Id, t => t);
-            return (IReadOnlyList<CommentThreadInfo>)list.Select(Map).ToList();
-        });
+        var r = await Tool(() => LoadCommentsForAsync(pageId));
         // Raised whether or not the load succeeded.
         Raise();
         return r;
@@ -101,7 +94,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     public async Task<PageToolResult<bool>> DeleteThread(string threadId)
     {
-        var r = await Tool(() => _session.CallAsync(c => { c.DeleteCommentThread(threadId); return true; }));
+        var r = await Tool(() => DeleteCommentThreadAsync(threadId));
         if (r.Ok)
         {
             // The owning page is not known here, so the id is removed from every page's map.
@@ -172,7 +165,7 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         s.Invites.Select(i => new InviteEntry(i.Email, i.CanEdit)).ToList());
 
     public async Task<PageToolResult<PageSharesInfo>> LoadShares(string pageId) =>
-        await Tool(async () => Map(await _session.CallAsync(c => c.PageShares(pageId))));
+        await Tool(() => PageSharesAsync(pageId));
 
     public async Task<PageToolResult<ShareOutcome>> SharePage(string pageId, string userId, string email, bool canEdit) =>
         await Tool(async () =>
@@ -186,13 +179,13 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         });
 
     public async Task<PageToolResult<PageSharesInfo>> SetShareEdit(string pageId, string userId, bool canEdit) =>
-        await Tool(async () => Map(await _session.CallAsync(c => c.SetPageShareEdit(pageId, userId, canEdit))));
+        await Tool(() => SetPageShareEditAsync(pageId, userId, canEdit));
 
     public async Task<PageToolResult<PageSharesInfo>> RemoveShare(string pageId, string userId) =>
-        await Tool(async () => Map(await _session.CallAsync(c => c.RemovePageShare(pageId, userId))));
+        await Tool(() => RemovePageShareAsync(pageId, userId));
 
     public async Task<PageToolResult<PageSharesInfo>> RevokeInvite(string pageId, string email) =>
-        await Tool(async () => Map(await _session.CallAsync(c => c.RevokePageInvite(pageId, email))));
+        await Tool(() => RevokePageInviteAsync(pageId, email));
 
     // Notes other people shared with this account.
     public IReadOnlyList<SharedPageInfo> SharedWithMe => _shared;
@@ -362,8 +355,11 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
         finally { _keeping = false; }
     }
 
+    // The open, loaded page renders from its live document with its task lines; any other from
+    // the stored one.
     public async Task<PageToolResult<string>> ExportMarkdown(string pageId) =>
-        await Tool(async () => await _session.CallAsync(c => NvCore.PageMarkdown(c.PageDocument(pageId), PageTitleOf(pageId) ?? "", new())));
+        await Tool(async () => pageId == _openId && LivePageOf(pageId) != null ? (await ActivePageMarkdownAsync())!
+            : await _session.CallAsync(c => NvCore.PageMarkdown(c.PageDocument(pageId), PageTitleOf(pageId) ?? "", new())));
 
     public async Task<string?> SetPageIcon(string pageId, string? icon)
     {
@@ -387,63 +383,44 @@ sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<PageToolResult<InviteOutcome>> InviteToWorkspace(string email, string role)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<InviteOutcome>();
-        return await Tool(async () =>
-        {
-            var invite = await _session.CallAsync(c => c.InviteMember(ws, email, role));
-            return new InviteOutcome(invite.Status, invite.Emailed, invite.InviteUrl);
-        });
+        return await Tool(() => InviteMemberAsync(ws, email, role));
     }
 
     public async Task<PageToolResult<InviteOutcome>> ResendWorkspaceInvite(string email)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<InviteOutcome>();
-        return await Tool(async () =>
-        {
-            var invite = await _session.CallAsync(c => c.ResendInvite(ws, email));
-            return new InviteOutcome(invite.Status, invite.Emailed, invite.InviteUrl);
-        });
+        return await Tool(() => ResendInviteAsync(ws, email));
     }
 
     public async Task<PageToolResult<bool>> RevokeWorkspaceInvite(string email)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => { c.RevokeInvite(ws, email); return true; }));
+        return await Tool(() => RevokeInviteAsync(ws, email));
     }
 
     public async Task<PageToolResult<bool>> SetMemberRole(string userId, string role)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => { c.SetMemberRole(ws, userId, role); return true; }));
+        return await Tool(() => SetMemberRoleAsync(ws, userId, role));
     }
 
     public async Task<PageToolResult<bool>> RemoveMember(string userId)
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => await _session.CallAsync(c => { c.RemoveMember(ws, userId); return true; }));
+        return await Tool(() => RemoveMemberAsync(ws, userId));
     }
 
     public async Task<PageToolResult<bool>> LeaveWorkspace()
     {
         var ws = Ws; if (ws is null) return NoWorkspace<bool>();
-        return await Tool(async () => { await _session.CallAsync(c => { c.LeaveWorkspace(ws); return true; }); await ReloadWorkspacesAsync(null); return true; });
+        return await Tool(() => LeaveWorkspaceAsync(ws));
     }
 
     public async Task<PageToolResult<InviteLinkInfo>> LookUpInvite(string token) =>
-        await Tool(async () =>
-        {
-            var i = await _session.CallAsync(c => c.InviteInfo(token));
-            return new InviteLinkInfo(i.WorkspaceId, i.WorkspaceName, i.InvitedByName, i.Email, i.Role, i.Expired,
-                i.Page?.Title!, i.Page?.CanEdit ?? false);
-        });
+        await Tool(() => InviteInfoAsync(token));
 
     public async Task<PageToolResult<JoinedInfo>> AcceptInvite(string token) =>
-        await Tool(async () =>
-        {
-            var r = await _session.CallAsync(c => c.AcceptInvite(token));
-            // The joined workspace is selected if it appears in the new list.
-            await ReloadWorkspacesAsync(select: r.WorkspaceId);
-            return new JoinedInfo(r.WorkspaceId, r.PageId);
-        });
+        await Tool(() => AcceptInviteAsync(token));
 
     // Re-read after the account has changed; falls back to the first one if the current one is gone.
     async Task ReloadWorkspacesAsync(string? select)

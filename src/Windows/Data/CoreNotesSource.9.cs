@@ -243,10 +243,10 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     private static NotebookGrantsInfo Map(NotebookGrants g) => new(g.NotebookId, g.WorkspaceId, g.CreatedBy,
         [.. g.Grants.Select(x => new GrantInfo(Kind(x.PrincipalKind), x.PrincipalId, Level(x.Role), x.Name ?? "", null))]);
     public global::System.Threading.Tasks.Task<PageToolResult<NotebookGrantsInfo>> LoadGrants(string notebookId)
-        => GrantTool(async () => Map(await _session.CallAsync(c => c.NotebookGrants(notebookId))));
+        => GrantTool(() => LoadNotebookGrants(notebookId));
     public async global::System.Threading.Tasks.Task<PageToolResult<NotebookGrantsInfo>> AddGrant(string notebookId, GrantKind kind, string principalId, GrantLevel role)
     {
-        var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.AddNotebookGrant(notebookId, Kind(kind), principalId, Role(role)))));
+        var r = await GrantTool(() => AddNotebookGrant(notebookId, kind, principalId, role));
         if (r.Ok)
         {
             await AfterGrantChange(notebookId);
@@ -255,7 +255,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
     public async global::System.Threading.Tasks.Task<PageToolResult<NotebookGrantsInfo>> RemoveGrant(string notebookId, GrantKind kind, string principalId)
     {
-        var r = await GrantTool(async () => Map(await _session.CallAsync(c => c.RemoveNotebookGrant(notebookId, Kind(kind), principalId))));
+        var r = await GrantTool(() => RemoveNotebookGrant(notebookId, kind, principalId));
         if (r.Ok)
         {
             await AfterGrantChange(notebookId);

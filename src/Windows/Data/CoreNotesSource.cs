@@ -137,10 +137,10 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         if (AdminWs is not { } ws) return NoWorkspace<IReadOnlyList<TeamDetail>>();
         return await Tool<IReadOnlyList<TeamDetail>>(async () =>
         {
-            var teams = await _session.CallAsync(core => core.Teams(ws));
+            var teams = await LoadTeams(ws);
             // Bumped so anything keyed on _tasksVersion sees team data as changed.
             _tasksVersion++;
-            return teams.Select(Detail).ToArray();
+            return teams;
         });
     }
 
@@ -371,17 +371,13 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     }
 
     public Task<PageToolResult<string?>> LoadShareLink(string pageId)
-        => Tool(() => _session.CallAsync<string?>(core => core.PageShareLink(pageId)?.Url));
+        => Tool(() => PageShareLinkAsync(pageId));
 
     public Task<PageToolResult<string>> CreateShareLink(string pageId)
-        => Tool(() => _session.CallAsync(core => core.CreatePageShareLink(pageId).Url));
+        => Tool(() => CreatePageShareLinkAsync(pageId));
 
     public Task<PageToolResult<bool>> DeleteShareLink(string pageId)
-        => Tool(async () =>
-        {
-            await _session.CallAsync(core => { core.DeletePageShareLink(pageId); return true; });
-            return true;
-        });
+        => Tool(() => DeletePageShareLinkAsync(pageId));
 
     public async Task<AccountResult<DeletionPreviewInfo>> LoadDeletionPreview()
         => await Account(core =>
