@@ -4,6 +4,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
+using Jalrivio.Windows.Text;
 using Windows.System;
 
 namespace Jalrivio.Windows.Views;
@@ -52,11 +53,34 @@ internal sealed partial class PageView
         return box;
     }
 
-    /// <summary>Keys that reach the page itself: Escape drops every pick on the page.</summary>
+    /// <summary>Keys that reach the page itself: Escape drops every pick on the page. With a box
+    /// selected and no text being edited, the box shortcuts (copy, cut, duplicate, paste, delete,
+    /// deselect) and the arrow keys, which nudge the box (Shift: the fine step) and write the move
+    /// once the keys rest.</summary>
     private void OnPageKey(object sender, KeyRoutedEventArgs e)
     {
-        if (e.Key != VirtualKey.Escape || !OrderedViews().Any(v => v.HasPicks)) return;
-        ClearAllPicks(true);
+        if (e.Key == VirtualKey.Escape && OrderedViews().Any(v => v.HasPicks))
+        {
+            ClearAllPicks(true);
+            e.Handled = true;
+            return;
+        }
+        if (BoxTextView.Focused is not null || _selectedBox is not { } field || !_frames.TryGetValue(field, out var f)) return;
+        bool ctrl = Down(VirtualKey.Control), shift = Down(VirtualKey.Shift);
+        var key = e.Key.ToString();
+        if (BoxClipboardRules.KeyAction(key, ctrl, shift) is { } action)
+        {
+            e.Handled = true;
+            if (action == "paste") _ = PasteAsync(null);
+            else RunBoxAction(action);
+            return;
+        }
+        if (ctrl || PageId is not { } pageId || SelectedId is not { } id || !f.CanDrag) return;
+        // Repeated nudges start from the position still waiting to be written.
+        var (x, y) = _nudgePending is (_, var pending, var px, var py) && pending == id ? (px, py) : (f.Box.X, f.Box.Y);
+        if (BoxKeyRules.Nudge(x, y, key, shift, _rules != RuleLines.None) is not (var nx, var ny)) return;
         e.Handled = true;
+        f.SetGeometry(nx, PageSettingsRules.BoxY(ny, _rules), BoxWidthOf(f.Box));
+        QueueNudge(pageId, id, nx, ny);
     }
 }
