@@ -15,6 +15,24 @@ namespace Jalrivio.Tests.Windows;
 public class RulesTests
 {
     [Fact]
+    public void ASelectedBoxTakesItsShortcutsAndArrowNudges()
+    {
+        Assert.Equal(["copy", "cut", "duplicate", "paste", "delete", "delete", "deselect"],
+            new[] { ("C", true), ("X", true), ("D", true), ("V", true), ("Delete", false), ("Back", false), ("Escape", false) }
+                .Select(k => BoxClipboardRules.KeyAction(k.Item1, k.Item2, false)));
+        // Without Ctrl a letter is not a shortcut, and Ctrl+Delete is left to the text.
+        Assert.Null(BoxClipboardRules.KeyAction("C", false, false));
+        Assert.Null(BoxClipboardRules.KeyAction("Delete", true, false));
+
+        Assert.Equal((110, 50), BoxKeyRules.Nudge(100, 50, "Right", false, false));
+        Assert.Equal((100, 49), BoxKeyRules.Nudge(100, 50, "Up", true, false));
+        // Clamped at the page's edge; a ruled box hops to the next rule line.
+        Assert.Equal((0, 50), BoxKeyRules.Nudge(4, 50, "Left", false, false));
+        Assert.Equal(PageSettingsRules.NudgeY(56, false, 28), BoxKeyRules.Nudge(10, 56, "Down", true, true)!.Value.Y);
+        Assert.Null(BoxKeyRules.Nudge(10, 56, "Tab", false, false));
+    }
+
+    [Fact]
     public void DeepLinksOpenTheirPlaceAndForeignAddressesDoNot()
     {
         var page = Left12Rules.ParseLink("jalrivio://w/ws1/p/page-7");
