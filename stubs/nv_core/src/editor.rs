@@ -1,5 +1,6 @@
 // The box editor: an EditorSession over one field's lines ("default" or "box:<id>"), on a live
-// page (every edit is the page's content at once) or over document bytes (kept to itself).
+// page (every edit is the page's content at once, and a page undo step) or over document bytes
+// (kept to itself).
 // Offsets are view offsets: lines joined by "\n", in UTF-16 units.
 
 use crate::callbacks::{task_callbacks_in, TaskCallbacksObj};
@@ -647,21 +648,24 @@ impl EditorSession {
     }
 
     /// Runs `f` on the session: live sessions first take up the page's current lines; a change is
-    /// an undo step (typing runs join one), written to the page and told to its listeners.
+    /// an undo step (typing runs join one), written to the page, kept as a page step too and told
+    /// to its listeners.
     fn edit<R>(&self, typing: bool, f: impl FnOnce(&mut Ed, &mut After) -> R) -> R {
         self.edit_with(typing, true, f)
     }
 
     fn edit_with<R>(&self, typing: bool, record: bool, f: impl FnOnce(&mut Ed, &mut After) -> R) -> R {
         let mut after = After::default();
-        let (r, tasks_before, tasks_after) = {
+        let (r, tasks_before, tasks_after, step) = {
             let mut ed = lock(&self.ed);
             if let Some(lines) = self.stored() {
                 if lines != ed.lines && !lines.is_empty() {
                     ed.lines = lines;
                     ed.rev += 1;
+                    ed.text_rev += 1;
                 }
             }
+            let join = typing && ed.typing;
             let before = ed.snap();
             let r = f(&mut ed, &mut after);
             if ed.lines.is_empty() {
@@ -670,7 +674,7 @@ impl EditorSession {
             let changed = ed.lines != before.lines;
             ed.rev += 1;
             if changed {
-                if record && !(typing && ed.typing) {
+                if record && !join {
                     ed.undo.push(before.clone());
                     ed.redo.clear();
                 }
@@ -679,10 +683,14 @@ impl EditorSession {
             }
             ed.typing = typing && changed || (typing && ed.typing && !changed);
             let ids = |ls: &[Line]| ls.iter().filter_map(|l| l.task_id.clone()).collect::<BTreeSet<_>>();
-            (r, ids(&before.lines), ids(&ed.lines))
+            let step = (changed && record).then(|| (before.lines.clone(), ed.lines.clone(), join));
+            (r, ids(&before.lines), ids(&ed.lines), step)
         };
         if after.changed {
             self.write_through();
+        }
+        if let (Some(p), Some((before, now, join))) = (&self.page, step) {
+            p.text_step(self.step_key(), &self.field, before, now, join);
         }
         self.task_events(&after, &tasks_before, &tasks_after);
         r
@@ -721,14 +729,43 @@ impl EditorSession {
         !lock(&self.ed).undo.is_empty()
     }
 
+    /// The session's key in its page's steps.
+    pub fn step_key(&self) -> usize {
+        self as *const Self as usize
+    }
+
+    pub fn is_live_on(&self, page: &LivePage) -> bool {
+        self.page.as_ref().is_some_and(|p| std::ptr::eq(&**p, page))
+    }
+
+    /// After a page undo or redo: takes up the field's lines as the page holds them; the session's
+    /// own steps end there (the page's history holds them).
+    pub fn take_up_page(&self) {
+        let Some(lines) = self.stored().filter(|l| !l.is_empty()) else { return };
+        let mut ed = lock(&self.ed);
+        if lines != ed.lines {
+            let n = ed.len();
+            ed.restore(Snap { lines, sel: (n, n) });
+            (ed.undo, ed.redo, ed.typing) = (vec![], vec![], false);
+            ed.rev += 1;
+            ed.text_rev += 1;
+        }
+    }
+
     fn history(&self, undo: bool) -> bool {
-        self.edit_with(false, false, |ed, _| {
+        let mut moved = None;
+        let done = self.edit_with(false, false, |ed, _| {
             let Some(s) = (if undo { ed.undo.pop() } else { ed.redo.pop() }) else { return false };
             let cur = ed.snap();
+            moved = Some((cur.lines.clone(), s.lines.clone()));
             if undo { ed.redo.push(cur) } else { ed.undo.push(cur) }
             ed.restore(s);
             true
-        })
+        });
+        if let (Some(p), Some((from, to))) = (&self.page, moved.filter(|(f, t)| f != t)) {
+            p.session_step(self.step_key(), &self.field, from, to, undo);
+        }
+        done
     }
 
     pub fn undo(&self) -> bool {
@@ -944,7 +981,11 @@ export_err!(EditorError, fn uniffi_nv_core_fn_constructor_editorsession_open_liv
     page.live().map_err(|_| EditorError::InvalidPage("the page is closed".into()))?;
     let lines = page.core.with_service(|s| page_content(s, &page.page_id).and_then(|p| p.doc.field(&field).cloned()));
     let lines = lines.ok_or_else(|| EditorError::NoSuchBox(field.clone()))?;
-    Ok(obj_out(Arc::new(EditorSession::open(Some(page), lines, field, tasks))))
+    let s = Arc::new(EditorSession::open(Some(page.clone()), lines, field, tasks));
+    let mut open = lock(&page.sessions);
+    open.retain(|w| w.strong_count() > 0);
+    open.push(Arc::downgrade(&s));
+    Ok(obj_out(s))
 });
 
 macro_rules! ed_read {
@@ -1105,7 +1146,7 @@ export!(fn uniffi_nv_core_fn_method_editorsession_take_block(s: &EditorSession, 
         let (l, _) = ed.at(offset);
         let line = ed.lines.remove(l);
         ed.caret(if l > 0 { ed.off(l - 1, 0).min(ed.len()) } else { 0 });
-        ed.slice(&[line])
+        [&[1u8][..], &ed.slice(&[line])].concat() // Some(BlockSlice)
     })))
 });
 
@@ -1288,7 +1329,7 @@ export!(fn uniffi_nv_core_fn_method_editorsession_pick_delete(s: &EditorSession)
 export!(fn uniffi_nv_core_fn_method_editorsession_take_picks(s: &EditorSession) -> RustBuffer {
     Ok(RustBuffer::from_vec(s.edit(false, |ed, _| {
         let lines = ed.take_picked();
-        ed.slice(&lines)
+        if lines.is_empty() { vec![0] } else { [&[1u8][..], &ed.slice(&lines)].concat() } // Option<BlockSlice>
     })))
 });
 

@@ -1,5 +1,5 @@
-// The LivePage object: one client's open page. Box changes, page undo/redo, settings, presence and
-// cursors; every change is told to each listener open on the page (outside the service lock).
+// The LivePage object: one client's open page. Box changes, page undo/redo (box, settings and the
+// live editors' text steps in one history), settings, presence and cursors; every change is told to each listener open on the page (outside the service lock).
 
 use crate::callbacks::LivePageListenerRef;
 use crate::editor::EditorSession;
@@ -11,11 +11,14 @@ use std::collections::BTreeMap;
 use std::sync::atomic::{AtomicBool, AtomicU64, Ordering};
 use std::sync::{Arc, Mutex, Weak};
 
-/// One page step: boxes before/after (None = absent) and the settings before/after.
+/// One page step: boxes before/after (None = absent), the settings before/after, and text edits
+/// (field, lines before, lines after) made by live editor sessions (`by`: their keys).
 #[derive(Default)]
 struct Step {
     boxes: Vec<(String, Option<BoxData>, Option<BoxData>)>,
     settings: Option<((String, String), (String, String))>,
+    text: Vec<(String, Vec<Line>, Vec<Line>)>,
+    by: Vec<usize>,
     linked: Vec<Weak<EditorSession>>,
 }
 
@@ -33,6 +36,8 @@ pub struct LivePage {
     closed: AtomicBool,
     changed: AtomicBool,
     hist: Mutex<Hist>,
+    /// the live editor sessions open on the page
+    pub sessions: Mutex<Vec<Weak<EditorSession>>>,
 }
 
 /// A client open on a page (presence, cursor, listener).
@@ -102,7 +107,7 @@ impl LivePage {
         let c = Client { svc: svc_key(&core), page: page_id.clone(), user: me.clone(), announced: None, cursor: None, listener: Some(l.clone()) };
         lock(&CLIENTS).insert(client, c);
         l.on_status(status_synced());
-        Ok(Arc::new(LivePage { core, page_id, user: me, client, closed: false.into(), changed: false.into(), hist: Default::default() }))
+        Ok(Arc::new(LivePage { core, page_id, user: me, client, closed: false.into(), changed: false.into(), hist: Default::default(), sessions: Default::default() }))
     }
 
     pub fn live(&self) -> Result<(), BoxError> {
@@ -139,6 +144,33 @@ impl LivePage {
         self.changed.store(true, Ordering::SeqCst);
     }
 
+    /// Keeps a live session's text edit as a page step; `join` adds it to the session's step on top
+    /// (a run of typing is one step).
+    pub fn text_step(&self, by: usize, field: &str, before: Vec<Line>, after: Vec<Line>, join: bool) {
+        let mut h = lock(&self.hist);
+        match h.undo.last_mut() {
+            Some(s) if join && s.by == [by] && s.text.len() == 1 && s.text[0].0 == field => s.text[0].2 = after,
+            _ => h.undo.push(Step { text: vec![(field.into(), before, after)], by: vec![by], ..Default::default() }),
+        }
+        h.redo.clear();
+    }
+
+    /// A live session's own undo (redo) moves its page step on top across, or else is a new step.
+    pub fn session_step(&self, by: usize, field: &str, from: Vec<Line>, to: Vec<Line>, undo: bool) {
+        let mut g = lock(&self.hist);
+        let h = &mut *g;
+        let (src, dst) = if undo { (&mut h.undo, &mut h.redo) } else { (&mut h.redo, &mut h.undo) };
+        let fits = src.last().is_some_and(|s| {
+            s.boxes.is_empty() && s.settings.is_none() && matches!(&s.text[..], [(f, b, a)] if f == field && (if undo { (a, b) } else { (b, a) }) == (&from, &to))
+        });
+        if fits {
+            dst.extend(src.pop());
+        } else {
+            drop(g);
+            self.text_step(by, field, from, to, false);
+        }
+    }
+
     fn step(&self, undo: bool) -> Result<bool, PageUndoClosedErr> {
         if self.closed.load(Ordering::SeqCst) {
             return Err(PageUndoClosedErr);
@@ -166,8 +198,21 @@ impl LivePage {
                 p.doc.color = c.clone();
                 p.doc.rules = r.clone();
             }
+            let mut text: Vec<_> = step.text.iter().collect();
+            if undo {
+                text.reverse();
+            }
+            for (field, before, after) in text {
+                if let Some(f) = p.doc.field_mut(field) {
+                    *f = if undo { before } else { after }.clone();
+                }
+            }
             touch(s, &self.page_id);
         });
+        let open: Vec<Arc<EditorSession>> = lock(&self.sessions).iter().filter_map(Weak::upgrade).collect();
+        for s in open {
+            s.take_up_page();
+        }
         let sessions: Vec<Arc<EditorSession>> = step.linked.iter().filter_map(Weak::upgrade).collect();
         for s in sessions {
             let _ = if undo { s.undo() } else { s.redo() };
@@ -241,7 +286,7 @@ fn diff(a: &PageDoc, b: &PageDoc) -> Option<Step> {
         .collect();
     let (sa, sb) = ((a.color.clone(), a.rules.clone()), (b.color.clone(), b.rules.clone()));
     let settings = (sa != sb).then_some((sa, sb));
-    (!boxes.is_empty() || settings.is_some()).then_some(Step { boxes, settings, linked: vec![] })
+    (!boxes.is_empty() || settings.is_some()).then_some(Step { boxes, settings, ..Default::default() })
 }
 
 pub fn new_box_id() -> String {
@@ -546,8 +591,22 @@ export!(fn uniffi_nv_core_fn_method_livepage_link_undo_steps(p: &LivePage, sessi
     let mut r = crate::ffi::read_buf(sessions);
     let sessions: Vec<Arc<EditorSession>> = (0..r.i32().max(0)).map(|_| obj_in::<EditorSession>(r.u64())).collect();
     let mut h = lock(&p.hist);
-    let Some(step) = h.undo.last_mut() else { return Ok(0) };
-    step.linked.extend(sessions.iter().filter(|s| s.can_undo()).map(Arc::downgrade));
+    let Some(mut step) = h.undo.pop() else { return Ok(0) };
+    // A live session's last edit is a page step: those on top fold into one step.
+    let keys: Vec<usize> = sessions.iter().filter(|s| s.is_live_on(p)).map(|s| s.step_key()).collect();
+    let mut seen = step.by.clone();
+    while let Some(prev) = h.undo.last().filter(|s| !s.by.is_empty() && s.by.iter().all(|b| keys.contains(b) && !seen.contains(b))) {
+        seen.extend(prev.by.iter().copied());
+        let mut prev = h.undo.pop().unwrap_or_default();
+        prev.boxes.append(&mut step.boxes);
+        prev.text.append(&mut step.text);
+        prev.by.append(&mut step.by);
+        prev.linked.append(&mut step.linked);
+        prev.settings = step.settings.take(); // a session's step holds text only
+        step = prev;
+    }
+    step.linked.extend(sessions.iter().filter(|s| !s.is_live_on(p) && s.can_undo()).map(Arc::downgrade));
+    h.undo.push(step);
     Ok(1)
 });
 

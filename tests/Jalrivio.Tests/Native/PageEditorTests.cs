@@ -68,6 +68,36 @@ public class PageEditorTests
     }
 
     [Fact]
+    public void PageUndoTakesBackTextTypedInALiveBoxAndRedoBringsItBack()
+    {
+        using var core = SignedIn();
+        var heard = new Heard();
+        using var page = core.OpenLivePage(NewPage(core), heard);
+        var ws = core.Workspaces().Single().Id;
+        page.CreateBoxWithId("n", 0, 0, 300, 0);
+        using var box = EditorSession.OpenLive(page, "box:n", new Tasks());
+        box.InsertText("Pick up ");
+        box.InsertText("zucchini");
+        Assert.Single(core.Search(ws, "zucchini", null).Pages);
+
+        var heardBefore = heard.Changes.Count;
+        Assert.True(page.Undo()); // the run of typing is one page step
+        Assert.Equal("", box.ViewRender().View.Text);
+        Assert.DoesNotContain("zucchini", box.State().DocJson);
+        Assert.DoesNotContain("zucchini", NvCore.ReadPage(page.Document()).Text);
+        Assert.Empty(core.Search(ws, "zucchini", null).Pages);
+        Assert.True(heard.Changes.Count > heardBefore);
+        Assert.Single(page.Info().Boxes);
+
+        Assert.True(page.Redo());
+        Assert.Equal("Pick up zucchini", box.ViewRender().View.Text);
+        Assert.Contains("zucchini", NvCore.ReadPage(page.Document()).Text);
+        Assert.True(page.Undo());
+        Assert.True(page.Undo()); // then the box's own step
+        Assert.Empty(page.Info().Boxes);
+    }
+
+    [Fact]
     public void BoxesMoveUndoAndRefuseMistakes()
     {
         using var core = SignedIn();
