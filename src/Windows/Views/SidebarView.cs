@@ -362,9 +362,8 @@ internal sealed class SidebarView : ThemedControl
     /// reopens after a workspace heading was folded or unfolded.
     private static void OpenPicker(Button picker)
     {
-        // Returns silently when the button has no automation peer or Invoke pattern, in which case
-        // the picker just stays closed.
-        if (FrameworkElementAutomationPeer.FromElement(picker)?.GetPattern(PatternInterface.Invoke) is not IInvokeProvider invoke) return;
+        // The peer is made when none exists yet; without an Invoke pattern the picker stays closed.
+        if (FrameworkElementAutomationPeer.CreatePeerForElement(picker)?.GetPattern(PatternInterface.Invoke) is not IInvokeProvider invoke) return;
         invoke.Invoke();
     }
 
