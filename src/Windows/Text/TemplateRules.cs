@@ -58,7 +58,7 @@ internal static class TemplateRules
     /// </summary>
     public static string? EffectiveDefault(
         IReadOnlyList<string> chain, IReadOnlyDictionary<string, string> own) =>
-        chain.Select(id => own.TryGetValue(id, out var v) ? v : null).FirstOrDefault(v => v != null);
+        chain.Where(own.ContainsKey).Select(id => own[id]).FirstOrDefault();
 
     /// <summary>
     /// The save guard: a page is blank while no box holds text, a task or a

@@ -41,8 +41,8 @@ export!(fn uniffi_nv_core_fn_method_core_page_version(core: &Core, page_id: Rust
     Ok(crate::ffi::ret_buf(w))
 });
 
-/// Puts a version's content back on the open page (kept as a version of its own) and returns the
-/// restored page as JSON.
+/// Puts a version's content back on the open page (what it held is kept first, as a "restore"
+/// version) and returns the restored page as JSON.
 #[no_mangle]
 pub extern "C" fn uniffi_nv_core_fn_method_core_restore_version(core: u64, page: u64, version_id: RustBuffer, st: &mut RustCallStatus) -> RustBuffer {
     crate::ffi::call(st, move || {
@@ -51,9 +51,9 @@ pub extern "C" fn uniffi_nv_core_fn_method_core_restore_version(core: u64, page:
         page.live().map_err(|_| CoreError::InvalidPage("the page is closed".into()))?;
         let doc = core.with_service(|s| {
             let doc = page_content(s, &page.page_id)?.versions.iter().find(|v| v.id == vid)?.doc.clone();
+            keep_version(s, &page.page_id, Some(&me), "restore");
             page_mut(s, &page.page_id)?.doc = doc.clone();
             touch(s, &page.page_id);
-            keep_version(s, &page.page_id, Some(&me), "restore");
             Some(doc)
         });
         let doc = doc.ok_or_else(|| CoreError::not_found("Version"))?;

@@ -60,6 +60,9 @@ public class PageExtrasTests
         var version = core.PageVersions(id).Single();
         core.RestoreVersion(page, version.Id);
         Assert.Equal("first", page.Info().Text);
+        // The app tags a "restore" version "before restore": it holds what the restore replaced.
+        var kept = core.PageVersions(id).First();
+        Assert.Equal(("restore", "first and second"), (kept.Reason, NvCore.ReadPage(core.PageVersion(id, kept.Id).Document).Text));
         Assert.Throws<CoreException.Server>(() => core.RestoreVersion(page, "ver_nope"));
     }
 

@@ -222,4 +222,12 @@ public class RulesTests
         Assert.Equal(["p1", "p2", "p3"], PrintPlan.PageIds(nb, unlocked: true));
         Assert.Equal(1, PrintPlan.LockedCount(nb.Sections));
     }
+
+    [Fact]
+    public void ASectionsOwnNoDefaultStopsItsParentsTemplate()
+    {
+        var own = new Dictionary<string, string?> { ["parent"] = "t1", ["child"] = null };
+        Assert.Null(TemplateRules.EffectiveDefault(["child", "parent"], own!));
+        Assert.Equal("t1", TemplateRules.EffectiveDefault(["grandchild", "parent"], own!));
+    }
 }
