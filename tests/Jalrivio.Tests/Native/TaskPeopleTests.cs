@@ -137,6 +137,20 @@ public class TaskPeopleTests
     }
 
     [Fact]
+    public void AnOwnerDeletesAMembersCommentAndAMemberOnlyTheirOwn()
+    {
+        var store = AccountTests.NewStore();
+        var (owner, ws, _) = Owner(store);
+        var (bo, boId) = Join(store, owner, ws);
+        var (_, page) = Notebook(owner, ws, "private");
+        owner.SharePageWithMember(page, boId, true);
+        var ownerThread = owner.AddCommentThread(page, NvCore.NewCommentThreadId(), "plan", "Owner's");
+        var boThread = bo.AddCommentThread(page, NvCore.NewCommentThreadId(), "plan", "Bo's");
+        Assert.Equal(403, Refused(() => bo.DeleteComment(ownerThread.Comments[0].Id)).status);
+        Assert.True(owner.DeleteComment(boThread.Comments[0].Id));
+    }
+
+    [Fact]
     public void PageSharedWithAMemberShowsInTheirSharedPages()
     {
         var store = AccountTests.NewStore();
