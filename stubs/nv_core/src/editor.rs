@@ -498,7 +498,7 @@ fn tidy(l: &mut Line) {
     l.marks = out;
 }
 
-fn mark_name(name: &str) -> Option<i32> {
+pub fn mark_name(name: &str) -> Option<i32> {
     Some(match name.to_ascii_lowercase().as_str() {
         "bold" => 1,
         "italic" => 2,

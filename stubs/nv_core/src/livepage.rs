@@ -513,8 +513,7 @@ export_err!(BoxError, fn uniffi_nv_core_fn_method_livepage_duplicate_boxes(p: &L
 export_err!(BoxError, fn uniffi_nv_core_fn_method_livepage_insert_template_content(p: &LivePage, content: RustBuffer, kind: RustBuffer, date: RustBuffer, time: RustBuffer) -> RustBuffer {
     let (content, _kind, date, time) = (arg_str(content), arg_str(kind), arg_str(date), arg_str(time));
     let j = Json::parse(&content).ok_or_else(|| BoxError::Invalid("not template content".into()))?;
-    let mut body = lines_from_json(j.get("body"));
-    let mut boxes: Vec<BoxData> = j.get("boxes").arr().iter().filter_map(box_from_json).collect();
+    let (mut body, mut boxes) = template_parts(&j);
     for l in body.iter_mut().chain(boxes.iter_mut().flat_map(|b| b.lines.iter_mut())) {
         l.text = fill(&l.text, &date, &time);
     }

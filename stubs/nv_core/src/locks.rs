@@ -75,8 +75,8 @@ fn set_password(l: &mut LockedNotes, password: &str) -> String {
 
 export!(fn uniffi_nv_core_fn_method_core_set_locked_notes_password(core: &Core, password: RustBuffer, current: RustBuffer) -> RustBuffer {
     let (me, password, current) = (core.me()?, arg_str(password), arg_opt_str(current));
-    if password.chars().count() < 4 {
-        return Err(CoreError::invalid("The password needs at least 4 characters"));
+    if password.len() < 6 {
+        return Err(CoreError::invalid("Use at least 6 characters."));
     }
     let until = core.with_service(|s| {
         if notes(s, &me).is_none() {

@@ -527,6 +527,67 @@ pub fn box_from_json(j: &Json) -> Option<BoxData> {
     })
 }
 
+/// Template content as body lines and boxes: this stand-in's own {"body","boxes"}, or the app's
+/// document JSON {"type":"doc","content":[canvasBox{attrs x,y,w,z; content}…, blocks…]}.
+pub fn template_parts(j: &Json) -> (Vec<Line>, Vec<BoxData>) {
+    if j.get("type").str() != Some("doc") {
+        return (lines_from_json(j.get("body")), j.get("boxes").arr().iter().filter_map(box_from_json).collect());
+    }
+    let (mut body, mut boxes) = (vec![], vec![]);
+    for n in j.get("content").arr() {
+        if n.get("type").str() != Some("canvasBox") {
+            doc_lines(n, "", 0, false, &mut body);
+            continue;
+        }
+        let (a, mut lines) = (n.get("attrs"), vec![]);
+        n.get("content").arr().iter().for_each(|k| doc_lines(k, "", 0, false, &mut lines));
+        let at = |k: &str, or: f64| a.get(k).num().unwrap_or(or);
+        boxes.push(BoxData { id: String::new(), x: at("x", 0.0), y: at("y", 0.0), w: at("w", 320.0), z: at("z", 0.0), wide: false, lines });
+    }
+    (body, boxes)
+}
+
+/// A document-JSON block as lines: lists, checklists and quotes become list lines, headings and
+/// code keep their kind, and other containers (callout, table, toggle) give their blocks' lines.
+fn doc_lines(n: &Json, list: &str, indent: u8, checked: bool, out: &mut Vec<Line>) {
+    let (kids, a) = (n.get("content").arr(), n.get("attrs"));
+    match n.get("type").str().unwrap_or("") {
+        t @ ("bulletList" | "orderedList" | "taskList") => {
+            let indent = if list.is_empty() || list == "blockquote" { indent } else { indent + 1 };
+            for item in kids {
+                let done = item.get("attrs").get("checked").bool().unwrap_or(false);
+                item.get("content").arr().iter().for_each(|k| doc_lines(k, t, indent, done, out));
+            }
+        }
+        "blockquote" => kids.iter().for_each(|k| doc_lines(k, "blockquote", indent, false, out)),
+        "horizontalRule" => out.push(Line { kind: "horizontalRule".into(), ..Default::default() }),
+        "taskRef" => out.push(Line { kind: "taskRef".into(), task_id: a.get("taskId").str().map(String::from), ..Default::default() }),
+        t @ ("paragraph" | "heading" | "codeBlock" | "detailsSummary") => {
+            let kind = if t == "detailsSummary" { "paragraph" } else { t };
+            let mut l = Line { kind: kind.into(), level: a.get("level").num().unwrap_or(0.0) as u8, list: list.into(), indent, checked, ..Default::default() };
+            for t in kids {
+                let Some(s) = t.get("text").str() else { continue };
+                let from = l.len16();
+                l.text.push_str(s);
+                for m in t.get("marks").arr() {
+                    let (name, ma) = (m.get("type").str().unwrap_or(""), m.get("attrs"));
+                    let (kind, value) = match name {
+                        "link" => (6, ma.get("href").str()),
+                        "highlight" => (8, ma.get("color").str()),
+                        n => match crate::editor::mark_name(n) {
+                            Some(k) => (k, None),
+                            None => continue,
+                        },
+                    };
+                    l.marks.push(Span { from, to: l.len16(), kind, value: value.map(String::from) });
+                }
+            }
+            out.push(l);
+        }
+        _ => kids.iter().for_each(|k| doc_lines(k, list, indent, checked, out)),
+    }
+}
+
 /// The whole page as JSON: {"kind","color","rules","body":[lines],"boxes":[boxes]}.
 pub fn doc_json(d: &PageDoc) -> Json {
     Json::obj(vec![

@@ -3,7 +3,7 @@
 
 use crate::ffi::{arg, arg_bytes, arg_opt_str, arg_str, obj_in, ret, ret_str, CoreError, RustBuffer, RustCallStatus, Writer};
 use crate::livepage::{can_read, keep_version, notify, LivePage};
-use crate::pages::{box_from_json, doc_json, lines_from_json, page_content, page_mut, touch, Kind, PageDoc};
+use crate::pages::{doc_json, page_content, page_mut, template_parts, touch, Kind, PageDoc};
 use crate::store::{now, Core, Service};
 use crate::tree::TrashKind;
 
@@ -106,10 +106,8 @@ persist!(Template { id, workspace_id, name, icon, kind, created_by, created_at, 
 
 fn write_template(w: &mut Writer, t: &Template, me: &str) {
     let j = crate::json::Json::parse(&t.content).unwrap_or_default();
-    let lines: Vec<crate::pages::Line> = crate::pages::lines_from_json(j.get("body"))
-        .into_iter()
-        .chain(j.get("boxes").arr().iter().flat_map(|b| crate::pages::lines_from_json(b.get("lines"))))
-        .collect();
+    let (body, boxes) = crate::pages::template_parts(&j);
+    let lines: Vec<crate::pages::Line> = body.into_iter().chain(boxes.into_iter().flat_map(|b| b.lines)).collect();
     let tasks = lines.iter().filter(|l| l.task_id.is_some()).count() as u32;
     let files = lines.iter().filter(|l| l.kind == "fileAttachment" || l.kind == "image").count() as u32;
     w.str(&t.id).str(&t.workspace_id).str(&t.name).put(&t.icon).str("workspace").str(&t.kind).str(&t.created_by).str(&t.created_at).str(&t.updated_at);
@@ -266,12 +264,13 @@ pub fn content_for(s: &Service, section: &str, template: &str) -> Result<Option<
     let ws = s.notes.ws_of(TrashKind::Section, section);
     let t = s.page_extras.templates.iter().find(|t| t.id == id && t.workspace_id == ws).ok_or_else(|| CoreError::not_found("Template"))?;
     let j = crate::json::Json::parse(&t.content).unwrap_or_default();
+    let (body, boxes) = template_parts(&j);
     let mut doc = PageDoc {
         kind: if t.kind == "document" { Kind::Document } else { Kind::Canvas },
         color: j.get("color").str().unwrap_or("").into(),
         rules: j.get("rules").str().unwrap_or("").into(),
-        body: lines_from_json(j.get("body")),
-        boxes: j.get("boxes").arr().iter().filter_map(box_from_json).collect(),
+        body,
+        boxes,
         ink: vec![],
     };
     let at = now();

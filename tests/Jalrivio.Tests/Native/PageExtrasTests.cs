@@ -1,4 +1,5 @@
 using Jalrivio.Native;
+using Jalrivio.Windows.Text;
 using Xunit;
 
 namespace Jalrivio.Tests.Native;
@@ -109,6 +110,17 @@ public class PageExtrasTests
         Assert.Single(target.InsertTemplateContent(source.CanvasTemplateJson(), "canvas", "2024-05-01", "09:00"));
         Assert.Equal("Standup 2024-05-01", target.Info().Text);
         Assert.Throws<BoxException.Invalid>(() => target.InsertTemplateContent("not json", "canvas", "", ""));
+
+        // A built-in template, as the app builds and inserts it.
+        var now = new DateTime(2024, 5, 1, 9, 0, 0);
+        using var meeting = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
+        var ids = meeting.InsertTemplateContent(TemplateRules.ContentJson("builtin:meeting", now), "canvas", TemplateRules.LongDate(now), TemplateRules.ShortTime(now));
+        Assert.Equal(3, ids.Length);
+        Assert.Contains("Date: " + TemplateRules.LongDate(now), meeting.Info().Text);
+        Assert.Contains("Action items", meeting.Info().Text);
+        var boxes = meeting.BoxesJson(ids);
+        Assert.Contains("\"x\":380", boxes);
+        Assert.Contains("\"list\":\"orderedList\"", boxes);
     }
 
     [Fact]
