@@ -46,14 +46,14 @@ namespace Jalrivio.Native {
         public string SetLockedNotesPassword(string password, string? currentPassword = null) {
             // A null currentPassword crosses as an absent optional, which first-time setup relies
             // on. Changing an existing password passes it.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterString.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
                     // The returned string is lifted as is and not inspected here.
-                    return FfiConverterString.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_set_locked_notes_password(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_set_locked_notes_password(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(password),
-                    FfiConverterOptionalString.INSTANCE.Lower(currentPassword), ref statusInout));
-                })
+                    FfiConverterOptionalString.INSTANCE.Lower(currentPassword), ref statusInout);
+                }))
             );
         }
         
@@ -80,12 +80,12 @@ namespace Jalrivio.Native {
         /// </summary>
         public string UnlockLockedNotes(string password) {
             // The returned string ends with the session, so don't keep it past logout.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterString.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterString.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_unlock_locked_notes(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_unlock_locked_notes(
                     thisPtr,
-                    FfiConverterString.INSTANCE.Lower(password), ref statusInout));
-                })
+                    FfiConverterString.INSTANCE.Lower(password), ref statusInout);
+                }))
             );
         }
         
@@ -97,14 +97,14 @@ namespace Jalrivio.Native {
         public string UnlockLockedNotesWithDevice(string deviceId, string secret, string installId) {
             // The secret stays in the vault. An unknown or revoked deviceId comes back as
             // InvalidCredentials, the same error a wrong secret gives.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterString.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterString.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_unlock_locked_notes_with_device(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_unlock_locked_notes_with_device(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(deviceId),
                     FfiConverterString.INSTANCE.Lower(secret),
-                    FfiConverterString.INSTANCE.Lower(installId), ref statusInout));
-                })
+                    FfiConverterString.INSTANCE.Lower(installId), ref statusInout);
+                }))
             );
         }
         
@@ -130,16 +130,16 @@ namespace Jalrivio.Native {
             // This blocks the calling thread and is meant for the foreground. Goes through
             // RustCall without the CoreError handler, so failures come back through the
             // PrefetchReport, not as a core error.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterTypePrefetchReport.INSTANCE.Lift(
                 _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) => {
                     // maxPages is passed as given with no clamp on this side, so the bound relies
                     // on the value the caller picks.
-                    return FfiConverterTypePrefetchReport.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_prefetch_pages(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_prefetch_pages(
                     thisPtr,
                     FfiConverterString.INSTANCE.Lower(workspaceId),
                     FfiConverterSequenceString.INSTANCE.Lower(first),
-                    FfiConverterUInt32.INSTANCE.Lower(maxPages), ref _status));
-                })
+                    FfiConverterUInt32.INSTANCE.Lower(maxPages), ref _status);
+                }))
             );
         }
         
@@ -169,12 +169,12 @@ namespace Jalrivio.Native {
             // The cached user is applied before the network answers, so the result can confirm the
             // session or evict it. Inspect the ResumeOutcome rather than assuming success from the
             // absence of an exception.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterTypeResumeOutcome.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterTypeResumeOutcome.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_resume_session(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_resume_session(
                     thisPtr,
-                    FfiConverterString.INSTANCE.Lower(refreshToken), ref statusInout));
-                })
+                    FfiConverterString.INSTANCE.Lower(refreshToken), ref statusInout);
+                }))
             );
         }
         
@@ -220,12 +220,12 @@ namespace Jalrivio.Native {
         /// </summary>
         public BacklinkInfo[] Backlinks(string pageId) {
             // Newest first, in the order the native side returns.
-            return CallWithPointer(thisPtr =>
+            return CallWithPointer(thisPtr => FfiConverterSequenceTypeBacklinkInfo.INSTANCE.Lift(
                 _UniffiHelpers.RustCallWithError((CallStatusErrorHandler<CoreException>) FfiConverterTypeCoreError.INSTANCE, (ref UniffiRustCallStatus statusInout) => {
-                    return FfiConverterSequenceTypeBacklinkInfo.INSTANCE.Lift(_UniFFILib.uniffi_nv_core_fn_method_core_backlinks(
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_backlinks(
                     thisPtr,
-                    FfiConverterString.INSTANCE.Lower(pageId), ref statusInout));
-                })
+                    FfiConverterString.INSTANCE.Lower(pageId), ref statusInout);
+                }))
             );
         }
         

@@ -189,14 +189,7 @@ public static class _UniffiHelpers {
     public static U RustCallWithError<U, E>(CallStatusErrorHandler<E> errorHandler, RustCallFunc<U> callback)
         where E : Exception {
         var status = new UniffiRustCallStatus();
-        U result;
-        try {
-            result = callback(ref status);
-        } catch (Exception) when (!status.IsSuccess()) {
-            // Some wrappers lift inside the callback; on a failed call the empty result can't be
-            // lifted, and the status says what went wrong.
-            result = default!;
-        }
+        var result = callback(ref status);
         if (status.IsSuccess()) return result;
         if (status.IsError()) throw errorHandler.Lift(status.error_buf);
         if (status.IsPanic()) {
