@@ -745,8 +745,8 @@ public sealed partial class ShellView : UserControl
         {
             case "search": SearchPalette.Show(_host, arg); break;
             case "trash":
-                await _source.Delete(TreeKind.Page, "geometry"); // one with no links leaves the trash
-                await _source.Delete(TreeKind.Page, "converted"); // one with a wikilink from 'geometry'
+                await _source.Delete(ContentsKind.Page, "geometry"); // one with no links leaves the trash
+                await _source.Delete(ContentsKind.Page, "converted"); // one with a wikilink from 'geometry'
                 TrashDialog.Show(_host);
                 break;
             case "task": TaskSheet.Show(_host, arg); break;

@@ -288,7 +288,7 @@ internal sealed partial class BoxTextView : UserControl
     private string CreatableSection()
     {
         if (PageId == null || !_source.CanEditTree) return null;
-        var home = Left9Rules.SectionOfPage(_source.Notebooks, PageId);
+        var home = new TreeIndex(_source.Notebooks).SectionOfPage(PageId);
         // A page with no section falls back to the first section of any notebook, but only when
         // offline notebooks are offered.
         if (home == null && !_source.OffersOfflineBoxes) return null;

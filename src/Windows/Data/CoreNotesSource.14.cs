@@ -115,7 +115,7 @@ internal sealed partial class CoreNotesSource : INotesSource
             _info = live.Info(); Raise();
             var meta = _tree?.Pages.FirstOrDefault(p => p.Id == pageId);
             // Without a loaded tree, meta is null and neither the title nor the icon is touched.
-            if (meta is { Title.Length: 0 } && title.Length > 0) await Rename(TreeKind.Page, pageId, title);
+            if (meta is { Title.Length: 0 } && title.Length > 0) await Rename(ContentsKind.Page, pageId, title);
             if (meta is { Icon: null or "" } && !string.IsNullOrEmpty(icon)) await SetPageIcon(pageId, icon);
             Notice?.Invoke("Started from " + name);
         }
@@ -158,7 +158,7 @@ internal sealed partial class CoreNotesSource : INotesSource
             var setIcon = meta is { Icon: null or "" } && !string.IsNullOrEmpty(icon);
             // Tasks are refreshed before renaming so they show even if the rename fails.
             if (tasks.Length > 0) await RefreshTasksNow();                              // the template added tasks
-            if (setTitle) await Rename(TreeKind.Page, pageId, title);
+            if (setTitle) await Rename(ContentsKind.Page, pageId, title);
             if (setIcon) await SetPageIcon(pageId, icon!);
             return new TemplateApplied(null, name, null);
         }

@@ -102,7 +102,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         // A rename happens only when the import found a non-empty title, and only after the box
         // call succeeded.
         if (m.Title is { Length: > 0 })
-            await Rename(TreeKind.Page, pageId, m.Title);
+            await Rename(ContentsKind.Page, pageId, m.Title);
         return new PageToolResult<MarkdownImportResult>(
             new MarkdownImportResult(m.Title, m.BoxId), null);
     }

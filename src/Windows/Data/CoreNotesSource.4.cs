@@ -1,3 +1,5 @@
+using Jalrivio.Windows.Text;
+
 namespace Jalrivio.Windows.Data;
 
 /// <summary>
@@ -412,15 +414,15 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         return r;
     }
 
-    public Task<TreeResult> Rename(TreeKind kind, string id, string name) =>
+    public Task<TreeResult> Rename(ContentsKind kind, string id, string name) =>
         Queue(c =>
         {
             switch (kind)
             {
-                case TreeKind.Notebook:
+                case ContentsKind.Notebook:
                     c.QueueRenameNotebook(id, name);
                     break;
-                case TreeKind.Section:
+                case ContentsKind.Section:
                     c.QueueRenameSection(id, name);
                     break;
                 default:
@@ -430,29 +432,29 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             return null;
         }, null);
 
-    public Task<TreeResult> Duplicate(TreeKind kind, string id) =>
-        Change(c => (kind == TreeKind.Section ? c.CopySection(id, null, null) : c.CopyPage(id, null, null), null), null);
+    public Task<TreeResult> Duplicate(ContentsKind kind, string id) =>
+        Change(c => (kind == ContentsKind.Section ? c.CopySection(id, null, null) : c.CopyPage(id, null, null), null), null);
 
-    public Task<TreeResult> Move(TreeKind kind, string id, string? notebookId, string? sectionId) =>
+    public Task<TreeResult> Move(ContentsKind kind, string id, string? notebookId, string? sectionId) =>
         Queue(c =>
         {
-            if (kind == TreeKind.Page)
+            if (kind == ContentsKind.Page)
             {
                 // A page move without a target section queues nothing.
                 if (sectionId != null) c.QueueMovePage(id, sectionId, null);
             }
-            else if (kind == TreeKind.Section)
+            else if (kind == ContentsKind.Section)
             {
                 c.QueueMoveSection(id, notebookId, sectionId, null);
             }
             return null;
         }, null);
 
-    public Task<TreeResult> Delete(TreeKind kind, string id)
+    public Task<TreeResult> Delete(ContentsKind kind, string id)
     {
         // The open page is closed before its delete is queued, so the editor is not left showing
         // it.
-        if (kind == TreeKind.Page && _openId == id)
+        if (kind == ContentsKind.Page && _openId == id)
         {
             OpenPage(null);
         }
@@ -460,10 +462,10 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         {
             switch (kind)
             {
-                case TreeKind.Notebook:
+                case ContentsKind.Notebook:
                     c.QueueDeleteNotebook(id);
                     break;
-                case TreeKind.Section:
+                case ContentsKind.Section:
                     c.QueueDeleteSection(id);
                     break;
                 default:
@@ -477,10 +479,10 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     /// <summary>
     /// Any kind other than notebook or section maps to Page.
     /// </summary>
-    private static Jalrivio.Native.TrashKind KindOf(TreeKind k) => k switch
+    private static Jalrivio.Native.TrashKind KindOf(ContentsKind k) => k switch
     {
-        TreeKind.Notebook => Jalrivio.Native.TrashKind.Notebook,
-        TreeKind.Section => Jalrivio.Native.TrashKind.Section,
+        ContentsKind.Notebook => Jalrivio.Native.TrashKind.Notebook,
+        ContentsKind.Section => Jalrivio.Native.TrashKind.Section,
         _ => Jalrivio.Native.TrashKind.Page,
     };
 }

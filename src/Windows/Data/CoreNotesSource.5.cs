@@ -49,9 +49,9 @@ internal sealed partial class CoreNotesSource : INotesSource
             return new TrashList(entries.Select(e => new TrashItem(
                 e.Kind switch
                 {
-                    TrashKind.Notebook => TreeKind.Notebook,
-                    TrashKind.Section => TreeKind.Section,
-                    _ => TreeKind.Page,
+                    TrashKind.Notebook => ContentsKind.Notebook,
+                    TrashKind.Section => ContentsKind.Section,
+                    _ => ContentsKind.Page,
                 },
                 e.Id,
                 e.Name.Length == 0 ? "Untitled" : e.Name,

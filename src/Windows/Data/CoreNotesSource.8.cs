@@ -192,23 +192,23 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     /// <summary>
     /// Kinds other than notebook and section are ignored.
     /// </summary>
-    public Task<TreeResult> SetColor(TreeKind kind, string id, string hex) => Change(c =>
+    public Task<TreeResult> SetColor(ContentsKind kind, string id, string hex) => Change(c =>
     {
-        if (kind == TreeKind.Notebook) c.SetNotebookColor(id, hex);
-        else if (kind == TreeKind.Section) c.SetSectionColor(id, hex);
+        if (kind == ContentsKind.Notebook) c.SetNotebookColor(id, hex);
+        else if (kind == ContentsKind.Section) c.SetSectionColor(id, hex);
         return (null, null);
     });
-    public Task<TreeResult> MoveTo(TreeKind kind, string id, string notebookId, string parentId, int? index)
+    public Task<TreeResult> MoveTo(ContentsKind kind, string id, string notebookId, string parentId, int? index)
         => Queue(c =>
         {
             // A negative index is clamped to 0; a null index stays null.
             uint? i = index is int v ? (uint)Math.Max(0, v) : null;
             switch (kind)
             {
-                case TreeKind.Notebook: c.QueueMoveNotebook(id, i); break;
-                case TreeKind.Section: c.QueueMoveSection(id, notebookId, parentId, i); break;
+                case ContentsKind.Notebook: c.QueueMoveNotebook(id, i); break;
+                case ContentsKind.Section: c.QueueMoveSection(id, notebookId, parentId, i); break;
                 // A page move without a parent id does nothing.
-                case TreeKind.Page: if (parentId is not null) c.QueueMovePage(id, parentId, i); break;
+                case ContentsKind.Page: if (parentId is not null) c.QueueMovePage(id, parentId, i); break;
             }
             return null;
         });

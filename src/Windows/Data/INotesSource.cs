@@ -199,7 +199,7 @@ public interface INotesSource
         // coloured.
         if (!t.Id.Equals("blank"))
         {
-            var colored = await SetColor(TreeKind.Notebook, nbId, t.Color);
+            var colored = await SetColor(ContentsKind.Notebook, nbId, t.Color);
             // Each step that fails returns at once. Nothing made before it is removed, so a failed
             // build can leave a notebook holding only some of its sections and pages.
             if (!colored.Ok) return colored;
@@ -228,7 +228,7 @@ public interface INotesSource
                 if (tmpl.Name != first.Name)
                 {
                     var renamed = await Rename(
-                        TreeKind.Section, sectionId, tmpl.Name);
+                        ContentsKind.Section, sectionId, tmpl.Name);
                     if (!renamed.Ok) return renamed;
                 }
             }
@@ -249,7 +249,7 @@ public interface INotesSource
             if (tmpl.Color != null)
             {
                 var colored = await SetColor(
-                    TreeKind.Section, sectionId, tmpl.Color);
+                    ContentsKind.Section, sectionId, tmpl.Color);
                 if (!colored.Ok) return colored;
             }
 
@@ -285,17 +285,17 @@ public interface INotesSource
     Task<TreeResult> CreatePage(string sectionId, string title)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
-    Task<TreeResult> Rename(TreeKind kind, string id, string name)
+    Task<TreeResult> Rename(ContentsKind kind, string id, string name)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
-    Task<TreeResult> Duplicate(TreeKind kind, string id)
+    Task<TreeResult> Duplicate(ContentsKind kind, string id)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
     Task<TreeResult> Move(
-        TreeKind kind, string id, string notebookId, string sectionId)
+        ContentsKind kind, string id, string notebookId, string sectionId)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
-    Task<TreeResult> SetColor(TreeKind kind, string id, string hex)
+    Task<TreeResult> SetColor(ContentsKind kind, string id, string hex)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
     /// <summary>
@@ -303,7 +303,7 @@ public interface INotesSource
     /// to that position otherwise.
     /// </summary>
     Task<TreeResult> MoveTo(
-        TreeKind kind, string id, string notebookId, string parentId, int? index)
+        ContentsKind kind, string id, string notebookId, string parentId, int? index)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
     /// <summary>A notebook's visibility and reader/writer lists (owners only). The service only.</summary>
@@ -341,7 +341,7 @@ public interface INotesSource
         remove { }
     }
 
-    Task<TreeResult> Delete(TreeKind kind, string id)
+    Task<TreeResult> Delete(ContentsKind kind, string id)
         => Task.FromResult(new TreeResult(null, "Not available."));
 
     /// <summary>What's in the trash. Fails (rather than empty) when it can't be reached.</summary>

@@ -1,8 +1,5 @@
 namespace Jalrivio.Windows.Data;
 
-/// <summary>What a tree row (sidebar, trash, move target) is.</summary>
-public enum TreeKind { Notebook, Section, Page }
-
 /// <summary>The task views of the rail and ribbon.</summary>
 public enum TaskViewKind { Today, MyTasks, Upcoming, Team, All }
 

@@ -391,15 +391,15 @@ public sealed partial class SampleNotesSource : INotesSource
         return Done(p.Id);
     }
 
-    public Task<TreeResult> Rename(TreeKind kind, string id, string name)
+    public Task<TreeResult> Rename(ContentsKind kind, string id, string name)
     {
         switch (kind)
         {
-            case TreeKind.Notebook:
+            case ContentsKind.Notebook:
                 // Uses the same initial rule as CreateNotebook.
                 Notebooks = Notebooks.Select(n => n.Id == id ? n with { Name = name, Initial = name.Length > 0 ? name[..1].ToUpperInvariant() : "N" } : n).ToList();
                 break;
-            case TreeKind.Section:
+            case ContentsKind.Section:
                 MapTree(s => s.Id == id ? s with { Name = name } : s);
                 break;
             // Any kind other than notebook or section is treated as a page. Both the tree summary

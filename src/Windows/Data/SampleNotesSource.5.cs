@@ -9,9 +9,9 @@ namespace Jalrivio.Windows.Data;
 /// </summary>
 public sealed partial class SampleNotesSource : INotesSource
 {
-    public Task<TreeResult> Duplicate(TreeKind kind, string id)
+    public Task<TreeResult> Duplicate(ContentsKind kind, string id)
     {
-        if (kind == TreeKind.Page)
+        if (kind == ContentsKind.Page)
         {
             var host = AllSections().FirstOrDefault(x => x.Item1.Pages.Any(p => p.Id == id));
             var page = host.Item1?.Pages.FirstOrDefault(p => p.Id == id);
@@ -39,10 +39,10 @@ public sealed partial class SampleNotesSource : INotesSource
         return Done(sec.Id, null);
     }
 
-    public Task<TreeResult> Move(TreeKind kind, string id, string notebookId, string? sectionId)
+    public Task<TreeResult> Move(ContentsKind kind, string id, string notebookId, string? sectionId)
     {
         // A page with no target section is left where it is, but listeners are still raised.
-        if (kind == TreeKind.Page && sectionId != null)
+        if (kind == ContentsKind.Page && sectionId != null)
         {
             var host = AllSections().FirstOrDefault(x => x.Item1.Pages.Any(p => p.Id == id));
             var page = host.Item1?.Pages.FirstOrDefault(p => p.Id == id);
@@ -51,7 +51,7 @@ public sealed partial class SampleNotesSource : INotesSource
             MapTree(s => s.Id != hostId ? s : s with { Pages = s.Pages.Where(p => p.Id != id).ToList() });
             AddPage(sectionId, page);
         }
-        else if (kind == TreeKind.Section)
+        else if (kind == ContentsKind.Section)
         {
             var found = AllSections().FirstOrDefault(x => x.Item1.Id == id);
             if (found.Item1 is null) return Task.FromResult(new TreeResult(null, "That section is gone.", null));
@@ -77,11 +77,11 @@ public sealed partial class SampleNotesSource : INotesSource
     /// </summary>
     private static bool IsInside(Section s, string id) => s.Children.Any(c => c.Id == id || IsInside(c, id));
 
-    public Task<TreeResult> Delete(TreeKind kind, string id)
+    public Task<TreeResult> Delete(ContentsKind kind, string id)
     {
         switch (kind)
         {
-            case TreeKind.Section:
+            case ContentsKind.Section:
             {
                 var found = AllSections().FirstOrDefault(x => x.Item1.Id == id);
                 if (found.Item1 is null) break;
@@ -91,10 +91,10 @@ public sealed partial class SampleNotesSource : INotesSource
                 Notebooks = Notebooks.Select(n => n with { Sections = WithoutSection(n.Sections, id) }).ToList();
                 // The record keeps the original notebook and parent ids so Restore can try to put
                 // the section back in the same place.
-                _trash.Add(new TrashRec(new TrashItem(TreeKind.Section, id, found.Item1.Name, path, "You", 60, null), found.Item1, found.Item2, found.Item3));
+                _trash.Add(new TrashRec(new TrashItem(ContentsKind.Section, id, found.Item1.Name, path, "You", 60, null), found.Item1, found.Item2, found.Item3));
                 break;
             }
-            case TreeKind.Page:
+            case ContentsKind.Page:
             {
                 var host = AllSections().FirstOrDefault(x => x.Item1.Pages.Any(p => p.Id == id));
                 var page = host.Item1?.Pages.FirstOrDefault(p => p.Id == id);
@@ -105,7 +105,7 @@ public sealed partial class SampleNotesSource : INotesSource
                 // _trashedPages.
                 StashTrashed(id, page.Title);
                 _pages.Remove(id);
-                _trash.Add(new TrashRec(new TrashItem(TreeKind.Page, id, page.Title, PathOfSectionSafe(hostId), "You", 60, null), page, null, hostId));
+                _trash.Add(new TrashRec(new TrashItem(ContentsKind.Page, id, page.Title, PathOfSectionSafe(hostId), "You", 60, null), page, null, hostId));
                 break;
             }
             default:
@@ -113,7 +113,7 @@ public sealed partial class SampleNotesSource : INotesSource
                 var notebook = Notebooks.FirstOrDefault(n => n.Id == id);
                 if (notebook is null) break;
                 Notebooks = Notebooks.Where(n => n.Id != id).ToList();
-                _trash.Add(new TrashRec(new TrashItem(TreeKind.Notebook, id, notebook.Name, "", "You", 60, null), notebook, null, null));
+                _trash.Add(new TrashRec(new TrashItem(ContentsKind.Notebook, id, notebook.Name, "", "You", 60, null), notebook, null, null));
                 break;
             }
         }
@@ -175,7 +175,7 @@ public sealed partial class SampleNotesSource : INotesSource
     public Task<TreeResult> DeleteForever(TrashItem item)
     {
         // Only pages have stashed content to drop. This does not call Raise.
-        if (item.Kind == TreeKind.Page) _trashedPages.Remove(item.Id);
+        if (item.Kind == ContentsKind.Page) _trashedPages.Remove(item.Id);
         _trash.RemoveAll(t => t.Item.Id == item.Id && t.Item.Kind == item.Kind);
         return Done(null, null);
     }

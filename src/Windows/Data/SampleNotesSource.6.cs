@@ -391,12 +391,12 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public bool IsOffline => _forcedOffline;
 
-    public Task<TreeResult> SetColor(TreeKind kind, string id, string hex)
+    public Task<TreeResult> SetColor(ContentsKind kind, string id, string hex)
     {
         // Other tree kinds change nothing but are still logged and raised.
-        if (kind == TreeKind.Notebook)
+        if (kind == ContentsKind.Notebook)
             Notebooks = Notebooks.Select(n => n.Id == id ? n with { ColorHex = hex } : n).ToList();
-        else if (kind == TreeKind.Section)
+        else if (kind == ContentsKind.Section)
             MapTree(s => s.Id == id ? s with { ColorHex = hex } : s);
         Log($"color {kind.ToString().ToLowerInvariant()} {id} {hex}");
         Raise();

@@ -4,15 +4,15 @@ namespace Jalrivio.Windows.Data;
 /// <summary>In-memory notes source. Nothing here touches the network.</summary>
 public sealed partial class SampleNotesSource : INotesSource
 {
-    public Task<TreeResult> MoveTo(TreeKind kind, string id, string notebookId, string? parentId, int? index)
+    public Task<TreeResult> MoveTo(ContentsKind kind, string id, string notebookId, string? parentId, int? index)
     {
         switch (kind)
         {
-            case TreeKind.Notebook:
+            case ContentsKind.Notebook:
                 if (Notebooks.All(n => n.Id != id)) return Task.FromResult(new TreeResult(null, "That notebook is gone."));
                 Notebooks = ShellRules.Reorder(Notebooks, n => n.Id == id, index);
                 break;
-            case TreeKind.Page:
+            case ContentsKind.Page:
                 var host = AllSections().FirstOrDefault(h => h.Sec.Pages.Any(p => p.Id == id));
                 var page = host.Sec?.Pages.FirstOrDefault(p => p.Id == id);
                 if (page == null) return Task.FromResult(new TreeResult(null, "That page is gone."));

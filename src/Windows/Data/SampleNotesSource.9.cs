@@ -63,12 +63,12 @@ public sealed partial class SampleNotesSource : INotesSource
 
     /// <summary>A thread as the comments panel shows it; the demo user may change their own comments.</summary>
     private Task<PageToolResult<CommentThreadInfo>> Ok(SThread t) =>
-        Task.FromResult(new PageToolResult<CommentThreadInfo>(new CommentThreadInfo(t.Id, t.Quote, t.Resolved,
+        PDone(new CommentThreadInfo(t.Id, t.Quote, t.Resolved,
             t.Resolved ? "Resolved" + (t.ResolvedBy is { } who ? " by " + NameOfMember(who) : "") : null!,
             true,
             t.Comments.Select(c => new CommentInfo(c.Id, c.Author, NameOfMember(c.Author),
                 SampleMembers.FirstOrDefault(m => m.Id == c.Author)?.Color ?? "#888888", c.Body,
-                PageToolRules.Ago(c.At.ToString("o")), c.Edited, c.Author == Me, c.Author == Me)).ToList()), null));
+                PageToolRules.Ago(c.At.ToString("o")), c.Edited, c.Author == Me, c.Author == Me)).ToList()));
 
     /// <summary>A sample member's name; "Former member" for an id nobody has.</summary>
     private static string NameOfMember(string userId) =>

@@ -1,3 +1,5 @@
+using Jalrivio.Windows.Text;
+
 namespace Jalrivio.Windows.Data;
 
 /// <summary>
@@ -10,7 +12,7 @@ namespace Jalrivio.Windows.Data;
 /// <param name="DeletedBy">Who deleted it, when known.</param>
 /// <param name="DaysLeft">Days until it is permanently purged — drives the "expires" caption.</param>
 /// <param name="Icon">Glyph for pages; null falls back to the kind's default.</param>
-public sealed record TrashItem(TreeKind Kind, string Id, string Name, string Path,
+public sealed record TrashItem(ContentsKind Kind, string Id, string Name, string Path,
     string? DeletedBy, int DaysLeft, string? Icon = null);
 
 /// <summary>

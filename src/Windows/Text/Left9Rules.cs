@@ -53,21 +53,6 @@ public static class Left9Rules
         _ => ThemeMode.Light,
     };
 
-    /// <summary>The id of the section holding the page, at any depth; null when no section does.</summary>
-    public static string? SectionOfPage(IReadOnlyList<Notebook> notebooks, string pageId)
-    {
-        static string? Find(IEnumerable<Section> sections, string id)
-        {
-            foreach (var s in sections)
-            {
-                if (s.Pages.Any(p => p.Id == id)) return s.Id;
-                if (Find(s.Children, id) is { } inner) return inner;
-            }
-            return null;
-        }
-        return Find(notebooks.SelectMany(n => n.Sections), pageId);
-    }
-
     /// <summary>The caption colours for a light or a dark window chrome.</summary>
     public static TitleBarColours TitleBar(bool light) => light
         ? new TitleBarColours(0xF7F7F8, 0x1F1F23, 0x8A8A93, 0xE6E6EA, 0xD6D6DC)

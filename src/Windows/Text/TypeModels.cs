@@ -18,6 +18,7 @@ public enum DefaultChoice
     Template
 }
 
+/// <summary>What a tree row (sidebar, trash, move target) or a printed contents entry is.</summary>
 public enum ContentsKind
 {
     Notebook,

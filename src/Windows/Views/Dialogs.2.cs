@@ -9,6 +9,7 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Animation;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
+using Jalrivio.Windows.Text;
 
 namespace Jalrivio.Windows.Views;
 
@@ -123,13 +124,13 @@ internal sealed class TrashDialog {
         g.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
         g.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
-        g.Children.Add(new Icon(e.Kind == TreeKind.Page ? "file-text"
-                                : e.Kind == TreeKind.Section ? "folder" : "book-open",
+        g.Children.Add(new Icon(e.Kind == ContentsKind.Page ? "file-text"
+                                : e.Kind == ContentsKind.Section ? "folder" : "book-open",
                                 16, B("TextMuted")) { VerticalAlignment = VerticalAlignment.Center });
 
         StackPanel mid = new() { VerticalAlignment = VerticalAlignment.Center };
         // Pages open from here: their contents are worth a quick look before deciding to keep or delete.
-        if (e.Kind == TreeKind.Page) {
+        if (e.Kind == ContentsKind.Page) {
             Button open = new() {
                 Style = Ui.Style("GhostButtonStyle"), Padding = new Thickness(0), MinHeight = 0,
                 HorizontalAlignment = HorizontalAlignment.Left,

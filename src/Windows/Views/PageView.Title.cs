@@ -41,7 +41,7 @@ internal sealed partial class PageView
             if (name.Length == 0) { box.Text = saved; return; }
             if (name == saved) return;
             saved = name;
-            var r = await _source.Rename(TreeKind.Page, page.Id, name);
+            var r = await _source.Rename(ContentsKind.Page, page.Id, name);
             if (!r.Ok) { Host?.Toast(r.Error ?? "Couldn’t rename the page", true); box.Text = saved = page.Title; }
         }
         box.KeyDown += (_, e) =>

@@ -13,6 +13,7 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Input;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
+using Jalrivio.Windows.Text;
 using static Jalrivio.Windows.Controls.Ui;
 namespace Jalrivio.Windows.Views;
 
@@ -247,7 +248,7 @@ internal sealed partial class SettingsView : ThemedControl
                     bool ok = await Dialogs.ConfirmStyled(XamlRoot!, "Delete this notebook?",
                         "“" + nb.Name + "” moves to Trash with its pages.", "Delete", "ws-notebook-delete-confirm");
                     if (!ok) return;
-                    string? err = (await _source.Delete(TreeKind.Notebook, nbId)).Error;
+                    string? err = (await _source.Delete(ContentsKind.Notebook, nbId)).Error;
                     // Load runs whether or not the delete succeeded, so the list is re-read from
                     // the server either way.
                     if (err != null) Toast(err); Load();

@@ -93,7 +93,7 @@ internal sealed class SidebarView : ThemedControl
 
     // ---- drag and drop -----------------------------------------------------
 
-    private (TreeKind Kind, string Id)? _drag;
+    private (ContentsKind Kind, string Id)? _drag;
 
     private Border? _hot;
     private Brush? _hotBg;
@@ -138,7 +138,7 @@ internal sealed class SidebarView : ThemedControl
         }
     }
 
-    private void Draggable(Border row, TreeKind kind, string id)
+    private void Draggable(Border row, ContentsKind kind, string id)
     {
         // Without edit rights or a host, the row is neither draggable nor a drop target. Callers
         // check this too, but these helpers stay safe to call alone.
@@ -156,7 +156,7 @@ internal sealed class SidebarView : ThemedControl
         row.DropCompleted += (_, _) => { _drag = null; ClearHot(); };
     }
 
-    private void DropTarget(Border row, TreeKind kind, string id)
+    private void DropTarget(Border row, ContentsKind kind, string id)
     {
         if (!_source.CanEditTree || Host is null) return;
         row.AllowDrop = true;
@@ -167,12 +167,12 @@ internal sealed class SidebarView : ThemedControl
             // are refused. On refusal, zone is left at After only because out parameters must be
             // assigned.
             if (_drag is not { } d || Host is null) return null;
-            bool isSection = kind == TreeKind.Section;
+            bool isSection = kind == ContentsKind.Section;
             var p = e.GetPosition(row);
             zone = ShellRules.DropZone(p.Y, row.ActualHeight, isSection);
             // A page dropped on a section always goes into it, whatever the pointer position;
             // sections never reorder pages.
-            if (d.Kind == TreeKind.Page && kind == TreeKind.Section) zone = ShellRules.Zone.Into;
+            if (d.Kind == ContentsKind.Page && kind == ContentsKind.Section) zone = ShellRules.Zone.Into;
             // A null plan means the move is not allowed. DragOver turns that into
             // DataPackageOperation.None.
             return Host.Tree.DropPlan(d.Kind, d.Id, kind, id, zone);
@@ -559,8 +559,8 @@ internal sealed class SidebarView : ThemedControl
         AutomationProperties.SetName(row, s.Name);
         if (_source.CanEditTree && Host is not null)
         {
-            Draggable(row, TreeKind.Section, s.Id);
-            DropTarget(row, TreeKind.Section, s.Id);
+            Draggable(row, ContentsKind.Section, s.Id);
+            DropTarget(row, ContentsKind.Section, s.Id);
 
             // Hover actions: "+" adds a page, "..." opens the section
             // flyout. The slot fades by opacity so it stays arranged —
@@ -740,8 +740,8 @@ internal sealed class SidebarView : ThemedControl
         AutomationProperties.SetName(row, p.Title);
         if (_source.CanEditTree && Host is not null)
         {
-            Draggable(row, TreeKind.Page, p.Id);
-            DropTarget(row, TreeKind.Page, p.Id);
+            Draggable(row, ContentsKind.Page, p.Id);
+            DropTarget(row, ContentsKind.Page, p.Id);
 
             var more = Ui.IconButton("ellipsis", 15, 24, 24, "Page options", 6);
             // Favourite rows get "fav-more-" ids so they don't collide with the same page's row in

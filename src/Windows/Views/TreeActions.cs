@@ -38,16 +38,16 @@ internal sealed class TreeActions
         if (nb.Role != GrantLevel.None) items.Add(new MenuEntry("New section", "folder-plus", () => NewSection(nb.Id, null)));
         if (mine)
         {
-            items.Add(new MenuEntry("Rename", "pencil", () => RenameDialog(TreeKind.Notebook, nb.Id, nb.Name)));
+            items.Add(new MenuEntry("Rename", "pencil", () => RenameDialog(ContentsKind.Notebook, nb.Id, nb.Name)));
             items.Add(new MenuEntry("Share…", "user-plus", () => NotebookShareDialog.Show(_h, nb.Id, nb.Name, false), Id: "menu-notebook-share"));
         }
         items.Add(new MenuEntry("Print…", "printer", () => PrintNotebook(nb), Id: "menu-notebook-print"));
-        AddMoveSteps(items, TreeKind.Notebook, nb.Id);
+        AddMoveSteps(items, ContentsKind.Notebook, nb.Id);
         if (mine)
         {
-            items.Add(MenuEntry.Colours(nb.ColorHex, c => Recolour(TreeKind.Notebook, nb.Id, c)));
+            items.Add(MenuEntry.Colours(nb.ColorHex, c => Recolour(ContentsKind.Notebook, nb.Id, c)));
             items.Add(MenuEntry.Sep());
-            items.Add(new MenuEntry("Delete notebook", "trash", () => DeleteDialog(TreeKind.Notebook, nb.Id, nb.Name), Danger: true));
+            items.Add(new MenuEntry("Delete notebook", "trash", () => DeleteDialog(ContentsKind.Notebook, nb.Id, nb.Name), Danger: true));
         }
         PopupMenu.Show(O, items, anchor, id: "menu-notebook", width: 252);
     }
@@ -63,15 +63,15 @@ internal sealed class TreeActions
             new("Default template…", "file-cog", () => TemplateManager.Default(_h, s.Id, s.Name), Id: "menu-default-template"),
             new("Manage templates…", "layout-template", () => TemplateManager.Manage(_h, s.Id, s.Name), Id: "menu-manage-templates"),
             new("New subsection", "folder-plus", () => NewSection(nb?.Id ?? NotebookOf(s.Id) ?? "", s.Id)),
-            new("Rename", "pencil", () => RenameDialog(TreeKind.Section, s.Id, s.Name)),
-            new("Duplicate", "copy", () => Duplicate(TreeKind.Section, s.Id)),
-            new("Move to…", "folder-input", () => MoveDialog(TreeKind.Section, s.Id, s.Name)),
+            new("Rename", "pencil", () => RenameDialog(ContentsKind.Section, s.Id, s.Name)),
+            new("Duplicate", "copy", () => Duplicate(ContentsKind.Section, s.Id)),
+            new("Move to…", "folder-input", () => MoveDialog(ContentsKind.Section, s.Id, s.Name)),
         };
         items.Add(new MenuEntry("Print…", "printer", () => PrintSection(s), Id: "menu-section-print"));
-        AddMoveSteps(items, TreeKind.Section, s.Id);
-        items.Add(MenuEntry.Colours(s.ColorHex, c => Recolour(TreeKind.Section, s.Id, c)));
+        AddMoveSteps(items, ContentsKind.Section, s.Id);
+        items.Add(MenuEntry.Colours(s.ColorHex, c => Recolour(ContentsKind.Section, s.Id, c)));
         items.Add(MenuEntry.Sep());
-        items.Add(new MenuEntry("Delete section", "trash", () => DeleteDialog(TreeKind.Section, s.Id, s.Name), Danger: true));
+        items.Add(new MenuEntry("Delete section", "trash", () => DeleteDialog(ContentsKind.Section, s.Id, s.Name), Danger: true));
         PopupMenu.Show(O, items, anchor, id: "menu-section", width: 252, at: at);
     }
 
@@ -95,13 +95,13 @@ internal sealed class TreeActions
         }
         items.AddRange(new MenuEntry[]
         {
-            new("Rename", "pencil", () => RenameDialog(TreeKind.Page, p.Id, p.Title == "Untitled" ? "" : p.Title)),
+            new("Rename", "pencil", () => RenameDialog(ContentsKind.Page, p.Id, p.Title == "Untitled" ? "" : p.Title)),
             new("Change icon", "star", () => PageDialogs.IconPicker(_h, p.Id, !string.IsNullOrEmpty(p.Emoji)), Id: "menu-page-icon"),
         });
         // Locked pages get no Duplicate, Share, template, print, PDF or import entries.
-        if (!p.Locked) items.Add(new MenuEntry("Duplicate", "copy", () => Duplicate(TreeKind.Page, p.Id)));
-        items.Add(new MenuEntry("Move to…", "folder-input", () => MoveDialog(TreeKind.Page, p.Id, p.Title)));
-        AddMoveSteps(items, TreeKind.Page, p.Id);
+        if (!p.Locked) items.Add(new MenuEntry("Duplicate", "copy", () => Duplicate(ContentsKind.Page, p.Id)));
+        items.Add(new MenuEntry("Move to…", "folder-input", () => MoveDialog(ContentsKind.Page, p.Id, p.Title)));
+        AddMoveSteps(items, ContentsKind.Page, p.Id);
         items.Add(MenuEntry.Sep());
         if (!p.Locked) items.Add(new MenuEntry("Share…", "user-plus", () => PageDialogs.Share(_h, p.Id, p.Title == "Untitled" ? "" : p.Title), Id: "menu-share"));
         items.Add(new MenuEntry("Version history", "rotate-ccw", () => PageDialogs.VersionHistory(_h, p.Id), Id: "menu-version-history"));
@@ -120,7 +120,7 @@ internal sealed class TreeActions
         }
         else items.Add(new MenuEntry("Lock page", "lock", () => PageDialogs.Lock(_h, LockMode.LockPage, p.Id, p.Title), Id: "menu-lock-page"));
         items.Add(MenuEntry.Sep());
-        items.Add(new MenuEntry("Delete page", "trash", () => DeleteDialog(TreeKind.Page, p.Id, p.Title), Danger: true));
+        items.Add(new MenuEntry("Delete page", "trash", () => DeleteDialog(ContentsKind.Page, p.Id, p.Title), Danger: true));
         PopupMenu.Show(O, items, anchor, at: at, id: "menu-page", width: 252);
     }
 
@@ -164,7 +164,7 @@ internal sealed class TreeActions
 
     // ── actions ──────────────────────────────────────────────────────────
 
-    public async void Recolour(TreeKind kind, string id, string? hex)
+    public async void Recolour(ContentsKind kind, string id, string? hex)
     {
         var e = await Run(S.SetColor(kind, id, hex));
         if (e != null) _h.Toast(e, true);
@@ -179,15 +179,15 @@ internal sealed class TreeActions
     }
 
     /// <summary>Where a node currently sits: its siblings, its notebook and its parent.</summary>
-    internal (IReadOnlyList<string> siblings, string notebookId, string? parentId) PlaceOf(TreeKind kind, string id)
+    internal (IReadOnlyList<string> siblings, string notebookId, string? parentId) PlaceOf(ContentsKind kind, string id)
     {
         // Notebooks list every notebook as a sibling and report their own id as the notebook.
         // Sections count as siblings only when they share both notebook and parent.
         switch (kind)
         {
-            case TreeKind.Notebook:
+            case ContentsKind.Notebook:
                 return (S.Notebooks.Select(n => n.Id).ToList(), id, null);
-            case TreeKind.Page:
+            case ContentsKind.Page:
                 // With no match the default tuple has a null s, which gives empty siblings and an
                 // empty notebook id.
                 var inSec = Sections().FirstOrDefault(x => x.s.Pages.Any(p => p.Id == id));
@@ -201,7 +201,7 @@ internal sealed class TreeActions
         }
     }
 
-    private void AddMoveSteps(List<MenuEntry> items, TreeKind kind, string id)
+    private void AddMoveSteps(List<MenuEntry> items, ContentsKind kind, string id)
     {
         // Move up and down are offered only where StepIndex gives a position in that direction.
         var (sibs, _, _) = PlaceOf(kind, id);
@@ -209,7 +209,7 @@ internal sealed class TreeActions
         if (ShellRules.StepIndex(sibs, id, 1) != null) items.Add(new MenuEntry("Move down", "arrow-down", () => Step(kind, id, 1), Id: "menu-move-down"));
     }
 
-    public async void Step(TreeKind kind, string id, int step)
+    public async void Step(ContentsKind kind, string id, int step)
     {
         var (sibs, nb, parent) = PlaceOf(kind, id);
         // The place is read again at click time, so the step uses the tree as it is now rather
@@ -221,7 +221,7 @@ internal sealed class TreeActions
 
     // ── drag and drop ────────────────────────────────────────────────────
 
-    public async void Drop(TreeKind kind, string id, string? notebookId, string? parentId, int? index)
+    public async void Drop(ContentsKind kind, string id, string? notebookId, string? parentId, int? index)
     {
         var e = await Run(S.MoveTo(kind, id, notebookId, parentId, index));
         if (e != null) _h.Toast(e, true);
@@ -233,7 +233,7 @@ internal sealed class TreeActions
         // The index is computed in the order without the dragged notebook. The notebook's own id
         // is passed as its notebookId with a null parent, matching PlaceOf.
         var order = S.Notebooks.Select(n => n.Id).Where(i => i != dragId).ToList();
-        Drop(TreeKind.Notebook, dragId, dragId, null, ShellRules.DropIndex(order, targetId, after));
+        Drop(ContentsKind.Notebook, dragId, dragId, null, ShellRules.DropIndex(order, targetId, after));
     }
 
     /// <summary>
@@ -250,14 +250,14 @@ internal sealed class TreeActions
         return false;
     }
 
-    internal (string notebookId, string parentId, int? index)? DropPlan(TreeKind dragKind, string dragId,
-        TreeKind targetKind, string targetId, ShellRules.Zone zone)
+    internal (string notebookId, string parentId, int? index)? DropPlan(ContentsKind dragKind, string dragId,
+        ContentsKind targetKind, string targetId, ShellRules.Zone zone)
     {
         // ── Dragging a PAGE ──
-        if (dragKind == TreeKind.Page)
+        if (dragKind == ContentsKind.Page)
         {
             // onto a section header → put it into that section
-            if (targetKind == TreeKind.Section)
+            if (targetKind == ContentsKind.Section)
                 return (NotebookOf(targetId) ?? "", targetId, null);
 
             // onto a page row → before or after that page, in that page's section
@@ -265,7 +265,7 @@ internal sealed class TreeActions
             // A page dropped on itself, or on a page that is in no section of the tree, gives no
             // plan.
             if (targetSection == null || targetId == dragId) return null;
-            var (siblings, _, _) = PlaceOf(TreeKind.Page, targetId);
+            var (siblings, _, _) = PlaceOf(ContentsKind.Page, targetId);
             // The index is counted in the sibling list without the dragged page.
             var without = siblings.Where(x => x != dragId).ToList();
             // For pages, both After and Into count as after the target.
@@ -274,11 +274,11 @@ internal sealed class TreeActions
         }
 
         // ── Dragging a SECTION ──
-        if (dragKind == TreeKind.Section)
+        if (dragKind == ContentsKind.Section)
         {
             // A section may not be dropped onto itself or anything beneath it, which would make it
             // its own ancestor.
-            if (targetKind != TreeKind.Section || IsSelfOrInside(dragId, targetId)) return null;
+            if (targetKind != ContentsKind.Section || IsSelfOrInside(dragId, targetId)) return null;
 
             var nb = NotebookOf(targetId) ?? "";
 
@@ -287,7 +287,7 @@ internal sealed class TreeActions
                 return (nb, targetId, null);
 
             // onto the top/bottom edge → sit beside it, in that section's parent
-            var (siblings, _, _) = PlaceOf(TreeKind.Section, targetId);
+            var (siblings, _, _) = PlaceOf(ContentsKind.Section, targetId);
             // The dragged section is taken out before the index is worked out, so a reorder among
             // its own siblings does not count its old slot.
             var without = siblings.Where(x => x != dragId).ToList();
@@ -325,18 +325,18 @@ internal sealed class TreeActions
         if (e != null) _h.Toast(e, true);
     }
 
-    public void RenameDialog(TreeKind kind, string id, string current)
-        => Dialogs.Prompt(O, "Rename " + kind.ToString().ToLowerInvariant(), kind == TreeKind.Page ? "Title" : "Name", current, "Rename",
+    public void RenameDialog(ContentsKind kind, string id, string current)
+        => Dialogs.Prompt(O, "Rename " + kind.ToString().ToLowerInvariant(), kind == ContentsKind.Page ? "Title" : "Name", current, "Rename",
             name => Run(S.Rename(kind, id, name)));
 
-    public async void Duplicate(TreeKind kind, string id)
+    public async void Duplicate(ContentsKind kind, string id)
     {
         // Only duplicated pages are opened. A duplicated section just appears in the tree.
-        var e = await Run(S.Duplicate(kind, id), r => { if (kind == TreeKind.Page && r.Id != null) _h.OpenPage(r.Id); });
+        var e = await Run(S.Duplicate(kind, id), r => { if (kind == ContentsKind.Page && r.Id != null) _h.OpenPage(r.Id); });
         if (e != null) _h.Toast(e, true);
     }
 
-    public void DeleteDialog(TreeKind kind, string id, string name)
+    public void DeleteDialog(ContentsKind kind, string id, string name)
     {
         var word = kind.ToString().ToLowerInvariant();
         Dialogs.Confirm(O, "Delete " + word + "?",
@@ -344,7 +344,7 @@ internal sealed class TreeActions
             () => Run(S.Delete(kind, id), _ => _h.Toast("Moved to the Trash", false, () => UndoDelete(kind, id))));
     }
 
-    private async void UndoDelete(TreeKind kind, string id)
+    private async void UndoDelete(ContentsKind kind, string id)
     {
         // The Trash is reloaded at undo time. If the item is gone, the load's error is shown when
         // there is one.
@@ -355,7 +355,7 @@ internal sealed class TreeActions
         if (e != null) _h.Toast(e, true);
     }
 
-    public void MoveDialog(TreeKind kind, string id, string name)
+    public void MoveDialog(ContentsKind kind, string id, string name)
     {
         // Sections can be filed under the notebook itself or under any other section. Pages can go in
         // any section. Every section from every notebook is listed, indented by depth. The
@@ -364,15 +364,15 @@ internal sealed class TreeActions
         // For a section this is its parent section; null means it sits directly under its
         // notebook, which marks the notebook row as current. For a page only currentPageSection is
         // used for marking.
-        var currentSection = Sections().FirstOrDefault(x => kind != TreeKind.Page ? x.s.Id == id : x.s.Pages.Any(p => p.Id == id)).parent;
-        var currentPageSection = kind == TreeKind.Page ? Sections().FirstOrDefault(x => x.s.Pages.Any(p => p.Id == id)).s?.Id : null;
-        var currentNotebook = kind == TreeKind.Section ? Sections().FirstOrDefault(x => x.s.Id == id).nb : null;
+        var currentSection = Sections().FirstOrDefault(x => kind != ContentsKind.Page ? x.s.Id == id : x.s.Pages.Any(p => p.Id == id)).parent;
+        var currentPageSection = kind == ContentsKind.Page ? Sections().FirstOrDefault(x => x.s.Pages.Any(p => p.Id == id)).s?.Id : null;
+        var currentNotebook = kind == ContentsKind.Section ? Sections().FirstOrDefault(x => x.s.Id == id).nb : null;
 
         foreach (var nb in S.Notebooks)
         {
             // Notebook rows are at depth 0 and can be chosen only when moving a section. Sections
             // start at depth 1.
-            dests.Add(new Dialogs.Dest(nb.Name, 0, kind == TreeKind.Section, nb.Id, null, kind == TreeKind.Section && nb.Id == currentNotebook && currentSection == null));
+            dests.Add(new Dialogs.Dest(nb.Name, 0, kind == ContentsKind.Section, nb.Id, null, kind == ContentsKind.Section && nb.Id == currentNotebook && currentSection == null));
 
             void addSections(IEnumerable<Section> list, string nb, int depth, bool skip)
             {
@@ -380,9 +380,9 @@ internal sealed class TreeActions
                 {
                     // Skipping the moved section also skips its whole subtree, so it is never
                     // offered a place inside itself.
-                    if (kind == TreeKind.Section && s.Id == id) continue;
+                    if (kind == ContentsKind.Section && s.Id == id) continue;
                     dests.Add(new Dialogs.Dest(s.Name, depth, true, nb, s.Id,
-                        kind == TreeKind.Page ? s.Id == currentPageSection : s.Id == currentSection && nb == currentNotebook));
+                        kind == ContentsKind.Page ? s.Id == currentPageSection : s.Id == currentSection && nb == currentNotebook));
                     addSections(s.Children, nb, depth + 1, skip);
                 }
             }

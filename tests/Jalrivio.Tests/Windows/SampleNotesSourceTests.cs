@@ -1,4 +1,5 @@
 using Jalrivio.Windows.Data;
+using Jalrivio.Windows.Text;
 using Xunit;
 
 namespace Jalrivio.Tests.Windows;
@@ -49,25 +50,25 @@ public class SampleNotesSourceTests
         var untitled = (await src.CreatePage(section, "")).Id!;
         Assert.Equal("Untitled", src.GetPage(untitled)!.Title);
 
-        await src.Rename(TreeKind.Section, section, "Plans 2027");
-        await src.Rename(TreeKind.Page, page, "Roadmap 2027");
+        await src.Rename(ContentsKind.Section, section, "Plans 2027");
+        await src.Rename(ContentsKind.Page, page, "Roadmap 2027");
         Assert.Equal("Plans 2027", AllSections(src).Single(s => s.Id == section).Name);
         Assert.Equal("Roadmap 2027", src.GetPage(page)!.Title);
 
-        var moved = await src.MoveTo(TreeKind.Page, page, "look", "empty", 0);
+        var moved = await src.MoveTo(ContentsKind.Page, page, "look", "empty", 0);
         Assert.Null(moved.Error);
         Assert.Equal([page], AllSections(src).Single(s => s.Id == "empty").Pages.Select(p => p.Id));
         Assert.DoesNotContain(AllSections(src).Single(s => s.Id == section).Pages, p => p.Id == page);
 
-        await src.MoveTo(TreeKind.Section, section, "look", "corpus", null);
+        await src.MoveTo(ContentsKind.Section, section, "look", "corpus", null);
         Assert.Equal(section, AllSections(src).Single(s => s.Id == "corpus").Children.Last().Id);
 
         // Moving a page that isn't there says so and changes nothing.
-        Assert.Equal("That page is gone.", (await src.MoveTo(TreeKind.Page, "no-such-page", "look", "empty", 0)).Error);
+        Assert.Equal("That page is gone.", (await src.MoveTo(ContentsKind.Page, "no-such-page", "look", "empty", 0)).Error);
 
-        await src.Delete(TreeKind.Page, page);
+        await src.Delete(ContentsKind.Page, page);
         Assert.DoesNotContain(AllSections(src).SelectMany(s => s.Pages), p => p.Id == page);
-        await src.Delete(TreeKind.Section, section);
+        await src.Delete(ContentsKind.Section, section);
         Assert.DoesNotContain(AllSections(src), s => s.Id == section);
         Assert.Contains((await src.LoadTrash()).Items, t => t.Id == section);
     }
@@ -79,7 +80,7 @@ public class SampleNotesSourceTests
         var work = (await src.CreateNotebook("Work")).Id!;
         var home = (await src.CreateNotebook("Home")).Id!;
 
-        Assert.Null((await src.MoveTo(TreeKind.Notebook, home, home, null, 0)).Error);
+        Assert.Null((await src.MoveTo(ContentsKind.Notebook, home, home, null, 0)).Error);
         Assert.Equal([home, "look", work], src.Notebooks.Select(n => n.Id));
     }
 

@@ -152,7 +152,7 @@ public class UiRulesTests
 
         // With every section gone a page has nowhere to go, but a task still does.
         foreach (var s in source.Notebooks.SelectMany(n => n.Sections).ToList())
-            source.Delete(TreeKind.Section, s.Id).Wait();
+            source.Delete(ContentsKind.Section, s.Id).Wait();
         Assert.Equal(QuickCaptureRules.NoNotebook, QuickCaptureWindow.Problem(source, QuickMode.Note));
         Assert.Null(QuickCaptureWindow.Problem(source, QuickMode.Task));
     }
