@@ -66,7 +66,7 @@ internal static partial class PrintRender
     /// <summary>
     /// Expects six hex digits after the '#'; shorter input throws, and alpha is always opaque.
     /// </summary>
-    private static global::Windows.UI.Color Hex(string h)
+    internal static global::Windows.UI.Color Hex(string h)
     {
         h = h.TrimStart('#');
         return UI.Color.FromArgb(0xFF,

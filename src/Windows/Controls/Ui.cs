@@ -74,9 +74,7 @@ internal static class Ui
         var h = (hex ?? "").TrimStart('#');
         try
         {
-            if (h.Length == 6)
-                return global::Windows.UI.Color.FromArgb(0xFF,
-                    Convert.ToByte(h[..2], 16), Convert.ToByte(h[2..4], 16), Convert.ToByte(h[4..6], 16));
+            if (h.Length == 6) return PrintRender.Hex(h);
             if (h.Length == 8)
                 return global::Windows.UI.Color.FromArgb(Convert.ToByte(h[..2], 16),
                     Convert.ToByte(h[2..4], 16), Convert.ToByte(h[4..6], 16), Convert.ToByte(h[6..8], 16));

@@ -57,7 +57,7 @@ internal sealed class QuickAddDialog
     private static string TodayString => DateOnly.FromDateTime(DateTime.Now).ToString("yyyy-MM-dd");
 
     /// <summary>The engine's parser, with the user's real today.</summary>
-    private static QuickAddResult Parse(string text)
+    internal static QuickAddResult Parse(string text)
     {
         // If the parser throws, the whole trimmed line becomes the title with no extras, so the
         // task can still be saved.

@@ -150,9 +150,7 @@ internal sealed class QuickCaptureWindow
             }
             else
             {
-                QuickAddResult q;
-                try { q = NvCore.ParseQuickAdd(line, DateOnly.FromDateTime(DateTime.Now).ToString("yyyy-MM-dd")); }
-                catch (Exception) { q = new QuickAddResult(line, null, null, null, null!, null, [], null, []); }
+                var q = QuickAddDialog.Parse(line);
                 var err = await source.AddTask(new NewTask(q.Title.Trim(), "", q.Priority ?? 4, q.DueDate, q.DueTime,
                     q.Recurrence, q.Assignee, q.Team, q.Tags, null!));
                 if (err is not null) { _status.Text = err; return; }
