@@ -42,6 +42,11 @@ persist!(SignedIn { user, refresh_token });
 
 const COLORS: [&str; 8] = ["#E57373", "#F06292", "#BA68C8", "#7986CB", "#4FC3F7", "#4DB6AC", "#AED581", "#FFB74D"];
 
+/// A fresh salt for `hash_password`.
+pub fn new_salt() -> String {
+    format!("{:016x}", random_u64())
+}
+
 pub fn hash_password(salt: &str, password: &str) -> u64 {
     (0..1000).fold(fnv(salt.as_bytes()), |h, _| fnv(&[&h.to_be_bytes()[..], password.as_bytes(), salt.as_bytes()].concat()))
 }
@@ -54,7 +59,7 @@ impl Service {
 
     /// A new refresh token for `account`.
     pub fn issue_token(&mut self, account: &str) -> String {
-        let token = format!("rt_{:016x}{:016x}", random_u64(), random_u64());
+        let token = crate::people::new_token("rt");
         self.tokens.insert(token.clone(), account.to_string());
         token
     }
@@ -92,7 +97,7 @@ fn register(core: &Core, name: String, email: String, password: String) -> Resul
             "" => email.split('@').next().unwrap_or(&email).to_string(),
             n => n.to_string(),
         };
-        let salt = format!("{:016x}", random_u64());
+        let salt = new_salt();
         let color = COLORS[(fnv(id.as_bytes()) % COLORS.len() as u64) as usize].to_string();
         s.accounts.push(Account {
             user: User { id: id.clone(), email, name, color, email_verified: false },

@@ -140,7 +140,7 @@ export!(fn uniffi_nv_core_fn_method_core_delete_comment(core: &Core, comment_id:
     let tid = thread_of_comment(core, &cid)?;
     let me = core.me()?;
     // The app offers Delete on others' comments to the workspace's owners and admins too.
-    let admin = core.with_service(|s| s.page_extras.threads.iter().find(|t| t.id == tid).and_then(|t| s.notes.role(&t.workspace_id, &me))).is_some_and(|r| r == "owner" || r == "admin");
+    let admin = core.with_service(|s| s.page_extras.threads.iter().find(|t| t.id == tid).and_then(|t| s.notes.role(&t.workspace_id, &me))).is_some_and(|r| crate::workspace::is_admin(&r));
     on_thread(core, &tid, |t, me| {
         if !admin && t.comments.iter().any(|c| c.id == cid && c.author_id != me) {
             return Err(CoreError::forbidden("Only its author can delete a comment"));

@@ -124,21 +124,29 @@ pub fn call_ok<T: Default>(st: &mut RustCallStatus, f: impl FnOnce() -> T) -> T 
 /// consumes it. Without `this` it is a plain function.
 #[macro_export]
 macro_rules! export {
-    (fn $name:ident($this:ident: &$T:ty $(, $a:ident: $at:ty)* $(,)?) -> $ret:ty $body:block) => {
+    (fn $($f:tt)*) => {
+        $crate::export_err!($crate::ffi::CoreError, fn $($f)*);
+    };
+}
+
+/// Defines an exported function whose body returns Result<ret, $E> (like `export!`, any error).
+#[macro_export]
+macro_rules! export_err {
+    ($E:ty, fn $name:ident($this:ident: &$T:ty $(, $a:ident: $at:ty)* $(,)?) -> $ret:ty $body:block) => {
         #[no_mangle]
         pub extern "C" fn $name(handle: u64, $($a: $at,)* st: &mut $crate::ffi::RustCallStatus) -> $ret {
-            $crate::ffi::call(st, move || -> Result<$ret, $crate::ffi::CoreError> {
+            $crate::ffi::call(st, move || -> Result<$ret, $E> {
                 let arc = $crate::ffi::obj_in::<$T>(handle);
                 let $this: &$T = &arc;
-                let result: Result<$ret, $crate::ffi::CoreError> = $body;
+                let result: Result<$ret, $E> = $body;
                 result
             })
         }
     };
-    (fn $name:ident($($a:ident: $at:ty),* $(,)?) -> $ret:ty $body:block) => {
+    ($E:ty, fn $name:ident($($a:ident: $at:ty),* $(,)?) -> $ret:ty $body:block) => {
         #[no_mangle]
         pub extern "C" fn $name($($a: $at,)* st: &mut $crate::ffi::RustCallStatus) -> $ret {
-            $crate::ffi::call(st, move || -> Result<$ret, $crate::ffi::CoreError> { $body })
+            $crate::ffi::call(st, move || -> Result<$ret, $E> { $body })
         }
     };
 }

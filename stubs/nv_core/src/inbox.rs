@@ -231,7 +231,7 @@ export!(fn uniffi_nv_core_fn_method_core_reset_calendar_feed(core: &Core) -> Rus
     let me = core.online()?;
     let token = format!("{:016x}{:016x}", random_u64(), random_u64());
     core.with_service(|s| s.prefs(&me).calendar = Some(token.clone()));
-    Ok(ret_str(&format!("{}/calendar/{token}.ics", core.server_url.trim_end_matches('/'))))
+    Ok(ret_str(&core.url(&format!("/calendar/{token}.ics"))))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_disable_calendar_feed(core: &Core) -> () {

@@ -85,6 +85,13 @@ impl Json {
     }
 }
 
+/// JSON string literal.
+pub fn string(s: &str) -> String {
+    let mut o = String::new();
+    quote(s, &mut o);
+    o
+}
+
 fn quote(s: &str, o: &mut String) {
     o.push('"');
     for c in s.chars() {

@@ -26,7 +26,6 @@ pub mod recur;
 pub mod sharing;
 pub mod tasks;
 pub mod json;
-#[macro_use]
 pub mod pages;
 pub mod livepage;
 pub mod editor;

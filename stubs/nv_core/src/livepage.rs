@@ -171,9 +171,9 @@ impl LivePage {
         }
     }
 
-    fn step(&self, undo: bool) -> Result<bool, PageUndoClosedErr> {
+    fn step(&self, undo: bool) -> Result<bool, PageUndoClosed> {
         if self.closed.load(Ordering::SeqCst) {
-            return Err(PageUndoClosedErr);
+            return Err(PageUndoClosed);
         }
         let Some(step) = ({
             let mut h = lock(&self.hist);
@@ -251,13 +251,6 @@ impl Drop for LivePage {
     fn drop(&mut self) {
         let c = lock(&CLIENTS).remove(&self.client);
         drop(c);
-    }
-}
-
-pub struct PageUndoClosedErr;
-impl crate::ffi::FfiError for PageUndoClosedErr {
-    fn write(&self, w: &mut Writer) {
-        PageUndoClosed.write(w)
     }
 }
 
@@ -568,11 +561,11 @@ export_err!(BoxError, fn uniffi_nv_core_fn_method_livepage_set_page_settings(p: 
     })
 });
 
-export_err!(PageUndoClosedErr, fn uniffi_nv_core_fn_method_livepage_undo(p: &LivePage) -> i8 {
+export_err!(PageUndoClosed, fn uniffi_nv_core_fn_method_livepage_undo(p: &LivePage) -> i8 {
     Ok(p.step(true)? as i8)
 });
 
-export_err!(PageUndoClosedErr, fn uniffi_nv_core_fn_method_livepage_redo(p: &LivePage) -> i8 {
+export_err!(PageUndoClosed, fn uniffi_nv_core_fn_method_livepage_redo(p: &LivePage) -> i8 {
     Ok(p.step(false)? as i8)
 });
 

@@ -2,7 +2,7 @@
 // shows as `locked`); unlocking opens them all for a while. A locked page's content is not given
 // out while its notes are locked.
 
-use crate::account::hash_password;
+use crate::account::{hash_password, new_salt};
 use crate::ffi::{arg_opt_str, arg_str, CoreError, RustBuffer, Writer};
 use crate::store::{iso, now_ms, random_u64, Core, Service};
 
@@ -66,7 +66,7 @@ fn check(l: &mut LockedNotes, password: &str) -> Result<(), CoreError> {
 }
 
 fn set_password(l: &mut LockedNotes, password: &str) -> String {
-    l.salt = format!("{:016x}", random_u64());
+    l.salt = new_salt();
     l.hash = hash_password(&l.salt, password);
     let until = now_ms() + UNLOCK_MS;
     l.unlocked_until = Some(until);

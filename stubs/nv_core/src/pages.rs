@@ -11,28 +11,6 @@ use crate::json::Json;
 use crate::store::{now, Persist, Service};
 use std::collections::BTreeMap;
 
-/// Defines an exported function whose body returns Result<ret, $E> (like `export!`, any error).
-#[macro_export]
-macro_rules! export_err {
-    ($E:ty, fn $name:ident($this:ident: &$T:ty $(, $a:ident: $at:ty)* $(,)?) -> $ret:ty $body:block) => {
-        #[no_mangle]
-        pub extern "C" fn $name(handle: u64, $($a: $at,)* st: &mut $crate::ffi::RustCallStatus) -> $ret {
-            $crate::ffi::call(st, move || -> Result<$ret, $E> {
-                let arc = $crate::ffi::obj_in::<$T>(handle);
-                let $this: &$T = &arc;
-                let result: Result<$ret, $E> = $body;
-                result
-            })
-        }
-    };
-    ($E:ty, fn $name:ident($($a:ident: $at:ty),* $(,)?) -> $ret:ty $body:block) => {
-        #[no_mangle]
-        pub extern "C" fn $name($($a: $at,)* st: &mut $crate::ffi::RustCallStatus) -> $ret {
-            $crate::ffi::call(st, move || -> Result<$ret, $E> { $body })
-        }
-    };
-}
-
 // ---- errors ----
 
 #[derive(Debug, Clone, PartialEq)]

@@ -101,7 +101,7 @@ pub fn new_token(prefix: &str) -> String {
 }
 
 pub fn invite_url(core: &Core, token: &str) -> String {
-    format!("{}/invite/{token}", core.server_url.trim_end_matches('/'))
+    core.url(&format!("/invite/{token}"))
 }
 
 pub fn valid_email(email: &str) -> bool {

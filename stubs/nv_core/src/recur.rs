@@ -2,6 +2,7 @@
 // parse a quick-add line, resolve @member and +team mentions). Dates are `YYYY-MM-DD` days.
 
 use crate::ffi::{arg, arg_opt_str, arg_str, ret, ret_str, CoreError, RustBuffer};
+use crate::pages::u16len;
 use crate::people::WorkspaceMember;
 use crate::store::{civil, days_from_civil};
 use crate::tasks::TaskTeam;
@@ -429,10 +430,6 @@ fn take(q: &mut QuickAddResult, w: &[String], raw: &str, today: i64) -> Option<(
     }
 }
 
-fn utf16_len(s: &str) -> u32 {
-    s.encode_utf16().count() as u32
-}
-
 pub fn parse_quick_add(text: &str, today: &str) -> Result<QuickAddResult, CoreError> {
     let today = day_arg(today)?;
     // words with their UTF-16 spans in the text
@@ -441,7 +438,7 @@ pub fn parse_quick_add(text: &str, today: &str) -> Result<QuickAddResult, CoreEr
     for part in text.split_whitespace() {
         let start = at + text[at..].find(part).unwrap_or(0);
         at = start + part.len();
-        words.push((part.to_string(), utf16_len(&text[..start]), utf16_len(&text[..at])));
+        words.push((part.to_string(), u16len(&text[..start]), u16len(&text[..at])));
     }
     let lower: Vec<String> = words.iter().map(|w| w.0.to_lowercase().trim_end_matches([',', '.', ';', '!']).to_string()).collect();
     let mut q = QuickAddResult::default();

@@ -1,10 +1,11 @@
 // Account settings: profile, password, email verification, connected apps, push devices, the
 // data export, deleting the account, feedback and client error reports.
 
-use crate::account::{hash_password, SignedIn};
+use crate::account::{hash_password, new_salt, SignedIn};
 use crate::ffi::{arg_opt_str, arg_str, ret, CoreError, RustBuffer};
 use crate::inbox::{NotificationSettings, QuietHours};
-use crate::store::{lock, now, random_u64, Core, Service};
+use crate::json::string as json;
+use crate::store::{lock, now, Core, Service};
 use crate::workspace::Member;
 use std::collections::BTreeMap;
 
@@ -95,25 +96,9 @@ fn wrong_password() -> CoreError {
 }
 
 /// "#RRGGBB"
-fn check_color(c: &str) -> Result<(), CoreError> {
+pub fn check_color(c: &str) -> Result<(), CoreError> {
     let ok = c.len() == 7 && c.starts_with('#') && c[1..].bytes().all(|b| b.is_ascii_hexdigit());
     if ok { Ok(()) } else { Err(CoreError::invalid(&format!("{c:?} is not a colour like #4FC3F7"))) }
-}
-
-/// JSON string literal.
-pub fn json(s: &str) -> String {
-    let mut out = String::from("\"");
-    for c in s.chars() {
-        match c {
-            '"' => out.push_str("\\\""),
-            '\\' => out.push_str("\\\\"),
-            '\n' => out.push_str("\\n"),
-            c if (c as u32) < 0x20 => out.push_str(&format!("\\u{:04x}", c as u32)),
-            c => out.push(c),
-        }
-    }
-    out.push('"');
-    out
 }
 
 impl Service {
@@ -186,7 +171,7 @@ export!(fn uniffi_nv_core_fn_method_core_change_password(core: &Core, current_pa
     let signed = core.with_service(|s| {
         s.check_password(&me, &current)?;
         let a = s.account_mut(&me).unwrap();
-        a.salt = format!("{:016x}", random_u64());
+        a.salt = new_salt();
         a.password_hash = hash_password(&a.salt, &new);
         let user = a.user.clone();
         s.tokens.retain(|_, id| *id != me);

@@ -9,7 +9,7 @@ use crate::people::{invite_url, new_token, valid_email, WorkspaceMember};
 use crate::store::{now, Core, Service};
 use crate::tasks::{teams_of, TaskTeam};
 use crate::tree::{Grant, GrantPrincipalKind, GrantRole, Notebook, TrashKind};
-use crate::workspace::is_admin;
+use crate::workspace::{is_admin, with_me};
 
 /// A live page of the tree, with its workspace.
 pub struct PageRef {
@@ -192,11 +192,6 @@ impl Service {
     }
 }
 
-fn with_me<R>(core: &Core, f: impl FnOnce(&mut Service, &str) -> Result<R, CoreError>) -> Result<R, CoreError> {
-    let me = core.user()?;
-    core.with_service(|s| f(s, &me))
-}
-
 fn shared(s: &Service, p: &PageRef, status: &str, invite_url: Option<String>) -> PageShareResult {
     PageShareResult { status: status.into(), emailed: false, invite_url, shares: s.page_shares(p) }
 }
@@ -282,7 +277,7 @@ export!(fn uniffi_nv_core_fn_method_core_revoke_page_invite(core: &Core, page_id
 });
 
 fn link_url(core: &Core, token: &str) -> String {
-    format!("{}/s/{token}", core.server_url.trim_end_matches('/'))
+    core.url(&format!("/s/{token}"))
 }
 
 export!(fn uniffi_nv_core_fn_method_core_page_share_link(core: &Core, page_id: RustBuffer) -> RustBuffer {

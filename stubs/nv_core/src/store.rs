@@ -378,6 +378,11 @@ impl Core {
         r
     }
 
+    /// An address on the server: `path` (starting with "/") after the server URL.
+    pub fn url(&self, path: &str) -> String {
+        format!("{}{path}", self.server_url.trim_end_matches('/'))
+    }
+
     /// The signed-in account's id, or SignedOut.
     pub fn me(&self) -> Result<String, CoreError> {
         let id = lock(&self.session).as_ref().map(|s| s.account.clone()).ok_or(CoreError::SignedOut)?;

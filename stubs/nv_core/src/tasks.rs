@@ -4,8 +4,11 @@
 
 use crate::callbacks::{task_callbacks_out, TaskCallbacks};
 use crate::ffi::{arg, arg_bool, arg_opt_str, arg_str, call, obj_in, ret, ret_buf, ret_str, CoreError, RustBuffer, RustCallStatus, Writer};
+use crate::inbox::check_time;
 use crate::recur::{check_rule, day_str, parse_day, step, TaskRecurrence};
 use crate::store::{iso, now, now_ms, parse_iso, Core, Persist, Service};
+use crate::tree::name_of;
+use crate::workspace::with_me;
 use std::sync::Arc;
 
 persist_enum!(pub enum TaskAudience { Workspace, Team, Private });
@@ -195,21 +198,9 @@ persist!(SnoozeResult { task_id, until });
 
 pub const COLORS: [&str; 8] = ["#ef4444", "#f59e0b", "#10b981", "#3b82f6", "#8b5cf6", "#ec4899", "#14b8a6", "#64748b"];
 
+/// A tag or team colour, kept lower-case.
 fn check_color(c: &str) -> Result<String, CoreError> {
-    let ok = c.len() == 7 && c.starts_with('#') && c[1..].chars().all(|x| x.is_ascii_hexdigit());
-    ok.then(|| c.to_lowercase()).ok_or_else(|| CoreError::invalid(&format!("\"{c}\" is not a #rrggbb color")))
-}
-
-fn name_arg(name: &str, what: &str) -> Result<String, CoreError> {
-    match name.trim() {
-        "" => Err(CoreError::invalid(&format!("{what} needs a name"))),
-        n => Ok(n.to_string()),
-    }
-}
-
-fn check_time(t: &str) -> Result<(), CoreError> {
-    let ok = t.len() == 5 && &t[2..3] == ":" && t[..2].parse::<u32>().is_ok_and(|h| h < 24) && t[3..].parse::<u32>().is_ok_and(|m| m < 60);
-    ok.then_some(()).ok_or_else(|| CoreError::invalid(&format!("\"{t}\" is not an HH:MM time")))
+    crate::settings::check_color(c).map(|_| c.to_lowercase())
 }
 
 fn check_day(d: &str) -> Result<(), CoreError> {
@@ -273,7 +264,7 @@ impl Service {
         if role == "viewer" {
             return Err(CoreError::forbidden("Viewers can't add tasks"));
         }
-        let title = name_arg(&input.title, "A task")?;
+        let title = name_of(&input.title, "task")?;
         let assignee = input.assignee_id.filter(|a| !a.is_empty());
         let team = input.team_id.filter(|t| !t.is_empty());
         if audience == TaskAudience::Team && team.is_none() {
@@ -358,7 +349,7 @@ impl Service {
         let ws = self.tasks.tasks[i].workspace_id.clone();
         let assignee = c.assignee_id.clone().filter(|a| !a.is_empty());
         self.check_refs(&ws, assignee.as_deref(), c.team_id.as_deref(), c.tag_ids.as_deref())?;
-        let title = c.title.as_deref().map(|t| name_arg(t, "A task")).transpose()?;
+        let title = c.title.as_deref().map(|t| name_of(t, "task")).transpose()?;
         if c.priority.is_some_and(|p| !(1..=4).contains(&p)) {
             return Err(CoreError::invalid("Priority runs from 1 (highest) to 4 (none)"));
         }
@@ -480,11 +471,6 @@ impl Service {
 }
 
 // ---- tasks ----
-
-fn with_me<R>(core: &Core, f: impl FnOnce(&mut Service, &str) -> Result<R, CoreError>) -> Result<R, CoreError> {
-    let me = core.user()?;
-    core.with_service(|s| f(s, &me))
-}
 
 fn create(core: &Core, ws: RustBuffer, input: RustBuffer, audience: TaskAudience) -> Result<RustBuffer, CoreError> {
     let (ws, input) = (arg_str(ws), arg::<NewTaskInput>(input));
@@ -723,7 +709,7 @@ export!(fn uniffi_nv_core_fn_method_core_task_views(core: &Core, workspace_id: R
 });
 
 export!(fn uniffi_nv_core_fn_method_core_create_task_view(core: &Core, workspace_id: RustBuffer, name: RustBuffer, query_json: RustBuffer, shared: i8) -> RustBuffer {
-    let (ws, name, query) = (arg_str(workspace_id), name_arg(&arg_str(name), "A view")?, arg_str(query_json));
+    let (ws, name, query) = (arg_str(workspace_id), name_of(&arg_str(name), "view")?, arg_str(query_json));
     check_query(&query)?;
     with_me(core, |s, me| {
         s.notes.member(&ws, me)?;
@@ -737,7 +723,7 @@ export!(fn uniffi_nv_core_fn_method_core_create_task_view(core: &Core, workspace
 export!(fn uniffi_nv_core_fn_method_core_update_task_view(core: &Core, id: RustBuffer, name: RustBuffer, query_json: RustBuffer, shared: RustBuffer, position: RustBuffer) -> RustBuffer {
     let (id, name, query) = (arg_str(id), arg_opt_str(name), arg_opt_str(query_json));
     let (shared, position) = (arg::<Option<bool>>(shared), arg::<Option<f64>>(position));
-    let name = name.map(|n| name_arg(&n, "A view")).transpose()?;
+    let name = name.map(|n| name_of(&n, "view")).transpose()?;
     query.as_deref().map(check_query).transpose()?;
     with_me(core, |s, me| {
         let i = view_for_owner(s, &id, me)?;
@@ -803,7 +789,7 @@ export!(fn uniffi_nv_core_fn_method_core_tags(core: &Core, workspace_id: RustBuf
 });
 
 export!(fn uniffi_nv_core_fn_method_core_create_tag(core: &Core, workspace_id: RustBuffer, name: RustBuffer, color: RustBuffer) -> RustBuffer {
-    let (ws, name) = (arg_str(workspace_id), name_arg(&arg_str(name), "A tag")?.trim_start_matches('#').to_string());
+    let (ws, name) = (arg_str(workspace_id), name_of(&arg_str(name), "tag")?.trim_start_matches('#').to_string());
     let color = arg_opt_str(color).map(|c| check_color(&c)).transpose()?;
     with_me(core, |s, me| {
         if s.notes.member(&ws, me)? == "viewer" {
@@ -818,7 +804,7 @@ export!(fn uniffi_nv_core_fn_method_core_create_tag(core: &Core, workspace_id: R
 });
 
 export!(fn uniffi_nv_core_fn_method_core_rename_tag(core: &Core, tag_id: RustBuffer, name: RustBuffer) -> RustBuffer {
-    let (id, name) = (arg_str(tag_id), name_arg(&arg_str(name), "A tag")?.trim_start_matches('#').to_string());
+    let (id, name) = (arg_str(tag_id), name_of(&arg_str(name), "tag")?.trim_start_matches('#').to_string());
     with_me(core, |s, me| {
         let i = tag_for_edit(s, &id, me)?;
         tag_name_free(s, &s.tasks.tags[i].workspace_id, &name, &id)?;
@@ -886,7 +872,7 @@ export!(fn uniffi_nv_core_fn_method_core_teams(core: &Core, workspace_id: RustBu
 });
 
 export!(fn uniffi_nv_core_fn_method_core_create_team(core: &Core, workspace_id: RustBuffer, name: RustBuffer, color: RustBuffer, parent_id: RustBuffer, member_ids: RustBuffer) -> RustBuffer {
-    let (ws, name) = (arg_str(workspace_id), name_arg(&arg_str(name), "A team")?);
+    let (ws, name) = (arg_str(workspace_id), name_of(&arg_str(name), "team")?);
     let color = arg_opt_str(color).map(|c| check_color(&c)).transpose()?;
     let (parent, members) = (arg_opt_str(parent_id).filter(|p| !p.is_empty()), arg::<Vec<String>>(member_ids));
     with_me(core, |s, me| {
@@ -908,7 +894,7 @@ export!(fn uniffi_nv_core_fn_method_core_create_team(core: &Core, workspace_id: 
 });
 
 export!(fn uniffi_nv_core_fn_method_core_rename_team(core: &Core, team_id: RustBuffer, name: RustBuffer) -> RustBuffer {
-    let (id, name) = (arg_str(team_id), name_arg(&arg_str(name), "A team")?);
+    let (id, name) = (arg_str(team_id), name_of(&arg_str(name), "team")?);
     with_me(core, |s, me| {
         let i = team_for_edit(s, &id, me)?;
         let t = &s.notes.teams[i];

@@ -230,6 +230,11 @@ export!(fn uniffi_nv_core_fn_method_core_set_section_default_template(core: &Cor
     })
 });
 
+/// Template `id` when it belongs to workspace `ws`.
+fn template_in<'a>(s: &'a Service, id: &str, ws: &str) -> Option<&'a Template> {
+    s.page_extras.templates.iter().find(|t| t.id == id && t.workspace_id == ws)
+}
+
 // TemplateContent = { title, icon?, kind, content_json, task_ids, template_id? }: a template of the
 // page's workspace, for the app to put on that open page.
 export!(fn uniffi_nv_core_fn_method_core_use_template(core: &Core, template_id: RustBuffer, page_id: RustBuffer) -> RustBuffer {
@@ -237,7 +242,7 @@ export!(fn uniffi_nv_core_fn_method_core_use_template(core: &Core, template_id: 
     page_for(core, &page)?;
     let t = core.with_service(|s| {
         let ws = s.notes.ws_of(TrashKind::Page, &page);
-        s.page_extras.templates.iter().find(|t| t.id == id && t.workspace_id == ws).cloned()
+        template_in(s, &id, &ws).cloned()
     });
     let t = t.ok_or_else(|| CoreError::not_found("Template"))?;
     let mut w = Writer::new();
@@ -262,7 +267,7 @@ pub fn content_for(s: &Service, section: &str, template: &str) -> Result<Option<
         t => t.to_string(),
     };
     let ws = s.notes.ws_of(TrashKind::Section, section);
-    let t = s.page_extras.templates.iter().find(|t| t.id == id && t.workspace_id == ws).ok_or_else(|| CoreError::not_found("Template"))?;
+    let t = template_in(s, &id, &ws).ok_or_else(|| CoreError::not_found("Template"))?;
     let j = crate::json::Json::parse(&t.content).unwrap_or_default();
     let (body, boxes) = template_parts(&j);
     let mut doc = PageDoc {
@@ -349,5 +354,5 @@ export!(fn uniffi_nv_core_fn_method_core_download_file(core: &Core, url: RustBuf
 
 export!(fn uniffi_nv_core_fn_method_core_file_url(core: &Core, url: RustBuffer) -> RustBuffer {
     let f = file(core, &arg_str(url))?;
-    Ok(ret_str(&format!("{}{}", core.server_url.trim_end_matches('/'), f.url)))
+    Ok(ret_str(&core.url(&f.url)))
 });

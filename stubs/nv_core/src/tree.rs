@@ -240,7 +240,7 @@ fn page_key(n: &mut Page) -> (&str, &mut f64) {
     (&n.id, &mut n.position)
 }
 
-fn name_of(name: &str, what: &str) -> Result<String, CoreError> {
+pub fn name_of(name: &str, what: &str) -> Result<String, CoreError> {
     match name.trim() {
         "" => Err(CoreError::invalid(&format!("A {what} needs a name"))),
         n => Ok(n.to_string()),

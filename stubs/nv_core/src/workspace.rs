@@ -218,6 +218,12 @@ impl Core {
     }
 }
 
+/// Runs `f` on the service as the signed-in account.
+pub fn with_me<R>(core: &Core, f: impl FnOnce(&mut Service, &str) -> Result<R, CoreError>) -> Result<R, CoreError> {
+    let me = core.user()?;
+    core.with_service(|s| f(s, &me))
+}
+
 pub fn workspaces_of(s: &Service, me: &str) -> Vec<WorkspaceOut> {
     s.notes.mine(me).map(|w| s.notes.out(w, me)).collect()
 }
