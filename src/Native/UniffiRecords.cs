@@ -116,21 +116,17 @@ class FfiConverterTypeStoreError : FfiConverterRustBuffer<StoreError> {
     }
 }
 
-class FfiConverterOptionalTypeStoreError : FfiConverterOptionalOf<StoreError> {
+/// <summary>An optional StoreError: a 0 byte, or a 1 byte and the value.</summary>
+class FfiConverterOptionalTypeStoreError : FfiConverterRustBuffer<StoreError?> {
     public static FfiConverterOptionalTypeStoreError INSTANCE = new FfiConverterOptionalTypeStoreError();
-    FfiConverterOptionalTypeStoreError() : base(FfiConverterTypeStoreError.INSTANCE) {}
-}
-
-/// <summary>An optional value: a 0 byte, or a 1 byte and the value.</summary>
-abstract class FfiConverterOptionalOf<T> : FfiConverterRustBuffer<T?> where T : class {
-    readonly FfiConverterRustBuffer<T> element;
-    protected FfiConverterOptionalOf(FfiConverterRustBuffer<T> element) { this.element = element; }
-    public override T? Read(BigEndianStream stream) => stream.ReadByte() == 0 ? null : element.Read(stream);
-    public override int AllocationSize(T? value) => value is null ? 1 : 1 + element.AllocationSize(value);
-    public override void Write(T? value, BigEndianStream stream) {
+    public override StoreError? Read(BigEndianStream stream) =>
+        stream.ReadByte() == 0 ? null : FfiConverterTypeStoreError.INSTANCE.Read(stream);
+    public override int AllocationSize(StoreError? value) =>
+        value is null ? 1 : 1 + FfiConverterTypeStoreError.INSTANCE.AllocationSize(value);
+    public override void Write(StoreError? value, BigEndianStream stream) {
         if (value is null) { stream.WriteByte(0); return; }
         stream.WriteByte(1);
-        element.Write(value, stream);
+        FfiConverterTypeStoreError.INSTANCE.Write(value, stream);
     }
 }
 

@@ -16,11 +16,6 @@ public struct RustBuffer {
     public ulong len;
     public IntPtr data;
 
-    public static RustBuffer Alloc(int size) {
-        return _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
-            _UniFFILib.ffi_nv_core_rustbuffer_alloc((ulong)size, ref status));
-    }
-
     public static void Free(RustBuffer buffer) {
         _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) => {
             _UniFFILib.ffi_nv_core_rustbuffer_free(buffer, ref status);
@@ -96,7 +91,6 @@ public class BigEndianStream {
     }
     public sbyte ReadSByte() => (sbyte)ReadByte();
     public ushort ReadUShort() => BitConverter.ToUInt16(ReadBig(2), 0);
-    public short ReadShort() => BitConverter.ToInt16(ReadBig(2), 0);
     public uint ReadUInt() => BitConverter.ToUInt32(ReadBig(4), 0);
     public int ReadInt() => BitConverter.ToInt32(ReadBig(4), 0);
     public ulong ReadULong() => BitConverter.ToUInt64(ReadBig(8), 0);
@@ -107,7 +101,6 @@ public class BigEndianStream {
     public void WriteByte(byte value) => stream.WriteByte(value);
     public void WriteSByte(sbyte value) => stream.WriteByte((byte)value);
     public void WriteUShort(ushort value) => WriteBig(BitConverter.GetBytes(value));
-    public void WriteShort(short value) => WriteBig(BitConverter.GetBytes(value));
     public void WriteUInt(uint value) => WriteBig(BitConverter.GetBytes(value));
     public void WriteInt(int value) => WriteBig(BitConverter.GetBytes(value));
     public void WriteULong(ulong value) => WriteBig(BitConverter.GetBytes(value));
@@ -168,10 +161,6 @@ public class UndeclaredErrorException : UniffiException {
 
 public class PanicException : Exception {
     public PanicException(string message) : base(message) {}
-}
-
-public class InternalException : Exception {
-    public InternalException(string message) : base(message) {}
 }
 
 public class UniffiContractVersionException : Exception {

@@ -5,8 +5,8 @@ namespace Jalrivio.Native {
   /// <summary>
   /// Carries only a message, with no inner exception or error code attached.
   /// </summary>
-  public class FfiSerializationException : Exception {
-    public FfiSerializationException(string message) : base(message) { }
+  public class InternalException : Exception {
+    public InternalException(string message) : base(message) { }
   }
 /// <summary>
 /// Contract that Core implements. Code that holds an ICore can be given a substitute without
