@@ -4,13 +4,15 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
+using Jalrivio.Windows.Text;
 using Windows.System;
 
 namespace Jalrivio.Windows.Views;
 
 /// <summary>
 /// Search (Ctrl+K, Ctrl+Shift+F, the rail's magnifier): one box over every workspace, pages and
-/// tasks as they match. Enter or a click opens the hit; Esc closes.
+/// tasks as they match, then the window's commands that match. Enter or a click opens the hit or
+/// runs the command; Esc closes.
 /// </summary>
 internal static class SearchPalette
 {
@@ -22,7 +24,7 @@ internal static class SearchPalette
         var o = h.Overlay;
         Brush B(string k) => ThemeBrushes.Get(k, o);
 
-        var box = new TextBox { Text = query, PlaceholderText = "Search pages and tasks", FontSize = 15, Height = 40,
+        var box = new TextBox { Text = query, PlaceholderText = "Search pages, tasks and commands", FontSize = 15, Height = 40,
             Padding = new Thickness(12, 9, 12, 0), CornerRadius = new CornerRadius(8), FontFamily = Ui.Font };
         AutomationProperties.SetAutomationId(box, "search-input");
         AutomationProperties.SetName(box, "Search");
@@ -67,7 +69,8 @@ internal static class SearchPalette
             first = null;
             var pages = found?.Pages ?? Array.Empty<SearchPageHit>();
             var tasks = found?.Tasks ?? Array.Empty<SearchTaskHit>();
-            status.Text = pages.Count + tasks.Count == 0 ? "No matches." : "";
+            var commands = PaletteCommands.Match(box.Text);
+            status.Text = pages.Count + tasks.Count + commands.Count == 0 ? "No matches." : "";
             status.Visibility = status.Text.Length == 0 ? Visibility.Collapsed : Visibility.Visible;
             if (pages.Count > 0) Header("Pages");
             foreach (var p in pages)
@@ -105,6 +108,20 @@ internal static class SearchPalette
                 first ??= Open;
                 list.Children.Add(Row(t.Done ? "circle-check" : "square-check", text, "search-task-" + id, t.Title, Open));
             }
+            foreach (var g in commands.GroupBy(c => c.Group))
+            {
+                Header(g.Key);
+                foreach (var c in g)
+                {
+                    var text = new StackPanel { Spacing = 1 };
+                    text.Children.Add(Ui.Text(c.Title, 14, B("Text"), 500));
+                    if (c.Keys is { } keys) text.Children.Add(Ui.Text(keys, 12, B("TextMuted")));
+                    var id = c.Id;
+                    void Run() { layer.Close(); h.RunCommand(id); }
+                    first ??= Run;
+                    list.Children.Add(Row(c.Icon, text, "search-command-" + id, c.Title, Run));
+                }
+            }
         }
 
         async void Search()
@@ -122,7 +139,9 @@ internal static class SearchPalette
             catch (Exception e)
             {
                 if (mine != asked) return;
+                Fill(null);   // the commands still match
                 status.Text = ErrorText.Message(e);
+                status.Visibility = Visibility.Visible;
                 return;
             }
             if (mine != asked) return;

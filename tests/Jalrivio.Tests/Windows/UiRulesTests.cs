@@ -239,4 +239,15 @@ public class UiRulesTests
         Assert.NotEqual(IconData.Blank, IconData.Paths[Directions.ChevronDown]);
         Assert.NotEqual(IconData.Blank, IconData.Paths[Directions.ChevronUp]);
     }
+
+    [Fact]
+    public void PaletteListsTheWindowCommandsHoldingEveryTypedWordKeyedAsTheShortcutSheet()
+    {
+        Assert.Equal(["app.sync", "app.resync"], PaletteCommands.Match(" SYNC ").Select(c => c.Id));
+        Assert.Equal(["nav.workspaceSettings"], PaletteCommands.Match("settings work").Select(c => c.Id));
+        Assert.Empty(PaletteCommands.Match("  "));
+        Assert.Empty(PaletteCommands.Match("sync nothing"));
+        foreach (var s in ShellRules.Shortcuts.SelectMany(g => g.Items))
+            if (PaletteCommands.All.FirstOrDefault(c => c.Title == s.Title) is { } c) Assert.Equal(string.Join("+", s.Keys), c.Keys);
+    }
 }
