@@ -253,6 +253,8 @@ sealed partial class PageView : ThemedControl
         // drag per frame is tracked.
         Point start = default;
         (double X, double Y, double W) orig = default;
+        // Where the drag has taken the selection: a move's offset, a resize's width. Saved at release.
+        (double X, double Y, double W) to = default;
         bool moved = false;
         // Right-click on the bar or the handle opens the box's menu.
         f.Bar.RightTapped += (_, e) => { Select(f.Box.Field); e.Handled = true; ShowBoxMenu(e.GetPosition(null)); };
@@ -262,7 +264,8 @@ sealed partial class PageView : ThemedControl
             h.PointerPressed += (s, e) =>
             {
                 e.Handled = true;
-                start = e.GetCurrentPoint((UIElement)s).Position;
+                // On the sheet, which stays put while the frame follows the pointer.
+                start = e.GetCurrentPoint(_surface).Position;
                 orig = (f.Box.X, f.Box.Y, f.Box.Width);
                 moved = false;
                 Select(f.Box.Field);
@@ -272,7 +275,7 @@ sealed partial class PageView : ThemedControl
             h.PointerMoved += (s, e) =>
             {
                 if (_dragging != f) return;
-                var cur = e.GetCurrentPoint((UIElement)s).Position;
+                var cur = e.GetCurrentPoint(_surface).Position;
                 double dx = cur.X - start.X, dy = cur.Y - start.Y;
                 // Movement under 4 on both axes is not a drag. The press stays a plain select and
                 // nothing is persisted.
@@ -286,25 +289,23 @@ sealed partial class PageView : ThemedControl
                 if (!resize && originals.Count == 0) originals = [((VKind.TextBox, f.Box.Id), f.Box)];
                 double minX = originals.Min(z => z.Item2.X), minY = originals.Min(z => z.Item2.Y);
                 double w0 = originals.Min(z => z.Item2.Width);
-                double pad = f.Bar.ActualHeight; // the bar sits above the box
                 if (resize)
                 {
                     // The width stays between the minimum box width and 1100, whatever the pointer
                     // does.
-                    double newW = Math.Clamp(orig.W + dx, Defaults.BoxMinWidth, 1100);
-                    ResizeBox(f.Box, newW);
+                    to.W = Math.Clamp(orig.W + dx, Defaults.BoxMinWidth, 1100);
                     // On resize we keep the handle drag scoped to this box only.
-                    f.SetGeometry(f.Box.X, f.Box.Y - pad, BoxWidthOf(f.Box));
+                    f.SetGeometry(f.X, f.Y, to.W);
                 }
                 else
                 {
-                    double dxc = Math.Clamp(orig.X + dx, orig.X - minX, Math.Max(0, (_surface?.ActualWidth ?? 2000) - w0 - minX));
-                    double dyc = Math.Clamp(orig.Y + dy, orig.Y - minY, BoxWorldLimitY);
+                    // The offset keeps the whole selection on the sheet.
+                    to.X = Math.Clamp(dx, -minX, Math.Max(0, (_surface?.ActualWidth ?? 2000) - w0 - minX));
+                    to.Y = Math.Clamp(dy, -minY, BoxWorldLimitY - minY);
                     foreach (var (t, o) in originals)
                     {
-                        if (t.Kind == VKind.TextBox) ResizeBox(o, o.Width);
                         if (_frames.TryGetValue(o.Field, out var of))
-                            of.SetGeometry(o.X + dxc, o.Y + dyc - pad, BoxWidthOf(o));
+                            of.SetGeometry(o.X + to.X, o.Y + to.Y, BoxWidthOf(o));
                     }
                 }
                 ApplyBoxLayerOrder();
@@ -319,8 +320,9 @@ sealed partial class PageView : ThemedControl
                 if (e != null) { ((UIElement)s).ReleasePointerCapture(e.Pointer); e.Handled = true; }
                 // A press without movement writes nothing back.
                 if (!moved) return;
-                // Persist from the boxes' own coordinates.
-                if (_source.GetPage(PageId ?? "") != null)
+                // A resize is saved once, when the width changed; a move where the boxes were dropped.
+                if (resize) ResizeBox(f.Box, to.W);
+                else if (_source.GetPage(PageId ?? "") != null)
                 {
                     var originals = (f.Box.Id != null ? ResolveSelectionItems() : [])
                         .Where(z => ItemBox(z) != null).Select(z => (z, ItemBox(z)!)).ToList();
@@ -330,9 +332,11 @@ sealed partial class PageView : ThemedControl
                         // Only text boxes with ids are saved. Other selected kinds move on screen
                         // but are not persisted here.
                         if (t.Kind == VKind.TextBox && f.Box.Id != null && t.Id != null)
-                            _source.MoveBox(PageId!, t.Id, o.X, o.Y);
+                            _source.MoveBox(PageId!, t.Id, o.X + to.X, o.Y + to.Y);
                     }
                 }
+                // The drag drew the box on top; now the page keeps it there.
+                if (f.Box.Id is { } id) _source.BringBoxToFront(PageId!, id);
                 // This re-snaps every frame to the saved coordinates and Z order.
                 ApplyGeometry(_source.GetPage(PageId!));
             }
