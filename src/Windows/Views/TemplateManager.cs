@@ -9,12 +9,13 @@ namespace Jalrivio.Windows.Views;
 
 /// <summary>
 /// A section's template settings, from its menu: "Default template…" picks what a new untitled
-/// page in the section starts from, and "Manage templates…" renames or deletes the workspace's
-/// saved templates.
+/// page in the section starts from, and "Manage templates…" sets where each of the workspace's
+/// saved templates is offered, renames or deletes it.
 /// </summary>
 internal static class TemplateManager
 {
-    /// <summary>The section's default: the parent's, a blank page, or one template.</summary>
+    /// <summary>The section's default: the parent's, a blank page, or one saved template (the core
+    /// keeps no built-in one as a default).</summary>
     public static async void Default(ShellHost h, string sectionId, string sectionName)
     {
         var (list, error, layer) = Card(h, "Default template", "For new pages in " + sectionName);
@@ -46,12 +47,13 @@ internal static class TemplateManager
         Add("Same as the section above", "Follow the parent's default", own?.Own == DefaultChoice.Inherit,
             DefaultChoice.Inherit, "", "template-default-inherit");
         Add("Blank page", null, own?.Own == DefaultChoice.None, DefaultChoice.None, "", "template-default-none");
-        foreach (var t in templates.Value ?? Array.Empty<TemplateItem>())
+        foreach (var t in (templates.Value ?? Array.Empty<TemplateItem>()).Where(t => !t.Builtin))
             Add(t.Name, t.Description, own?.Own == DefaultChoice.Template && own.OwnTemplateId == t.Id,
                 DefaultChoice.Template, t.Id, "template-default-" + PopupMenu.Slug(t.Name));
     }
 
-    /// <summary>The workspace's saved templates, each with Rename and Delete when the person may manage it.</summary>
+    /// <summary>The workspace's saved templates, each with where it is offered, Rename and Delete when the
+    /// person may manage it.</summary>
     public static void Manage(ShellHost h, string sectionId, string sectionName)
     {
         var (list, error, _) = Card(h, "Manage templates", "Saved in this workspace");
@@ -73,12 +75,29 @@ internal static class TemplateManager
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
                 var col = new StackPanel { Spacing = 1, VerticalAlignment = VerticalAlignment.Center };
                 col.Children.Add(Ui.Text(t.Name + (t.Private ? "  ·  private" : ""), 14, B("Text"), 500));
                 if (t.Description.Length > 0) col.Children.Add(Ui.Text(t.Description, 12, B("TextMuted")));
                 grid.Children.Add(col);
                 if (t.CanManage)
                 {
+                    // Every section, or this section joins or leaves the ones it is offered in.
+                    IReadOnlyList<(string Section, bool IncludeSub)> scopes = t.Scoped ? t.Scopes ?? [] : [];
+                    var here = scopes.Any(s => s.Section == sectionId);
+                    async void Scope(IReadOnlyList<(string, bool)> sections)
+                    {
+                        var err = await h.Source.SetTemplateScope(t.Id, sections);
+                        if (string.IsNullOrEmpty(err)) Fill();
+                        else Show(error, err);
+                    }
+                    var scope = Ui.IconButton("folder", 14, 28, 28, "Where " + t.Name + " is offered", 6);
+                    scope.Click += (_, _) => PopupMenu.Show(o, [
+                        MenuEntry.Label(TemplateRules.ScopeText(t.Scoped, scopes, id => id == sectionId ? sectionName : null)),
+                        new MenuEntry("Every section", "globe", () => Scope([]), Check: !t.Scoped, Id: "template-scope-all"),
+                        new MenuEntry(sectionName, "folder", () => Scope(TemplateRules.WithScope(scopes, sectionId, !here)),
+                            Check: here, Id: "template-scope-here"),
+                    ], scope, false, null, "menu-template-scope");
                     var rename = Ui.IconButton("pencil", 14, 28, 28, "Rename " + t.Name, 6);
                     rename.Click += (_, _) => Dialogs.Prompt(o, "Rename template", "Template name", t.Name, "Rename", async name =>
                     {
@@ -97,8 +116,9 @@ internal static class TemplateManager
                             Fill();
                             return null;
                         });
-                    Ui.Child(grid, rename, col: 1);
-                    Ui.Child(grid, delete, col: 2);
+                    Ui.Child(grid, scope, col: 1);
+                    Ui.Child(grid, rename, col: 2);
+                    Ui.Child(grid, delete, col: 3);
                 }
                 AutomationProperties.SetAutomationId(grid, "template-manage-" + PopupMenu.Slug(t.Name));
                 list.Children.Add(grid);
