@@ -256,8 +256,11 @@ internal sealed partial class SettingsView
         create.Click += async (_, _) =>
         {
             Say(status, "Creating…", B("TextMuted"));
-            // "Creating…" shows while the call runs, and then the result replaces it.
-            Say(status, await _source.CreateTeam("New team", null), B("Danger"));
+            // "Creating…" shows while the call runs, and then the error (or nothing) replaces it;
+            // the list is reloaded on success so the new team shows.
+            var err = await _source.CreateTeam("New team", null);
+            Say(status, err ?? "", B("Danger"));
+            if (err is null) await Reload();
         };
         bar.Children.Add(create);
         page.Children.Add(bar);
