@@ -209,9 +209,6 @@ internal sealed partial class SettingsView : ThemedControl
 
     private FrameworkElement WsNotebooks()
     {
-        // The workspace is read once when the page is built. Each reload uses that id, and a null
-        // id is sent as an empty workspace id.
-        string? wsId = _source.FocusedWorkspaceId;
         var page = Page("Notebooks", "Every notebook in this workspace, who owns it and who has access. You see names only, never what is in them.");
         var list = new StackPanel();
         AutomationProperties.SetAutomationId(list, "ws-notebooks-list");
@@ -219,46 +216,9 @@ internal sealed partial class SettingsView : ThemedControl
         var status = Sentence("Loading…", "ws-notebooks-status");
         page.Children.Add(Card(list));
         page.Children.Add(status);
-        async void Load()
-        {
-            // Load is async void, so callers never wait for it. The page is returned right away
-            // with "Loading…" showing.
-            var reply = await _source.LoadAdminNotebooks(wsId ?? "");
-            // Clearing happens after the reply arrives, so the previous rows stay visible while a
-            // reload is in flight.
-            list.Children.Clear();
-            if (reply.Ok != true || reply.Value == null) { status.Text = reply.Error ?? "Could not load notebooks."; return; }
-            // A good load clears "Loading…" (or an earlier error).
-            status.Text = "";
-            foreach (var nb in reply.Value)
-            {
-                // A notebook without an id gets an empty id, and that is what the delete sends.
-                string nbId = nb.Id ?? "";
-                var row = new Grid { ColumnSpacing = 10, Padding = new Thickness(14, 10, 14, 10) };
-                row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                row.Children.Add(Tile(B("AccentSolid"), B("TextOnAccent"), nb.Name, 36));
-                var name = Ui.Text(nb.Name, 14, B("Text"), 600);
-                Grid.SetColumn(name, 1);
-                row.Children.Add(name);
-                var trash = IconButton("trash", 14, 32, 32, "Delete " + nb.Name);
-                trash.Click += async (_, _) =>
-                {
-                    bool ok = await Dialogs.ConfirmStyled(XamlRoot!, "Delete this notebook?",
-                        "“" + nb.Name + "” moves to Trash with its pages.", "Delete", "ws-notebook-delete-confirm");
-                    if (!ok) return;
-                    string? err = (await _source.Delete(ContentsKind.Notebook, nbId)).Error;
-                    // Load runs whether or not the delete succeeded, so the list is re-read from
-                    // the server either way.
-                    if (err != null) Toast(err); Load();
-                };
-                Grid.SetColumn(trash, 2);
-                row.Children.Add(trash);
-                list.Children.Add(row);
-            }
-        }
-        Load();
+        // Not awaited: the page is returned right away with "Loading…" showing. The workspace is
+        // read once here, and every refill uses that id.
+        _ = FillNotebooks(list, status, _source.FocusedWorkspaceId);
         return page;
     }
 }

@@ -9,6 +9,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using Jalrivio.Windows.Controls;
 using Jalrivio.Windows.Data;
+using Jalrivio.Windows.Text;
 
 namespace Jalrivio.Windows.Views;
 
@@ -49,6 +50,7 @@ internal sealed partial class SettingsView
             info.Children.Add(Ui.Text(who, 12.5, B("TextMuted"), 400, 18).With(t => { t.TextWrapping = TextWrapping.Wrap; t.TextTrimming = TextTrimming.None; }));
             Grid.SetColumn(info, 1);
             row.Children.Add(info);
+            var actions = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 4, VerticalAlignment = VerticalAlignment.Top };
             // A notebook nobody can manage can be taken over.
             if (!nb.Grants.Any(g => g.Role == GrantLevel.Manage))
             {
@@ -69,9 +71,23 @@ internal sealed partial class SettingsView
                     }
                     else { Say(status, msg, B("Danger")); take.IsEnabled = true; }
                 };
-                Grid.SetColumn(take, 2);
-                row.Children.Add(take);
+                actions.Children.Add(take);
             }
+            var trash = Ui.IconButton("trash", 14, 32, 32, "Delete " + nb.Name);
+            trash.Click += async (_, _) =>
+            {
+                bool ok = await Dialogs.ConfirmStyled(XamlRoot!, "Delete this notebook?",
+                    "“" + nb.Name + "” moves to Trash with its pages.", "Delete", "ws-notebook-delete-confirm");
+                if (!ok) return;
+                string? err = (await _source.Delete(ContentsKind.Notebook, nb.Id)).Error;
+                // The list is refilled whether or not the delete succeeded, so it is re-read from
+                // the server either way.
+                if (err != null) Toast(err);
+                await FillNotebooks(list, status, wsId);
+            };
+            actions.Children.Add(trash);
+            Grid.SetColumn(actions, 2);
+            row.Children.Add(actions);
             list.Children.Add(row);
         }
     }
