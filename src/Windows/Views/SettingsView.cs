@@ -118,8 +118,8 @@ internal sealed partial class SettingsView : ThemedControl
         // nothing.
         Action? dirty = null;
         var name = Box(w.UserName);
-        // The colour starts at this fixed value, and savedColor copies it. The page therefore
-        // opens with no unsaved change.
+        // The colour starts at this fixed value until the saved profile loads (below), and
+        // savedColor copies it. The page therefore opens with no unsaved change.
         string color = "#f59e0b";
         var avatar = new ContentControl { VerticalAlignment = VerticalAlignment.Top };
         var swatches = new Microsoft.UI.Xaml.Controls.StackPanel { Orientation = Microsoft.UI.Xaml.Controls.Orientation.Horizontal, Spacing = 4 };
@@ -223,6 +223,20 @@ internal sealed partial class SettingsView : ThemedControl
         name.TextChanged += (_, _) => refreshDirty();
         dirty = refreshDirty;
         refreshDirty();
+        // Not awaited: the saved name and colour replace the fields and the baseline once they
+        // load, so a save keeps the user's colour.
+        _ = LoadSaved();
+        async Task LoadSaved()
+        {
+            var r = await _source.LoadProfile();
+            if (r is { Ok: true, Value: { } p })
+            {
+                savedName = p.Name; savedColor = color = p.Color; name.Text = p.Name;
+                renderSwatches(); renderAvatar(); refreshDirty();
+            }
+            // Only an offline failure is reported. Other failures leave the fields as they were.
+            else if (r.Offline) Say(status, "Offline", B("TextMuted"));
+        }
 
         save.Click += async (_, _) =>
         {
