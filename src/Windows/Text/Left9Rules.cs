@@ -8,12 +8,12 @@ public sealed record TitleBarColours(uint Back, uint Fore, uint ForeInactive, ui
 /// <summary>Window-free rules of the left rebuild's shell: favourites, focus regions, theme, title bar and legal links.</summary>
 public static class Left9Rules
 {
-    /// <summary>A page of the service's web site; null when the result isn't an http(s) address.</summary>
+    /// <summary>A page of the service's web site, over https at the server's host (such as
+    /// app.service.example); null when the result isn't a web address.</summary>
     public static string? LegalUrl(string server, string path)
     {
-        var url = (server ?? "").Trim().TrimEnd('/') + "/" + (path ?? "").TrimStart('/');
-        return Uri.TryCreate(url, UriKind.Absolute, out var u) && (u.Scheme == Uri.UriSchemeHttps || u.Scheme == Uri.UriSchemeHttp)
-            ? u.AbsoluteUri : null;
+        var url = "https://" + (server ?? "").Trim().TrimEnd('/') + "/" + (path ?? "").TrimStart('/');
+        return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u.AbsoluteUri : null;
     }
 
     /// <summary>The favourites whose pages still exist, in their order.</summary>

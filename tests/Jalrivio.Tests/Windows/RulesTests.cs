@@ -224,6 +224,20 @@ public class RulesTests
     }
 
     [Fact]
+    public void LegalLinksAndTheOneNoteLinkAreHttpsAtTheServersHost()
+    {
+        Assert.Equal("https://app.service.example/privacy", Left9Rules.LegalUrl("app.service.example", "privacy"));
+        Assert.Equal("https://app.service.example/w/ws1/settings?scope=workspace", OneNoteLinkRules.Url("app.service.example", "ws1"));
+    }
+
+    [Fact]
+    public void ALevelOneHeadingMapsToHeading1()
+    {
+        var h1 = new Jalrivio.Native.ContentNode(new Jalrivio.Native.NodeKind.Heading(), [], [new("Plan", [])], [], []);
+        Assert.Equal(BlockKind.Heading1, Assert.Single(new ContentMapper(_ => null, _ => "").Blocks([h1])).Kind);
+    }
+
+    [Fact]
     public void ASectionsOwnNoDefaultStopsItsParentsTemplate()
     {
         var own = new Dictionary<string, string?> { ["parent"] = "t1", ["child"] = null };
