@@ -64,7 +64,7 @@ internal sealed class ContentMapper
                 // A missing or unparsable level counts as 1, and values are clamped before
                 // truncation: 5 becomes 3 and 2.7 becomes 2.
                 var level = (int)Math.Clamp(Number(node, "level") ?? 1, 1, 3);
-                Add(o, level == 2 ? BlockKind.Heading2 : level == 1 ? BlockKind.Heading : BlockKind.Heading3, node, depth);
+                Add(o, level == 2 ? BlockKind.Heading2 : level == 1 ? BlockKind.Heading1 : BlockKind.Heading3, node, depth);
                 break;
 
             case NodeKind.CodeBlock:

@@ -58,7 +58,7 @@ public enum InkKind { Pen, Highlighter, Eraser, PartialEraser, Lasso, Select }
 public enum CalendarStatus { Open, Completed, All }
 
 /// <summary>What a content block is.</summary>
-public enum BlockKind { Paragraph, Heading, Heading1, Heading2, Heading3, ListItem, CheckItem, Task, TaskItem, Code, Quote, Rule }
+public enum BlockKind { Paragraph, Heading1, Heading2, Heading3, ListItem, CheckItem, Task, TaskItem, Code, Quote, Rule }
 
 /// <summary>What a push toast's button does.</summary>
 public enum PushToastKind { Open, Snooze }
