@@ -35,7 +35,7 @@ internal sealed partial class CoreNotesSource : INotesSource
     private Section ToSection(Native.Section s, Dictionary<string, int> open) => new(
         s.Id, s.Name, s.Color,
         [.. _tree!.Pages.Where(p => p.SectionId == s.Id).OrderBy(p => p.Position)
-            .Select(p => new PageSummary(p.Id, p.Title, open.GetValueOrDefault(p.Id), p.Icon is { Length: > 0 } i ? i : null, p.Locked))],
+            .Select(p => new PageSummary(p.Id, p.Title.Length == 0 ? "Untitled" : p.Title, open.GetValueOrDefault(p.Id), p.Icon is { Length: > 0 } i ? i : null, p.Locked))],
         [.. _tree.Sections.Where(c => c.ParentId == s.Id).OrderBy(c => c.Position).Select(c => ToSection(c, open))]);
 
     /// <summary>The page's title from the tree or the trash, "Untitled" when it has none.</summary>
@@ -61,7 +61,7 @@ internal sealed partial class CoreNotesSource : INotesSource
                 sections.TryGetValue(p.SectionId, out var sec);
                 // A page with no section looks up "", misses, and gets an empty notebook name.
                 notebooks.TryGetValue(sec?.NotebookId ?? "", out var nb);
-                return (new PageSummary(p.Id, p.Title, open.TryGetValue(p.Id, out var tc) ? tc : 0, p.Icon is { Length: > 0 } i ? i : null, p.Locked), nb?.Name ?? "", sec?.Name ?? "");
+                return (new PageSummary(p.Id, p.Title.Length == 0 ? "Untitled" : p.Title, open.TryGetValue(p.Id, out var tc) ? tc : 0, p.Icon is { Length: > 0 } i ? i : null, p.Locked), nb?.Name ?? "", sec?.Name ?? "");
             })
             .ToList();
     }
