@@ -13,7 +13,7 @@ internal sealed class TrayIcon : IDisposable
     private const uint CallbackMessage = 0x8001;          // WM_APP + 1
     private const uint NimAdd = 0, NimModify = 1, NimDelete = 2, NimSetVersion = 4;
     private const uint NifMessage = 1, NifIcon = 2, NifTip = 4;
-    private const uint WmLButtonUp = 0x0202, WmRButtonUp = 0x0205, WmContextMenu = 0x007B, NinSelect = 0x0400, NinKeySelect = 0x0401;
+    private const uint WmContextMenu = 0x007B, NinSelect = 0x0400, NinKeySelect = 0x0401;
     private const uint MfString = 0, MfSeparator = 0x800, TpmRightButton = 2, TpmReturnCmd = 0x100;
     private const uint IconId = 1;
 
@@ -71,13 +71,14 @@ internal sealed class TrayIcon : IDisposable
             return false;
         }
         if (msg != CallbackMessage) return false;
-        // With NOTIFYICON_VERSION_4 the event is in the low word of lParam.
+        // With NOTIFYICON_VERSION_4 the event is in the low word of lParam, and a click comes as
+        // NIN_SELECT and WM_CONTEXTMENU (the button-up messages that also arrive are left alone).
         switch ((uint)(lParam & 0xFFFF))
         {
-            case WmLButtonUp or NinSelect or NinKeySelect:
+            case NinSelect or NinKeySelect:
                 Activated?.Invoke();
                 break;
-            case WmRButtonUp or WmContextMenu:
+            case WmContextMenu:
                 ShowMenu();
                 break;
         }
