@@ -333,19 +333,21 @@ public partial class Core: ICore, IDisposable {
     public User User()
     {
         return CallWithPointer(thisPtr => FfiConverterTypeUser.INSTANCE.Lift(
-            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
-            {
-                return _UniFFILib.uniffi_nv_core_fn_method_core_user(thisPtr, ref status);
-            })));
+            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
+                (ref UniffiRustCallStatus status) =>
+                {
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_user(thisPtr, ref status);
+                })));
     }
 
     public Workspace[] Workspaces()
     {
         return CallWithPointer(thisPtr => FfiConverterSequenceTypeWorkspace.INSTANCE.Lift(
-            _UniffiHelpers.RustCall((ref UniffiRustCallStatus status) =>
-            {
-                return _UniFFILib.uniffi_nv_core_fn_method_core_workspaces(thisPtr, ref status);
-            })));
+            _UniffiHelpers.RustCallWithError(FfiConverterTypeCoreError.INSTANCE,
+                (ref UniffiRustCallStatus status) =>
+                {
+                    return _UniFFILib.uniffi_nv_core_fn_method_core_workspaces(thisPtr, ref status);
+                })));
     }
 
     /// <summary>

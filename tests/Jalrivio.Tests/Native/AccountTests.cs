@@ -38,4 +38,12 @@ public class AccountTests
         var taken = Assert.Throws<CoreException.Server>(() => core.Register("Bo", "BO@example.com", "pw"));
         Assert.Equal(409, taken.status);
     }
+
+    [Fact]
+    public void UserAndWorkspacesSignedOutThrowSignedOut()
+    {
+        using var core = Core.WithStore("http://localhost:1", NewStore());
+        Assert.Throws<CoreException.SignedOut>(() => core.User());
+        Assert.Throws<CoreException.SignedOut>(() => core.Workspaces());
+    }
 }
