@@ -171,6 +171,8 @@ public sealed partial class SampleNotesSource : INotesSource
         return Task.FromResult(new PageToolResult<PageSharesInfo>(SharesOf(pageId)));
     }
 
+    public IReadOnlyList<SharedPageInfo> SharedWithMe => _sharedWithMe;
+
     public Task<string?> LeaveShare(string pageId)
     {
         _sharedWithMe = _sharedWithMe.Where(x => x.Id != pageId).ToList();
@@ -178,6 +180,8 @@ public sealed partial class SampleNotesSource : INotesSource
         return Task.FromResult<string?>(null);
     }
     // ---------- Locked pages ----------
+
+    public LockInfo LockState => new(_lockPassword is not null, _unlocked, _lockedPages.Count);
 
     public Task<string?> SetLockPassword(string password, string? current)
     {

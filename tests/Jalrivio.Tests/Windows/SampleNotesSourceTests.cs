@@ -148,4 +148,16 @@ public class SampleNotesSourceTests
         inbox.MarkAll();
         Assert.Equal(0, inbox.Unread);
     }
+
+    [Fact]
+    public async Task SharedPagesAndTheLockStateAreWhatTheSampleHolds()
+    {
+        INotesSource src = new SampleNotesSource();
+        Assert.Equal(["shared-q4"], src.SharedWithMe.Select(s => s.Id));
+        // A fresh sample has no locked pages password, so Lock page offers to set one.
+        Assert.Equal(new LockInfo(false, false, 0), src.LockState);
+        await src.SetLockPassword("pw", null!);
+        await src.LockPage("canvas");
+        Assert.Equal(new LockInfo(true, true, 1), src.LockState);
+    }
 }
