@@ -58,6 +58,45 @@ fn new_comment(s: &mut Service, thread: &str, me: &str, body: String) -> Comment
     Comment { id: s.new_id("cmt"), thread_id: thread.into(), author_id: me.into(), body, created_at: now(), edited_at: None }
 }
 
+/// A comment's text with its mentions (`@[Name](id)`) as "@Name", and the ids they name.
+fn mentions(body: &str) -> (String, Vec<String>) {
+    let (mut text, mut ids, mut rest) = (String::new(), vec![], body);
+    while let Some(i) = rest.find("@[") {
+        text.push_str(&rest[..=i]);
+        rest = &rest[i + 2..];
+        let m = rest.split_once(']').and_then(|(name, tail)| Some((name, tail.strip_prefix('(')?.split_once(')')?)));
+        if let Some((name, (id, tail))) = m.filter(|(name, _)| !name.contains('\n')) {
+            text.push_str(name);
+            ids.push(id.to_string());
+            rest = tail;
+        } else {
+            text.push('[');
+        }
+    }
+    text.push_str(rest);
+    (text, ids)
+}
+
+/// Tells those `me`'s comment on a thread mentions, then the page's owner and the thread's
+/// starter, once each and only those who may read the page.
+fn tell_comment(s: &mut Service, thread: &str, me: &str, body: &str) {
+    let Some(t) = s.page_extras.threads.iter().find(|t| t.id == thread) else { return };
+    let (page, ws, starter) = (t.page_id.clone(), t.workspace_id.clone(), t.created_by.clone());
+    let (title, owner) = s.notes.page(&page).map(|p| (p.title.clone(), p.created_by.clone())).unwrap_or_default();
+    let (text, mentioned) = mentions(body);
+    let concerned = mentioned.into_iter().map(|u| (u, "mention", "mentioned you in")).chain([(owner, "comment", "commented on"), (starter, "comment", "commented on")]);
+    let mut told = vec![];
+    for (user, kind, what) in concerned {
+        if told.contains(&user) || s.page_for_reading(&page, &user).is_err() {
+            continue;
+        }
+        if let Some(n) = s.tell(&user, me, kind, &format!("{what} “{title}”"), &text, &ws) {
+            n.page_id = Some(page.clone());
+        }
+        told.push(user);
+    }
+}
+
 export!(fn uniffi_nv_core_fn_func_new_comment_thread_id() -> RustBuffer {
     Ok(crate::ffi::ret_str(&crate::store::uuid()))
 });
@@ -86,6 +125,7 @@ export!(fn uniffi_nv_core_fn_method_core_add_comment_thread(core: &Core, page_id
         let workspace_id = s.notes.ws_of(crate::tree::TrashKind::Page, &page);
         let t = Thread { id, page_id: page, workspace_id, quote, created_by: me.clone(), created_at: now(), comments: vec![c], ..Default::default() };
         s.page_extras.threads.push(t.clone());
+        tell_comment(s, &t.id, &me, &t.comments[0].body);
         Ok(ret(&t))
     })
 });
@@ -93,11 +133,13 @@ export!(fn uniffi_nv_core_fn_method_core_add_comment_thread(core: &Core, page_id
 export!(fn uniffi_nv_core_fn_method_core_reply_to_comment_thread(core: &Core, thread_id: RustBuffer, body: RustBuffer) -> RustBuffer {
     let (id, body) = (arg_str(thread_id), body_ok(&arg_str(body))?);
     let me = core.me()?;
-    let c = core.with_service(|s| new_comment(s, &id, &me, body));
-    on_thread(core, &id, |t, _| {
+    let c = core.with_service(|s| new_comment(s, &id, &me, body.clone()));
+    let out = on_thread(core, &id, |t, _| {
         t.comments.push(c);
         Ok(())
-    })
+    })?;
+    core.with_service(|s| tell_comment(s, &id, &me, &body));
+    Ok(out)
 });
 
 export!(fn uniffi_nv_core_fn_method_core_resolve_comment_thread(core: &Core, thread_id: RustBuffer) -> RustBuffer {

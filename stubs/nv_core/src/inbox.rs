@@ -94,11 +94,11 @@ pub fn check_time(t: &str) -> Result<(), CoreError> {
 }
 
 impl Service {
-    /// Puts a notification in `user`'s inbox; its id.
-    pub fn notify(&mut self, user: &str, kind: &str, title: &str, body: &str, workspace: Option<String>, actor: Option<String>) -> String {
+    /// Puts a notification in `user`'s inbox; the notification, to point it at a page or task.
+    pub fn notify(&mut self, user: &str, kind: &str, title: &str, body: &str, workspace: Option<String>, actor: Option<String>) -> &mut AppNotification {
         let id = self.new_id("ntf");
         let item = AppNotification {
-            id: id.clone(),
+            id,
             kind: kind.into(),
             workspace_id: workspace,
             actor_id: actor,
@@ -108,7 +108,17 @@ impl Service {
             ..Default::default()
         };
         self.inbox.notices.push(Notice { user: user.into(), item });
-        id
+        &mut self.inbox.notices.last_mut().unwrap().item
+    }
+
+    /// Tells `user` what `actor` did that concerns them, titled "{actor's name} {what}" as the app's
+    /// inbox shows it; nothing when it is their own doing.
+    pub fn tell(&mut self, user: &str, actor: &str, kind: &str, what: &str, body: &str, ws: &str) -> Option<&mut AppNotification> {
+        if user == actor {
+            return None;
+        }
+        let title = format!("{} {what}", self.user_of(actor).name);
+        Some(self.notify(user, kind, &title, body, Some(ws.into()), Some(actor.into())))
     }
 
     fn unread(&self, user: &str) -> u32 {
@@ -127,6 +137,7 @@ fn read(n: &mut AppNotification) {
 export!(fn uniffi_nv_core_fn_method_core_notifications(core: &Core, limit: RustBuffer, before: RustBuffer) -> RustBuffer {
     let (me, limit, before) = (core.online()?, arg::<Option<u32>>(limit), arg::<Option<String>>(before));
     core.with_service(|s| {
+        s.fire_reminders(&me);
         let mine: Vec<&AppNotification> = s.inbox.notices.iter().rev().filter(|n| n.user == me).map(|n| &n.item).collect();
         let start = match &before {
             Some(b) => mine.iter().position(|n| n.id == *b).map(|i| i + 1).ok_or_else(|| CoreError::not_found("Notification"))?,
@@ -141,7 +152,10 @@ export!(fn uniffi_nv_core_fn_method_core_notifications(core: &Core, limit: RustB
 
 export!(fn uniffi_nv_core_fn_method_core_unread_notification_count(core: &Core) -> u32 {
     let me = core.online()?;
-    Ok(core.with_service(|s| s.unread(&me)))
+    Ok(core.with_service(|s| {
+        s.fire_reminders(&me);
+        s.unread(&me)
+    }))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_mark_notification_read(core: &Core, id: RustBuffer) -> () {

@@ -1,4 +1,4 @@
-// The LivePage object: one client's open page. Box changes, page undo/redo (box, settings and the
+// The LivePage object: one client's open page. Box changes, page undo/redo (box, ink, settings and the
 // live editors' text steps in one history), settings, presence and cursors; every change is told to each listener open on the page (outside the service lock).
 
 use crate::callbacks::LivePageListenerRef;
@@ -11,11 +11,12 @@ use std::collections::BTreeMap;
 use std::sync::atomic::{AtomicBool, AtomicU64, Ordering};
 use std::sync::{Arc, Mutex, Weak};
 
-/// One page step: boxes before/after (None = absent), the settings before/after, and text edits
+/// One page step: boxes and ink strokes before/after (None = absent), the settings before/after, and text edits
 /// (field, lines before, lines after) made by live editor sessions (`by`: their keys).
 #[derive(Default)]
 struct Step {
     boxes: Vec<(String, Option<BoxData>, Option<BoxData>)>,
+    ink: Vec<(String, Option<Stroke>, Option<Stroke>)>,
     settings: Option<((String, String), (String, String))>,
     text: Vec<(String, Vec<Line>, Vec<Line>)>,
     by: Vec<usize>,
@@ -114,7 +115,7 @@ impl LivePage {
         if self.closed.load(Ordering::SeqCst) { Err(BoxError::Closed) } else { Ok(()) }
     }
 
-    /// Runs a change on the page's document, keeping an undo step for its boxes and settings.
+    /// Runs a change on the page's document, keeping an undo step for its boxes, ink and settings.
     pub fn change<R>(&self, f: impl FnOnce(&mut PageDoc) -> Result<R, BoxError>) -> Result<R, BoxError> {
         self.live()?;
         let r = self.core.with_service(|s| {
@@ -161,7 +162,7 @@ impl LivePage {
         let h = &mut *g;
         let (src, dst) = if undo { (&mut h.undo, &mut h.redo) } else { (&mut h.redo, &mut h.undo) };
         let fits = src.last().is_some_and(|s| {
-            s.boxes.is_empty() && s.settings.is_none() && matches!(&s.text[..], [(f, b, a)] if f == field && (if undo { (a, b) } else { (b, a) }) == (&from, &to))
+            s.boxes.is_empty() && s.ink.is_empty() && s.settings.is_none() && matches!(&s.text[..], [(f, b, a)] if f == field && (if undo { (a, b) } else { (b, a) }) == (&from, &to))
         });
         if fits {
             dst.extend(src.pop());
@@ -183,16 +184,8 @@ impl LivePage {
         };
         self.core.with_service(|s| {
             let Some(p) = page_mut(s, &self.page_id) else { return };
-            for (id, before, after) in &step.boxes {
-                let want = if undo { before } else { after };
-                let at = p.doc.find(id);
-                match (at, want) {
-                    (Some(i), Some(b)) => p.doc.boxes[i] = b.clone(),
-                    (Some(i), None) => drop(p.doc.boxes.remove(i)),
-                    (None, Some(b)) => p.doc.boxes.push(b.clone()),
-                    (None, None) => {}
-                }
-            }
+            put_back(&mut p.doc.boxes, &step.boxes, undo, |b| &b.id);
+            put_back(&mut p.doc.ink, &step.ink, undo, |s| &s.id);
             if let Some((before, after)) = &step.settings {
                 let (c, r) = if undo { before } else { after };
                 p.doc.color = c.clone();
@@ -266,20 +259,38 @@ pub fn keep_version(s: &mut Service, page_id: &str, author: Option<&str>, reason
     Some(id)
 }
 
-fn diff(a: &PageDoc, b: &PageDoc) -> Option<Step> {
-    let mut ids: Vec<&String> = a.boxes.iter().chain(b.boxes.iter()).map(|x| &x.id).collect();
+/// Each item (by id) that differs between `a` and `b`: (id, before, after), None = absent.
+fn changed<T: Clone + PartialEq>(a: &[T], b: &[T], id: fn(&T) -> &String) -> Vec<(String, Option<T>, Option<T>)> {
+    let mut ids: Vec<&String> = a.iter().chain(b.iter()).map(id).collect();
     ids.sort();
     ids.dedup();
-    let boxes: Vec<_> = ids
-        .into_iter()
-        .filter_map(|id| {
-            let (x, y) = (a.find(id).map(|i| a.boxes[i].clone()), b.find(id).map(|i| b.boxes[i].clone()));
-            (x != y).then(|| (id.clone(), x, y))
+    let find = |l: &[T], k: &String| l.iter().find(|x| id(x) == k).cloned();
+    ids.into_iter()
+        .filter_map(|k| {
+            let (x, y) = (find(a, k), find(b, k));
+            (x != y).then(|| (k.clone(), x, y))
         })
-        .collect();
+        .collect()
+}
+
+/// Puts each changed item back as it was before (undo) or after.
+fn put_back<T: Clone>(list: &mut Vec<T>, changes: &[(String, Option<T>, Option<T>)], undo: bool, id: fn(&T) -> &String) {
+    for (k, before, after) in changes {
+        let want = if undo { before } else { after };
+        match (list.iter().position(|x| id(x) == k), want) {
+            (Some(i), Some(b)) => list[i] = b.clone(),
+            (Some(i), None) => drop(list.remove(i)),
+            (None, Some(b)) => list.push(b.clone()),
+            (None, None) => {}
+        }
+    }
+}
+
+fn diff(a: &PageDoc, b: &PageDoc) -> Option<Step> {
+    let (boxes, ink) = (changed(&a.boxes, &b.boxes, |x| &x.id), changed(&a.ink, &b.ink, |x| &x.id));
     let (sa, sb) = ((a.color.clone(), a.rules.clone()), (b.color.clone(), b.rules.clone()));
     let settings = (sa != sb).then_some((sa, sb));
-    (!boxes.is_empty() || settings.is_some()).then_some(Step { boxes, settings, ..Default::default() })
+    (!boxes.is_empty() || !ink.is_empty() || settings.is_some()).then_some(Step { boxes, ink, settings, ..Default::default() })
 }
 
 pub fn new_box_id() -> String {
@@ -591,6 +602,7 @@ export!(fn uniffi_nv_core_fn_method_livepage_link_undo_steps(p: &LivePage, sessi
         seen.extend(prev.by.iter().copied());
         let mut prev = h.undo.pop().unwrap_or_default();
         prev.boxes.append(&mut step.boxes);
+        prev.ink.append(&mut step.ink);
         prev.text.append(&mut step.text);
         prev.by.append(&mut step.by);
         prev.linked.append(&mut step.linked);
@@ -668,9 +680,8 @@ fn task_inputs(rb: RustBuffer) -> BTreeMap<String, (String, bool)> {
     m
 }
 
-export!(fn uniffi_nv_core_fn_func_page_markdown(update: RustBuffer, title: RustBuffer, tasks: RustBuffer) -> RustBuffer {
-    let d = decode_doc(&arg_bytes(update)).ok_or_else(bad_doc)?;
-    let (title, tasks) = (arg_str(title), task_inputs(tasks));
+/// The page as Markdown: its title as a heading, then the body and each box, top to bottom.
+pub fn doc_markdown(d: &PageDoc, title: &str, tasks: &BTreeMap<String, (String, bool)>) -> String {
     let mut out = Vec::new();
     if !title.trim().is_empty() {
         out.push(format!("# {}", title.trim()));
@@ -679,13 +690,18 @@ export!(fn uniffi_nv_core_fn_func_page_markdown(update: RustBuffer, title: RustB
     let mut boxes: Vec<&BoxData> = d.boxes.iter().collect();
     boxes.sort_by(|a, b| a.y.total_cmp(&b.y).then(a.x.total_cmp(&b.x)));
     for lines in std::iter::once(&d.body).chain(boxes.iter().map(|b| &b.lines)) {
-        let md: Vec<String> = lines_markdown(lines, &tasks).into_iter().filter(|l| !l.is_empty()).collect();
+        let md: Vec<String> = lines_markdown(lines, tasks).into_iter().filter(|l| !l.is_empty()).collect();
         if !md.is_empty() {
             out.push(md.join("\n"));
             out.push(String::new());
         }
     }
-    Ok(ret_str(out.join("\n").trim_end()))
+    out.join("\n").trim_end().to_string()
+}
+
+export!(fn uniffi_nv_core_fn_func_page_markdown(update: RustBuffer, title: RustBuffer, tasks: RustBuffer) -> RustBuffer {
+    let d = decode_doc(&arg_bytes(update)).ok_or_else(bad_doc)?;
+    Ok(ret_str(&doc_markdown(&d, &arg_str(title), &task_inputs(tasks))))
 });
 
 export!(fn uniffi_nv_core_fn_func_new_box_id() -> RustBuffer {

@@ -189,6 +189,12 @@ fn invite_member(core: &Core, ws: String, email: String, role: Option<String>) -
             return Err(CoreError::server(409, &format!("{} is already a member", email.trim()), "already_member"));
         }
         let inv = s.add_invite(&ws, &email, &role, &me, None);
+        if let Some(a) = s.account_by_email(&email).map(|a| a.user.id.clone()) {
+            let what = format!("invited you to {}", s.notes.workspace_name(&ws));
+            if let Some(n) = s.tell(&a, &me, "invite", &what, "", &ws) {
+                n.link = Some(invite_url(core, &inv.token));
+            }
+        }
         Ok(InviteResult { status: "invited".into(), emailed: false, invite_url: Some(invite_url(core, &inv.token)) })
     })
 }

@@ -4,7 +4,7 @@
 use crate::account::{hash_password, new_salt, SignedIn};
 use crate::ffi::{arg_opt_str, arg_str, ret, CoreError, RustBuffer};
 use crate::inbox::{NotificationSettings, QuietHours};
-use crate::json::string as json;
+use crate::json::{string as json, Json};
 use crate::store::{lock, now, Core, Service};
 use crate::workspace::Member;
 use std::collections::BTreeMap;
@@ -236,10 +236,12 @@ export!(fn uniffi_nv_core_fn_method_core_unregister_push_device(core: &Core, tok
     })
 });
 
-// Everything the account sees, as JSON.
+// Everything the account sees, as a zip: data.json (the profile, the workspaces with their pages,
+// the account's tasks and comments, its notification settings) and each page as Markdown.
 export!(fn uniffi_nv_core_fn_method_core_export_my_data(core: &Core) -> RustBuffer {
     let me = core.online()?;
-    let text = core.with_service(|s| {
+    let files = core.with_service(|s| {
+        let p = s.prefs(&me).clone();
         let u = &s.account(&me).unwrap().user;
         let mut out = format!("{{\"user\":{{\"id\":{},\"email\":{},\"name\":{}}},\"workspaces\":[", json(&u.id), json(&u.email), json(&u.name));
         let n = &s.notes;
@@ -262,10 +264,37 @@ export!(fn uniffi_nv_core_fn_method_core_export_my_data(core: &Core) -> RustBuff
             )
         }).collect();
         out.push_str(&wss.join(","));
-        out.push_str("]}");
-        out
+        let opt = |v: &Option<String>| v.as_deref().map_or(Json::Null, Json::s);
+        let tasks = (s.tasks.tasks.iter().filter(|t| !t.deleted && (t.created_by == me || t.assignee_id.as_deref() == Some(&me))))
+            .map(|t| {
+                let (id, ws, title, text) = (Json::s(&t.id), Json::s(&t.workspace_id), Json::s(&t.title), Json::s(&t.description));
+                Json::obj(vec![("id", id), ("workspace", ws), ("title", title), ("description", text), ("done", Json::Bool(t.done)), ("due", opt(&t.due_date)), ("page", opt(&t.page_id))])
+            });
+        let comments = (s.page_extras.threads.iter())
+            .flat_map(|t| t.comments.iter().filter(|c| c.author_id == me).map(move |c| (t, c)))
+            .map(|(t, c)| Json::obj(vec![("id", Json::s(&c.id)), ("page", Json::s(&t.page_id)), ("body", Json::s(&c.body)), ("created_at", Json::s(&c.created_at))]));
+        let ns = &p.notifications;
+        let quiet = p.quiet.iter().map(|q| Json::obj(vec![("workspace", Json::s(&q.workspace_id)), ("start", Json::s(&q.start)), ("end", Json::s(&q.end))]));
+        let settings = Json::obj(vec![
+            ("time_zone", Json::s(&ns.time_zone)),
+            ("email_enabled", Json::Bool(ns.email_enabled)),
+            ("default_reminder_time", Json::s(&ns.default_reminder_time)),
+            ("digest_enabled", Json::Bool(ns.digest_enabled)),
+            ("digest_time", Json::s(&ns.digest_time)),
+            ("quiet_hours", Json::Arr(quiet.collect())),
+        ]);
+        out.push_str(&format!("],\"tasks\":{},\"comments\":{},\"settings\":{}}}", Json::Arr(tasks.collect()).dump(), Json::Arr(comments.collect()).dump(), settings.dump()));
+        let mut files = vec![("data.json".to_string(), out.into_bytes())];
+        let titles: BTreeMap<String, (String, bool)> = s.tasks.tasks.iter().map(|t| (t.id.clone(), (t.title.clone(), t.done))).collect();
+        for w in n.mine(&me) {
+            for x in n.tree(&w.id, &me).pages.iter().filter(|x| crate::livepage::readable(s, &x.id, &me)) {
+                let doc = crate::pages::page_content(s, &x.id).map(|c| c.doc.clone()).unwrap_or_default();
+                files.push((format!("pages/{}.md", x.id), crate::livepage::doc_markdown(&doc, &x.title, &titles).into_bytes()));
+            }
+        }
+        files
     });
-    Ok(ret(&DataExportFile { bytes: text.into_bytes(), filename: format!("jalrivio-export-{}.json", &now()[..10]) }))
+    Ok(ret(&DataExportFile { bytes: crate::store::zip(&files), filename: format!("jalrivio-export-{}.zip", &now()[..10]) }))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_account_deletion_preview(core: &Core) -> RustBuffer {

@@ -163,8 +163,10 @@ impl Service {
         }
     }
 
-    /// Shares `page` with `user` (or changes the edit right of an existing share).
+    /// Shares `page` with `user` (or changes the edit right of an existing share); a new share is
+    /// told to them.
     pub fn add_page_share(&mut self, page: &str, user: &str, can_edit: bool, by: &str) {
+        let new = self.share_of(page, user).is_none();
         match self.sharing.shares.iter_mut().find(|s| s.page_id == page && s.user_id == user) {
             Some(s) => s.can_edit = can_edit,
             None => self.sharing.shares.push(PageShare {
@@ -174,6 +176,14 @@ impl Service {
                 shared_by: by.into(),
                 shared_at: now(),
             }),
+        }
+        if !new {
+            return;
+        }
+        let title = self.notes.page(page).map(|p| p.title.clone()).unwrap_or_default();
+        let ws = self.notes.ws_of(TrashKind::Page, page);
+        if let Some(n) = self.tell(user, by, "shared", &format!("shared “{title}” with you"), "", &ws) {
+            n.page_id = Some(page.into());
         }
     }
 

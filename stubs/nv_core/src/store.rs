@@ -225,6 +225,37 @@ pub fn fnv(data: &[u8]) -> u64 {
     data.iter().fold(0xcbf29ce484222325, |h, b| (h ^ *b as u64).wrapping_mul(0x100000001b3))
 }
 
+/// CRC-32 (the zip format's).
+fn crc32(data: &[u8]) -> u32 {
+    !data.iter().fold(!0u32, |c, b| (0..8).fold(c ^ *b as u32, |c, _| if c & 1 == 1 { (c >> 1) ^ 0xEDB8_8320 } else { c >> 1 }))
+}
+
+/// A zip archive of `files` (name, bytes), stored uncompressed.
+pub fn zip(files: &[(String, Vec<u8>)]) -> Vec<u8> {
+    fn put(v: &mut Vec<u8>, fields: &[(u32, usize)]) {
+        fields.iter().for_each(|(n, size)| v.extend(&n.to_le_bytes()[..*size]));
+    }
+    let (mut out, mut dir) = (Vec::new(), Vec::new());
+    for (name, data) in files {
+        let len = data.len() as u32;
+        // version 2.0, UTF-8 name, stored, 1980-01-01 00:00, crc, sizes, name length, no extra field
+        let common = [(20, 2), (0x800, 2), (0, 2), (0, 2), (0x21, 2), (crc32(data), 4), (len, 4), (len, 4), (name.len() as u32, 2), (0, 2)];
+        put(&mut dir, &[(0x0201_4b50, 4), (20, 2)]);
+        put(&mut dir, &common);
+        // no comment, disk 0, no attributes, where its local header starts
+        put(&mut dir, &[(0, 2), (0, 2), (0, 2), (0, 4), (out.len() as u32, 4)]);
+        dir.extend(name.as_bytes());
+        put(&mut out, &[(0x0403_4b50, 4)]);
+        put(&mut out, &common);
+        out.extend(name.as_bytes());
+        out.extend(data);
+    }
+    let (at, n) = (out.len() as u32, files.len() as u32);
+    out.extend(&dir);
+    put(&mut out, &[(0x0605_4b50, 4), (0, 2), (0, 2), (n, 2), (n, 2), (dir.len() as u32, 4), (at, 4), (0, 2)]);
+    out
+}
+
 /// 64 unpredictable bits (std's per-process random hasher keys, a counter and the clock).
 pub fn random_u64() -> u64 {
     use std::hash::{BuildHasher, Hasher};

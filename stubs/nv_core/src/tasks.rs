@@ -317,6 +317,7 @@ impl Service {
             ..Default::default()
         };
         self.tasks.tasks.push(task.clone());
+        self.tell_assigned(self.tasks.tasks.len() - 1, me);
         Ok(task)
     }
 
@@ -379,6 +380,7 @@ impl Service {
         set(&mut t.due_time, c.due_time, c.clear_due_time);
         set(&mut t.recurrence, c.recurrence, c.clear_recurrence);
         set(&mut t.reminder_at, reminder_at, c.clear_reminder_at);
+        let assigned = c.assignee_id.is_some() && t.assignee_id != assignee;
         if c.assignee_id.is_some() || c.clear_assignee {
             t.assigned_by = assignee.as_ref().filter(|a| *a != me).map(|_| me.to_string());
             t.assignee_id = assignee;
@@ -396,20 +398,55 @@ impl Service {
         if let Some(done) = c.done {
             self.set_done(i, done, me);
         }
+        if assigned {
+            self.tell_assigned(i, me);
+        }
         Ok(())
     }
 
-    fn next_fire(&self, r: &Reminder) -> Option<String> {
+    /// When reminder `r` goes off as seen at `seen`: its snooze while that is later, else its time.
+    fn fire_time(&self, r: &Reminder, seen: i64) -> Option<i64> {
         let t = self.tasks.tasks.iter().find(|t| t.id == r.task_id).filter(|t| !t.done && !t.deleted)?;
-        let at = match (&r.snoozed_until, &r.spec) {
-            (Some(s), _) if parse_iso(s).is_some_and(|s| s > now_ms()) => parse_iso(s)?,
+        Some(match (&r.snoozed_until, &r.spec) {
+            (Some(s), _) if parse_iso(s).is_some_and(|s| s > seen) => parse_iso(s)?,
             (_, ReminderSpec::At(at)) => parse_iso(at)?,
             (_, ReminderSpec::Before(m)) => {
                 let due = parse_iso(&format!("{}T{}", t.due_date.as_deref()?, t.due_time.as_deref().unwrap_or("09:00")))?;
                 due - *m as i64 * 60_000
             }
-        };
-        (at > now_ms()).then(|| iso(at))
+        })
+    }
+
+    fn next_fire(&self, r: &Reminder) -> Option<String> {
+        let now = now_ms();
+        self.fire_time(r, now).filter(|at| *at > now).map(iso)
+    }
+
+    /// Puts each reminder that fell due since it last went off in the inbox of its task's assignee
+    /// (or, unassigned, its maker) when that is `me` (the stand-in's reminders go off as the inbox is read).
+    pub fn fire_reminders(&mut self, me: &str) {
+        let now = now_ms();
+        for i in 0..self.tasks.reminders.len() {
+            let r = &self.tasks.reminders[i];
+            let last = r.last_fired_at.as_deref().and_then(parse_iso).unwrap_or(i64::MIN);
+            let Some(t) = self.tasks.tasks.iter().find(|t| t.id == r.task_id) else { continue };
+            if t.assignee_id.as_deref().unwrap_or(&t.created_by) != me || !self.fire_time(r, last).is_some_and(|at| at > last && at <= now) {
+                continue;
+            }
+            let body = t.due_date.as_ref().map(|d| format!("Due {d}")).unwrap_or_default();
+            let (title, ws, id) = (format!("Reminder: {}", t.title), t.workspace_id.clone(), t.id.clone());
+            self.tasks.reminders[i].last_fired_at = Some(iso(now));
+            self.notify(me, "reminder", &title, &body, Some(ws), None).task_id = Some(id);
+        }
+    }
+
+    /// Tells task `i`'s assignee that `me` assigned it to them.
+    fn tell_assigned(&mut self, i: usize, me: &str) {
+        let t = &self.tasks.tasks[i];
+        let (what, ws, id) = (format!("assigned you “{}”", t.title), t.workspace_id.clone(), t.id.clone());
+        if let Some(n) = t.assignee_id.clone().and_then(|a| self.tell(&a, me, "assigned", &what, "", &ws)) {
+            n.task_id = Some(id);
+        }
     }
 
     fn reminder_out(&self, r: &Reminder) -> Vec<u8> {

@@ -352,7 +352,9 @@ export!(fn uniffi_nv_core_fn_method_core_download_file(core: &Core, url: RustBuf
     Ok(crate::ffi::ret_buf(w))
 });
 
+// The stored path, not a web link: nothing answers on the server address here, and the app
+// loads a link that is not http(s) through download_file.
 export!(fn uniffi_nv_core_fn_method_core_file_url(core: &Core, url: RustBuffer) -> RustBuffer {
     let f = file(core, &arg_str(url))?;
-    Ok(ret_str(&core.url(&f.url)))
+    Ok(ret_str(&f.url))
 });

@@ -10,7 +10,7 @@ public class TaskPeopleTests
     static string Day(int days) => DateTime.UtcNow.AddDays(days).ToString("yyyy-MM-dd");
 
     /// <summary>A signed-up account and the workspace it owns.</summary>
-    static (Core Core, string Ws, string Id) Owner(string store, string name = "Ada")
+    internal static (Core Core, string Ws, string Id) Owner(string store, string name = "Ada")
     {
         var core = Core.WithStore("http://localhost:1", store);
         var id = core.Register(name, $"{name.ToLowerInvariant()}@example.com", "pw").User.Id;
@@ -18,14 +18,14 @@ public class TaskPeopleTests
     }
 
     /// <summary>A notebook with one section and page, as the tree's Queue calls make them.</summary>
-    static (string Nb, string Page) Notebook(Core core, string ws, string visibility)
+    internal static (string Nb, string Page) Notebook(Core core, string ws, string visibility)
     {
         var nb = core.QueueCreateNotebook(ws, "Plans", "", visibility);
         return (nb, core.QueueCreatePage(core.QueueCreateSection(nb, null, "Q3", ""), "Plan"));
     }
 
     /// <summary>Invites a second account into the owner's workspace; it accepts on its own core.</summary>
-    static (Core Core, string Id) Join(string store, Core owner, string ws)
+    internal static (Core Core, string Id) Join(string store, Core owner, string ws)
     {
         var invite = owner.InviteMember(ws, "bo@example.com", "member");
         var bo = Core.WithStore("http://localhost:1", store);
