@@ -7,6 +7,7 @@ use crate::ffi::{arg, arg_bytes, arg_opt_str, arg_str, obj_in, obj_out, ret, ret
 use crate::json::Json;
 use crate::pages::*;
 use crate::store::{lock, now, Core, Service};
+use crate::tree::TrashKind;
 use std::collections::BTreeMap;
 use std::sync::atomic::{AtomicBool, AtomicU64, Ordering};
 use std::sync::{Arc, Mutex, Weak};
@@ -84,8 +85,8 @@ pub fn readable(s: &Service, page_id: &str, account: &str) -> bool {
     }
 }
 
-/// Checks that `user` may read the page: a live page of the tree that they see (404 otherwise, see
-/// sharing.rs) and that is not locked to them (403).
+/// Checks that `user` may read the page: a live page of the tree that they see (403 unseen, 404
+/// unknown or in the trash: see sharing.rs) and that is not locked to them (403).
 pub fn can_read(s: &Service, page_id: &str, user: &str) -> Result<(), CoreError> {
     s.page_for_reading(page_id, user)?;
     match readable(s, page_id, user) {
@@ -347,7 +348,12 @@ fn page_doc_bytes(core: &Core, id: &str, cached: bool) -> Result<Option<Vec<u8>>
         if cached && s.page_for_reading(id, &me).is_err() {
             return Ok(None);
         }
-        can_read(s, id, &me)?;
+        // A page in the trash reads too, for one who may restore it (the Trash's preview).
+        if cached || s.notes.page_live(id) || s.notes.reach(TrashKind::Page, id, &me, true).is_err() {
+            can_read(s, id, &me)?;
+        } else if !readable(s, id, &me) {
+            return Err(CoreError::forbidden("This page is locked"));
+        }
         let doc = page_content(s, id).map(|p| encode_doc(&p.doc));
         Ok(if cached { doc } else { Some(doc.unwrap_or_else(|| encode_doc(&PageDoc::default()))) })
     })

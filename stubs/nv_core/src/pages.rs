@@ -182,7 +182,11 @@ pub fn encode_doc(d: &PageDoc) -> Vec<u8> {
     w.0
 }
 
+/// The document in `b`; the empty update (two zero bytes) is an empty page.
 pub fn decode_doc(b: &[u8]) -> Option<PageDoc> {
+    if b == [0, 0] {
+        return Some(PageDoc::default());
+    }
     let rest = b.strip_prefix(DOC_MAGIC)?;
     let mut r = Reader::new(rest.to_vec());
     std::panic::catch_unwind(std::panic::AssertUnwindSafe(|| PageDoc::load(&mut r))).ok()

@@ -145,12 +145,13 @@ impl Service {
     }
 
     /// A live page of the tree for one who reads it: a member who sees its notebook, or one it was
-    /// shared with; not_found otherwise (unknown, in the trash or unseen).
+    /// shared with; forbidden when unseen, not_found when unknown or in the trash.
     pub fn page_for_reading(&self, id: &str, me: &str) -> Result<PageRef, CoreError> {
         let seen = self.notes.reach(TrashKind::Page, id, me, false).is_ok() || self.share_of(id, me).is_some();
-        match seen && self.notes.page_live(id) {
-            true => Ok(PageRef { id: id.into(), workspace_id: self.notes.ws_of(TrashKind::Page, id) }),
-            false => Err(CoreError::not_found("Page")),
+        match (self.notes.page_live(id), seen) {
+            (true, true) => Ok(PageRef { id: id.into(), workspace_id: self.notes.ws_of(TrashKind::Page, id) }),
+            (true, false) => Err(CoreError::forbidden("You don't have access to this page")),
+            (false, _) => Err(CoreError::not_found("Page")),
         }
     }
 

@@ -536,9 +536,14 @@ export!(fn uniffi_nv_core_fn_method_core_update_task(core: &Core, task_id: RustB
 export!(fn uniffi_nv_core_fn_method_core_delete_task(core: &Core, task_id: RustBuffer) -> () {
     let id = arg_str(task_id);
     with_me(core, |s, me| {
-        let i = s.task_for_edit(&id, me)?;
-        s.tasks.tasks[i].deleted = true;
-        s.tasks.tasks[i].updated_at = now();
+        s.task_for_edit(&id, me)?;
+        // Its subtasks go with it, and theirs.
+        let mut gone = vec![id];
+        while let Some(t) = s.tasks.tasks.iter_mut().find(|t| !t.deleted && gone.iter().any(|g| *g == t.id || t.parent_id.as_ref() == Some(g))) {
+            t.deleted = true;
+            t.updated_at = now();
+            gone.push(t.id.clone());
+        }
         Ok(())
     })
 });

@@ -209,13 +209,14 @@ impl Op {
     }
 }
 
-/// Puts `moved` at `index` (or last) among the items `sibling` picks and numbers them 1, 2, ...
-fn reorder<T>(items: &mut [T], key: fn(&mut T) -> (&str, &mut f64), sibling: impl Fn(&T) -> bool, moved: &str, index: Option<u32>) {
+/// Puts `moved` at `index` (or last) among the items out of the trash that `sibling` picks and
+/// numbers them 1, 2, ...
+fn reorder<T>(items: &mut [T], key: fn(&mut T) -> (&str, &mut f64, bool), sibling: impl Fn(&T) -> bool, moved: &str, index: Option<u32>) {
     let mut order: Vec<(f64, String)> = Vec::new();
     for t in items.iter_mut() {
         if sibling(t) {
-            let (id, pos) = key(t);
-            if id != moved {
+            let (id, pos, live) = key(t);
+            if id != moved && live {
                 order.push((*pos, id.to_string()));
             }
         }
@@ -224,20 +225,20 @@ fn reorder<T>(items: &mut [T], key: fn(&mut T) -> (&str, &mut f64), sibling: imp
     let mut ids: Vec<String> = order.into_iter().map(|o| o.1).collect();
     ids.insert(index.map_or(ids.len(), |i| (i as usize).min(ids.len())), moved.to_string());
     for t in items.iter_mut() {
-        let (id, pos) = key(t);
+        let (id, pos, _) = key(t);
         if let Some(i) = ids.iter().position(|x| x == id) {
             *pos = i as f64 + 1.0;
         }
     }
 }
-fn nb_key(n: &mut Notebook) -> (&str, &mut f64) {
-    (&n.id, &mut n.position)
+fn nb_key(n: &mut Notebook) -> (&str, &mut f64, bool) {
+    (&n.id, &mut n.position, n.trashed.is_none())
 }
-fn sec_key(n: &mut Section) -> (&str, &mut f64) {
-    (&n.id, &mut n.position)
+fn sec_key(n: &mut Section) -> (&str, &mut f64, bool) {
+    (&n.id, &mut n.position, n.trashed.is_none())
 }
-fn page_key(n: &mut Page) -> (&str, &mut f64) {
-    (&n.id, &mut n.position)
+fn page_key(n: &mut Page) -> (&str, &mut f64, bool) {
+    (&n.id, &mut n.position, n.trashed.is_none())
 }
 
 pub fn name_of(name: &str, what: &str) -> Result<String, CoreError> {
@@ -670,16 +671,21 @@ impl Notes {
                 let s = self.section(id).unwrap().clone();
                 let home = self.notebook(&s.notebook_id).is_some_and(|n| n.trashed.is_none());
                 let parent_ok = s.parent_id.as_deref().map_or(true, |p| self.section_live(p));
+                let first = match home {
+                    true => None,
+                    false => Some(tree.notebooks.first().ok_or_else(|| CoreError::invalid("Make a notebook to restore this section into"))?),
+                };
                 let sec = self.section_mut(id);
                 sec.trashed = None;
-                match (home, parent_ok) {
-                    (true, true) => None,
-                    (true, false) => {
+                match (first, parent_ok) {
+                    (None, true) => None,
+                    (None, false) => {
                         sec.parent_id = None;
                         Some(self.notebook(&s.notebook_id).unwrap().name.clone())
                     }
-                    _ => {
-                        let nb = tree.notebooks.first().ok_or_else(|| CoreError::invalid("Make a notebook to restore this section into"))?;
+                    (Some(nb), _) => {
+                        // Into the notebook first, out of the trashed one, so that the move finds it.
+                        (sec.notebook_id, sec.parent_id) = (nb.id.clone(), None);
                         self.apply(user, &Op::MoveSection { id: id.into(), notebook: nb.id.clone(), parent: None, index: None })?;
                         Some(nb.name.clone())
                     }
@@ -687,11 +693,14 @@ impl Notes {
             }
             TrashKind::Page => {
                 let section = self.page(id).unwrap().section_id.clone();
-                self.page_mut(id).trashed = None;
                 if self.section_live(&section) {
+                    self.page_mut(id).trashed = None;
                     None
                 } else {
                     let sec = tree.sections.first().ok_or_else(|| CoreError::invalid("Make a section to restore this page into"))?;
+                    // Into the section first, out of the trashed one, so that the move finds it.
+                    let p = self.page_mut(id);
+                    (p.trashed, p.section_id) = (None, sec.id.clone());
                     self.apply(user, &Op::MovePage { id: id.into(), section: Some(sec.id.clone()), index: None })?;
                     Some(sec.name.clone())
                 }
@@ -754,7 +763,9 @@ impl Service {
         let new = self.new_id("pg");
         let title = title.unwrap_or_else(|| format!("{} (copy)", src.title));
         self.notes.pages.push(Page { id: new.clone(), section_id: section.clone(), title: title.clone(), created_by: me.into(), updated_at: now(), trashed: None, ..src });
-        let after = self.notes.page(id).filter(|p| p.section_id == section).map(|p| p.position as u32);
+        // Right after the source: the count of live pages up to it.
+        let upto = self.notes.pages.iter().filter(|p| p.section_id == section && p.trashed.is_none() && p.id != new && p.position <= src.position);
+        let after = (src.section_id == section).then(|| upto.count() as u32);
         reorder(&mut self.notes.pages, page_key, |p| p.section_id == section, &new, after);
         crate::pages::copy_content(self, id, &new);
         self.notes.log(&ws, me, "copied", "page", &new, format!("copied page {title}"));
@@ -806,7 +817,13 @@ export!(fn uniffi_nv_core_fn_method_core_cached_tree(core: &Core, workspace_id: 
 
 export!(fn uniffi_nv_core_fn_method_core_cached_account_tree(core: &Core) -> RustBuffer {
     let Some(me) = core.cache_user() else { return Ok(ret(&None::<AccountTree>)) };
-    Ok(ret(&Some(core.local_notes(&me).account_tree(&me))))
+    let mut tree = core.local_notes(&me).account_tree(&me);
+    core.with_service(|s| {
+        for n in tree.workspaces.iter_mut().flat_map(|w| w.other_notebooks.iter_mut()) {
+            n.created_by_name = s.account(&n.created_by).map(|a| a.user.name.clone());
+        }
+    });
+    Ok(ret(&Some(tree)))
 });
 
 export!(fn uniffi_nv_core_fn_method_core_queue_create_notebook(core: &Core, workspace_id: RustBuffer, name: RustBuffer, color: RustBuffer, visibility: RustBuffer) -> RustBuffer {

@@ -25,7 +25,7 @@ public class TaskPeopleTests
     }
 
     /// <summary>Invites a second account into the owner's workspace; it accepts on its own core.</summary>
-    static (Core Core, string Id) Join(string store, Core owner, string ws)
+    internal static (Core Core, string Id) Join(string store, Core owner, string ws)
     {
         var invite = owner.InviteMember(ws, "bo@example.com", "member");
         var bo = Core.WithStore("http://localhost:1", store);

@@ -7,17 +7,17 @@ namespace Jalrivio.Tests.Native;
 /// admin, through the app's own Core over the nv_core stand-in, taking the calls CoreNotesSource makes.</summary>
 public class WorkspaceTreeTests
 {
-    private static Core SignedUp(string email = "ada@example.com", string? store = null)
+    internal static Core SignedUp(string email = "ada@example.com", string? store = null)
     {
         var core = Core.WithStore("http://localhost:1", store ?? AccountTests.NewStore());
         core.Register("Ada Lovelace", email, "correct horse");
         return core;
     }
 
-    private static string Home(Core core) => core.Workspaces().Single().Id;
+    internal static string Home(Core core) => core.Workspaces().Single().Id;
 
     /// <summary>A notebook, a section and a page, as CreateNotebook / CreateSection / CreatePage queue them.</summary>
-    private static (string Nb, string Sec, string Page) Build(Core core, string ws, string title = "Quarterly budget review")
+    internal static (string Nb, string Sec, string Page) Build(Core core, string ws, string title = "Quarterly budget review")
     {
         var nb = core.QueueCreateNotebook(ws, "Work", "", "private");
         var sec = core.QueueCreateSection(nb, null, "Plans", "");
