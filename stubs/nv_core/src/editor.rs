@@ -9,7 +9,9 @@ use crate::json::Json;
 use crate::livepage::{notify, LivePage};
 use crate::pages::*;
 use crate::store::lock;
+use crate::table::{self, Rows};
 use std::collections::BTreeSet;
+use std::ops::Range;
 use std::sync::{Arc, Mutex};
 
 #[derive(Debug)]
@@ -52,6 +54,10 @@ pub struct Ed {
     picks: BTreeSet<usize>,
     /// the last step was typing (typing runs are one undo step)
     typing: bool,
+    /// where a suggestion the user dismissed starts (it stays shut while typed on)
+    dismissed: Option<u32>,
+    /// the slash menu's highlighted item
+    highlight: u32,
 }
 
 pub struct EditorSession {
@@ -66,6 +72,39 @@ pub struct EditorSession {
 struct After {
     changed: bool,
     created: Vec<(String, String, bool)>,
+}
+
+/// The slash menu: (title, description, icon).
+const SLASH: &[(&str, &str, &str)] = &[
+    ("Text", "Plain text", "type"),
+    ("Heading 1", "Big section heading", "heading-1"),
+    ("Heading 2", "Medium section heading", "heading-2"),
+    ("Heading 3", "Small section heading", "heading-3"),
+    ("Bullet list", "A simple bulleted list", "list"),
+    ("Numbered list", "A list with numbers", "list-ordered"),
+    ("To-do list", "Track things to do", "list-todo"),
+    ("Quote", "Capture a quote", "quote"),
+    ("Code", "A code block", "code"),
+    ("Divider", "A line between blocks", "minus"),
+    ("Table", "A table of rows and columns", "table"),
+    ("Callout", "Make a note stand out", "message-square"),
+    ("Toggle", "Content that folds away", "chevron-right"),
+    ("Image", "Upload an image", "image"),
+    ("File", "Attach a file", "paperclip"),
+];
+
+/// The slash items whose title holds the query.
+fn slash_items(query: &str) -> Vec<&'static (&'static str, &'static str, &'static str)> {
+    SLASH.iter().filter(|(t, ..)| t.to_lowercase().contains(&query.to_lowercase())).collect()
+}
+
+/// A suggestion typed at the caret: its trigger (1 "/", 2 "[[", 3 "@") and query, over view
+/// offsets [from, to).
+struct Suggest {
+    trigger: i32,
+    query: String,
+    from: u32,
+    to: u32,
 }
 
 const LANGS: &[(&str, &str)] = &[("plain", "Plain text"), ("rust", "Rust"), ("csharp", "C#"), ("javascript", "JavaScript"), ("python", "Python"), ("json", "JSON"), ("sql", "SQL")];
@@ -160,7 +199,8 @@ impl Ed {
         }
     }
 
-    /// Splits the line at `off`; the new line keeps the list (a heading's tail is a paragraph).
+    /// Splits the line at `off`; the new line keeps the list (a heading's tail is a paragraph, a
+    /// toggle summary's goes in the toggle).
     fn split(&mut self, off: u32) {
         let (l, c) = self.at(off);
         let line = &mut self.lines[l];
@@ -171,6 +211,9 @@ impl Ed {
         if tail.kind != "codeBlock" {
             tail.kind = "paragraph".into();
             tail.level = 0;
+        }
+        if tail.list == "detailsSummary" {
+            tail.list = "detailsContent".into();
         }
         tail.checked = false;
         tail.task_id = None;
@@ -216,7 +259,7 @@ impl Ed {
         self.delete(a, b);
         let (l, _) = self.at(a);
         let line = &self.lines[l];
-        if line.text.is_empty() && !line.list.is_empty() {
+        if line.text.is_empty() && !line.list.is_empty() && line.list != "table" {
             // Enter on an empty list line leaves the list.
             let line = &mut self.lines[l];
             if line.indent > 0 {
@@ -238,8 +281,12 @@ impl Ed {
         }
         let (l, c) = self.at(a);
         if c == 0 {
+            let table = self.lines[l].list == "table";
+            if table && (l == 0 || self.lines[l - 1].attrs != self.lines[l].attrs) {
+                return false; // a cell's start
+            }
             let line = &mut self.lines[l];
-            if !line.list.is_empty() || line.kind != "paragraph" {
+            if !table && (!line.list.is_empty() || line.kind != "paragraph") {
                 // At a block's start Backspace first makes it a plain paragraph.
                 line.list.clear();
                 line.indent = 0;
@@ -275,6 +322,10 @@ impl Ed {
             return false;
         }
         let (l, c) = self.at(a);
+        let ls = &self.lines;
+        if c >= ls[l].len16() && (ls[l].list == "table" || ls[l + 1].list == "table") && ls[l].attrs != ls[l + 1].attrs {
+            return false; // a cell's end
+        }
         let n = if c >= self.lines[l].len16() { 1 } else { next_char(&self.lines[l].text, c) - c };
         self.delete(a, a + n);
         true
@@ -284,7 +335,7 @@ impl Ed {
         let mut done = false;
         for i in self.lines_in_sel() {
             let l = &mut self.lines[i];
-            if l.list.is_empty() || l.list == "blockquote" {
+            if !is_list(&l.list) {
                 continue;
             }
             let n = (l.indent as i32 + by).clamp(0, 8) as u8;
@@ -350,7 +401,7 @@ impl Ed {
             }
             l.kind = kind.into();
             l.level = level;
-            if let Some(list) = list {
+            if let Some(list) = list.filter(|_| l.list != "table") {
                 l.list = list.into();
                 if list.is_empty() {
                     l.indent = 0;
@@ -364,6 +415,9 @@ impl Ed {
         let all = self.lines_in_sel().all(|i| self.lines[i].list == list);
         for i in self.lines_in_sel() {
             let l = &mut self.lines[i];
+            if l.list == "table" {
+                continue;
+            }
             l.list = if all { String::new() } else { list.into() };
             if all {
                 l.indent = 0;
@@ -394,6 +448,166 @@ impl Ed {
         let line = Line { kind: kind.into(), attrs: attrs.dump(), ..Default::default() };
         let at = if self.lines[l].text.is_empty() && self.lines[l].kind == "paragraph" { self.lines[l] = line; l } else { self.lines.insert(l + 1, line); l + 1 };
         let off = self.off(at, 0);
+        self.caret(off);
+        true
+    }
+
+    /// Makes the caret's line a toggle's summary, with an empty line in the toggle after it.
+    fn add_toggle(&mut self) -> bool {
+        let (l, _) = self.at(self.sel.1);
+        if self.lines[l].list == "table" {
+            return false;
+        }
+        (self.lines[l].list, self.lines[l].indent) = ("detailsSummary".into(), 0);
+        self.lines.insert(l + 1, Line { list: "detailsContent".into(), ..Line::para("") });
+        true
+    }
+}
+
+// ---- suggestions, mentions and page links ----
+
+impl Ed {
+    /// The suggestion typed at the caret: "/" or "@" at a word's start and a query without spaces
+    /// (slash items matching it), or "[[" and the page title typed so far; none in code or with a
+    /// selection.
+    fn trigger(&self) -> Option<Suggest> {
+        let (a, b) = self.range();
+        let (l, c) = self.at(b);
+        let line = &self.lines[l];
+        let before = &line.text[..byte_at(&line.text, c)];
+        if a != b || line.kind == "codeBlock" {
+            return None;
+        }
+        let (at, trigger, query) = [("/", 1), ("[[", 2), ("@", 3)]
+            .iter()
+            .filter_map(|(t, k)| {
+                let i = before.rfind(t)?;
+                let query = &before[i + t.len()..];
+                let word = *k == 2 || before[..i].chars().last().map_or(true, char::is_whitespace);
+                let spaced = *k != 2 && query.contains(char::is_whitespace);
+                (word && !spaced && !query.contains(['\u{FFFC}', ']'])).then_some((i, *k, query))
+            })
+            .max_by_key(|f| f.0)?;
+        if trigger == 1 && slash_items(query).is_empty() {
+            return None;
+        }
+        Some(Suggest { trigger, query: query.into(), from: self.off(l, u16len(&before[..at])), to: b })
+    }
+
+    /// The open suggestion: the one typed at the caret, unless dismissed.
+    fn suggestion(&self) -> Option<Suggest> {
+        self.trigger().filter(|s| Some(s.from) != self.dismissed)
+    }
+
+    /// EditorSuggestion (optional): the slash menu lists its items; page links and mentions list
+    /// the app's own. Document positions are the view's.
+    fn write_suggestion(&self, w: &mut Writer) {
+        let Some(s) = self.suggestion() else {
+            w.u8(0);
+            return;
+        };
+        let items = if s.trigger == 1 { slash_items(&s.query) } else { vec![] };
+        w.u8(1).i32(s.trigger).str(&s.query).u32(s.from).u32(s.to).u32(s.from).u32(s.to);
+        w.put(&items.iter().map(|i| i.0.to_string()).collect::<Vec<_>>());
+        w.i32(items.len() as i32);
+        items.iter().for_each(|(t, d, i)| {
+            w.str(t).str(t).str(d).str(i);
+        });
+        w.put(&(s.trigger == 1).then(|| self.highlight.min(items.len() as u32 - 1)));
+    }
+
+    /// Takes out the open suggestion's trigger and query, when it is of this trigger.
+    fn take_trigger(&mut self, trigger: i32) {
+        if let Some(s) = self.suggestion().filter(|s| s.trigger == trigger) {
+            self.delete(s.from, s.to);
+        }
+    }
+
+    /// Puts an atom (a mention or page link, `value` its attributes) in place of the suggestion
+    /// that asked for it, the caret after it.
+    fn put_atom(&mut self, trigger: i32, kind: i32, value: String) -> bool {
+        self.take_trigger(trigger);
+        self.insert("\u{FFFC}");
+        let (l, c) = self.at(self.sel.1);
+        self.lines[l].marks.push(Span { from: c - 1, to: c, kind, value: Some(value) });
+        tidy(&mut self.lines[l]);
+        true
+    }
+}
+
+// ---- tables ----
+
+impl Ed {
+    /// The run of table lines around line `l`.
+    fn table_span(&self, l: usize) -> Option<Range<usize>> {
+        let cell = |i: &usize| self.lines[*i].list == "table";
+        cell(&l).then(|| (0..l).rev().take_while(cell).last().unwrap_or(l)..l + (l..self.lines.len()).take_while(cell).count())
+    }
+
+    /// The caret's table: its lines, its rows and the (row, cell) of each of its lines.
+    fn table(&self) -> Option<(Range<usize>, Rows, Vec<(usize, usize)>)> {
+        let span = self.table_span(self.at(self.sel.1).0)?;
+        let (rows, at) = table::rows(&self.lines[span.clone()]);
+        Some((span, rows, at))
+    }
+
+    /// The (row, cell) of a view offset, when it is in the table `span` holds.
+    fn cell_of(&self, span: &Range<usize>, at: &[(usize, usize)], off: u32) -> Option<(usize, usize)> {
+        let l = self.at(off).0;
+        span.contains(&l).then(|| at[l - span.start])
+    }
+
+    /// Changes the caret's table: `f` gets its rows and the (row, cell) of the head and the anchor
+    /// (when in it) and answers the cell the caret goes to (None: no change). Empty rows go, and the
+    /// table with its last row.
+    fn with_table(&mut self, f: impl FnOnce(&mut Rows, (usize, usize), Option<(usize, usize)>) -> Option<(usize, usize)>) -> bool {
+        let Some((span, mut rows, at)) = self.table() else { return false };
+        let (head, anchor) = (self.cell_of(&span, &at, self.sel.1), self.cell_of(&span, &at, self.sel.0));
+        let Some((r, i)) = head.and_then(|h| f(&mut rows, h, anchor)) else { return false };
+        while let Some(empty) = rows.iter().position(Vec::is_empty) {
+            table::delete_row(&mut rows, empty);
+        }
+        let r = r.min(rows.len().saturating_sub(1));
+        let i = rows.get(r).map_or(0, |row| i.min(row.len() - 1));
+        let before: usize = rows.iter().enumerate().flat_map(|(rr, row)| row.iter().enumerate().filter(move |(ii, _)| (rr, *ii) < (r, i))).map(|(_, c)| c.lines.len()).sum();
+        let start = span.start;
+        self.lines.splice(span, table::lines(&rows));
+        if self.lines.is_empty() {
+            self.lines.push(Line::para(""));
+        }
+        let off = self.off((start + before).min(self.lines.len() - 1), 0);
+        self.caret(off);
+        true
+    }
+
+    /// Puts a table of empty cells after the caret's line (in its place when that is an empty
+    /// paragraph), with a paragraph after it when it ends the field; the caret in its first cell.
+    fn insert_table(&mut self, n: usize, m: usize, header: bool) -> bool {
+        let (l, _) = self.at(self.sel.1);
+        if n == 0 || m == 0 || self.lines[l].list == "table" {
+            return false;
+        }
+        let rows: Rows = (0..n).map(|r| (0..m).map(|_| table::Cell::empty(header && r == 0)).collect()).collect();
+        let at = if self.lines[l].text.is_empty() && self.lines[l].kind == "paragraph" { self.lines.remove(l); l } else { l + 1 };
+        self.lines.splice(at..at, table::lines(&rows));
+        if at + n * m == self.lines.len() {
+            self.lines.push(Line::para(""));
+        }
+        let off = self.off(at, 0);
+        self.caret(off);
+        true
+    }
+
+    /// Tab in a table: the caret to the start of the next (or previous) cell.
+    fn next_cell(&mut self, back: bool) -> bool {
+        let Some((span, _, at)) = self.table() else { return false };
+        let k = self.at(self.sel.1).0 - span.start;
+        let to = match back {
+            true => (0..k).rev().find(|j| at[*j] != at[k]).and_then(|j| at.iter().position(|p| *p == at[j])),
+            false => (k..at.len()).find(|j| at[*j] != at[k]),
+        };
+        let Some(to) = to else { return false };
+        let off = self.off(span.start + to, 0);
         self.caret(off);
         true
     }
@@ -429,7 +643,7 @@ fn insert_line(l: &mut Line, at: u32, s: &str) {
                 m.from += n;
             }
             m.to += n;
-        } else if m.to >= at && (m.to > at || m.kind != 6) {
+        } else if m.to >= at && (m.to > at || (m.kind != 6 && m.kind < MENTION)) {
             m.to += n;
         }
     }
@@ -515,10 +729,17 @@ fn write_view_mark(w: &mut Writer, m: &Span) {
     w.i32(m.kind).opt_str(m.value.as_deref());
 }
 
+fn is_list(list: &str) -> bool {
+    matches!(list, "bulletList" | "orderedList" | "taskList")
+}
+
 fn containers(l: &Line) -> Vec<String> {
+    let header = || Json::parse(&l.attrs).and_then(|j| j.get("header").bool()) == Some(true);
     let item = match l.list.as_str() {
         "" => return vec![],
-        "blockquote" => return vec!["blockquote".into()],
+        "blockquote" | "callout" => return vec![l.list.clone()],
+        "detailsSummary" | "detailsContent" => return vec!["details".into(), l.list.clone()],
+        "table" => return vec!["table".into(), "tableRow".into(), (if header() { "tableHeader" } else { "tableCell" }).into()],
         "taskList" => "taskItem",
         _ => "listItem",
     };
@@ -550,7 +771,11 @@ impl Ed {
                 w.u32(from).u32(len).i32(marks.len() as i32);
                 marks.iter().for_each(|m| write_view_mark(w, m));
             }
-            w.i32(0); // atoms
+            let atoms = atoms(l);
+            w.i32(atoms.len() as i32);
+            for (at, kind, a) in atoms {
+                w.u32(at).str(kind).str(a.get("label").str().or(a.get("title").str()).unwrap_or("")).str(&a.dump());
+            }
             w.put(&Some(l.attrs.clone()).filter(|a| !a.is_empty())).put(&None::<String>);
             w.put(&(l.kind == "codeBlock").then(|| attr_str(l, "language").unwrap_or_else(|| "plain".into())));
         }
@@ -573,10 +798,10 @@ impl Ed {
         let (l, c) = self.at(self.sel.1);
         let line = &self.lines[l];
         let (f, t) = if a == b { (c, c) } else { let s = self.starts()[l]; (a.max(s) - s, (b - s).min(line.len16())) };
-        let marks: Vec<&Span> = line.marks.iter().filter(|m| if f == t { m.from < f && m.to >= f } else { m.from <= f && m.to >= t }).collect();
+        let marks: Vec<&Span> = line.marks.iter().filter(|m| m.kind < MENTION && if f == t { m.from < f && m.to >= f } else { m.from <= f && m.to >= t }).collect();
         w.i32(marks.len() as i32);
         marks.iter().for_each(|m| write_view_mark(w, m));
-        let list = (!line.list.is_empty() && line.list != "blockquote").then(|| line.list.clone());
+        let list = is_list(&line.list).then(|| line.list.clone());
         w.str(&line.kind).u8(line.level).put(&list).bool(line.list == "blockquote").bool(line.kind == "codeBlock");
     }
 
@@ -671,6 +896,9 @@ impl EditorSession {
             if ed.lines.is_empty() {
                 ed.lines.push(Line::para(""));
             }
+            if ed.trigger().map(|s| s.from) != ed.dismissed {
+                ed.dismissed = None;
+            }
             let changed = ed.lines != before.lines;
             ed.rev += 1;
             if changed {
@@ -679,6 +907,7 @@ impl EditorSession {
                     ed.redo.clear();
                 }
                 ed.text_rev += 1;
+                ed.highlight = 0;
                 after.changed = true;
             }
             ed.typing = typing && changed || (typing && ed.typing && !changed);
@@ -787,6 +1016,13 @@ impl EditorSession {
             (true, "y" | "Y") => return self.redo(),
             (true, "Enter") => return self.convert_to_task(),
             (false, "ArrowUp" | "ArrowDown") if shift && mods.contains("alt") => return self.command(if key == "ArrowUp" { "moveBlockUp" } else { "moveBlockDown" }, "").unwrap_or(false),
+            (false, "ArrowUp" | "ArrowDown" | "Enter" | "Tab" | "Escape") if lock(&self.ed).suggestion().is_some() => {
+                return match key {
+                    "ArrowUp" | "ArrowDown" => self.move_highlight(if key == "ArrowUp" { -1 } else { 1 }),
+                    "Escape" => self.dismiss_suggestion(),
+                    _ => self.pick_suggestion(),
+                }
+            }
             _ => {}
         }
         let typing = matches!(key, "Backspace" | "Delete");
@@ -807,7 +1043,7 @@ impl EditorSession {
             }
             (_, "Backspace") => ed.backspace(),
             (_, "Delete") => ed.forward_delete(),
-            (_, "Tab") => ed.indent(if shift { -1 } else { 1 }),
+            (_, "Tab") => ed.next_cell(shift) || ed.indent(if shift { -1 } else { 1 }),
             (_, k @ ("Left" | "Right" | "Up" | "Down" | "Home" | "End")) => ed.move_caret(k, shift),
             (_, "Escape") => {
                 let (was, h) = (ed.sel, ed.sel.1);
@@ -818,16 +1054,42 @@ impl EditorSession {
         })
     }
 
+    /// Moves the slash menu's highlight, round its items.
+    fn move_highlight(&self, by: i32) -> bool {
+        let mut ed = lock(&self.ed);
+        let Some(s) = ed.suggestion().filter(|s| s.trigger == 1) else { return false };
+        ed.highlight = (ed.highlight as i32 + by).rem_euclid(slash_items(&s.query).len() as i32) as u32;
+        true
+    }
+
+    /// Picks the slash menu's highlighted item (page links and mentions are picked by the app).
+    fn pick_suggestion(&self) -> bool {
+        let title = {
+            let ed = lock(&self.ed);
+            let items = ed.suggestion().filter(|s| s.trigger == 1).map(|s| slash_items(&s.query)).unwrap_or_default();
+            items.get((ed.highlight as usize).min(items.len().saturating_sub(1))).map(|i| i.0)
+        };
+        title.is_some_and(|t| self.command("pickSlash", &Json::obj(vec![("title", Json::s(t))]).dump()).unwrap_or(false))
+    }
+
+    /// Shuts the open suggestion while its query is typed on.
+    fn dismiss_suggestion(&self) -> bool {
+        let mut ed = lock(&self.ed);
+        let from = ed.suggestion().map(|s| s.from);
+        ed.dismissed = from.or(ed.dismissed);
+        from.is_some()
+    }
+
     fn command(&self, name: &str, args: &str) -> Result<bool, EditorError> {
         let j = if args.trim().is_empty() { Json::Obj(Default::default()) } else { Json::parse(args).ok_or_else(|| EditorError::InvalidArgs(format!("{name}: arguments are not JSON")))? };
         let need = |k: &str| j.get(k).str().map(String::from).ok_or_else(|| EditorError::InvalidArgs(format!("{name} needs \"{k}\"")));
         if name == "convertToTask" {
             return Ok(self.convert_to_task());
         }
-        let known: &[&str] = &["insertTable", "addColumnAfter", "addColumnBefore", "addRowAfter", "addRowBefore", "deleteColumn", "deleteRow", "deleteTable", "mergeCells", "mergeDown", "mergeRight", "splitCell", "toggleHeaderRow", "setColumnWidth", "setImageWidth", "pickMention", "pickPage"];
-        if known.contains(&name) {
-            return Ok(false); // tables, mentions and page links are not in this plain model
+        if name == "setImageWidth" {
+            return Ok(false); // image widths are not in this plain model
         }
+        let num = |k: &str| j.get(k).num().ok_or_else(|| EditorError::InvalidArgs(format!("{name} needs \"{k}\"")));
         let op: Box<dyn FnOnce(&mut Ed) -> bool> = match name {
             "toggleMark" => {
                 let k = mark_name(&need("mark")?).ok_or_else(|| EditorError::InvalidArgs("unknown mark".into()))?;
@@ -919,21 +1181,117 @@ impl EditorSession {
                 let f = Json::obj(vec![("url", Json::s(&url)), ("name", j.get("name").clone()), ("size", j.get("size").clone()), ("mime", j.get("mime").clone())]);
                 Box::new(move |ed| ed.add_block_line("fileAttachment", f))
             }
+            // A slash item takes the place of the "/" and query typed for it (Image and File only
+            // that: the app then asks for the file).
             "pickSlash" => {
                 let title = j.get("title").str().or(j.get("id").str()).unwrap_or("").to_ascii_lowercase();
-                Box::new(move |ed| match title.as_str() {
-                    "heading 1" | "heading" => ed.set_block("heading", 1, Some("")),
-                    "heading 2" => ed.set_block("heading", 2, Some("")),
-                    "heading 3" => ed.set_block("heading", 3, Some("")),
-                    "text" | "paragraph" => ed.set_block("paragraph", 0, None),
-                    "bullet list" | "bulleted list" => ed.toggle_list("bulletList"),
-                    "numbered list" => ed.toggle_list("orderedList"),
-                    "to-do list" | "checklist" => ed.toggle_list("taskList"),
-                    "quote" => ed.toggle_list("blockquote"),
-                    "code" | "code block" => ed.set_block("codeBlock", 0, Some("")),
-                    "divider" => ed.add_block_line("horizontalRule", Json::Null),
-                    _ => false,
+                let apply: fn(&mut Ed) -> bool = match title.as_str() {
+                    "heading 1" | "heading" => |ed| ed.set_block("heading", 1, Some("")),
+                    "heading 2" => |ed| ed.set_block("heading", 2, Some("")),
+                    "heading 3" => |ed| ed.set_block("heading", 3, Some("")),
+                    "text" | "paragraph" => |ed| ed.set_block("paragraph", 0, None),
+                    "bullet list" | "bulleted list" => |ed| ed.toggle_list("bulletList"),
+                    "numbered list" => |ed| ed.toggle_list("orderedList"),
+                    "to-do list" | "checklist" => |ed| ed.toggle_list("taskList"),
+                    "quote" => |ed| ed.toggle_list("blockquote"),
+                    "code" | "code block" => |ed| ed.set_block("codeBlock", 0, Some("")),
+                    "divider" => |ed| ed.add_block_line("horizontalRule", Json::Null),
+                    "table" => |ed| ed.insert_table(3, 3, true),
+                    "callout" => |ed| ed.toggle_list("callout"),
+                    "toggle" => |ed| ed.add_toggle(),
+                    "image" | "file" => |_| true,
+                    _ => return Ok(false),
+                };
+                Box::new(move |ed| {
+                    ed.take_trigger(1);
+                    apply(ed)
                 })
+            }
+            "pickPage" | "pickMention" => {
+                let id = need("id")?;
+                let (trigger, kind, attrs) = if name == "pickPage" {
+                    let title = self.page.as_ref().and_then(|p| p.core.with_service(|s| s.notes.page(&id).map(|pg| pg.title.clone())));
+                    (2, PAGE_LINK, vec![("pageId", Json::s(&id)), ("title", title.map(|t| Json::s(&t)).unwrap_or_default())])
+                } else {
+                    (3, MENTION, vec![("id", Json::s(&id)), ("label", Json::s(j.get("title").str().unwrap_or("")))])
+                };
+                let value = Json::obj(attrs).dump();
+                Box::new(move |ed| ed.put_atom(trigger, kind, value))
+            }
+            "insertTable" => {
+                let n = |k: &str| j.get(k).num().unwrap_or(3.0).max(0.0) as usize;
+                let (rows, cols, header) = (n("rows"), n("cols"), j.get("header").bool().unwrap_or(true));
+                Box::new(move |ed| ed.insert_table(rows, cols, header))
+            }
+            "addRowBefore" | "addRowAfter" => {
+                let after = name == "addRowAfter";
+                Box::new(move |ed| {
+                    ed.with_table(|rows, (r, i), _| {
+                        let at = if after { table::extent(rows, (r, i)).2 + 1 } else { r };
+                        table::add_row(rows, at);
+                        Some((r + !after as usize, i))
+                    })
+                })
+            }
+            "addColumnBefore" | "addColumnAfter" => {
+                let after = name == "addColumnAfter";
+                Box::new(move |ed| {
+                    ed.with_table(|rows, (r, i), _| {
+                        let (_, left, _, right) = table::extent(rows, (r, i));
+                        table::add_column(rows, if after { right + 1 } else { left });
+                        Some((r, i + !after as usize))
+                    })
+                })
+            }
+            "deleteRow" => Box::new(|ed| {
+                ed.with_table(|rows, at, _| {
+                    table::delete_row(rows, at.0);
+                    Some(at)
+                })
+            }),
+            "deleteColumn" => Box::new(|ed| {
+                ed.with_table(|rows, at, _| {
+                    table::delete_column(rows, table::extent(rows, at).1);
+                    Some(at)
+                })
+            }),
+            "deleteTable" => Box::new(|ed| {
+                ed.with_table(|rows, _, _| {
+                    rows.clear();
+                    Some((0, 0))
+                })
+            }),
+            // The cells given (grid rows r1..=r2, columns c1..=c2), else those from the anchor's
+            // to the head's; mergeRight and mergeDown take the caret's cell and the next one.
+            "mergeCells" | "mergeRight" | "mergeDown" => {
+                let given = ["r1", "c1", "r2", "c2"].map(|k| j.get(k).num().map(|n| n.max(0.0) as usize));
+                let (right, down) = (name == "mergeRight", name == "mergeDown");
+                Box::new(move |ed| {
+                    ed.with_table(|rows, head, anchor| {
+                        let (t, l, b, r) = table::extent(rows, head);
+                        let cells = match (given, anchor) {
+                            ([Some(r1), Some(c1), Some(r2), Some(c2)], _) => (r1, c1, r2, c2),
+                            _ if right || down => (t, l, b + down as usize, r + right as usize),
+                            (_, Some(a)) => {
+                                let x = table::extent(rows, a);
+                                (t.min(x.0), l.min(x.1), b.max(x.2), r.max(x.3))
+                            }
+                            _ => return None,
+                        };
+                        table::merge(rows, cells)
+                    })
+                })
+            }
+            "splitCell" => Box::new(|ed| ed.with_table(|rows, at, _| table::split(rows, at).then_some(at))),
+            "toggleHeaderRow" => Box::new(|ed| {
+                ed.with_table(|rows, at, _| {
+                    table::toggle_header(rows);
+                    Some(at)
+                })
+            }),
+            "setColumnWidth" => {
+                let (col, w) = (num("col")? as usize, num("width")?);
+                Box::new(move |ed| ed.with_table(|rows, at, _| table::set_width(rows, col, w).then_some(at)))
             }
             _ => return Err(EditorError::UnknownCommand(name.to_string())),
         };
@@ -1064,6 +1422,18 @@ export!(fn uniffi_nv_core_fn_method_editorsession_set_composition(s: &EditorSess
     Ok(())
 });
 
+export!(fn uniffi_nv_core_fn_method_editorsession_move_suggestion_highlight(s: &EditorSession, delta: i32) -> i8 {
+    Ok(s.move_highlight(delta) as i8)
+});
+
+export!(fn uniffi_nv_core_fn_method_editorsession_pick_suggestion(s: &EditorSession) -> i8 {
+    Ok(s.pick_suggestion() as i8)
+});
+
+export!(fn uniffi_nv_core_fn_method_editorsession_dismiss_suggestion(s: &EditorSession) -> i8 {
+    Ok(s.dismiss_suggestion() as i8)
+});
+
 export!(fn uniffi_nv_core_fn_method_editorsession_finish_composition(s: &EditorSession) -> () {
     let mut ed = lock(&s.ed);
     if let Some((_, t)) = ed.composing.take() {
@@ -1102,7 +1472,8 @@ export!(fn uniffi_nv_core_fn_method_editorsession_view_render(s: &EditorSession)
     s.edit(false, |ed, _| {
         w.u64(ed.rev).u64(ed.text_rev);
         ed.write_view_state(&mut w);
-        w.u8(0).u8(0).i32(0).bool(!ed.undo.is_empty()).bool(!ed.redo.is_empty());
+        ed.write_suggestion(&mut w);
+        w.u8(0).i32(0).bool(!ed.undo.is_empty()).bool(!ed.redo.is_empty());
         ed.write_active(&mut w);
     });
     Ok(crate::ffi::ret_buf(w))
@@ -1111,9 +1482,11 @@ export!(fn uniffi_nv_core_fn_method_editorsession_view_render(s: &EditorSession)
 export!(fn uniffi_nv_core_fn_method_editorsession_state(s: &EditorSession) -> RustBuffer {
     let ed = lock(&s.ed);
     let mut w = Writer::new();
-    w.str(&Json::obj(vec![("lines", lines_json(&ed.lines))]).dump());
+    let doc = blocks(&ed.lines).iter().map(block_json).collect();
+    w.str(&Json::obj(vec![("type", Json::s("doc")), ("content", Json::Arr(doc))]).dump());
     w.i32(1).u32(ed.sel.0).u32(ed.sel.1);
-    w.u8(0).u8(0);
+    w.u8(0);
+    ed.write_suggestion(&mut w);
     match ed.composing {
         None => w.u8(0),
         Some((f, t)) => w.u8(1).u32(f).u32(t),
@@ -1339,7 +1712,7 @@ fn pick_indent(s: &EditorSession, by: i32) -> i8 {
         for i in ed.picks.clone() {
             let last = ed.lines.len() - 1;
             let l = &mut ed.lines[i.min(last)];
-            if !l.list.is_empty() && l.list != "blockquote" {
+            if is_list(&l.list) {
                 let n = (l.indent as i32 + by).clamp(0, 8) as u8;
                 done |= n != l.indent;
                 l.indent = n;
@@ -1395,15 +1768,18 @@ export!(fn uniffi_nv_core_fn_method_editorsession_pick_move_to(s: &EditorSession
 
 // ---- tables and code ----
 
+// TableState (none outside a table): a header row, cells from the anchor's to the head's to
+// merge, a merged cell to split.
 ed_read!(uniffi_nv_core_fn_method_editorsession_table_state, RustBuffer, |ed| {
-    let _ = ed; // the plain model has no tables: never in one
-    RustBuffer::from_vec({ let mut w = Writer::new(); w.u8(1).bool(false).bool(false).bool(false); w.0 })
+    let state = ed.table().map(|(span, rows, at)| {
+        let (head, anchor) = (ed.cell_of(&span, &at, ed.sel.1), ed.cell_of(&span, &at, ed.sel.0));
+        let (r, i) = head.unwrap_or_default();
+        (rows[0].iter().all(|c| c.header), anchor.is_some_and(|a| Some(a) != head), rows[r][i].colspan * rows[r][i].rowspan > 1)
+    });
+    ret(&state)
 });
 
-ed_read!(uniffi_nv_core_fn_method_editorsession_column_widths, RustBuffer, |ed| {
-    let _ = ed;
-    ret(&Vec::<f64>::new())
-});
+ed_read!(uniffi_nv_core_fn_method_editorsession_column_widths, RustBuffer, |ed| ret(&ed.table().map(|(_, rows, _)| table::widths(&rows))));
 
 ed_read!(uniffi_nv_core_fn_method_editorsession_code_language, RustBuffer, |ed| {
     let l = &ed.lines[ed.at(ed.sel.1).0];

@@ -29,6 +29,7 @@ pub mod json;
 pub mod pages;
 pub mod livepage;
 pub mod editor;
+pub mod table;
 pub mod ink;
 pub mod comments;
 pub mod templates;

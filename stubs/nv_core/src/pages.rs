@@ -45,7 +45,9 @@ impl FfiError for PageUndoClosed {
 // ---- the model ----
 
 /// A mark over [from, to) of a line, in UTF-16 units; `kind` is the ViewMarkKind / Mark tag
-/// (1 bold, 2 italic, 3 underline, 4 strike, 5 code, 6 link, 7 color, 8 highlight, 9 comment).
+/// (1 bold, 2 italic, 3 underline, 4 strike, 5 code, 6 link, 7 color, 8 highlight, 9 comment), or
+/// an atom's: MENTION or PAGE_LINK over the U+FFFC characters that stand for it, `value` then its
+/// attributes as JSON ({"id","label"} / {"pageId","title"}).
 #[derive(Default, Clone, Debug, PartialEq)]
 pub struct Span {
     pub from: u32,
@@ -56,8 +58,9 @@ pub struct Span {
 persist!(Span { from, to, kind, value });
 
 /// One line of a box: `kind` paragraph | heading | codeBlock | horizontalRule | taskRef;
-/// `list` "" | bulletList | orderedList | taskList | blockquote; `level` is a heading's level,
-/// `indent` a list line's nesting.
+/// `list` "" | bulletList | orderedList | taskList | blockquote | callout | detailsSummary |
+/// detailsContent (a toggle's summary, and the lines in it) | table (`attrs` name the cell, see
+/// table.rs); `level` is a heading's level, `indent` a list line's nesting.
 #[derive(Default, Clone, Debug, PartialEq)]
 pub struct Line {
     pub text: String,
@@ -72,6 +75,9 @@ pub struct Line {
     pub attrs: String,
 }
 persist!(Line { text, kind, level, list, indent, checked, marks, task_id, attrs });
+
+pub const MENTION: i32 = 11;
+pub const PAGE_LINK: i32 = 12;
 
 impl Line {
     pub fn para(text: &str) -> Line {
@@ -280,110 +286,224 @@ pub fn write_mark(w: &mut Writer, m: &Span) {
     }
 }
 
-/// Text runs of a line: cut at every mark edge, each run carrying the marks covering it.
+/// Text runs of a line: cut at every mark edge and around each atom, each run carrying the marks
+/// (not atoms) covering it.
 pub fn runs(l: &Line) -> Vec<(u32, u32, Vec<&Span>)> {
     let len = l.len16();
+    let marks: Vec<&Span> = l.marks.iter().filter(|m| m.kind < MENTION).collect();
     let mut cuts = vec![0, len];
-    for m in &l.marks {
+    for m in &marks {
         cuts.push(m.from.min(len));
         cuts.push(m.to.min(len));
     }
+    cuts.extend(atoms(l).iter().flat_map(|a| [a.0, a.0 + 1]));
     cuts.sort();
     cuts.dedup();
     cuts.windows(2)
-        .map(|c| (c[0], c[1] - c[0], l.marks.iter().filter(|m| m.from <= c[0] && m.to >= c[1] && m.to > m.from).collect()))
+        .map(|c| (c[0], c[1] - c[0], marks.iter().copied().filter(|m| m.from <= c[0] && m.to >= c[1] && m.to > m.from).collect()))
         .filter(|r: &(u32, u32, Vec<&Span>)| r.1 > 0)
         .collect()
 }
 
-fn node(w: &mut Writer, kind: i32, attrs: &[(&str, AttrV)], l: Option<&Line>, children: &[&dyn Fn(&mut Writer)]) {
-    w.i32(kind);
+/// The atoms of a line: (column, "mention" | "pageLink", attributes) for each U+FFFC an atom mark
+/// covers.
+pub fn atoms(l: &Line) -> Vec<(u32, &'static str, Json)> {
+    let mut at = 0;
+    let mut out = Vec::new();
+    for c in l.text.chars() {
+        let m = l.marks.iter().find(|m| m.kind >= MENTION && m.from <= at && at < m.to);
+        if let Some(m) = m.filter(|_| c == '\u{FFFC}') {
+            let attrs = m.value.as_deref().and_then(Json::parse).unwrap_or_default();
+            out.push((at, if m.kind == MENTION { "mention" } else { "pageLink" }, attrs));
+        }
+        at += c.len_utf16() as u32;
+    }
+    out
+}
+
+/// What an atom reads as in plain text: "@label", or the linked page's title in [[ ]].
+pub fn atom_text(kind: &str, attrs: &Json) -> String {
+    match kind {
+        "mention" => format!("@{}", attrs.get("label").str().unwrap_or("")),
+        _ => format!("[[{}]]", attrs.get("title").str().or(attrs.get("pageId").str()).unwrap_or("")),
+    }
+}
+
+/// A line's inline content: its text [from, to) between atoms, and its atoms.
+pub enum Inline {
+    Text(u32, u32),
+    Atom(&'static str, Json),
+}
+
+pub fn inlines(l: &Line) -> Vec<Inline> {
+    let (mut out, mut from) = (Vec::new(), 0);
+    for (at, kind, attrs) in atoms(l) {
+        if at > from {
+            out.push(Inline::Text(from, at));
+        }
+        out.push(Inline::Atom(kind, attrs));
+        from = at + 1;
+    }
+    if l.len16() > from {
+        out.push(Inline::Text(from, l.len16()));
+    }
+    out
+}
+
+/// A line's text over [from, to) (UTF-16 columns).
+fn text_in(l: &Line, from: u32, to: u32) -> &str {
+    &l.text[byte_at(&l.text, from)..byte_at(&l.text, to)]
+}
+
+/// A line's text with its atoms as they read.
+pub fn plain(l: &Line) -> String {
+    inlines(l)
+        .iter()
+        .map(|p| match p {
+            Inline::Text(a, b) => text_in(l, *a, *b).to_string(),
+            Inline::Atom(k, attrs) => atom_text(k, attrs),
+        })
+        .collect()
+}
+
+// ---- the document's blocks ----
+
+/// A block of a field as the app's document holds it: its type and attributes, and either the
+/// line whose inline content it shows or the blocks in it.
+pub struct Block<'a> {
+    pub kind: &'a str,
+    pub attrs: Vec<(&'static str, Json)>,
+    pub line: Option<&'a Line>,
+    pub kids: Vec<Block<'a>>,
+}
+
+pub fn block<'a>(kind: &'a str, attrs: Vec<(&'static str, Json)>, line: Option<&'a Line>, kids: Vec<Block<'a>>) -> Block<'a> {
+    Block { kind, attrs, line, kids }
+}
+
+/// A line as a block: a heading, code block, rule, task reference or paragraph.
+pub fn line_block(l: &Line) -> Block<'_> {
+    match l.kind.as_str() {
+        "heading" => block("heading", vec![("level", Json::Num(l.level.max(1) as f64))], Some(l), vec![]),
+        "codeBlock" => block("codeBlock", vec![], Some(l), vec![]),
+        "horizontalRule" => block("horizontalRule", vec![], None, vec![]),
+        "taskRef" => block("taskRef", vec![("taskId", Json::s(l.task_id.as_deref().unwrap_or("")))], None, vec![]),
+        _ => block("paragraph", vec![], Some(l), vec![]),
+    }
+}
+
+/// A field's lines as blocks: a run of list lines of one kind is one list (a quote or callout holds
+/// its lines), a summary line with the content lines after it a toggle, a run of table lines a table.
+pub fn blocks(lines: &[Line]) -> Vec<Block<'_>> {
+    let (mut out, mut i) = (Vec::new(), 0);
+    while i < lines.len() {
+        let list = lines[i].list.as_str();
+        let inner = match list {
+            "detailsSummary" => "detailsContent",
+            "bulletList" | "orderedList" | "taskList" | "blockquote" | "callout" | "table" => list,
+            _ => "",
+        };
+        let g = &lines[i..i + 1 + lines[i + 1..].iter().take_while(|l| !inner.is_empty() && l.list == inner).count()];
+        out.push(match list {
+            "bulletList" | "orderedList" => block(list, vec![], None, g.iter().map(|l| block("listItem", vec![], None, vec![line_block(l)])).collect()),
+            "taskList" => block(list, vec![], None, g.iter().map(|l| block("taskItem", vec![("checked", Json::Bool(l.checked))], None, vec![line_block(l)])).collect()),
+            "blockquote" | "callout" => block(list, vec![], None, g.iter().map(line_block).collect()),
+            "detailsSummary" => {
+                let content = block("detailsContent", vec![], None, g[1..].iter().map(line_block).collect());
+                block("details", vec![("open", Json::Bool(true))], None, vec![block("detailsSummary", vec![], Some(&g[0]), vec![]), content])
+            }
+            "table" => crate::table::as_block(g),
+            _ => line_block(&g[0]),
+        });
+        i += g.len();
+    }
+    out
+}
+
+const NODE_KINDS: &[&str] = &["text", "paragraph", "heading", "blockquote", "codeBlock", "horizontalRule", "hardBreak", "bulletList", "orderedList", "listItem", "taskList", "taskItem", "taskRef", "callout", "details", "detailsSummary", "detailsContent", "table", "tableRow", "tableCell", "tableHeader", "image", "fileAttachment", "mention", "pageLink"];
+
+/// A ContentNode's kind and attributes.
+fn node_head(w: &mut Writer, kind: &str, attrs: &[(&str, Json)]) {
+    w.i32(NODE_KINDS.iter().position(|k| *k == kind).unwrap_or(0) as i32 + 1);
     w.i32(attrs.len() as i32);
     for (k, v) in attrs {
         w.str(k);
         match v {
-            AttrV::Num(n) => w.i32(3).f64(*n),
-            AttrV::Bool(b) => w.i32(2).bool(*b),
-            AttrV::Text(t) => w.i32(4).str(t),
+            Json::Null => w.i32(1),
+            Json::Bool(b) => w.i32(2).bool(*b),
+            Json::Num(n) => w.i32(3).f64(*n),
+            Json::Str(t) => w.i32(4).str(t),
+            j => w.i32(5).str(&j.dump()),
         };
     }
-    match l {
-        Some(l) => {
-            let rs = runs(l);
-            w.i32(rs.len() as i32);
-            for (from, n, marks) in rs {
-                let (a, b) = (byte_at(&l.text, from), byte_at(&l.text, from + n));
-                w.str(&l.text[a..b]);
-                w.i32(marks.len() as i32);
-                marks.iter().for_each(|m| write_mark(w, m));
+}
+
+/// A block as a ContentNode: a text block's children are its text (one Text node between atoms)
+/// and its atoms (Mention / PageLink nodes).
+fn write_block(w: &mut Writer, b: &Block) {
+    node_head(w, b.kind, &b.attrs);
+    w.i32(0); // runs
+    let Some(l) = b.line else {
+        w.i32(b.kids.len() as i32);
+        b.kids.iter().for_each(|k| write_block(w, k));
+        w.i32(0); // markers
+        return;
+    };
+    let (parts, rs) = (inlines(l), runs(l));
+    w.i32(parts.len() as i32);
+    for p in parts {
+        match p {
+            Inline::Text(a, z) => {
+                node_head(w, "text", &[]);
+                let rs: Vec<_> = rs.iter().filter(|r| r.0 >= a && r.0 < z).collect();
+                w.i32(rs.len() as i32);
+                for (from, n, marks) in rs {
+                    w.str(text_in(l, *from, from + n));
+                    w.i32(marks.len() as i32);
+                    marks.iter().for_each(|m| write_mark(w, m));
+                }
+            }
+            Inline::Atom(kind, attrs) => {
+                let attrs: Vec<(&str, Json)> = match &attrs {
+                    Json::Obj(m) => m.iter().map(|(k, v)| (k.as_str(), v.clone())).collect(),
+                    _ => vec![],
+                };
+                node_head(w, kind, &attrs);
+                w.i32(0); // runs
             }
         }
-        None => {
-            w.i32(0);
-        }
+        w.i32(0).i32(0); // children, markers
     }
-    w.i32(children.len() as i32);
-    children.iter().for_each(|c| c(w));
     w.i32(0); // markers
 }
 
-enum AttrV {
-    Num(f64),
-    Bool(bool),
-    Text(String),
-}
-
-/// A line as a ContentNode (Paragraph / Heading / CodeBlock / HorizontalRule / TaskRef), its text
-/// in one Text child.
-fn line_node(w: &mut Writer, l: &Line) {
-    let text = |w: &mut Writer| node(w, 1, &[], Some(l), &[]);
-    match l.kind.as_str() {
-        "heading" => node(w, 3, &[("level", AttrV::Num(l.level.max(1) as f64))], None, &[&text]),
-        "codeBlock" => node(w, 5, &[], None, &[&text]),
-        "horizontalRule" => node(w, 6, &[], None, &[]),
-        "taskRef" => node(w, 13, &[("taskId", AttrV::Text(l.task_id.clone().unwrap_or_default()))], None, &[]),
-        _ if l.text.is_empty() => node(w, 2, &[], None, &[]),
-        _ => node(w, 2, &[], None, &[&text]),
-    }
-}
-
-/// Lines as content nodes: consecutive list lines of one kind are one list node.
+/// Lines as content nodes.
 fn write_nodes(w: &mut Writer, lines: &[Line]) {
-    let mut groups: Vec<&[Line]> = Vec::new();
-    let mut i = 0;
-    while i < lines.len() {
-        let mut j = i + 1;
-        if !lines[i].list.is_empty() {
-            while j < lines.len() && lines[j].list == lines[i].list {
-                j += 1;
-            }
-        }
-        groups.push(&lines[i..j]);
-        i = j;
+    let bs = blocks(lines);
+    w.i32(bs.len() as i32);
+    bs.iter().for_each(|b| write_block(w, b));
+}
+
+/// Blocks as the app's document JSON ({"type","attrs","content"}, text without its marks).
+pub fn block_json(b: &Block) -> Json {
+    let mut o = vec![("type", Json::s(b.kind))];
+    if !b.attrs.is_empty() {
+        o.push(("attrs", Json::obj(b.attrs.clone())));
     }
-    w.i32(groups.len() as i32);
-    for g in groups {
-        let list = g[0].list.as_str();
-        let items: Vec<Box<dyn Fn(&mut Writer)>> = g
-            .iter()
-            .map(|l| -> Box<dyn Fn(&mut Writer)> {
-                let inner = move |w: &mut Writer| line_node(w, l);
-                match list {
-                    "taskList" => Box::new(move |w: &mut Writer| node(w, 12, &[("checked", AttrV::Bool(l.checked))], None, &[&inner])),
-                    "bulletList" | "orderedList" => Box::new(move |w: &mut Writer| node(w, 10, &[], None, &[&inner])),
-                    _ => Box::new(inner),
-                }
+    let content: Vec<Json> = match b.line {
+        Some(l) => inlines(l)
+            .into_iter()
+            .map(|p| match p {
+                Inline::Text(a, z) => Json::obj(vec![("type", Json::s("text")), ("text", Json::s(text_in(l, a, z)))]),
+                Inline::Atom(kind, attrs) => Json::obj(vec![("type", Json::s(kind)), ("attrs", attrs)]),
             })
-            .collect();
-        let refs: Vec<&dyn Fn(&mut Writer)> = items.iter().map(|b| b.as_ref()).collect();
-        match list {
-            "bulletList" => node(w, 8, &[], None, &refs),
-            "orderedList" => node(w, 9, &[], None, &refs),
-            "taskList" => node(w, 11, &[], None, &refs),
-            "blockquote" => node(w, 4, &[], None, &refs),
-            _ => refs[0](w),
-        }
+            .collect(),
+        None => b.kids.iter().map(block_json).collect(),
+    };
+    if !content.is_empty() {
+        o.push(("content", Json::Arr(content)));
     }
+    Json::obj(o)
 }
 
 /// The PageInfo record for a document.
@@ -582,20 +702,20 @@ pub fn doc_json(d: &PageDoc) -> Json {
 pub fn line_markdown(l: &Line, n: usize, tasks: &BTreeMap<String, (String, bool)>) -> String {
     let pad = "  ".repeat(l.indent as usize);
     let body = match l.kind.as_str() {
-        "heading" => format!("{} {}", "#".repeat(l.level.clamp(1, 6) as usize), l.text),
+        "heading" => format!("{} {}", "#".repeat(l.level.clamp(1, 6) as usize), plain(l)),
         "codeBlock" => format!("```\n{}\n```", l.text),
         "horizontalRule" => "---".to_string(),
         "taskRef" => match l.task_id.as_ref().and_then(|t| tasks.get(t)) {
             Some((title, done)) => format!("- [{}] {}", if *done { "x" } else { " " }, title),
             None => String::new(),
         },
-        _ => l.text.clone(),
+        _ => plain(l),
     };
     match l.list.as_str() {
         "bulletList" => format!("{pad}- {body}"),
         "orderedList" => format!("{pad}{n}. {body}"),
         "taskList" => format!("{pad}- [{}] {body}", if l.checked { "x" } else { " " }),
-        "blockquote" => format!("> {body}"),
+        "blockquote" | "callout" => format!("> {body}"),
         _ => body,
     }
 }
@@ -604,9 +724,14 @@ pub fn lines_markdown(lines: &[Line], tasks: &BTreeMap<String, (String, bool)>) 
     let mut n = 0;
     lines
         .iter()
-        .map(|l| {
+        .enumerate()
+        .map(|(i, l)| {
             n = if l.list == "orderedList" { n + 1 } else { 0 };
-            line_markdown(l, n, tasks)
+            match l.list.as_str() {
+                "table" if i > 0 && lines[i - 1].list == "table" => String::new(),
+                "table" => crate::table::markdown(&lines[i..]),
+                _ => line_markdown(l, n, tasks),
+            }
         })
         .collect()
 }
