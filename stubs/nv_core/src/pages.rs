@@ -176,7 +176,7 @@ impl PageDoc {
         self.body.iter().chain(boxes.into_iter().flat_map(|b| b.lines.iter())).collect()
     }
     pub fn text(&self) -> String {
-        self.all_lines().iter().map(|l| l.text.as_str()).filter(|t| !t.is_empty()).collect::<Vec<_>>().join("\n")
+        self.all_lines().iter().map(|l| plain(l)).filter(|t| !t.is_empty()).collect::<Vec<_>>().join("\n")
     }
 }
 
@@ -522,7 +522,7 @@ pub fn page_info(d: &PageDoc) -> Vec<u8> {
     let fields = std::iter::once(("".to_string(), &d.body)).chain(d.boxes.iter().map(|b| (b.id.clone(), &b.lines)));
     for (id, lines) in fields.clone() {
         for (i, l) in lines.iter().enumerate().filter(|(_, l)| l.kind == "heading") {
-            heads.push((id.clone(), i as u32, l.level.max(1) as u32, l.text.clone()));
+            heads.push((id.clone(), i as u32, l.level.max(1) as u32, plain(l)));
         }
     }
     w.i32(heads.len() as i32);

@@ -59,6 +59,7 @@ public class EditorSuggestTableTests
         Assert.Contains("\"label\":\"Ada\"", atoms[1].AttrsJson);
         Assert.IsType<NodeKind.Mention>(page.Info().Content.Last().Nodes[0].Children[3].Kind);
         Assert.Equal("see [[Roadmap]] with @Ada", NvCore.PageMarkdown(page.Document(), "", new()));
+        Assert.Equal("see [[Roadmap]] with @Ada", page.Info().Text);
     }
 
     [Fact]
