@@ -10,6 +10,7 @@ use crate::livepage::{notify, LivePage};
 use crate::pages::*;
 use crate::store::lock;
 use crate::table::{self, Rows};
+use crate::tree::TrashKind;
 use std::collections::BTreeSet;
 use std::ops::Range;
 use std::sync::{Arc, Mutex};
@@ -1213,6 +1214,17 @@ impl EditorSession {
                     let title = self.page.as_ref().and_then(|p| p.core.with_service(|s| s.notes.page(&id).map(|pg| pg.title.clone())));
                     (2, PAGE_LINK, vec![("pageId", Json::s(&id)), ("title", title.map(|t| Json::s(&t)).unwrap_or_default())])
                 } else {
+                    // The one mentioned hears of it, as a comment's mention tells them.
+                    if let Some(p) = &self.page {
+                        p.core.with_service(|s| {
+                            let (title, ws) = (s.notes.page(&p.page_id).map(|pg| pg.title.clone()).unwrap_or_default(), s.notes.ws_of(TrashKind::Page, &p.page_id));
+                            if s.page_for_reading(&p.page_id, &id).is_ok() {
+                                if let Some(n) = s.tell(&id, &p.user, "mention", &format!("mentioned you in “{title}”"), "", &ws) {
+                                    n.page_id = Some(p.page_id.clone());
+                                }
+                            }
+                        });
+                    }
                     (3, MENTION, vec![("id", Json::s(&id)), ("label", Json::s(j.get("title").str().unwrap_or("")))])
                 };
                 let value = Json::obj(attrs).dump();

@@ -46,14 +46,22 @@ public class InkInboxExportTests
         var task = ada.CreateTaskWith(ws, new NewTaskInput("Review", AssigneeId: boId));
         var (_, page) = TaskPeopleTests.Notebook(ada, ws, "private");
         ada.SharePageWithMember(page, boId, false);
+        using (var live = ada.OpenLivePage(page, new PageEditorTests.Heard()))
+        {
+            live.CreateBoxWithId("b", 0, 0, 320, 0);
+            using var box = EditorSession.OpenLive(live, "box:b", new PageEditorTests.Tasks());
+            box.InsertText("@b");
+            box.Command("pickMention", $"{{\"id\":\"{boId}\",\"title\":\"Bo\"}}");
+        }
         var thread = NvCore.NewCommentThreadId();
         ada.AddCommentThread(page, thread, "", $"@[Bo]({boId}) take a look");
         bo.ReplyToCommentThread(thread, "On it");
         bo.AddReminder(task.Id, new ReminderSpec.At("2020-01-01T09:00:00Z"));
 
         var heard = bo.Notifications(null, null).Items;
-        Assert.Equal(new[] { "reminder", "mention", "shared", "assigned" }, heard.Select(n => n.Kind));
-        Assert.Equal(("Ada assigned you “Review”", task.Id), (heard[3].Title, heard[3].TaskId));
+        Assert.Equal(new[] { "reminder", "mention", "mention", "shared", "assigned" }, heard.Select(n => n.Kind));
+        Assert.Equal(("Ada assigned you “Review”", task.Id), (heard[4].Title, heard[4].TaskId));
+        Assert.Equal(page, heard[2].PageId);
         Assert.Equal(("@Bo take a look", page, adaId), (heard[1].Body, heard[1].PageId, heard[1].ActorId));
         Assert.Single(bo.Notifications(null, null).Items, n => n.Kind == "reminder");
         Assert.Equal("comment", ada.Notifications(null, null).Items.Single().Kind);
