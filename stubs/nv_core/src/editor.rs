@@ -443,9 +443,12 @@ impl Ed {
         true
     }
 
-    /// Puts a block line (image, file) after the caret's line.
+    /// Puts a block line (image, file) after the caret's line (not in a table: its cells hold text).
     fn add_block_line(&mut self, kind: &str, attrs: Json) -> bool {
         let (l, _) = self.at(self.sel.1);
+        if self.lines[l].list == "table" {
+            return false;
+        }
         let line = Line { kind: kind.into(), attrs: attrs.dump(), ..Default::default() };
         let at = if self.lines[l].text.is_empty() && self.lines[l].kind == "paragraph" { self.lines[l] = line; l } else { self.lines.insert(l + 1, line); l + 1 };
         let off = self.off(at, 0);
@@ -1017,7 +1020,7 @@ impl EditorSession {
             (true, "y" | "Y") => return self.redo(),
             (true, "Enter") => return self.convert_to_task(),
             (false, "ArrowUp" | "ArrowDown") if shift && mods.contains("alt") => return self.command(if key == "ArrowUp" { "moveBlockUp" } else { "moveBlockDown" }, "").unwrap_or(false),
-            (false, "ArrowUp" | "ArrowDown" | "Enter" | "Tab" | "Escape") if lock(&self.ed).suggestion().is_some() => {
+            (false, "ArrowUp" | "ArrowDown" | "Enter" | "Tab" | "Escape") if lock(&self.ed).suggestion().is_some_and(|s| s.trigger == 1 || key == "Escape") => {
                 return match key {
                     "ArrowUp" | "ArrowDown" => self.move_highlight(if key == "ArrowUp" { -1 } else { 1 }),
                     "Escape" => self.dismiss_suggestion(),
@@ -1183,7 +1186,7 @@ impl EditorSession {
                 Box::new(move |ed| ed.add_block_line("fileAttachment", f))
             }
             // A slash item takes the place of the "/" and query typed for it (Image and File only
-            // that: the app then asks for the file).
+            // that: the app then asks for the file); one refused leaves them.
             "pickSlash" => {
                 let title = j.get("title").str().or(j.get("id").str()).unwrap_or("").to_ascii_lowercase();
                 let apply: fn(&mut Ed) -> bool = match title.as_str() {
@@ -1204,8 +1207,12 @@ impl EditorSession {
                     _ => return Ok(false),
                 };
                 Box::new(move |ed| {
+                    let typed = ed.snap();
                     ed.take_trigger(1);
-                    apply(ed)
+                    apply(ed) || {
+                        ed.restore(typed);
+                        false
+                    }
                 })
             }
             "pickPage" | "pickMention" => {

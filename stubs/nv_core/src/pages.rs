@@ -389,7 +389,7 @@ pub fn block<'a>(kind: &'a str, attrs: Vec<(&'static str, Json)>, line: Option<&
 pub fn line_block(l: &Line) -> Block<'_> {
     match l.kind.as_str() {
         "heading" => block("heading", vec![("level", Json::Num(l.level.max(1) as f64))], Some(l), vec![]),
-        "codeBlock" => block("codeBlock", vec![], Some(l), vec![]),
+        "codeBlock" => block("codeBlock", vec![("language", Json::parse(&l.attrs).unwrap_or_default().get("language").clone())], Some(l), vec![]),
         "horizontalRule" => block("horizontalRule", vec![], None, vec![]),
         "taskRef" => block("taskRef", vec![("taskId", Json::s(l.task_id.as_deref().unwrap_or("")))], None, vec![]),
         _ => block("paragraph", vec![], Some(l), vec![]),

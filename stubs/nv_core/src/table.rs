@@ -162,12 +162,19 @@ pub fn add_column(rows: &mut Rows, at: usize) {
     }
 }
 
-/// Takes out row `at`; cells spanning into it from above shrink.
+/// Takes out row `at`; cells spanning into it from above shrink, and its cells spanning below it
+/// move down into the next row.
 pub fn delete_row(rows: &mut Rows, at: usize) {
+    let cols = cols(rows);
     for (r, row) in rows.iter_mut().enumerate().take(at) {
         row.iter_mut().filter(|c| r + c.rowspan > at).for_each(|c| c.rowspan -= 1);
     }
-    rows.remove(at);
+    let gone = rows.remove(at);
+    if let Some(next) = cols.get(at + 1) {
+        for (cell, c) in gone.into_iter().zip(&cols[at]).filter(|(cell, _)| cell.rowspan > 1).rev() {
+            rows[at].insert(next.iter().filter(|x| *x < c).count(), Cell { rowspan: cell.rowspan - 1, ..cell });
+        }
+    }
 }
 
 /// Takes out grid column `at`; cells spanning across it shrink.

@@ -113,4 +113,50 @@ public class EditorSuggestTableTests
         var doc = DocInfo.Parse(box.State().DocJson);
         Assert.Equal((1, true), (doc.CalloutLines.Single(), doc.DetailsOpen.Single()));
     }
+
+    [Fact]
+    public void EnterPassesAMentionMenuWithNothingToPickAndARefusedSlashPickKeepsTheTyping()
+    {
+        using var core = PageEditorTests.SignedIn();
+        using var page = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
+        using var box = Box(page);
+        box.InsertText("hi @zz");
+        Assert.True(box.Key("Enter"));
+        Assert.Equal("hi @zz\n", box.ViewRender().View.Text);
+
+        Assert.True(box.Command("insertTable", "{\"rows\":1,\"cols\":1,\"header\":false}"));
+        box.InsertText("/tog");
+        Assert.False(box.Command("pickSlash", "{\"title\":\"Toggle\"}"));
+        Assert.Equal("hi @zz\n/tog\n", box.ViewRender().View.Text);
+    }
+
+    [Fact]
+    public void DeletingTheRowAMergedCellStartsInAndADividerInACellKeepEveryRowsCells()
+    {
+        using var core = PageEditorTests.SignedIn();
+        using var page = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
+        using var box = Box(page);
+        int[] Rows() => DocInfo.Parse(box.State().DocJson).Tables.Single().Select(r => r.Count).ToArray();
+        Assert.True(box.Command("insertTable", "{\"rows\":3,\"cols\":2,\"header\":false}"));
+        box.InsertText("a");
+        Assert.True(box.Command("mergeCells", "{\"r1\":0,\"c1\":0,\"r2\":1,\"c2\":0}"));
+        Assert.True(box.Command("deleteRow", "{}"));
+        Assert.Equal(new[] { 2, 2 }, Rows());
+        Assert.StartsWith("| a |  |", NvCore.PageMarkdown(page.Document(), "", new()));
+
+        Assert.False(box.Command("pickSlash", "{\"title\":\"Divider\"}"));
+        Assert.Equal(new[] { 2, 2 }, Rows());
+    }
+
+    [Fact]
+    public void ACodeBlocksLanguageIsInTheDocumentItsHeaderReads()
+    {
+        using var core = PageEditorTests.SignedIn();
+        using var page = core.OpenLivePage(PageEditorTests.NewPage(core), new PageEditorTests.Heard());
+        using var box = Box(page);
+        box.InsertText("let x = 1;");
+        Assert.True(box.Command("toggleCodeBlock", "{}"));
+        Assert.True(box.Command("setCodeLanguage", "{\"id\":\"rust\"}"));
+        Assert.Equal(new[] { "rust" }, DocInfo.Parse(box.State().DocJson).CodeLanguage);
+    }
 }
