@@ -320,6 +320,9 @@ sealed partial class PageView : ThemedControl
                 if (e != null) { ((UIElement)s).ReleasePointerCapture(e.Pointer); e.Handled = true; }
                 // A press without movement writes nothing back.
                 if (!moved) return;
+                // The drag drew the box on top; now the page keeps it there. Raised first, so the
+                // drop below is the page's last undo step and Ctrl+Z puts the box back.
+                if (f.Box.Id is { } id) _source.BringBoxToFront(PageId!, id);
                 // A resize is saved once, when the width changed; a move where the boxes were dropped.
                 if (resize) ResizeBox(f.Box, to.W);
                 else if (_source.GetPage(PageId ?? "") != null)
@@ -335,8 +338,6 @@ sealed partial class PageView : ThemedControl
                             _source.MoveBox(PageId!, t.Id, o.X + to.X, o.Y + to.Y);
                     }
                 }
-                // The drag drew the box on top; now the page keeps it there.
-                if (f.Box.Id is { } id) _source.BringBoxToFront(PageId!, id);
                 // This re-snaps every frame to the saved coordinates and Z order.
                 ApplyGeometry(_source.GetPage(PageId!));
             }
