@@ -207,8 +207,10 @@ pub struct Extras {
     pub section_defaults: BTreeMap<String, Option<String>>,
     pub files: Vec<crate::templates::StoredFile>,
     pub locked_notes: Vec<crate::locks::LockedNotes>,
+    /// file id -> the account that uploaded it
+    pub uploaders: BTreeMap<String, String>,
 }
-persist!(Extras { threads, templates, section_defaults, files, locked_notes });
+persist!(Extras { threads, templates, section_defaults, files, locked_notes, uploaders });
 
 // ---- the store ----
 

@@ -237,7 +237,8 @@ export!(fn uniffi_nv_core_fn_method_core_unregister_push_device(core: &Core, tok
 });
 
 // Everything the account sees, as a zip: data.json (the profile, the workspaces with their pages,
-// the account's tasks and comments, its notification settings) and each page as Markdown.
+// the account's tasks and comments, its notification settings), each page as Markdown and the
+// files the account uploaded.
 export!(fn uniffi_nv_core_fn_method_core_export_my_data(core: &Core) -> RustBuffer {
     let me = core.online()?;
     let files = core.with_service(|s| {
@@ -291,6 +292,9 @@ export!(fn uniffi_nv_core_fn_method_core_export_my_data(core: &Core) -> RustBuff
                 let doc = crate::pages::page_content(s, &x.id).map(|c| c.doc.clone()).unwrap_or_default();
                 files.push((format!("pages/{}.md", x.id), crate::livepage::doc_markdown(&doc, &x.title, &titles).into_bytes()));
             }
+        }
+        for f in s.page_extras.files.iter().filter(|f| s.page_extras.uploaders.get(&f.id) == Some(&me)) {
+            files.push((format!("files/{}/{}", f.id, f.name), f.data.clone()));
         }
         files
     });

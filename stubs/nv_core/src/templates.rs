@@ -323,13 +323,14 @@ fn mime_of(name: &str) -> &'static str {
 
 export!(fn uniffi_nv_core_fn_method_core_upload_file(core: &Core, workspace_id: RustBuffer, page_id: RustBuffer, filename: RustBuffer, data: RustBuffer) -> RustBuffer {
     let (ws, page, name, data) = (arg_str(workspace_id), arg_opt_str(page_id), arg_str(filename), arg_bytes(data));
-    core.me()?;
+    let me = core.me()?;
     let name = name.rsplit(['/', '\\']).next().unwrap_or("").trim().to_string();
     if name.is_empty() {
         return Err(CoreError::invalid("A file needs a name"));
     }
     let f = core.with_service(|s| {
         let id = s.new_id("file");
+        s.page_extras.uploaders.insert(id.clone(), me);
         let f = StoredFile { url: format!("/files/{id}/{name}"), id, mime: mime_of(&name).into(), name, workspace_id: ws, page_id: page, data };
         s.page_extras.files.push(f.clone());
         f

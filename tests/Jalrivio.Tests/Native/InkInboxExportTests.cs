@@ -69,12 +69,13 @@ public class InkInboxExportTests
     }
 
     [Fact]
-    public void ExportMyDataIsAZipOfNotesTasksCommentsAndSettings()
+    public void ExportMyDataIsAZipOfNotesFilesTasksCommentsAndSettings()
     {
         using var core = PageEditorTests.SignedIn();
         var id = PageEditorTests.NewPage(core, "Trip");
         core.CreateTaskWith(core.Workspaces().Single().Id, new NewTaskInput("Pack bags"));
         core.AddCommentThread(id, NvCore.NewCommentThreadId(), "", "Bring maps");
+        var file = core.UploadFile(core.Workspaces().Single().Id, id, "map.png", new byte[] { 1, 2, 3 });
 
         var export = core.ExportMyData();
         Assert.EndsWith(".zip", export.Filename);
@@ -82,5 +83,6 @@ public class InkInboxExportTests
         var data = new StreamReader(zip.GetEntry("data.json")!.Open()).ReadToEnd();
         Assert.All(new[] { "Pack bags", "Bring maps", "\"time_zone\"" }, s => Assert.Contains(s, data));
         Assert.Equal("# Trip", new StreamReader(zip.GetEntry($"pages/{id}.md")!.Open()).ReadToEnd());
+        Assert.Equal(3, zip.GetEntry($"files/{file.Id}/map.png")!.Length);
     }
 }
