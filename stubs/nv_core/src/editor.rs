@@ -824,10 +824,16 @@ impl Ed {
         let (l2, c2) = self.at(b);
         let mut parts = Vec::new();
         for i in l1..=l2 {
-            let t = &self.lines[i].text;
-            let from = if i == l1 { byte_at(t, c1) } else { 0 };
-            let to = if i == l2 { byte_at(t, c2) } else { t.len() };
-            parts.push(t[from..to].to_string());
+            // The selected part of the line, its mentions and page links as they read.
+            let mut l = self.lines[i].clone();
+            if i == l2 {
+                let n = l.len16();
+                cut_line(&mut l, c2, n);
+            }
+            if i == l1 {
+                cut_line(&mut l, 0, c1);
+            }
+            parts.push(plain(&l));
         }
         let html: String = parts.iter().map(|p| format!("<p>{}</p>", html_escape(p))).collect();
         let mut w = Writer::new();
@@ -1322,7 +1328,7 @@ impl EditorSession {
     fn convert_to_task(&self) -> bool {
         let wanted: Vec<(usize, String, bool)> = {
             let ed = lock(&self.ed);
-            ed.lines_in_sel().filter(|i| ed.lines[*i].kind != "taskRef" && ed.lines[*i].kind != "horizontalRule").map(|i| (i, ed.lines[i].text.clone(), ed.lines[i].checked)).collect()
+            ed.lines_in_sel().filter(|i| ed.lines[*i].kind != "taskRef" && ed.lines[*i].kind != "horizontalRule").map(|i| (i, plain(&ed.lines[i]), ed.lines[i].checked)).collect()
         };
         let ids: Vec<Option<String>> = wanted.iter().map(|_| self.tasks.new_id()).collect();
         self.edit(false, |ed, after| {

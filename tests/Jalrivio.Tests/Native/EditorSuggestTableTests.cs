@@ -57,6 +57,8 @@ public class EditorSuggestTableTests
         Assert.Equal(new[] { ("pageLink", 4u), ("mention", 11u) }, atoms.Select(a => (a.Kind, a.Offset)));
         Assert.Contains($"\"pageId\":\"{target}\"", atoms[0].AttrsJson);
         Assert.Contains("\"label\":\"Ada\"", atoms[1].AttrsJson);
+        again.Key(InputMap.ChordOf("a", true, false, false)!);
+        Assert.Equal("see [[Roadmap]] with @Ada", again.Copy().Text);
         Assert.IsType<NodeKind.Mention>(page.Info().Content.Last().Nodes[0].Children[3].Kind);
         Assert.Equal("see [[Roadmap]] with @Ada", NvCore.PageMarkdown(page.Document(), "", new()));
         Assert.Equal("see [[Roadmap]] with @Ada", page.Info().Text);
