@@ -390,7 +390,8 @@ internal sealed partial class BoxTextView : UserControl
             PickSlashMedia(slashId);
             return true;
         }
-        if (suggestOpen && _r.Suggestion != null && !ctrl && !alt)
+        // The slash menu is the core's: its arrows and Enter go through the chord table below.
+        if (suggestOpen && _r.Suggestion != null && _r.Suggestion.Trigger != SuggestionTrigger.Slash && !ctrl && !alt)
         {
             // The count is at least 1, so the modulo never divides by zero. Example: 3 items,
             // highlight 0, ArrowUp gives (0 + 3 − 1) % 3 = 2, wrapping to the last item.
