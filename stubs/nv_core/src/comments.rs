@@ -87,13 +87,19 @@ fn tell_comment(s: &mut Service, thread: &str, me: &str, body: &str) {
     let concerned = mentioned.into_iter().map(|u| (u, "mention", "mentioned you in")).chain([(owner, "comment", "commented on"), (starter, "comment", "commented on")]);
     let mut told = vec![];
     for (user, kind, what) in concerned {
-        if told.contains(&user) || s.page_for_reading(&page, &user).is_err() {
-            continue;
+        if !told.contains(&user) {
+            tell_on_page(s, &user, me, kind, &format!("{what} “{title}”"), &text, &page, &ws);
+            told.push(user);
         }
-        if let Some(n) = s.tell(&user, me, kind, &format!("{what} “{title}”"), &text, &ws) {
-            n.page_id = Some(page.clone());
+    }
+}
+
+/// Tells `user` what `me` did on a page, when they may read it; the notice opens the page.
+pub fn tell_on_page(s: &mut Service, user: &str, me: &str, kind: &str, what: &str, body: &str, page: &str, ws: &str) {
+    if s.page_for_reading(page, user).is_ok() {
+        if let Some(n) = s.tell(user, me, kind, what, body, ws) {
+            n.page_id = Some(page.into());
         }
-        told.push(user);
     }
 }
 

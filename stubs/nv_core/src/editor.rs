@@ -1231,11 +1231,7 @@ impl EditorSession {
                     if let Some(p) = &self.page {
                         p.core.with_service(|s| {
                             let (title, ws) = (s.notes.page(&p.page_id).map(|pg| pg.title.clone()).unwrap_or_default(), s.notes.ws_of(TrashKind::Page, &p.page_id));
-                            if s.page_for_reading(&p.page_id, &id).is_ok() {
-                                if let Some(n) = s.tell(&id, &p.user, "mention", &format!("mentioned you in “{title}”"), "", &ws) {
-                                    n.page_id = Some(p.page_id.clone());
-                                }
-                            }
+                            crate::comments::tell_on_page(s, &id, &p.user, "mention", &format!("mentioned you in “{title}”"), "", &p.page_id, &ws);
                         });
                     }
                     (3, MENTION, vec![("id", Json::s(&id)), ("label", Json::s(j.get("title").str().unwrap_or("")))])
