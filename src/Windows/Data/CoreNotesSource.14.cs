@@ -52,8 +52,16 @@ internal sealed partial class CoreNotesSource : INotesSource
                 var have = await _session.CallAsync(c => c.Tags(ws));
                 var ids = new List<string>();
                 foreach (var name in t.Tags)
-                    ids.Add(have.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase))?.Id
-                        ?? (await _session.CallAsync(c => c.CreateTag(ws, name, null))).Id);
+                {
+                    var tag = have.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
+                    if (tag is null)
+                    {
+                        tag = await _session.CallAsync(c => c.CreateTag(ws, name, null));
+                        // Folded in as CreateTag does, when the task's workspace is the open one.
+                        if (ws == _wsId && _tags.All(x => x.Id != tag.Id)) _tags = [.. _tags, tag];
+                    }
+                    ids.Add(tag.Id);
+                }
                 tagIds = ids.ToArray();
             }
 
@@ -68,6 +76,8 @@ internal sealed partial class CoreNotesSource : INotesSource
             // A page-owned task inherits the page's own scope; a loose one carries the explicit choice.
             var audience = t.PageId != null ? TaskAudienceKind.Shared : t.Audience;
             var made = await CreateWithAudience(ws, input, audience);
+            // Rows read the team from the detail, as the loads fill it.
+            var detail = await _session.CallAsync(c => c.CachedTaskDetail(made.Id));
 
             // After disposal the task still exists in the core, and success is returned without
             // touching the cache.
@@ -76,6 +86,7 @@ internal sealed partial class CoreNotesSource : INotesSource
                 // Any copy with the same id is dropped first, so a refresh that already picked the
                 // task up doesn't leave it listed twice.
                 _tasks = _tasks.Where(x => x.Id != made.Id).Append(made).ToArray();
+                if (detail is not null) _details[made.Id] = detail;
                 _tasksVersion++;
                 Raise();
             }

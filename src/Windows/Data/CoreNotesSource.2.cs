@@ -335,16 +335,17 @@ internal sealed partial class CoreNotesSource : INotesSource
     }
 
     /// <summary>Notebook › section › … breadcrumb for a page.</summary>
-    private string CrumbOf(PageMeta p)
+    private string CrumbOf(PageMeta p, Tree? tree = null)
     {
+        var t = tree ?? _tree!;
         var parts = new List<string>();
-        var sec = _tree!.Sections.FirstOrDefault(s => s.Id == p.SectionId);
-        var nb = sec is null ? null : _tree.Notebooks.FirstOrDefault(n => n.Id == sec.NotebookId);
+        var sec = t.Sections.FirstOrDefault(s => s.Id == p.SectionId);
+        var nb = sec is null ? null : t.Notebooks.FirstOrDefault(n => n.Id == sec.NotebookId);
         if (nb is not null) parts.Add(nb.Name);
         var trail = new List<string>();
         // Walks parents up to the root, inserting each at the front so the trail reads outermost
         // first. For example, notebook Work with section A holding B gives "Work › A › B".
-        for (var s = sec; s is not null; s = s.ParentId is null ? null : _tree.Sections.FirstOrDefault(x => x.Id == s.ParentId))
+        for (var s = sec; s is not null; s = s.ParentId is null ? null : t.Sections.FirstOrDefault(x => x.Id == s.ParentId))
             trail.Insert(0, s.Name);
         parts.AddRange(trail);
         return string.Join(" › ", parts);

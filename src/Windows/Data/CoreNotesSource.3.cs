@@ -270,10 +270,11 @@ internal sealed partial class CoreNotesSource : INotesSource
         try
         {
             // The subtask inherits its parent's page and workspace.
-            var made = await _session.CallAsync(c => c.CreateTaskWith(ws, new Jalrivio.Native.NewTaskInput(title, null, parent.PageId, parentId, false, null, null, null, null, null, null, null, null, null)));
+            var (made, counted) = await _session.CallAsync(c => (c.CreateTaskWith(ws, new Jalrivio.Native.NewTaskInput(title, null, parent.PageId, parentId, false, null, null, null, null, null, null, null, null, null)), c.CachedTasks(ws)?.FirstOrDefault(t => t.Id == parentId)));
             if (!_disposed)
             {
-                _tasks = [.. _tasks.Where(t => t.Id != made.Id), made];
+                // The parent's new record carries the new subtask counts.
+                _tasks = [.. _tasks.Where(t => t.Id != made.Id).Select(t => t.Id == parentId ? counted ?? t : t), made];
                 _tasksVersion++;
                 Raise();
             }

@@ -419,7 +419,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             // carry a workspace name.
             AccountSearchResults r = await _session.CallAsync(c => c.SearchAll(q, []));
             return new SearchOutcome(
-                [.. r.Pages.Select(p => new SearchPageHit(p.Page.Id, p.Page.Title, CrumbOf(p.Page),
+                [.. r.Pages.Select(p => new SearchPageHit(p.Page.Id, p.Page.Title, _trees.TryGetValue(p.WorkspaceId, out var tree) ? CrumbOf(p.Page, tree) : "",
                     [.. p.Snippet.Select(s => (s.Text, s.Matched))],
                     label ? _workspaces.FirstOrDefault(w => w.Id == p.WorkspaceId)?.Name : null))],
                 [.. r.Tasks.Select(h =>

@@ -216,6 +216,27 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
         });
     }
 
+    public async Task<string> CreateTag(string name, string color)
+    {
+        var ws = AdminWs;
+        if (ws is null) return "Open a workspace first.";
+        var (local, bad) = AdminRules.CheckName(name.TrimStart('#'), 40, "tag");
+        if (bad is not null) return bad;
+        TaskTag? made = null;
+        var err = await Do(core =>
+        {
+            made = core.CreateTag(ws, local, color);
+            return null;
+        });
+        // Folded in as CreateTag(name) does, when the tag is the open workspace's.
+        if (made is not null && ws == _wsId && _tags.All(x => x.Id != made.Id))
+        {
+            _tags = [.. _tags, made];
+            Raise();
+        }
+        return err!;
+    }
+
     public async Task<string> RenameTag(string tagId, string name)
     {
         // A leading '#' is stripped, so "#urgent" and "urgent" give the same name.

@@ -775,6 +775,8 @@ public interface INotesSource
 
     Task<PageToolResult<IReadOnlyList<TagInfo>>> LoadTags()
         => Task.FromResult(PageToolResult<IReadOnlyList<TagInfo>>.Fail("Not available."));
+    /// <summary>A tag made with its colour in the workspace <see cref="LoadTags"/> lists; null or the error.</summary>
+    Task<string> CreateTag(string name, string color) => Task.FromResult("Not available.");
     Task<string> RenameTag(string tagId, string name) => Task.FromResult("Not available.");
     Task<string> RecolorTag(string tagId, string color) => Task.FromResult("Not available.");
     Task<string> DeleteTag(string tagId) => Task.FromResult("Not available.");

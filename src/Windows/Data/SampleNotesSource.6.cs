@@ -159,13 +159,12 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public IReadOnlyList<CalendarTask> CalendarTasks(bool everyone)
     {
-        // DistinctBy keeps the first occurrence of each id. Undated tasks are left out, and
-        // finished ones appear only when everyone is true.
+        // DistinctBy keeps the first occurrence of each id. Undated tasks come with no date, for
+        // the No-date tray, and finished ones appear only when everyone is true.
         return AllTasks().DistinctBy(t => t.Id)
             .Where(t => !t.Done || everyone)
             .Select(t => (Task: t, Day: SeedDue(t.Id)))
-            .Where(x => x.Day is not null)
-            .Select(x => new CalendarTask(TaskLogic.Day(x.Day!.Value), x.Task, X(x.Task.Id).Time))
+            .Select(x => new CalendarTask(x.Day is { } d ? TaskLogic.Day(d) : null!, x.Task, X(x.Task.Id).Time))
             .ToList();
     }
 

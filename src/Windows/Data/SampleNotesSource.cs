@@ -154,6 +154,17 @@ public sealed partial class SampleNotesSource : INotesSource
         LoadTags() => System.Threading.Tasks.Task.FromResult(
             new PageToolResult<System.Collections.Generic.IReadOnlyList<TagInfo>>(Tags(), null));
 
+    public System.Threading.Tasks.Task<string?> CreateTag(string name, string color)
+    {
+        var (clean, err) = AdminRules.CheckName(name.TrimStart('#'), 40, "tag");
+        if (err is not null) return Fin(err);
+        if (_tagList.Any(t => string.Equals(t.Name, clean, System.StringComparison.OrdinalIgnoreCase)))
+            return Fin("There is already a tag with that name.");
+        _tagList.Add(new TagInfo(NewId("tag"), clean, color.ToLowerInvariant()));
+        Raise();
+        return Fin();
+    }
+
     public System.Threading.Tasks.Task<string?> RenameTag(string tagId, string name)
     {
         // A leading '#' is stripped first, so "#plan" and "plan" are checked and stored the same

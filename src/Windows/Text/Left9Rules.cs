@@ -9,10 +9,11 @@ public sealed record TitleBarColours(uint Back, uint Fore, uint ForeInactive, ui
 public static class Left9Rules
 {
     /// <summary>A page of the service's web site, over https at the server's host (such as
-    /// app.service.example); null when the result isn't a web address.</summary>
+    /// app.service.example), or the product's own with no server; null when the result isn't a web address.</summary>
     public static string? LegalUrl(string server, string path)
     {
-        var url = "https://" + (server ?? "").Trim().TrimEnd('/') + "/" + (path ?? "").TrimStart('/');
+        var host = string.IsNullOrWhiteSpace(server) ? new Uri(AppSession.Production).Authority : server.Trim().TrimEnd('/');
+        var url = "https://" + host + "/" + (path ?? "").TrimStart('/');
         return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u.AbsoluteUri : null;
     }
 

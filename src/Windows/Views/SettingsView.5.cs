@@ -92,11 +92,9 @@ internal sealed partial class SettingsView : ThemedControl
 			{
 				Dialogs.Prompt(_h(), "New tag", "Tag name", "", "Create", async name =>
 				{
-					var made = await _source.CreateTag(name);
+					var err = await _source.CreateTag(name, color);
 					// Reload only on success; on failure the error goes back to the name prompt.
-					if (made is null) return "That tag couldn't be made.";
-					var err = await _source.RecolorTag(made.Id, color);
-					await reload();
+					if (err is null) await reload();
 					return err;
 				});
 				return null;

@@ -95,7 +95,8 @@ internal static class TemplateManager
                     scope.Click += (_, _) => PopupMenu.Show(o, [
                         MenuEntry.Label(TemplateRules.ScopeText(t.Scoped, scopes, id => id == sectionId ? sectionName : null)),
                         new MenuEntry("Every section", "globe", () => Scope([]), Check: !t.Scoped, Id: "template-scope-all"),
-                        new MenuEntry(sectionName, "folder", () => Scope(TemplateRules.WithScope(scopes, sectionId, !here)),
+                        // An untick that would leave no section isn't offered; "Every section" widens it.
+                        new MenuEntry(sectionName, "folder", TemplateRules.WithScope(scopes, sectionId, !here) is { Count: > 0 } next ? () => Scope(next) : null,
                             Check: here, Id: "template-scope-here"),
                     ], scope, false, null, "menu-template-scope");
                     var rename = Ui.IconButton("pencil", 14, 28, 28, "Rename " + t.Name, 6);

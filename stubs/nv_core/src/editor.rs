@@ -11,7 +11,7 @@ use crate::pages::*;
 use crate::store::lock;
 use crate::table::{self, Rows};
 use crate::tree::TrashKind;
-use std::collections::BTreeSet;
+use std::collections::{BTreeMap, BTreeSet};
 use std::ops::Range;
 use std::sync::{Arc, Mutex};
 
@@ -66,6 +66,8 @@ pub struct EditorSession {
     field: String,
     tasks: TaskCallbacksObj,
     ed: Mutex<Ed>,
+    /// the titles of the task lines this session removed, for when they come back
+    gone: Mutex<BTreeMap<String, String>>,
 }
 
 /// What a change asks for after the session's lock is released.
@@ -873,7 +875,7 @@ fn slice_lines(json: &str) -> Result<Vec<Line>, EditorError> {
 impl EditorSession {
     fn open(page: Option<Arc<LivePage>>, lines: Vec<Line>, field: String, tasks: TaskCallbacksObj) -> EditorSession {
         let lines = if lines.is_empty() { vec![Line::para("")] } else { lines };
-        EditorSession { page, field, tasks, ed: Mutex::new(Ed { lines, ..Default::default() }) }
+        EditorSession { page, field, tasks, ed: Mutex::new(Ed { lines, ..Default::default() }), gone: Mutex::default() }
     }
 
     /// The field's lines as the page holds them now (None when the field is gone).
@@ -957,10 +959,17 @@ impl EditorSession {
             self.tasks.create(id, title, *done);
         }
         for id in before.difference(now) {
+            let title = self.tasks.title(id).unwrap_or_default();
+            lock(&self.gone).insert(id.clone(), title);
             self.tasks.delete(id);
         }
+        // A task this session deleted is made again with its id (the core brings it back as it was).
         for id in now.difference(before).filter(|id| !made.contains(id)) {
-            self.tasks.restore(id);
+            let title = lock(&self.gone).remove(id);
+            match title {
+                Some(title) => self.tasks.create(id, &title, false),
+                None => _ = self.tasks.restore(id),
+            }
         }
     }
 

@@ -221,17 +221,20 @@ impl Service {
         self.tasks.tasks.iter().position(|t| t.id == id && !t.deleted).ok_or_else(|| CoreError::not_found("Task"))
     }
 
-    /// Whether `me` may see task `t`: a member of its workspace, within its audience.
+    /// Whether `me` may see task `t`: a member of its workspace, within its audience or a reader of
+    /// its page.
     pub fn task_visible(&self, t: &Task, me: &str) -> bool {
         let involved = t.created_by == me || t.assignee_id.as_deref() == Some(me);
         let in_team = t.team_id.as_deref().and_then(|id| self.team(id)).is_some_and(|tm| tm.team.member_ids.iter().any(|m| m == me));
+        let reads_page = || t.page_id.as_deref().is_some_and(|p| self.page_for_reading(p, me).is_ok());
         !t.deleted
             && self.notes.role(&t.workspace_id, me).is_some()
-            && match t.audience {
-                TaskAudience::Workspace => true,
-                TaskAudience::Team => involved || in_team,
-                TaskAudience::Private => involved,
-            }
+            && (reads_page()
+                || match t.audience {
+                    TaskAudience::Workspace => true,
+                    TaskAudience::Team => involved || in_team,
+                    TaskAudience::Private => involved,
+                })
     }
 
     /// The task at `id` for a caller who may change it (404 when unseen, 403 for viewers).
@@ -286,7 +289,9 @@ impl Service {
             }
         }
         let id = match input.id.filter(|i| !i.is_empty()) {
-            Some(id) if self.tasks.tasks.iter().any(|t| t.id == id) => return Err(CoreError::server(409, "A task with this id exists", "conflict")),
+            // Creating a deleted task's id again brings it back as it was: an undone delete.
+            Some(id) if self.tasks.tasks.iter().any(|t| t.id == id && !(t.deleted && t.workspace_id == ws)) => return Err(CoreError::server(409, "A task with this id exists", "conflict")),
+            Some(id) if self.tasks.tasks.iter().any(|t| t.id == id) => return self.bring_back(&id, me),
             Some(id) => id,
             None => self.new_id("tsk"),
         };
@@ -319,6 +324,18 @@ impl Service {
         self.tasks.tasks.push(task.clone());
         self.tell_assigned(self.tasks.tasks.len() - 1, me);
         Ok(task)
+    }
+
+    /// Undeletes task `id` for one who may change it.
+    fn bring_back(&mut self, id: &str, me: &str) -> Result<Task, CoreError> {
+        let i = self.tasks.tasks.iter().position(|t| t.id == id).ok_or_else(|| CoreError::not_found("Task"))?;
+        self.tasks.tasks[i].deleted = false;
+        if let Err(e) = self.task_for_edit(id, me) {
+            self.tasks.tasks[i].deleted = true;
+            return Err(e);
+        }
+        self.tasks.tasks[i].updated_at = now();
+        Ok(self.tasks.tasks[i].clone())
     }
 
     /// Marks task `i` done or open; a repeating task completed moves on to its next date instead.

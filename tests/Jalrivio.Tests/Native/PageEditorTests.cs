@@ -25,6 +25,22 @@ public class PageEditorTests
         public void SetTitle(string id, string title) { }
     }
 
+    /// <summary>The app's box task hooks as its source carries them out: each a Core call.</summary>
+    sealed class CoreTasks(Core core, string ws, string page) : TaskCallbacks
+    {
+        readonly Dictionary<string, string> _titles = new();
+        public string? NewId() => Guid.NewGuid().ToString();
+        public void Create(string id, string title, bool done)
+        {
+            _titles[id] = title;
+            core.CreateTaskWith(ws, new NewTaskInput(title, id, page, Done: done));
+        }
+        public void Delete(string id) => core.DeleteTask(id);
+        public bool Restore(string id) => _titles.ContainsKey(id);
+        public string? Title(string id) => _titles.GetValueOrDefault(id);
+        public void SetTitle(string id, string title) => _titles[id] = title;
+    }
+
     internal static Core SignedIn()
     {
         var core = Core.WithStore("http://localhost:1", AccountTests.NewStore());
@@ -127,6 +143,25 @@ public class PageEditorTests
         Assert.Equal("task-1", page.Info().TaskIds.Single());
 
         Assert.Throws<EditorException.UnknownCommand>(() => box.Command("makeCoffee", "{}"));
+    }
+
+    [Fact]
+    public void UndoAndRedoOfATaskLineTakeItsTaskAwayAndBringItBack()
+    {
+        using var core = SignedIn();
+        var (ws, pageId) = (core.Workspaces().Single().Id, NewPage(core));
+        using var page = core.OpenLivePage(pageId, new Heard());
+        page.CreateBoxWithId("p", 0, 0, 300, 0);
+        using var box = EditorSession.OpenLive(page, "box:p", new CoreTasks(core, ws, pageId));
+        box.InsertText("Call the printer");
+        Assert.True(box.Key("Mod+Enter"));
+        var task = core.UpdateTask(Assert.Single(core.Tasks(ws)).Id, new TaskChanges(Done: true));
+
+        Assert.True(box.Undo());
+        Assert.Empty(core.Tasks(ws));
+        Assert.True(box.Redo());
+        var back = Assert.Single(core.Tasks(ws));
+        Assert.Equal((task.Id, "Call the printer", true), (back.Id, back.Title, back.Done));
     }
 
     [Fact]

@@ -151,6 +151,20 @@ public class TaskPeopleTests
     }
 
     [Fact]
+    public void AMemberWhoReadsAPageSeesItsTasks()
+    {
+        var store = AccountTests.NewStore();
+        var (owner, ws, _) = Owner(store);
+        var (bo, boId) = Join(store, owner, ws);
+        var (_, page) = Notebook(owner, ws, "private");
+        // A page's task goes out with the page's scope, which the app sends as private.
+        var task = owner.CreateTaskWithAudience(ws, new NewTaskInput("Print handouts", PageId: page), TaskAudience.Private);
+        Assert.Empty(bo.Tasks(ws));
+        owner.SharePageWithMember(page, boId, false);
+        Assert.Equal(task.Id, Assert.Single(bo.Tasks(ws)).Id);
+    }
+
+    [Fact]
     public void PageSharedWithAMemberShowsInTheirSharedPages()
     {
         var store = AccountTests.NewStore();

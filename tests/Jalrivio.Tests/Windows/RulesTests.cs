@@ -227,6 +227,8 @@ public class RulesTests
     public void LegalLinksAndTheOneNoteLinkAreHttpsAtTheServersHost()
     {
         Assert.Equal("https://app.service.example/privacy", Left9Rules.LegalUrl("app.service.example", "privacy"));
+        // With no server (sample mode) the product's own address.
+        Assert.Equal("https://app.service.example/terms", Left9Rules.LegalUrl(null!, "terms"));
         Assert.Equal("https://app.service.example/w/ws1/settings?scope=workspace", OneNoteLinkRules.Url("app.service.example", "ws1"));
     }
 

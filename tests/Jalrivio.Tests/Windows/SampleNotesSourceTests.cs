@@ -150,6 +150,19 @@ public class SampleNotesSourceTests
     }
 
     [Fact]
+    public async Task SettingsMakesANewTagWithItsColour()
+    {
+        INotesSource src = new SampleNotesSource();
+        Assert.Null(await src.CreateTag("#Errands", "#34C759"));
+        Assert.Equal("#34c759", src.Tags().Single(t => t.Name == "Errands").Color);
+        Assert.Equal("There is already a tag with that name.", await src.CreateTag("errands", "#000000"));
+    }
+
+    [Fact]
+    public void UndatedTasksReachTheCalendarsNoDateTray() =>
+        Assert.Contains(new SampleNotesSource().CalendarTasks(false), t => t.Due is null);
+
+    [Fact]
     public async Task SharedPagesAndTheLockStateAreWhatTheSampleHolds()
     {
         INotesSource src = new SampleNotesSource();
