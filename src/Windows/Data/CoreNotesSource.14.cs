@@ -57,8 +57,7 @@ internal sealed partial class CoreNotesSource : INotesSource
                     if (tag is null)
                     {
                         tag = await _session.CallAsync(c => c.CreateTag(ws, name, null));
-                        // Folded in as CreateTag does, when the task's workspace is the open one.
-                        if (ws == _wsId && _tags.All(x => x.Id != tag.Id)) _tags = [.. _tags, tag];
+                        FoldTag(ws, tag);
                     }
                     ids.Add(tag.Id);
                 }

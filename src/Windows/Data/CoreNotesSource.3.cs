@@ -184,9 +184,8 @@ internal sealed partial class CoreNotesSource : INotesSource
             // The workspace may have changed during the await; the tag is only folded in if it has
             // not, and only if a refresh has not already added it. The caller gets the tag either
             // way.
-            if (ws == _wsId && _tags.All(x => x.Id != t.Id))
+            if (FoldTag(ws, t))
             {
-                _tags = [.. _tags, t];
                 Raise();
             }
             return new TagInfo(t.Id, t.Name, t.Color);
@@ -195,6 +194,15 @@ internal sealed partial class CoreNotesSource : INotesSource
         {
             return null;
         }
+    }
+
+    /// <summary>Adds a new tag to the folded list when it is the open workspace's and no refresh has
+    /// added it; whether it did.</summary>
+    private bool FoldTag(string ws, Jalrivio.Native.TaskTag t)
+    {
+        if (ws != _wsId || _tags.Any(x => x.Id == t.Id)) return false;
+        _tags = [.. _tags, t];
+        return true;
     }
 
     /// <summary>A task's reminders as its panel lists them.</summary>

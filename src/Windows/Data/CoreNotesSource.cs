@@ -228,12 +228,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
             made = core.CreateTag(ws, local, color);
             return null;
         });
-        // Folded in as CreateTag(name) does, when the tag is the open workspace's.
-        if (made is not null && ws == _wsId && _tags.All(x => x.Id != made.Id))
-        {
-            _tags = [.. _tags, made];
-            Raise();
-        }
+        if (made is not null && FoldTag(ws, made)) Raise();
         return err!;
     }
 
