@@ -206,9 +206,10 @@ public class UiRulesTests
     [Fact]
     public void UpdatePickForThisMachinePrefersThePlainEntryThenNsisAndSkipsUnsafeOnes()
     {
-        // As CheckAsync calls it: this CPU's feed name and the running version.
+        // As CheckAsync calls it: this CPU's feed name and the running version, taken as the unpackaged app
+        // takes it (the assembly version), since Package.Current would reach a WinRT activation off Windows.
         var arch = UpdateRules.Arch(RuntimeInformation.ProcessArchitecture);
-        var current = UpdateService.CurrentVersion;
+        var current = typeof(UpdateService).Assembly.GetName().Version?.ToString(3) ?? "0.0.1";
         Assert.False(UpdateRules.IsDevVersion(current));
         string Feed(params string[] entries) =>
             "{\"version\": \"999.0.0\", \"platforms\": {" + string.Join(",", entries) + "}}";
