@@ -224,6 +224,7 @@ internal sealed class AppSession
     {
         // Only an unconfirmed session has a retry loop waiting on the signal.
         if (Unconfirmed) _wake.TrySetResult();
+        else if (CanRetryRestore && Phase == SessionPhase.SignedOut) { CanRetryRestore = false; Restore(); }
     }
 
     // Self-ends on signed-out, success, or a sign-in.
