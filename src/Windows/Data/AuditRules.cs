@@ -45,7 +45,7 @@ public static class AuditRules
 	/// <summary>Combines the connectivity flag with a polled save state.</summary>
 	public static SaveState Combine(bool offline, SaveState polled)
 	{
-		if (!offline) return polled == SaveState.Saving ? SaveState.Saving : SaveState.Saved;
+		if (!offline) return polled is SaveState.Saving or SaveState.OfflineKept ? SaveState.Saving : SaveState.Saved;
 		// While offline, pending saves count as changes kept.
 		return polled is SaveState.Saving or SaveState.OfflineKept ? SaveState.OfflineKept : SaveState.Offline;
 	}

@@ -224,6 +224,13 @@ public class RulesTests
     }
 
     [Fact]
+    public void ChangesKeptOfflineStillReadAsSavingWhenTheConnectionReturns()
+    {
+        Assert.Equal(SaveState.Saving, AuditRules.Combine(false, AuditRules.SaveOf(true, 2, 0)));
+        Assert.Equal(SaveState.Saved, AuditRules.Combine(false, AuditRules.SaveOf(true, 0, 0)));
+    }
+
+    [Fact]
     public void LegalLinksAndTheOneNoteLinkAreHttpsAtTheServersHost()
     {
         Assert.Equal("https://app.service.example/privacy", Left9Rules.LegalUrl("app.service.example", "privacy"));
