@@ -381,6 +381,8 @@ public sealed partial class SampleNotesSource : INotesSource
             // This accepts either an object holding "boxes" or a bare array. A parse failure is
             // treated the same as a clip that is not a box.
             boxes = (n as Json.Nodes.JsonObject)?["boxes"] as Json.Nodes.JsonArray ?? n as Json.Nodes.JsonArray;
+            // Every item must carry numeric x, y and w.
+            _ = boxes?.Sum(b => (double)b!["x"]! + (double)b["y"]! + (double)b["w"]!);
         }
         catch (Exception) { boxes = null; }
         if (boxes is null || boxes.Count == 0)
