@@ -24,9 +24,19 @@ public sealed partial class SampleNotesSource : INotesSource
         }
         var found = AllSections().FirstOrDefault(x => x.Item1.Id == id);
         if (found.Item1 is null) return Task.FromResult(new TreeResult(null, "That section is gone.", null));
-        var dup = found.Item1 with { Id = NewId("sec"), Name = found.Item1.Name + " copy" };
-        return CreateSectionFrom(found.Item2, found.Item3, dup);
+        var made = new List<(PageSummary, string)>();
+        var dup = Renew(found.Item1, made) with { Name = found.Item1.Name + " copy" };
+        var result = CreateSectionFrom(found.Item2, found.Item3, dup);
+        foreach (var (copy, from) in made) EnsurePage(copy, from);
+        return result;
     }
+
+    private Section Renew(Section s, List<(PageSummary, string)> made) => s with
+    {
+        Id = NewId("sec"),
+        Pages = s.Pages.Select(p => { var c = p with { Id = NewId("page") }; made.Add((c, p.Id)); return c; }).ToList(),
+        Children = s.Children.Select(c => Renew(c, made)).ToList()
+    };
 
     private Task<TreeResult> CreateSectionFrom(string notebookId, string? parentId, Section sec)
     {

@@ -55,6 +55,12 @@ public class SampleNotesSourceTests
         Assert.Equal("Plans 2027", AllSections(src).Single(s => s.Id == section).Name);
         Assert.Equal("Roadmap 2027", src.GetPage(page)!.Title);
 
+        // A duplicated section's pages take ids of their own.
+        var copy = (await src.Duplicate(ContentsKind.Section, section)).Id!;
+        var copies = AllSections(src).Single(s => s.Id == copy).Pages;
+        Assert.Equal(["Roadmap 2027", "Untitled"], copies.Select(p => src.GetPage(p.Id)!.Title));
+        Assert.DoesNotContain(copies, p => p.Id == page || p.Id == untitled);
+
         var moved = await src.MoveTo(ContentsKind.Page, page, "look", "empty", 0);
         Assert.Null(moved.Error);
         Assert.Equal([page], AllSections(src).Single(s => s.Id == "empty").Pages.Select(p => p.Id));
