@@ -145,9 +145,9 @@ public sealed partial class ShellView : UserControl
             // block silently (the locked page reads as empty).
             for (int i = 0; i < 100 && (_page.PageId != id || !_source.CanEditBoxes(id)); i++)
                 await Task.Delay(100);
-            // Only the page id is checked here. If the page is on screen but still not editable
-            // after the wait, the import goes ahead.
-            if (_page.PageId != id)
+            // The page must be on screen and editable after the wait; otherwise the import does
+            // not go ahead.
+            if (_page.PageId != id || !_source.CanEditBoxes(id))
             {
                 // Say it; don't import into the page still on screen.
                 _host.Toast("The new page didn’t open in time; its Markdown wasn’t imported", true);
