@@ -162,7 +162,7 @@ public static class PrintHtml
                     var l = lists.Peek();
                     l.Count++;
                     haveItem = true;
-                    pendingCheck = l.Task ? false : null;
+                    pendingCheck = l.Task ? attrs.GetValueOrDefault("data-checked") == "true" : null;
                     // The count is raised before use, so the third item reads "3.". Bullets
                     // alternate by depth: "•" at depth 1, "◦" at depth 2, "•" again at depth 3.
                     pending = l.Task ? null : l.Ordered ? l.Count + "." : (lists.Count - 1) % 2 == 0 ? "•" : "◦";

@@ -221,6 +221,10 @@ public class RulesTests
         Assert.Equal(["p1", "p2"], PrintPlan.PageIds(nb, unlocked: false));
         Assert.Equal(["p1", "p2", "p3"], PrintPlan.PageIds(nb, unlocked: true));
         Assert.Equal(1, PrintPlan.LockedCount(nb.Sections));
+
+        // A ticked task item prints ticked, an open one open.
+        var items = PrintHtml.Parse("<ul data-type=\"taskList\"><li data-checked=\"true\"><p>Done</p></li><li data-checked=\"false\"><p>Open</p></li></ul>");
+        Assert.Equal([true, false], items.OfType<PText>().Select(t => t.Check));
     }
 
     [Fact]
