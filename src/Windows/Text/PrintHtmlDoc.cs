@@ -253,9 +253,9 @@ public static class PrintHtmlDoc
     static string Color(string? name, bool highlight)
     {
         if (string.IsNullOrEmpty(name)) return "";
-        // A seven-character "#rrggbb" value passes through unchanged. Other names are looked up,
+        // A "#rrggbb" value of hex digits passes through unchanged. Other names are looked up,
         // and an unknown name gives "", which means no style.
-        if (name.StartsWith('#') && name.Length == 7) return name;
+        if (name.StartsWith('#') && name.Length == 7 && name.Skip(1).All(ch => ch is >= '0' and <= '9' or >= 'a' and <= 'f' or >= 'A' and <= 'F')) return name;
         var hex = highlight ? TextColors.Highlight(name, false) : TextColors.Text(name, false);
         return hex ?? "";
     }
