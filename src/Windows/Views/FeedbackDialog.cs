@@ -145,7 +145,7 @@ internal static class FeedbackDialog
       Draft = input.Text;
       Refresh();
     };
-    input.KeyDown += (_, e) =>
+    input.PreviewKeyDown += (_, e) =>
     {
       // A plain Enter still inserts a newline because AcceptsReturn is set. Marking Ctrl+Enter
       // handled keeps it from adding one before sending.
