@@ -108,10 +108,12 @@ internal sealed class InkLayer : Grid
         // If the theme, the ids and their order, and the Ops arrays (compared by reference) are
         // all unchanged, there is nothing to redraw.
         if (_dark == dark && mine.Count == _items.Count &&
-            mine.Zip(_items).All(p => p.First.Id == p.Second.Id && p.First.Ops == p.Second.Ops)) return;
+            mine.Zip(_items).All(p => p.First.Id == p.Second.Id && p.First.Ops == p.Second.Ops && p.First.Color == p.Second.Color)) return;
         _dark = dark;
-        _items = mine; // cached geometry survives retints and reorders, drops with its stroke
-        var live = mine.Select(s => s.Id).ToHashSet();
+        var was = new Dictionary<string, float[]>();
+        foreach (var s in _items) was[s.Id] = s.Ops;
+        _items = mine; // cached geometry survives retints and reorders, drops with its stroke or its ops
+        var live = mine.Where(s => !was.TryGetValue(s.Id, out var o) || o == s.Ops).Select(s => s.Id).ToHashSet();
         // The keys are copied with ToList first, because removing entries while enumerating the
         // dictionary throws.
         foreach (var k in _geo.Keys.Where(k => !live.Contains(k)).ToList()) { _geo[k].Dispose(); _geo.Remove(k); }
@@ -140,8 +142,8 @@ internal sealed class InkLayer : Grid
         {
             try
             {
-                // Geometry is cut on first draw and reused until its stroke leaves the layer or
-                // the device is recreated.
+                // Geometry is cut on first draw and reused until its stroke leaves the layer, its
+                // ops change, or the device is recreated.
                 if (!_geo.TryGetValue(s.Id, out var geo)) _geo[s.Id] = geo = InkGeometry.Build(ds, s.Ops);
                 // Strokes being moved are drawn through the drag transform.
                 ds.Transform = _moving.Contains(s.Id) ? _map : Matrix3x2.Identity;
