@@ -88,7 +88,12 @@ internal sealed class InkOverlay : UserControl
         KeyDown += OnKey;
         // The tool handler is attached only while loaded. On unload, the toolbar's selection
         // actions and count are cleared.
-        Loaded += (_, _) => _tool.Changed += ToolChanged;
+        Loaded += (_, _) =>
+        {
+            _tool.Changed += ToolChanged;
+            ToolChanged();
+            if (_selected.Count > 0) SetSelection(_selected);
+        };
         Unloaded += (_, _) => { _tool.Changed -= ToolChanged; ClearActions(); _tool.SetSelectionCount(0); };
         ToolChanged();
     }
@@ -97,7 +102,8 @@ internal sealed class InkOverlay : UserControl
     {
         _strokes = [.. strokes]; _dark = dark;
         // After a reload, the selection keeps only ids that still exist.
-        SetSelection([.. _selected.Where(id => _strokes.Any(s => s.Id == id))]);
+        if (_selected.Count > 0) SetSelection([.. _selected.Where(id => _strokes.Any(s => s.Id == id))]);
+        else Status();
         _c.Invalidate();
     }
 
