@@ -544,7 +544,7 @@ internal static class PageDialogs
             {
                 SharePerson(exact.Id, null, exact.Name);
             }
-            else if (matches.Count == 1 && !outside)
+            else if (matches.Count == 1 && (!outside || !canOutside))
             {
                 SharePerson(matches[0].Id, null, matches[0].Name);
             }
