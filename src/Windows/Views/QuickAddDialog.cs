@@ -443,7 +443,7 @@ internal sealed class QuickAddDialog
         var q = _q;
         var due = Due;
         // A time with no day means today.
-        if (due is null && q.DueTime is not null) due = TodayString;
+        if (due is null && !_dueCleared && q.DueTime is not null) due = TodayString;
         // A team audience carries its own team.
         NewTask task = new(
             q.Title.Trim(), _desc.Text.Trim(), Priority, due, _dueCleared ? null : q.DueTime,
