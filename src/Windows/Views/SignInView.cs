@@ -51,7 +51,7 @@ internal sealed class SignInView : UserControl
         _password.KeyDown += (_, e) => { if (e.Key == VirtualKey.Enter) Submit(); };
         // Loaded renders even if session changes arrived while detached. The dev sign-in repeats
         // on each load but is gated on the signed-out phase.
-        Loaded += (_, _) => { Render(); DevAutoSignIn(); };
+        Loaded += (_, _) => { _session.Changed -= OnChanged; _session.Changed += OnChanged; Render(); DevAutoSignIn(); };
         ActualThemeChanged += (_, _) => Render();
         _session.Changed += OnChanged;
         // Removing the handler on unload keeps the session from holding onto this view.
