@@ -320,7 +320,7 @@ internal static class TaskPickers
                 {
                     // Noon, not midnight: the calendar works in local time, and a midnight
                     // instant rendered in UTC-8 lands on the previous day.
-                    var stamp = new DateTimeOffset(cd.Year, cd.Month, cd.Day, 12, 0, 0, TimeSpan.Zero);
+                    var stamp = new DateTimeOffset(new DateTime(cd.Year, cd.Month, cd.Day, 12, 0, 0, DateTimeKind.Local));
                     cal.SelectedDates.Add(stamp);
                     cal.SetDisplayDate(stamp);
                 }
