@@ -152,7 +152,7 @@ internal sealed class QuickAddDialog
         _ok.Click += (_, _) => Submit(false);
         _text.TextChanged += (_, _) => Refresh();
         _text.KeyDown += (_, e) => Key(e);
-        _desc.KeyDown += (_, e) =>
+        _desc.PreviewKeyDown += (_, e) =>
         {
             // Plain Enter adds a newline here because the box accepts returns. Only Ctrl+Enter
             // saves from the description, and it always keeps the dialog open.
