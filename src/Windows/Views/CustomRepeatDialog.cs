@@ -194,9 +194,8 @@ internal static class CustomRepeatDialog
                 var picker = new CalendarDatePicker { PlaceholderText = "Pick an end date", FirstDayOfWeek = global::Windows.Globalization.DayOfWeek.Monday, MinDate = new DateTimeOffset(anchorDay.Year, anchorDay.Month, anchorDay.Day, 0, 0, 0, TimeSpan.Zero), Width = 200 };
                 if (TaskLogic.ParseDay(f.Until) is { } until)
                 {
-                    // Noon rather than midnight keeps the shown day from shifting under a local
-                    // offset of less than twelve hours.
-                    picker.Date = new DateTimeOffset(until.Year, until.Month, until.Day, 12, 0, 0, TimeSpan.Zero);
+                    // Local noon keeps the shown day from shifting under any local offset.
+                    picker.Date = new DateTimeOffset(new DateTime(until.Year, until.Month, until.Day, 12, 0, 0, DateTimeKind.Local));
                 }
                 AutomationProperties.SetAutomationId(picker, "custom-until");
                 AutomationProperties.SetName(picker, "End date");
