@@ -272,8 +272,8 @@ public partial class Core : ICore, IDisposable
         });
     }
     /**
-     * Does the server behind this account speak unified workspaces (issue
-     * #228) — personal and team roots are rows of one hierarchy, with the
+     * Does the server behind this account speak unified workspaces —
+     * personal and team roots are rows of one hierarchy, with the
      * `/ws/{owner_id}/…` sync paths and membership in the hello/list merge?
      * True right after a login or `test_connection` (both fetch the active
      * server's identity); `false` until then.
@@ -376,8 +376,8 @@ public partial class Core : ICore, IDisposable
         });
     }
     /**
-     * Create a fresh Private personal workspace on the active server —
-     * issue #210's "create another workspace". Returns the new id, the one
+     * Create a fresh Private personal workspace on the active server.
+     * Returns the new id, the one
      * place (besides `login_sync`) that surfaces `AppError::AtCapacity`.
      */
     public string CreateWorkspace(string name)
@@ -500,9 +500,8 @@ public partial class Core : ICore, IDisposable
      * Rename a workspace shown in this client's switcher —
      * `PATCH /api/workspaces/{id}`. Purely cosmetic: the server
      * deliberately leaves pages, grants, tags, and teams untouched.
-     * Local name mirror, switcher re-emit, search re-key — switcher
-     * consistency follows issue #156 (a slow server must not undo the
-     * rename locally).
+     * Local name mirror, switcher re-emit, search re-key, so a slow
+     * server must not undo the rename locally.
      */
     public void RenameWorkspace(string workspaceId, string name)
     {

@@ -166,7 +166,7 @@ public partial class App : Application
             if (activation?.Kind == Microsoft.Windows.AppLifecycle.ExtendedActivationKind.Protocol
                 && activation.Data is global::Windows.ApplicationModel.Activation.IProtocolActivatedEventArgs p
                 && Jalrivio.Windows.Text.AppLinkRules.IsOurs(p.Uri.AbsoluteUri)
-                && Left12Rules.ParseLink(p.Uri.AbsoluteUri) != null)
+                && TaskFilterAndLinkRules.ParseLink(p.Uri.AbsoluteUri) != null)
                 return p.Uri.AbsoluteUri;
         }
         catch (Exception) { }
@@ -175,11 +175,11 @@ public partial class App : Application
         if (push != null && push.Kind == PushToastKind.Open)
         {
             var v = PushRules.LinkOf(push.Url);
-            if (v != null && Left12Rules.ParseLink(v) != null) return v;
+            if (v != null && TaskFilterAndLinkRules.ParseLink(v) != null) return v;
         }
 
         // Used as a fallback only, so a protocol or push activation still wins.
-        return Left12Rules.LinkFromArgs(Environment.GetCommandLineArgs().Skip(1));
+        return TaskFilterAndLinkRules.LinkFromArgs(Environment.GetCommandLineArgs().Skip(1));
     }
 
     private static void SendData(IntPtr hwnd, int id, string text)

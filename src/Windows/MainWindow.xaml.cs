@@ -177,7 +177,7 @@ public sealed partial class MainWindow : Window
     public void OpenLink(string link)
     {
         ShowMain();
-        if (Left12Rules.ParseLink(link) is not { } parsed) return;
+        if (TaskFilterAndLinkRules.ParseLink(link) is not { } parsed) return;
         if (_shell is ShellView shell && shell.IsLoaded) { shell.FollowLink(parsed); return; }
         if (_shell is { } early) { early.Loaded += (_, _) => early.FollowLink(parsed); return; }
         // Only the latest link is kept. The raw text is parsed again in ShowShell.
@@ -192,7 +192,7 @@ public sealed partial class MainWindow : Window
         if (_pendingLink is { } link)
         {
             _pendingLink = null;
-            if (Left12Rules.ParseLink(link) is { } parsed)
+            if (TaskFilterAndLinkRules.ParseLink(link) is { } parsed)
                 shell.Loaded += (_, _) => shell.FollowLink(parsed);
         }
         if (_pendingShares.Count > 0)
@@ -233,7 +233,7 @@ public sealed partial class MainWindow : Window
             global::Windows.UI.Color.FromArgb(255, (byte)(v >> 16), (byte)(v >> 8), (byte)v);
         // Where customisation is unsupported, the system caption colours stay.
         if (!AppWindowTitleBar.IsCustomizationSupported()) return;
-        var c = Left9Rules.TitleBar(lightChrome);
+        var c = ShellChromeRules.TitleBar(lightChrome);
         var tb = AppWindow.TitleBar;
         tb.BackgroundColor = tb.InactiveBackgroundColor = C(c.Back);
         tb.ForegroundColor = C(c.Fore);

@@ -69,7 +69,7 @@ public sealed partial class ShellView : UserControl
                 RunShellKey(ShellKey.Notes);
                 break;
             case DeepLinkKind.Tasks:
-                RunShellKey(Left12Rules.TasksKey(link.Id));
+                RunShellKey(TaskFilterAndLinkRules.TasksKey(link.Id));
                 break;
             case DeepLinkKind.Task when link.Id is { } task:
                 // The task sheet opens over Today's task list rather than over whatever screen was
@@ -158,7 +158,7 @@ public sealed partial class ShellView : UserControl
         catch (Exception e) { _host.Toast("Couldn’t import: " + ErrorText.Message(e), true); }
     }
 
-    // Left12: the ribbon's New page / New section act on the section the current
+    // The ribbon's New page / New section act on the section the current
     // notebook offers while no page is open.
     private string? CurrentSectionId()
         => ShellKeys.SectionForNewPage(_source.Notebooks, _source.CurrentNotebookId, null);
@@ -298,9 +298,9 @@ public sealed partial class ShellView : UserControl
         catch (Exception e) { _host.Toast("Couldn’t add the shared item: " + ErrorText.Message(e), true); }
     }
 
-    // Left9. ShellHost now knows this window's place, the window-state actions the
+    // ShellHost knows this window's place, the window-state actions the
     // palette runs, and what an in-app favourite press reloads.
-    private void WireLeft9()
+    private void WireShellHostActions()
     {
         _host.RunCommand = RunCommand;
         // Evaluated on each call, so it always reports the current route.
@@ -337,7 +337,7 @@ public sealed partial class ShellView : UserControl
                 ApplySidebar();
                 _rail.SetSidebarOpen(_sidebarOpen);
                 break;
-            case "app.theme": SetTheme(Left9Rules.NextTheme(_theme)); break;
+            case "app.theme": SetTheme(ShellChromeRules.NextTheme(_theme)); break;
             // The work runs on the source and says what happened or what went
             // wrong; the window's own timer keeps watching.
             case "app.sync": SyncFromPalette(everything: false); break;
@@ -402,7 +402,7 @@ public sealed partial class ShellView : UserControl
         // focusable.
         for (int attempt = 0; attempt < regions.Count; attempt++)
         {
-            int to = Left9Rules.NextRegion(regions.Count, from, back);
+            int to = ShellChromeRules.NextRegion(regions.Count, from, back);
             // A negative index from NextRegion ends the search without moving focus.
             if (to < 0) return false;
             from = to;
@@ -465,7 +465,7 @@ public sealed partial class ShellView : UserControl
     /// Starts at -1, so the first Refresh seeing any other tasks version syncs reminders.
     /// </summary>
     private long _remindersFor = -1;
-    // Say once when this launch could not take its hotkey (Left27).
+    // Say once when this launch could not take its hotkey.
     private static bool _toldHotkey;
 
     // JALRIVIO_PAGE: open the first recent page whose title holds this text.
@@ -542,7 +542,7 @@ public sealed partial class ShellView : UserControl
             TasksState = () => _tasks.StateOf(TaskViewKind.All),
         };
         // Needs _host, so it must come after _host is built.
-        WireLeft9();
+        WireShellHostActions();
         _rail.Host = _host;
         _sidebar.Host = _host;
         _tasks.Host = _host;
@@ -699,7 +699,7 @@ public sealed partial class ShellView : UserControl
             }
             catch (Exception) { }
         });
-        // Say once, if this launch could not take its hotkey (Left27).
+        // Say once, if this launch could not take its hotkey.
         Loaded += (_, _) =>
         {
             // Static, so the hotkey problem is toasted once per process, not once per window.
@@ -813,7 +813,7 @@ public sealed partial class ShellView : UserControl
             MainWindow.Instance?.Activate();
             // The phone's link, followed on the device that has the data.
             if (PushRules.LinkOf(push.Url) is { } link
-                && Left12Rules.ParseLink(link) is { } deep)
+                && TaskFilterAndLinkRules.ParseLink(link) is { } deep)
             {
                 FollowLink(deep);
                 return;

@@ -9,9 +9,9 @@ using Microsoft.UI.Xaml.Media;
 using Windows.System;
 namespace Jalrivio.Windows.Controls;
 
-/// <summary>The popup menu opened by the feeder, the root-click and table context menus (docs 02, 05;
+/// <summary>The popup menu opened by the feeder, the root-click and table context menus (as the web's
 /// <c>DropdownMenu.jsx</c>): a native-feeling menu, with a grey rounded rail rather than a main slice.
-/// A row can be (docs 05 MT-07/MT-08):
+/// A row can be:
 /// <list type="bullet">
 /// <item><description>a <b>tinted tile</b> like the mockup's rail: the row picks up a colour wash and an
 /// icon on a tinted square (outlined on long hover), the ink tinting to match.</description></item>
@@ -58,10 +58,9 @@ internal sealed record MenuEntry(string Text, string? Icon = null, Action? Click
                 // always readable) rather than the theme ink.
                 if (selected)
                     sw.Children.Add(new Icon("check", 12, new SolidColorBrush(Colors.White)) { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center });
-                // Round3 L11: the swatch was a bare Border with a PointerPressed handler the accessibility
-                // tree could not expose, so "colour of the card or table node" was keyboard-dead: a
-                // focusable ghost Button around the swatch carries the tap, Enter/Space and the colour
-                // name for the reader.
+                // A bare Border with a PointerPressed handler is out of reach of the accessibility tree
+                // and the keyboard, so a focusable ghost Button around the swatch carries the tap,
+                // Enter/Space and the colour name for the reader.
                 var btn = new Button { Style = Ui.Style("GhostButtonStyle"), Width = 22, Height = 22, Padding = new Thickness(0), CornerRadius = new CornerRadius(11), Content = sw };
                 // The leading # is trimmed, so "#FF0000" yields the id "colour-FF0000".
                 AutomationProperties.SetAutomationId(btn, "colour-" + hex.TrimStart('#'));

@@ -6,9 +6,9 @@ using Windows.System;
 namespace Jalrivio.Windows.Controls;
 
 /// <summary>
-/// A full-window layer for popups above the freeform canvas (doc-11). The scrim click-dismiss and
+/// A full-window layer for popups above the freeform canvas. The scrim click-dismiss and
 /// CloseAll / IsOpen handle the feeder / root-click dismissal. Toasts sit on top of any open layer
-/// (wa-round02: the currency chip's undo toast must survive its own popover closing).
+/// (a chip's undo toast must survive its own popover closing).
 /// </summary>
 internal sealed class OverlayHost : Grid
 {
@@ -46,16 +46,16 @@ internal sealed class OverlayHost : Grid
     public bool IsOpen => _layers.Count > 0;
 
     /// <param name="h">Horizontal alignment: pass Left/Right for left- or right-anchored chrome chips
-    /// (tabs, btn) or Stretch for a full-width content band (docs 08 Pattern B).</param>
+    /// (tabs, btn) or Stretch for a full-width content band.</param>
     /// <param name="margin">Applied to the content, not to the full-window layer: margining the layer
     /// would slide the click-catcher.</param>
-    /// <param name="closed">Runs when the layer leaves _layers for any reason (wa-round03): the chips
+    /// <param name="closed">Runs when the layer leaves _layers for any reason: the chips
     /// clear their own open-state handles inside their close callbacks, but CloseAll clears them on the
     /// host without informing the chip, so the boot/preview flows could reopen one that already closed.
     /// Mirrors Pop.OnClosed, which is why every Pop layer carries it unconditionally.</param>
     /// <param name="closeOnScrim">True (the default, chip menus) closes on a click anywhere on the scrim.
-    /// The Pop surface (ADR-008) wires its own bounds-checked dismiss instead and passes false, because its
-    /// scrim click is also how it reads a click on another row as an instant mode switch (round7 wa-05).</param>
+    /// The Pop surface wires its own bounds-checked dismiss instead and passes false, because its
+    /// scrim click is also how it reads a click on another row as an instant mode switch.</param>
     public Layer Show(FrameworkElement content, HorizontalAlignment h, VerticalAlignment v, Thickness margin,
         bool dim = true, Action? closed = null, bool closeOnScrim = true)
     {
@@ -89,7 +89,7 @@ internal sealed class OverlayHost : Grid
         l.Closed?.Invoke();
     }
 
-    /// <remarks>Snapshot enumeration (round6 wa-03): Remove mutates _layers, so iterating _layers directly
+    /// <remarks>Snapshot enumeration: Remove mutates _layers, so iterating _layers directly
     /// would throw.</remarks>
     public void CloseAll()
     {
@@ -104,7 +104,7 @@ internal sealed class OverlayHost : Grid
         {
             Background = bg, BorderBrush = border, BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(10),
             Padding = new Thickness(14, 9, 14, 9), Child = undo is null ? content : null, MaxWidth = 520,
-            // PE-14: an actionable toast is interactive content, so it takes hits (Undo needs the
+            // An actionable toast is interactive content, so it takes hits (Undo needs the
             // click); informational toasts stay click-through.
             IsHitTestVisible = undo is not null,
         };

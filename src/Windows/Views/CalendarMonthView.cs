@@ -196,7 +196,7 @@ internal sealed class CalendarMonthView : ThemedControl
             var facts = _source.TaskFacts().ToDictionary(f => f.Item.Id);
             var teams = _source.Teams();
             // A task with no facts entry is kept rather than hidden by the filter.
-            all = all.Where(t => !facts.TryGetValue(t.Task.Id, out var f) || Left12Rules.CalendarPasses(f.TagIds, f.TeamId, Tags, Team, teams)).ToList();
+            all = all.Where(t => !facts.TryGetValue(t.Task.Id, out var f) || TaskFilterAndLinkRules.CalendarPasses(f.TagIds, f.TeamId, Tags, Team, teams)).ToList();
         }
         var undated = all.Where(t => t.Due is null).ToList();
         // Dated tasks are grouped by their Due string. Undated ones go only to the tray.
@@ -499,7 +499,7 @@ internal sealed class CalendarMonthView : ThemedControl
         // can be found.
         var task = _source.CalendarTasks(true).FirstOrDefault(t => t.Task.Id == id);
         if (task is null) { return; }
-        var patch = Left11Rules.DropPatch(task.Due, day);
+        var patch = TaskDialogRules.DropPatch(task.Due, day);
         // When DropPatch returns null, nothing is written and the view is not rebuilt.
         if (patch is null) { return; }
         _source.UpdateTask(id, patch);

@@ -34,7 +34,7 @@ internal static class CustomRepeatDialog
 
         // The draft form state. Every edit replaces it with a `with` copy, and all the local
         // functions capture this one variable, so they always read the latest draft.
-        var f = Left11Rules.StartRepeat(current, anchor);
+        var f = TaskDialogRules.StartRepeat(current, anchor);
 
         var saveButton = Dialogs.Btn(host, "Save", true, false, "custom-save");
         var summary = Ui.Text("", 14, Color("Text"), 650);
@@ -55,7 +55,7 @@ internal static class CustomRepeatDialog
         // any failed build shows the same prompt.
         void Preview()
         {
-            var built = Left11Rules.BuildRepeat(f, anchor);
+            var built = TaskDialogRules.BuildRepeat(f, anchor);
             saveButton.IsEnabled = built is not null;
             summary.Text = built is null ? "Pick an end date" : TaskLogic.Describe(built, anchor);
             // The automation name is refreshed along with the text so screen readers announce the
@@ -69,8 +69,8 @@ internal static class CustomRepeatDialog
             var firstDate = TaskLogic.ParseDay(TaskLogic.FirstOccurrence(built, anchor));
             // If the first occurrence doesn't parse as a day, the preview is left empty rather
             // than guessed.
-            IReadOnlyList<DateOnly> dates = firstDate is { } day ? Left12Rules.Preview(built, day, 4) : Array.Empty<DateOnly>();
-            first.Text = Left12Rules.PreviewText(dates);
+            IReadOnlyList<DateOnly> dates = firstDate is { } day ? TaskFilterAndLinkRules.Preview(built, day, 4) : Array.Empty<DateOnly>();
+            first.Text = TaskFilterAndLinkRules.PreviewText(dates);
         }
 
         UIElement Segmented(IEnumerable<(string Title, string Key)> items, string selected, Action<string> pick, string idPrefix)
@@ -179,7 +179,7 @@ internal static class CustomRepeatDialog
                 }
                 if (f.MonthMode == "nth")
                 {
-                    body.Children.Add(Segmented(new[] { 1, 2, 3, 4, -1 }.Select(n => (Left11Rules.NthLabel(n), n.ToString(CultureInfo.InvariantCulture))), f.Nth.ToString(CultureInfo.InvariantCulture), k => f = f with { Nth = int.Parse(k, CultureInfo.InvariantCulture) }, "custom-nth-"));
+                    body.Children.Add(Segmented(new[] { 1, 2, 3, 4, -1 }.Select(n => (TaskDialogRules.NthLabel(n), n.ToString(CultureInfo.InvariantCulture))), f.Nth.ToString(CultureInfo.InvariantCulture), k => f = f with { Nth = int.Parse(k, CultureInfo.InvariantCulture) }, "custom-nth-"));
                     // Passing only the current day makes these chips single-select. The callback
                     // sets the day instead of toggling it, so clicking the selected chip keeps it.
                     body.Children.Add(DayChips([f.NthDay], d => f = f with { NthDay = d }, "custom-nthday-"));
@@ -239,7 +239,7 @@ internal static class CustomRepeatDialog
         {
             // Rebuilt at click time so the saved rule reflects the latest draft, and a draft that
             // doesn't build is never saved even if the button was somehow enabled.
-            var built = Left11Rules.BuildRepeat(f, anchor);
+            var built = TaskDialogRules.BuildRepeat(f, anchor);
             if (built is null)
             {
                 return;

@@ -315,7 +315,7 @@ internal static class FilterPopover
             IReadOnlyCollection<string> selected = spec.Get();
 
             /// Tick state: "all", "none" or partial for a group
-            string state = o.Group != null ? Left12Rules.TickState(o.Group, selected.ToHashSet())
+            string state = o.Group != null ? TaskFilterAndLinkRules.TickState(o.Group, selected.ToHashSet())
                 : selected.Contains(o.Value) ? "all" : "none";
 
             /// An unticked row counts as covered by a ticked parent — outside a search, and only
@@ -409,7 +409,7 @@ internal static class FilterPopover
                 HashSet<string> next = spec.Get().ToHashSet();
                 if (o.Group != null)
                 {
-                    Left12Rules.ToggleGroup(o.Group, next);
+                    TaskFilterAndLinkRules.ToggleGroup(o.Group, next);
                 }
                 else if (!next.Remove(o.Value))
                 {

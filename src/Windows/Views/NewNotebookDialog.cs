@@ -1,6 +1,6 @@
 // Create a notebook inside a workspace, optionally with content.
 //   The template catalogue and what each template seeds live in
-//   Text/Left11Rules.cs; this file is the dialog over it. The chosen
+//   Text/TaskDialogRules.cs; this file is the dialog over it. The chosen
 //   template decides which pages the notebook starts with, and the dialog
 //   opens the page it lands on. Shown on the shared Dialogs overlay.
 
@@ -25,7 +25,7 @@ internal static class NewNotebookDialog
         OverlayHost host = h.Overlay;
         Brush Paint(string key) => ThemeBrushes.Get(key, host);
         // The dialog starts with "blank" selected, and Restyle below highlights the matching card.
-        var template = Left11Rules.NotebookTemplate("blank");
+        var template = TaskDialogRules.NotebookTemplate("blank");
         bool touched = false;                       // name typed by hand ⇒ hands off
 
         var card = new StackPanel { Spacing = 12 };
@@ -60,7 +60,7 @@ internal static class NewNotebookDialog
         hint.TextWrapping = TextWrapping.Wrap; hint.TextTrimming = TextTrimming.None;
         var cards = new List<(NotebookTemplate Tpl, Button Button)>();
         int idx = 0;
-        foreach (var tpl in Left11Rules.NotebookTemplates)
+        foreach (var tpl in TaskDialogRules.NotebookTemplates)
         {
             var row = new Grid { ColumnSpacing = 10 };
             row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
@@ -134,7 +134,7 @@ internal static class NewNotebookDialog
                 AutomationProperties.SetName(btn, tpl.Name + (on ? " (selected)" : ""));
                 AutomationProperties.SetItemStatus(btn, on ? "selected=1" : "selected=0");
             }
-            string? hintText = Left11Rules.TemplateHint(template);
+            string? hintText = TaskDialogRules.TemplateHint(template);
             hint.Text = hintText ?? "";
             hint.Visibility = hintText == null ? Visibility.Collapsed : Visibility.Visible;
         }

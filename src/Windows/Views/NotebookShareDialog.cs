@@ -10,16 +10,16 @@ using Jalrivio.Windows.Data;
 
 namespace Jalrivio.Windows.Views;
 
-/// The unified sharing dialog (grants-design §5.2.6 / A.3): one surface for a
+/// The unified sharing dialog: one surface for a
 /// notebook's access regardless of path. Grants is the source of truth, but the list is
 /// built from the person chips plus this page's grant list, so any row loaded in the
 /// page popup (share-page.js) shows here too — a grant is a grant however it was made.
 /// The Everyone row means every member of the WORKSPACE and is not deletable
-/// (non-negotiables #11/#12; owner : owner : workspace is the baseline).
+/// (owner : owner : workspace is the baseline).
 ///
 /// One surface, two moments: opened from a notebook's context menu it manages sharing
 /// on its own; opened straight after creating a notebook (justCreated) it explains why
-/// the new notebook is private and how to widen access (role-model-decision-brief §4.4).
+/// the new notebook is private and how to widen access.
 internal static class NotebookShareDialog
 {
     public static void Show(ShellHost h, string notebookId, string name, bool justCreated = false)
@@ -55,8 +55,7 @@ internal static class NotebookShareDialog
         addRow.Children.Add(addRoleBtn);
         panel.Children.Add(addRow);
         // Typeahead suggestions sit under the field, above the grant list, so typing
-        // feels like one control. (Replaces the zulip-combobox of §5.2.6 — a dialog
-        // field needs no framework for this.)
+        // feels like one control; a dialog field needs no combobox framework for this.
         var suggest = new StackPanel();
         panel.Children.Add(suggest);
         var rows = new StackPanel();
@@ -106,7 +105,7 @@ internal static class NotebookShareDialog
 
         // A grant row: who, their role picker, and (for explicit grants) Remove.
         // kind/principalId say what the row grants to — the Everyone row is the
-        // workspace itself and is never deletable (non-negotiables #11/#12).
+        // workspace itself and is never deletable.
         UIElement GrantRow(UIElement who, GrantInfo? g, GrantKind kind, string principalId, string id, bool everyone)
         {
             var row = new Grid { ColumnSpacing = 8, Margin = new Thickness(0, 5, 0, 5) };
@@ -114,16 +113,14 @@ internal static class NotebookShareDialog
             row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(110) });
             row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(28) });
             row.Children.Add(who);
-            // A viewer and an editor are different grants (role-model-decision-brief
-            // §3.4): the picker names the role rather than offering a checkbox.
+            // A viewer and an editor are different grants: the picker names the role rather than offering a checkbox.
             var current = g?.Role;
             // Changing a role calls AddGrant again for the same principal. Only the Everyone row
             // offers "No access", and it removes the workspace grant only when one exists; with no
             // grant, that entry does nothing.
             var roleBtn = RolePicker(o, () => current.GetValueOrDefault(), r => RunAsync(() => src.AddGrant(notebookId, kind, principalId, r)), id + "-role", everyone,
                 everyone && g != null ? () => RunAsync(() => src.RemoveGrant(notebookId, kind, principalId)) : null, noAccess: everyone && g == null);
-            // Only people with Manage change a notebook's sharing (role-model-decision-
-            // brief §2.1); the row still shows who has what. The rows rebuild after every
+            // Only people with Manage change a notebook's sharing; the row still shows who has what. The rows rebuild after every
             // change, so the control never goes stale.
             roleBtn.IsEnabled = canManage;
             Grid.SetColumn(roleBtn, 1);
@@ -321,7 +318,7 @@ internal static class NotebookShareDialog
         // The label is read once when the button is built. Only SetRoleText changes it afterwards.
         row.Children.Add(Ui.Text(noAccess ? "No access" : UnifiedRules.RoleLabel(current()), 13.5, Br(o, "Text"), 500));
         var chev = new Icon("chevron-down", 13, Br(o, "Text2")) { VerticalAlignment = VerticalAlignment.Center };
-        // A dropdown affordance: the chevron says "this opens a list" (dropdown-ui-brief).
+        // A dropdown affordance: the chevron says "this opens a list".
         Grid.SetColumn(chev, 1);
         row.Children.Add(chev);
         var b = new Button

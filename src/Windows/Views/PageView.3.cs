@@ -27,7 +27,7 @@ namespace Jalrivio.Windows.Views;
 internal sealed partial class PageView : ThemedControl
 {
     /// <summary>The shell this page is showing in, for things that need cross-pane
-    /// coordination: the sidebar tree owns the selection (decision #5), not the page.</summary>
+    /// coordination: the sidebar tree owns the selection, not the page.</summary>
     internal ShellHost Host { get; set; }
     public event Action<string> PageOpened;
     public event Action<string> TaskOpened;
@@ -50,7 +50,7 @@ internal sealed partial class PageView : ThemedControl
         return hex is null ? null : Ui.ColorOf(hex);
     }
 
-    /// <summary>Under-box rule lines (TASK-117, core-6 TASK-098)</summary>
+    /// <summary>Under-box rule lines</summary>
     UIElement RuleLayer(RuleLines rules, double height)
     {
         // The layer ignores hit testing so it never takes input meant for the boxes.

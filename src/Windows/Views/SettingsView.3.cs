@@ -36,7 +36,7 @@ sealed partial class SettingsView
 			if (!first) links.Children.Add(Ui.Text("·", 13.5, B("TextMuted")));
 			first = false;
 			var link = AuthParts.Link(B, label, 13.5, "settings-legal-" + path);
-			var url = Left9Rules.LegalUrl(_server, path);
+			var url = ShellChromeRules.LegalUrl(_server, path);
 			link.Click += async (_, _) => await global::Windows.System.Launcher.LaunchUriAsync(new Uri(url));
 			links.Children.Add(link);
 		}

@@ -425,7 +425,7 @@ internal sealed class SidebarView : ThemedControl
         foreach (var nb in _source.Notebooks)
             foreach (var s in nb.Sections) walk(s);
 
-        var live = Left9Rules.LiveFavourites(Host.Favourites(), new HashSet<string>(all.Keys));
+        var live = ShellChromeRules.LiveFavourites(Host.Favourites(), new HashSet<string>(all.Keys));
         // With no live favourites, the whole group, heading included, is left out.
         if (live.Count == 0) return null;
 

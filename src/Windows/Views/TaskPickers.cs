@@ -47,7 +47,7 @@ internal static class TaskPickers
         // Member ids must be unique, or ToDictionary throws. Every id a group lists must also be a
         // member, or byId[id] below throws.
         var byId = members.ToDictionary(m => m.Id);
-        var groups = Left11Rules.OwnTeamFirst(Left11Rules.GroupAssignees(teams,
+        var groups = TaskDialogRules.OwnTeamFirst(TaskDialogRules.GroupAssignees(teams,
             members.Select(m => (m.Id, m.Name)).ToList(), out var teamsOf), teams, teamId);
 
         PopupMenu.Show(o, new[] { MenuEntry.Block((B, close) =>

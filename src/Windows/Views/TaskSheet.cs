@@ -446,7 +446,7 @@ internal sealed class TaskSheet
         // Stored before the await, so a Sync that runs during the load does not start a second
         // load for the same signature.
         _noteSig = sig;
-        IReadOnlyList<NoteLine> lines = Left11Rules.NoteLines(await _h.Source.LoadTaskNotes(_id));
+        IReadOnlyList<NoteLine> lines = TaskDialogRules.NoteLines(await _h.Source.LoadTaskNotes(_id));
         _note.Children.Clear();
         if (lines.Count == 0) { _note.Visibility = Visibility.Collapsed; return; }
         StackPanel head = new() { Orientation = Orientation.Horizontal, Spacing = 8, Margin = new Thickness(0, 0, 0, 4) };

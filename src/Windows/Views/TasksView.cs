@@ -1035,7 +1035,7 @@ internal sealed class TasksView : ThemedControl
             new("others", "Someone else", null, 0, false, null, null, "menu-assignee-others", null),
             new("unassigned", "Unassigned", null, 0, false, null, null, "menu-assignee-unassigned", null),
         };
-        var groups = Left12Rules.FilterGroups(details, people);
+        var groups = TaskFilterAndLinkRules.FilterGroups(details, people);
         // For each member, this builds the comma-joined, de-duplicated names of the named teams
         // that list them directly, e.g. "Design, Web". It is shown as the entry's secondary label.
         var teamsOf = groups

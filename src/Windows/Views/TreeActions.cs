@@ -83,15 +83,15 @@ internal sealed class TreeActions
         var items = new List<MenuEntry>
         {
             new(fav ? "Remove from favourites" : "Add to favourites", fav ? "star-off" : "star",
-                () => _h.SetFavourites(Left9Rules.ToggleFavourite(favs, p.Id)), Id: "menu-favourite"),
+                () => _h.SetFavourites(ShellChromeRules.ToggleFavourite(favs, p.Id)), Id: "menu-favourite"),
         };
         // Reordering needs at least two favourites. The first cannot move up and the last cannot
         // move down. With [a, b, c] and p = a, i is 0, so only "Move down" is added.
         if (fav && favs.Count > 1)
         {
             int i = favs.IndexOf(p.Id);
-            if (i > 0) items.Add(new MenuEntry("Move up in favourites", "arrow-up", () => _h.SetFavourites(Left9Rules.MoveFavourite(favs, p.Id, -1)), Id: "menu-favourite-up"));
-            if (i < favs.Count - 1) items.Add(new MenuEntry("Move down in favourites", "arrow-down", () => _h.SetFavourites(Left9Rules.MoveFavourite(favs, p.Id, 1)), Id: "menu-favourite-down"));
+            if (i > 0) items.Add(new MenuEntry("Move up in favourites", "arrow-up", () => _h.SetFavourites(ShellChromeRules.MoveFavourite(favs, p.Id, -1)), Id: "menu-favourite-up"));
+            if (i < favs.Count - 1) items.Add(new MenuEntry("Move down in favourites", "arrow-down", () => _h.SetFavourites(ShellChromeRules.MoveFavourite(favs, p.Id, 1)), Id: "menu-favourite-down"));
         }
         items.AddRange(new MenuEntry[]
         {

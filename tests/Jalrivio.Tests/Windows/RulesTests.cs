@@ -35,23 +35,23 @@ public class RulesTests
     [Fact]
     public void DeepLinksOpenTheirPlaceAndForeignAddressesDoNot()
     {
-        var page = Left12Rules.ParseLink("jalrivio://w/ws1/p/page-7");
+        var page = TaskFilterAndLinkRules.ParseLink("jalrivio://w/ws1/p/page-7");
         Assert.Equal(new DeepLink("ws1", DeepLinkKind.Page, "page-7"), page);
 
-        var tasks = Left12Rules.ParseLink("https://app.notes-service.example/w/ws1/tasks/upcoming")!;
+        var tasks = TaskFilterAndLinkRules.ParseLink("https://app.notes-service.example/w/ws1/tasks/upcoming")!;
         Assert.Equal(DeepLinkKind.Tasks, tasks.Kind);
-        Assert.Equal(ShellKey.Upcoming, Left12Rules.TasksKey(tasks.Id));
-        Assert.Equal(DeepLinkKind.Task, Left12Rules.ParseLink("jalrivio://w/ws1/tasks/t-42")!.Kind);
-        Assert.Equal(DeepLinkKind.Trash, Left12Rules.ParseLink("jalrivio:///w/ws1/trash")!.Kind);
+        Assert.Equal(ShellKey.Upcoming, TaskFilterAndLinkRules.TasksKey(tasks.Id));
+        Assert.Equal(DeepLinkKind.Task, TaskFilterAndLinkRules.ParseLink("jalrivio://w/ws1/tasks/t-42")!.Kind);
+        Assert.Equal(DeepLinkKind.Trash, TaskFilterAndLinkRules.ParseLink("jalrivio:///w/ws1/trash")!.Kind);
 
         // A web address outside /w/ and a path the app doesn't know are not links.
-        Assert.Null(Left12Rules.ParseLink("https://example.com/about"));
-        Assert.Null(Left12Rules.ParseLink("jalrivio://w/ws1/nowhere"));
+        Assert.Null(TaskFilterAndLinkRules.ParseLink("https://example.com/about"));
+        Assert.Null(TaskFilterAndLinkRules.ParseLink("jalrivio://w/ws1/nowhere"));
         Assert.Equal("jalrivio://w/ws1/p/page-7",
-            Left12Rules.LinkFromArgs(["--minimized", "jalrivio://w/ws1/p/page-7"]));
+            TaskFilterAndLinkRules.LinkFromArgs(["--minimized", "jalrivio://w/ws1/p/page-7"]));
 
         // A tapped push toast names a path; the link made of it opens that page.
-        Assert.Equal(new DeepLink("ws1", DeepLinkKind.Page, "page-7"), Left12Rules.ParseLink(PushRules.LinkOf("/w/ws1/p/page-7")));
+        Assert.Equal(new DeepLink("ws1", DeepLinkKind.Page, "page-7"), TaskFilterAndLinkRules.ParseLink(PushRules.LinkOf("/w/ws1/p/page-7")));
     }
 
     [Fact]
@@ -237,9 +237,9 @@ public class RulesTests
     [Fact]
     public void LegalLinksAndTheOneNoteLinkAreHttpsAtTheServersHost()
     {
-        Assert.Equal("https://app.service.example/privacy", Left9Rules.LegalUrl("app.service.example", "privacy"));
+        Assert.Equal("https://app.service.example/privacy", ShellChromeRules.LegalUrl("app.service.example", "privacy"));
         // With no server (sample mode) the product's own address.
-        Assert.Equal("https://app.service.example/terms", Left9Rules.LegalUrl(null!, "terms"));
+        Assert.Equal("https://app.service.example/terms", ShellChromeRules.LegalUrl(null!, "terms"));
         Assert.Equal("https://app.service.example/w/ws1/settings?scope=workspace", OneNoteLinkRules.Url("app.service.example", "ws1"));
     }
 

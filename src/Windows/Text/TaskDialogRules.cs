@@ -8,8 +8,9 @@ namespace Jalrivio.Windows.Text;
 /// so inactive members are found without another hashing pass.</summary>
 public sealed record AssigneeFilterGroup(AssigneeGroup Group, IReadOnlyList<string> All);
 
-/// <summary>Pure 1.1 rules.</summary>
-public static class Left11Rules
+/// <summary>Window-free rules of the assignee picker, the new-notebook templates, calendar drops,
+/// the custom repeat builder and task notes.</summary>
+public static class TaskDialogRules
 {
     /// <summary>People grouped by team for the assignee filter: the teams (ordered for
     /// display), each with its non-deleted members, then a "No team" group for those not

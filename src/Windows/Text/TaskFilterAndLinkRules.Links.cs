@@ -1,6 +1,6 @@
 namespace Jalrivio.Windows.Text;
 
-public static partial class Left12Rules
+public static partial class TaskFilterAndLinkRules
 {
     private static readonly string[] TaskViews = ["today", "my", "upcoming", "all", "team", "calendar"];
 

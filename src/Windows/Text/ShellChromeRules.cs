@@ -5,8 +5,8 @@ namespace Jalrivio.Windows.Text;
 /// <summary>The title bar's colours as 0xRRGGBB.</summary>
 public sealed record TitleBarColours(uint Back, uint Fore, uint ForeInactive, uint Hover, uint Pressed);
 
-/// <summary>Window-free rules of the left rebuild's shell: favourites, focus regions, theme, title bar and legal links.</summary>
-public static class Left9Rules
+/// <summary>Window-free rules of the shell: favourites, focus regions, theme, title bar and legal links.</summary>
+public static class ShellChromeRules
 {
     /// <summary>A page of the service's web site, over https at the server's host (such as
     /// app.service.example), or the product's own with no server; null when the result isn't a web address.</summary>

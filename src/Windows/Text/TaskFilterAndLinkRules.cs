@@ -3,17 +3,17 @@ using Jalrivio.Windows.Data;
 
 namespace Jalrivio.Windows.Text;
 
-/// <summary>Window-free halves of the left rebuild's pane (four) and task pane (eight).</summary>
-public static partial class Left12Rules
+/// <summary>Window-free rules of the task filters, the custom repeat preview, the calendar filter and app links.</summary>
+public static partial class TaskFilterAndLinkRules
 {
-    /// <summary>Filter groups to show (pane rule: known directory people, ordered by name) —
-    /// the rule lives once in <see cref="Left11Rules.GroupAssignees"/>; this maps to the display shape.</summary>
+    /// <summary>Filter groups to show (known directory people, ordered by name) —
+    /// the rule lives once in <see cref="TaskDialogRules.GroupAssignees"/>; this maps to the display shape.</summary>
     public static IReadOnlyList<AssigneeFilterGroup> FilterGroups(IReadOnlyList<TeamDetail> teams, IReadOnlyList<(string Id, string Name)> people)
     {
         // ToDictionary throws when two people share an id, so ids must be unique; the map also
         // drops group members who aren't known people.
         var known = people.ToDictionary(p => p.Id, p => p);
-        return [.. Left11Rules.GroupAssignees(teams, people, out var teamsByMember).Select(g =>
+        return [.. TaskDialogRules.GroupAssignees(teams, people, out var teamsByMember).Select(g =>
         {
             IEnumerable<string> pool = g.Direct;
             // A team group also takes in members of its direct child teams. This goes one level
@@ -63,7 +63,7 @@ public static partial class Left12Rules
         return teamId is not null && (teamId == team || teams.Any(t => t.Id == teamId && t.ParentId == team));
     }
 
-    /// <summary>The one place turning a task page's view name into a rail entry (pane rule).</summary>
+    /// <summary>The one place turning a task page's view name into a rail entry.</summary>
     public static ShellKey TasksKey(string view) => view switch
     {
         "my" => ShellKey.MyTasks,
