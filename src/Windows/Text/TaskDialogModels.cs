@@ -27,7 +27,7 @@ public sealed record TemplatePage(
     string Title,
     string? Icon = null);
 
-/// <summary>One parsed line of a document outline.</summary>
+/// <summary>One line of a task's notes in reading form; Gap marks a blank line.</summary>
 public sealed record NoteLine(
     int Depth,
     string? Marker,
