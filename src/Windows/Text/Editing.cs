@@ -106,7 +106,7 @@ public static class InputMap
 
     /// Character classes for word motion: word characters (letters, digits, underscore,
     /// apostrophe, surrogates), whitespace, other characters, and line breaks.
-    enum Cls
+    enum CharClass
     {
         Word,
         Space,
@@ -118,13 +118,13 @@ public static class InputMap
     /// '\n' is matched before the whitespace test, which would otherwise class it as Space. The
     /// apostrophe keeps "don't" as one word.
     /// </summary>
-    static Cls ClassOf(char c) => c switch
+    static CharClass ClassOf(char c) => c switch
     {
-        '\n' => Cls.Break,
-        _ when char.IsWhiteSpace(c) => Cls.Space,
-        _ when char.IsLetterOrDigit(c) || c == '_' || char.IsSurrogate(c) || c == '\'' => Cls.Word,
-        '\uFFFC' => Cls.Other, // embed placeholders
-        _ => Cls.Other
+        '\n' => CharClass.Break,
+        _ when char.IsWhiteSpace(c) => CharClass.Space,
+        _ when char.IsLetterOrDigit(c) || c == '_' || char.IsSurrogate(c) || c == '\'' => CharClass.Word,
+        '\uFFFC' => CharClass.Other, // embed placeholders
+        _ => CharClass.Other
     };
 
     /// The word or object at 'offset' — the character at the offset, or the one before it
@@ -137,7 +137,7 @@ public static class InputMap
         if (at < 0 || text[at] == '\n') return new(offset, offset);
         // Example: in "ab cd", offset 2 sits on the space after "ab" and selects (0, 2); offset 5,
         // at the end, selects (3, 5).
-        if (at == offset && at > 0 && ClassOf(text[at]) == Cls.Space && ClassOf(text[at - 1]) == Cls.Word) at--;
+        if (at == offset && at > 0 && ClassOf(text[at]) == CharClass.Space && ClassOf(text[at - 1]) == CharClass.Word) at--;
         var cls = ClassOf(text[at]);
         if (text[at] == '\uFFFC') return new(at, at + 1); // an object owns exactly its star
         var begin = at;
@@ -154,7 +154,7 @@ public static class InputMap
         var at = Math.Clamp(offset, 0, text.Length);
         if (at == 0) return 0;
         if (text[at - 1] == '\n') return at - 1;
-        while (at > 0 && ClassOf(text[at - 1]) == Cls.Space) at--;
+        while (at > 0 && ClassOf(text[at - 1]) == CharClass.Space) at--;
         if (at == 0 || text[at - 1] == '\n') return at;
         if (text[at - 1] == '\uFFFC') return at - 1;
         var cls = ClassOf(text[at - 1]);
@@ -171,8 +171,8 @@ public static class InputMap
         if (text[at] == '\n') return at + 1;
         if (text[at] == '\uFFFC') return at + 1;
         var cls = ClassOf(text[at]);
-        while (cls != Cls.Space && at < text.Length && ClassOf(text[at]) == cls && text[at] != '\uFFFC') at++;
-        while (at < text.Length && ClassOf(text[at]) == Cls.Space) at++;
+        while (cls != CharClass.Space && at < text.Length && ClassOf(text[at]) == cls && text[at] != '\uFFFC') at++;
+        while (at < text.Length && ClassOf(text[at]) == CharClass.Space) at++;
         return at;
     }
 
