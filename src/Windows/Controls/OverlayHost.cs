@@ -100,7 +100,7 @@ internal sealed class OverlayHost : Grid
     {
         UIElement content = Ui.Text(text, 13, fg, 500);
         // With an Undo action, Child stays null here and is set to the text-and-button row below.
-        var border2 = new Border
+        var toast = new Border
         {
             Background = bg, BorderBrush = border, BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(10),
             Padding = new Thickness(14, 9, 14, 9), Child = undo is null ? content : null, MaxWidth = 520,
@@ -123,22 +123,22 @@ internal sealed class OverlayHost : Grid
             {
                 // The timer below still fires for this toast later. Removing an element that is no
                 // longer a child just returns false.
-                _toasts.Children.Remove(border2);
+                _toasts.Children.Remove(toast);
                 if (_layers.Count == 0 && _toasts.Children.Count == 0) Visibility = Visibility.Collapsed;
                 undo();
             };
             row.Children.Add(btn);
-            border2.Child = row;
+            toast.Child = row;
         }
-        Microsoft.UI.Xaml.Automation.AutomationProperties.SetAutomationId(border2, "toast");
-        Microsoft.UI.Xaml.Automation.AutomationProperties.SetName(border2, text);
-        _toasts.Children.Add(border2);
+        Microsoft.UI.Xaml.Automation.AutomationProperties.SetAutomationId(toast, "toast");
+        Microsoft.UI.Xaml.Automation.AutomationProperties.SetName(toast, text);
+        _toasts.Children.Add(toast);
         Visibility = Visibility.Visible;
         // Undo toasts stay 7000 ms instead of 3200 ms to leave time for the click. The
         // continuation runs off the UI thread, so the removal is queued back onto the dispatcher.
         _ = Task.Delay(undo is null ? 3200 : 7000).ContinueWith(_ => DispatcherQueue.TryEnqueue(() =>
         {
-            _toasts.Children.Remove(border2);
+            _toasts.Children.Remove(toast);
             if (_layers.Count == 0 && _toasts.Children.Count == 0) Visibility = Visibility.Collapsed;
         }));
     }

@@ -64,13 +64,13 @@ public static class ShareRules
         var heading = t.Length > 0 ? t : first.Length > 0 ? first : host.Length > 0 ? host : "Shared note";
         // With no title the first line already serves as the heading, so the body starts at the
         // second line.
-        var body2   = t.Length > 0 ? lines : lines.Skip(1).ToList();
+        var bodyLines = t.Length > 0 ? lines : lines.Skip(1).ToList();
         // A first line over 120 characters loses text when the heading is cut to 120, so it is
         // kept in the body as well.
-        if (t.Length == 0 && first.Length > 120) body2.Insert(0, first);
+        if (t.Length == 0 && first.Length > 120) bodyLines.Insert(0, first);
         var head = t.Length > 0 ? t : first;
         var label = string.Join(" ", new[] { Cut(head, 200), url }.Where(p => !string.IsNullOrEmpty(p)));
-        return new ShareContent(label, Cut(heading, 120), body2, url);
+        return new ShareContent(label, Cut(heading, 120), bodyLines, url);
     }
 
     public static string? BodyMarkdown(ShareContent c)

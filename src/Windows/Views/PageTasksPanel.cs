@@ -94,9 +94,9 @@ internal sealed class PageTasksPanel : ThemedControl
             var cbody = new CommentsBody(_src, com) { Host = Host };
             Grid.SetRow(cbody, 1); Grid.SetRowSpan(cbody, 2);
             root.Children.Add(cbody);
-            var cbody2 = new StackPanel { Children = { root } };
-            AutomationProperties.SetAutomationId(cbody2, "page-comments-panel"); AutomationProperties.SetName(cbody2, "Comments on this page");
-            return new Border { Background = B("Bg"), BorderBrush = B("Border"), BorderThickness = new Thickness(1, 0, 0, 0), Child = cbody2 };
+            var commentsPanel = new StackPanel { Children = { root } };
+            AutomationProperties.SetAutomationId(commentsPanel, "page-comments-panel"); AutomationProperties.SetName(commentsPanel, "Comments on this page");
+            return new Border { Background = B("Bg"), BorderBrush = B("Border"), BorderThickness = new Thickness(1, 0, 0, 0), Child = commentsPanel };
         }
 
         if (Links is { } links)

@@ -352,12 +352,12 @@ internal sealed partial class PageView : ThemedControl
                 if (outcome == null) Rebuild();
                 else { error.Text = outcome; error.Visibility = Visibility.Visible; }
             }
-            catch (Exception error1)
+            catch (Exception ex)
             {
                 // When the unlock throws, the button is restored and a toast shows the message.
                 // The inline error text is left unchanged.
                 busy = false; ok.Content = from;
-                new NativeToast(BoxText.Cap(error1.Message), theme: Host.Theme.ToString()).HostedIn(Host.Root.XamlRoot);
+                new NativeToast(BoxText.Cap(ex.Message), theme: Host.Theme.ToString()).HostedIn(Host.Root.XamlRoot);
                 return;
             }
         };

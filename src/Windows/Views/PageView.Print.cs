@@ -261,7 +261,7 @@ internal sealed partial class PageView : ThemedControl
         public readonly BoxTextView View;
         public readonly Microsoft.UI.Xaml.Controls.Grid Bar;
         public readonly Microsoft.UI.Xaml.Controls.Grid Handle;
-        private readonly Border _bar3;
+        private readonly Border _grip;
         public CanvasBox Box;
         private bool _hover, _editing, _selected;
 
@@ -288,8 +288,8 @@ internal sealed partial class PageView : ThemedControl
             // The transparent background lets the whole 9×40 area take the pointer, not only the 3
             // px grip drawn inside it.
             Handle = new CursorBorder(InputSystemCursorShape.SizeWestEast) { Width = 9, Height = 40, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Center, Background = new SolidColorBrush(Microsoft.UI.Colors.Transparent), Visibility = Visibility.Collapsed };
-            _bar3 = new Border { Width = 3, Height = 24, CornerRadius = new CornerRadius(2), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(3, 0, 0, 0) };
-            Handle.Children.Add(_bar3);
+            _grip = new Border { Width = 3, Height = 24, CornerRadius = new CornerRadius(2), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(3, 0, 0, 0) };
+            Handle.Children.Add(_grip);
             Microsoft.UI.Xaml.Controls.Grid.SetRow(Handle, 1);
             if (canDrag) { Children.Add(Bar); Children.Add(Handle); }
 
@@ -363,7 +363,7 @@ internal sealed partial class PageView : ThemedControl
             // more to style.
             if (!CanDrag) return;
             Bar.Background = _b("BgPressed");
-            _bar3.Background = _b("BorderStrong");
+            _grip.Background = _b("BorderStrong");
             Bar.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
             Handle.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
         }

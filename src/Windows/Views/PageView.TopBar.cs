@@ -11,9 +11,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Panel = Microsoft.UI.Xaml.Controls.Panel;
-using Grid2 = Microsoft.UI.Xaml.Controls.Grid;
 using Button = Microsoft.UI.Xaml.Controls.Button;
-using Canvas2 = Microsoft.UI.Xaml.Controls.Canvas;
 using StackPanel = Microsoft.UI.Xaml.Controls.StackPanel;
 using TextBlock = Microsoft.UI.Xaml.Controls.TextBlock;
 using Jalrivio.Native;
@@ -54,8 +52,8 @@ internal sealed partial class PageView : ThemedControl
     UIElement RuleLayer(RuleLines rules, double height)
     {
         // The layer ignores hit testing so it never takes input meant for the boxes.
-        var layer = new Canvas2 { Height = height, Margin = new Thickness(0, 15, -40, 0), IsHitTestVisible = false };
-        Grid2.SetRow(layer, 4);
+        var layer = new Canvas { Height = height, Margin = new Thickness(0, 15, -40, 0), IsHitTestVisible = false };
+        Grid.SetRow(layer, 4);
         var brush = B("PageRule");
         // The lines are repainted on every size change, with the fixed height given here.
         layer.SizeChanged += (_, _) => Controls.RuleLayer.Paint(layer, rules, height, brush);
@@ -72,7 +70,7 @@ internal sealed partial class PageView : ThemedControl
             HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center,
             Spacing = 6,
         };
-        Grid2.SetRowSpan(panel, 2);
+        Grid.SetRowSpan(panel, 2);
         return panel;
     }
 
@@ -153,7 +151,7 @@ internal sealed partial class PageView : ThemedControl
 
     UIElement TopBar(NotePage page)
     {
-        var bar = new Grid2 { Height = 48, Padding = new Thickness(20, 0, 16, 0), ColumnSpacing = 12 };
+        var bar = new Grid { Height = 48, Padding = new Thickness(20, 0, 16, 0), ColumnSpacing = 12 };
         bar.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
         bar.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
@@ -267,14 +265,14 @@ internal sealed partial class PageView : ThemedControl
         };
         if (!page.Trashed) actions.Children.Add(options);
 
-        Grid2.SetColumn(actions, 1);
+        Grid.SetColumn(actions, 1);
         bar.Children.Add(actions);
         return bar;
     }
 
     UIElement WithBadge(Button button, int count)
     {
-        var wrap = new Grid2();
+        var wrap = new Grid();
         wrap.Children.Add(button);
         // No badge is shown for zero or negative counts. The badge ignores hit testing, so clicks
         // on it reach the button underneath.

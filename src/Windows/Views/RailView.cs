@@ -196,18 +196,18 @@ internal sealed class RailView : ThemedControl
             var (mode, label, icon) = items[i];
             // One equal star column per mode; item i goes in column i.
             row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            bool cur2 = mode == cur;
+            bool isCurrent = mode == cur;
             var sp = new StackPanel { Spacing = 3, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
-            sp.Children.Add(new Icon(icon, 14, cur2 ? b("Text") : b("TextMuted")) { HorizontalAlignment = HorizontalAlignment.Center });
-            sp.Children.Add(Ui.Text(label, 11.5, cur2 ? b("Text") : b("TextMuted"), 500).With(t => t.HorizontalAlignment = HorizontalAlignment.Center));
+            sp.Children.Add(new Icon(icon, 14, isCurrent ? b("Text") : b("TextMuted")) { HorizontalAlignment = HorizontalAlignment.Center });
+            sp.Children.Add(Ui.Text(label, 11.5, isCurrent ? b("Text") : b("TextMuted"), 500).With(t => t.HorizontalAlignment = HorizontalAlignment.Center));
             var btn = new Button
             {
                 Style = Ui.Style("GhostButtonStyle"), HorizontalAlignment = HorizontalAlignment.Stretch, VerticalAlignment = VerticalAlignment.Stretch,
-                Padding = new Thickness(0), CornerRadius = new CornerRadius(6), Content = sp, Background = cur2 ? b("Bg") : null,
+                Padding = new Thickness(0), CornerRadius = new CornerRadius(6), Content = sp, Background = isCurrent ? b("Bg") : null,
             };
             // Id comes from the label, e.g. "theme-hybrid".
             AutomationProperties.SetAutomationId(btn, "theme-" + label.ToLowerInvariant());
-            AutomationProperties.SetName(btn, label + (cur2 ? " (selected)" : ""));
+            AutomationProperties.SetName(btn, label + (isCurrent ? " (selected)" : ""));
             // Closes the menu before raising the event, so handlers run with the popover already
             // dismissed.
             btn.Click += (_, _) => { close(); ThemeSelected?.Invoke(mode); };
