@@ -824,7 +824,7 @@ public sealed partial class ShellView : UserControl
             return;
         }
         // An activation without an action counts as "open".
-        if (((IReadOnlyDictionary<string, string>)args).GetValueOrDefault("action", "open")
+        if (args.GetValueOrDefault("action", "open")
             == "snooze")
         {
             // "10m" is used when the toast sent no snooze choice.
@@ -834,7 +834,7 @@ public sealed partial class ShellView : UserControl
         }
         MainWindow.Instance?.Activate();
         // An empty or absent task id only brings the window forward.
-        if (((IReadOnlyDictionary<string, string>)args).GetValueOrDefault("task", "") is { Length: > 0 } task)
+        if (args.GetValueOrDefault("task", "") is { Length: > 0 } task)
             _host.OpenTask(task);
     }
     private void OnRibbon(string tip)

@@ -358,7 +358,7 @@ internal sealed partial class BoxTextView : UserControl
             var s = run.Style;
             if (run.Len == 0) continue;
             // Only raises weight. Applying 700 to a heavier heading would thin it.
-            if (s.Bold && m.Weight < 700) tl.SetFontWeight(run.Start, run.Len, new global::Windows.UI.Text.FontWeight((ushort)700));
+            if (s.Bold && m.Weight < 700) tl.SetFontWeight(run.Start, run.Len, new global::Windows.UI.Text.FontWeight(700));
             if (s.Italic) tl.SetFontStyle(run.Start, run.Len, global::Windows.UI.Text.FontStyle.Italic);
             if (s.Underline || s.Href is not null) tl.SetUnderline(run.Start, run.Len, true);
             if (s.Strike) tl.SetStrikethrough(run.Start, run.Len, true);

@@ -249,7 +249,7 @@ internal sealed partial class BoxTextView : UserControl
                 Margin = new(0, 0, 8, 0)
             };
             // The dot takes the first column, the text the second.
-            ((StackPanel)text).Orientation = Orientation.Vertical;
+            text.Orientation = Orientation.Vertical;
             Grid.SetColumnSpan(text, 1);
             Grid.SetColumn(text, 1);
             row.ColumnDefinitions[1].Width = new(1, GridUnitType.Star);

@@ -162,7 +162,7 @@ internal sealed partial class BoxTextView : UserControl
             if (next.TextRevision != prev.TextRevision)
             {
                 var (s, e, len) = InputMap.DiffRange(prev.View.Text, next.View.Text);
-                _ctx.NotifyTextChanged(new CoreTextRange { StartCaretPosition = (int)s, EndCaretPosition = (int)e }, (int)len, SelOf(next));
+                _ctx.NotifyTextChanged(new CoreTextRange { StartCaretPosition = s, EndCaretPosition = e }, len, SelOf(next));
                 if (prev.View.Marked != null && next.View.Marked == null && _composing)
                 {
                     // The composition lost its mark without a completion arriving — reset the

@@ -249,7 +249,7 @@ internal static partial class PrintRender
         // Each indent level shifts the block by Step, and avail never drops below 40 however deep
         // the indent. Block kinds not matched below yield no item.
         float left = b.Indent * Step;
-        float avail = (float)Math.Max(40, w - left);
+        float avail = Math.Max(40, w - left);
         switch (b)
         {
             case PText t:

@@ -521,10 +521,10 @@ internal sealed partial class CoreNotesSource : INotesSource
     // MARK: Locked notes settings
 
     public Task<string?> StartLockedReset(string accountPassword) =>
-        Lock(c => { c.StartLockedNotesReset(accountPassword); return (object?)null; });
+        Lock(c => { c.StartLockedNotesReset(accountPassword); return null; });
 
     public Task<string?> FinishLockedReset(string code, string newPassword) =>
-        Lock(c => { c.FinishLockedNotesReset(LockResetRules.Clean(code), newPassword); return (object?)null; });
+        Lock(c => { c.FinishLockedNotesReset(LockResetRules.Clean(code), newPassword); return null; });
 
     public bool CanSaveViews => true;
 

@@ -36,7 +36,7 @@ public static class ShellKeys
             6 => ShellKey.Calendar,
             8 => ShellKey.Notes,
             _ => vk == (int)VirtualKey.N ? ShellKey.NewPage
-               : vk == (int)0xBC ? ShellKey.Settings
+               : vk == 0xBC ? ShellKey.Settings
                : ShellKey.None,
         };
     }

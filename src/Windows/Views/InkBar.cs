@@ -141,7 +141,7 @@ internal sealed class InkBar : ThemedControl
                 var on = (hl ? _ink.HighlighterWidth : _ink.PenWidth) == w;
                 // The dot grows 4 px per step by position, not by value: index 0 gives 4 and index
                 // 2 gives 12.
-                var dot = (int)(4 + j * 4);
+                var dot = 4 + j * 4;
                 var b = new Button
                 {
                     Style = Ui.Style("GhostButtonStyle"),

@@ -29,7 +29,7 @@ internal sealed partial class PageView : ThemedControl
         {
             // Transparent, so tapping the empty page background (outside every box) reaches
             // the page and clears whichever box was last focused.
-            Background = (Brush)new SolidColorBrush(global::Microsoft.UI.Colors.Transparent),
+            Background = new SolidColorBrush(global::Microsoft.UI.Colors.Transparent),
         };
         // A tint replaces the transparent brush. It is still a non-null brush, so empty-area
         // presses keep reaching the page.
@@ -152,7 +152,7 @@ internal sealed partial class PageView : ThemedControl
             (double)(strokes.Count == 0 ? 0f : strokes.Max(i => i.MaxY) + 40f)));
         var surface = new Canvas { Height = height, Margin = new Thickness(40, 15, 0, 0),
             // Transparent, as on the root, so presses on the empty canvas reach its handlers.
-            Background = (Brush)new SolidColorBrush(global::Microsoft.UI.Colors.Transparent) };
+            Background = new SolidColorBrush(global::Microsoft.UI.Colors.Transparent) };
         _surface = surface;
         // A genuine width change is when the layout should re-fit; the threshold ignores
         // sub-pixel jitter.

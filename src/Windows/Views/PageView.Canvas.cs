@@ -104,7 +104,7 @@ sealed partial class PageView : ThemedControl
         if (_surface is not null)
         {
             // The sheet grows to fit its boxes and ink, never below 320.
-            var ink = PageId != null ? _source.InkOf(PageId) : (IReadOnlyList<InkStroke>)Array.Empty<InkStroke>();
+            var ink = PageId != null ? _source.InkOf(PageId) : Array.Empty<InkStroke>();
             // Example: with boxes up to Y 500 and ink reaching 900, the height is max(320, 820,
             // 940) = 940. This can shrink the sheet, unlike the growth in UpdateInk.
             double height = Math.Max(320, Math.Max(
@@ -119,7 +119,7 @@ sealed partial class PageView : ThemedControl
 
     void UpdateInk(NotePage page)
     {
-        var strokes = PageId != null ? _source.InkOf(PageId) : (IReadOnlyList<InkStroke>)Array.Empty<InkStroke>();
+        var strokes = PageId != null ? _source.InkOf(PageId) : Array.Empty<InkStroke>();
         // The tools follow the surface's theme, not the OS's.
         bool dark = ActualTheme == ElementTheme.Dark;
         bool canInk = PageId != null && _source.CanInk(PageId);

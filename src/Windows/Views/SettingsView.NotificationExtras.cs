@@ -78,8 +78,8 @@ sealed partial class SettingsView
 		if (hintId != null)
 		{
 			// At this point the last child is the hint; the controls are added after it.
-			AutomationProperties.SetAutomationId((UIElement)body.Children[^1], hintId);
-			AutomationProperties.SetName((UIElement)body.Children[^1], hint);
+			AutomationProperties.SetAutomationId(body.Children[^1], hintId);
+			AutomationProperties.SetName(body.Children[^1], hint);
 		}
 		body.Children.Add(controls);
 		return body;

@@ -71,7 +71,7 @@ internal static class ShortcutSheet
         if (x != null)
             x.Loaded += (_, _) => x.Focus(FocusState.Programmatic);
         else
-            head.Loaded += (_, _) => (FindFocusable(head) as Control)?.Focus(FocusState.Programmatic);
+            head.Loaded += (_, _) => FindFocusable(head)?.Focus(FocusState.Programmatic);
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ internal static class TextPdf
             htmlPath = Path.Combine(Path.GetTempPath(), "jalrivio-print-" + id + ".html");
             pdfPath = Path.Combine(Path.GetTempPath(), "jalrivio-print-" + id + ".pdf");
             await File.WriteAllTextAsync(htmlPath, html, new UTF8Encoding(false));
-            if (((FrameworkElement)host.Overlay).Parent is not Panel p) return null;
+            if (host.Overlay.Parent is not Panel p) return null;
             panel = p;
             // Keep WebView2's user data under the app's settings folder.
             if (Environment.GetEnvironmentVariable("WEBVIEW2_USER_DATA_FOLDER") == null)
@@ -137,7 +137,7 @@ internal static class TextPdf
             if (withMargins == html) return false;
             _dialogHtml = Path.Combine(Path.GetTempPath(), "jalrivio-print-" + Guid.NewGuid().ToString("N") + ".html");
             await File.WriteAllTextAsync(_dialogHtml, withMargins, new UTF8Encoding(false));
-            if (((FrameworkElement)host.Overlay).Parent is not Panel panel) { CleanDialog(); return false; }
+            if (host.Overlay.Parent is not Panel panel) { CleanDialog(); return false; }
             if (Environment.GetEnvironmentVariable("WEBVIEW2_USER_DATA_FOLDER") == null)
                 Environment.SetEnvironmentVariable("WEBVIEW2_USER_DATA_FOLDER",
                     Path.Combine(AppSettings.Folder, "WebView2"));
