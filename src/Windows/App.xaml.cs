@@ -90,8 +90,7 @@ public partial class App : Application
             string? link = null;
             if (package.Contains(global::Windows.ApplicationModel.DataTransfer.StandardDataFormats.Text))
             {
-                var value = await package.GetTextAsync();
-                text = value;
+                text = await package.GetTextAsync();
             }
             // A web link takes precedence over a plain Uri. Only one of them is read.
             if (package.Contains(global::Windows.ApplicationModel.DataTransfer.StandardDataFormats.WebLink))

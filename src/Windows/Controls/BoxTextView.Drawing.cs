@@ -125,8 +125,7 @@ sealed partial class BoxTextView : UserControl
         {
             ViewLine line = lines[cell.Line];
             LineBox box = _boxes[cell.Line];
-            LineMetrics m = MetricsOf(line);
-            box.M = m;
+            box.M = MetricsOf(line);
             // Span width minus 10 px padding on each side, at least 10. For example, edges 0, 200,
             // 350 give a two-column cell an inner width of 330. Min(cols, ...) keeps an oversized
             // ColSpan inside the table.

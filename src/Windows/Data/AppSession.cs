@@ -90,14 +90,12 @@ internal sealed class AppSession
             // One store file per server. A port's colon is not valid in a Windows file name, so
             // "staging.service.example:8443" gives "jalrivio-staging.service.example-8443.sqlite".
             string tag = System.Uri.TryCreate(url, System.UriKind.Absolute, out var uri) ? uri.Authority.Replace(':', '-') : "server";
-            Core core = Core.WithStore(url, System.IO.Path.Combine(folder, "jalrivio-" + tag + ".sqlite"));
-            return core;
+            return Core.WithStore(url, System.IO.Path.Combine(folder, "jalrivio-" + tag + ".sqlite"));
         }
         catch
         {
             // Without a store there is nothing cached, so an offline start cannot open.
-            Core core = new(url);
-            return core;
+            return new Core(url);
         }
     }
 

@@ -64,8 +64,7 @@ internal sealed partial class CoreNotesSource : INotesSource
 
         try
         {
-            var b = await _session.CallAsync(c => c.CreateTaskWith(ws, new Jalrivio.Native.NewTaskInput(title, id, pageId, null, done, null, null, null, null, null, null, null, null, null)));
-            var made = b;
+            var made = await _session.CallAsync(c => c.CreateTaskWith(ws, new Jalrivio.Native.NewTaskInput(title, id, pageId, null, done, null, null, null, null, null, null, null, null, null)));
             if (_disposed)
             {
                 return; // the client is closed; its task is in storage, not in this folded copy

@@ -84,7 +84,6 @@ internal sealed class BacklinksBody : ThemedControl
             btn.Click += (_, _) => Host?.OpenPage(id);
             col.Children.Add(btn);
         }
-        var scroll = new ScrollViewer { Content = col, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
-        return scroll;
+        return new ScrollViewer { Content = col, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
     }
 }

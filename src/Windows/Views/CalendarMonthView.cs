@@ -237,8 +237,7 @@ internal sealed class CalendarMonthView : ThemedControl
         tray.Margin = new Thickness(0, -6, 0, 0);
         page.Children.Add(tray);
 
-        var scroll = new ScrollViewer { Content = page, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
-        return scroll;
+        return new ScrollViewer { Content = page, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
     }
 
     /// <summary>A "Status" label beside a button that opens the status menu.</summary>

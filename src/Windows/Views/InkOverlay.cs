@@ -203,8 +203,7 @@ internal sealed class InkOverlay : UserControl
     private void OnReleased(object sender, PointerRoutedEventArgs e)
     {
         if (_mode == Mode.None || e.Pointer.PointerId != _pointerId) return;
-        var p = e.GetCurrentPoint(this);
-        End(p);
+        End(e.GetCurrentPoint(this));
         ReleasePointerCapture(e.Pointer);
         e.Handled = true;
     }

@@ -424,8 +424,7 @@ sealed partial class SettingsView
 	{
 		// The locked-pages password, this device's status, reset and biometric devices, from the
 		// source's LockState (buildLockSection).
-		var card = new Border { Background = B("BgElevated"), BorderBrush = B("Border"), BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(12), Padding = new Thickness(20), Child = buildLockSection() };
-		return card;
+		return new Border { Background = B("BgElevated"), BorderBrush = B("Border"), BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(12), Padding = new Thickness(20), Child = buildLockSection() };
 	}
 
 	// Title row with an optional detail line and extra element, and an optional

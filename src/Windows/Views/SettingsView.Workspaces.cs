@@ -203,8 +203,7 @@ internal sealed partial class SettingsView : ThemedControl
     {
         // The members panel needs the host, so without one only a placeholder line is shown.
         if (Host == null) return Sentence("Not available.");
-        var panel = PeopleDialogs.MembersPanel(Host, embedded: true);
-        return Card(panel);
+        return Card(PeopleDialogs.MembersPanel(Host, embedded: true));
     }
 
     private FrameworkElement WsNotebooks()

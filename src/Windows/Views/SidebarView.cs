@@ -840,8 +840,7 @@ internal sealed class SidebarView : ThemedControl
         newViewCols.Children.Add(newViewBtn);
         stack.Children.Add(Row(32, 7, false, null, newViewCols, new Thickness(10, 0, 10, 0)));
 
-        var scroll = new ScrollViewer { Content = stack, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
-        return scroll;
+        return new ScrollViewer { Content = stack, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
     }
 
     private UIElement SavedViewRow(SavedView v, bool selected)

@@ -397,9 +397,8 @@ internal sealed class TaskSheet
             AutomationProperties.SetName(_tags,
                 tags.Count == 0 ? "Tags" : "Tags: " + string.Join(", ", tags.Select(t => t.Name)));
 
-            int p = d.Priority;
             // Any priority outside 1 to 3 is shown as "No priority".
-            int level = p is >= 1 and <= 3 ? d.Priority : 0;
+            int level = d.Priority is >= 1 and <= 3 ? d.Priority : 0;
             _priority.Content = Chip(
                 new Icon("flag", 15, level > 0 ? TaskParts.PriorityBrush(B, level) : B("TextMuted")) { Fill = level > 0 ? TaskParts.PriorityBrush(B, level) : null },
                 level > 0 ? "Priority " + level : "No priority", level == 0);
