@@ -676,7 +676,7 @@ internal static partial class PrintRender
             b.H > 0 ? b.H : PrintFlow.EstimateHeight(b.Blocks))).ToList();
         var byId = p.Boxes.ToDictionary(b => b.Id);
         bool firstRow = true;
-        foreach (var row in PrintFlow.Rows(pg, 670))
+        foreach (var row in PrintFlow.Rows(pg, PrintFlow.PaperWidth))
         {
             List<Item> its;
             if (row.Ids.Count == 1)

@@ -73,7 +73,7 @@ internal static class SpellChecker
             }
         }
         catch (Exception e) { BoxTextView.Log("spell check", e); return false; }
-        if (Cache.Count >= 20000) Cache.Clear(); // bounds a very long session
+        if (Cache.Count >= SpellRules.MaxCache) Cache.Clear(); // bounds a very long session
         Cache[key] = bad;
         return bad;
     }

@@ -317,7 +317,7 @@ internal sealed class AppSession
         if (Preview)
         {
             await System.Threading.Tasks.Task.Delay(150);
-            done(new ResendOutcome(ResendRules.Sent(email), null, 60, false));
+            done(new ResendOutcome(ResendRules.Sent(email), null, ResendRules.CooldownSeconds, false));
             return;
         }
         var core = _core;
@@ -332,7 +332,7 @@ internal sealed class AppSession
                 RecheckEmail(msg =>
                     done(new ResendOutcome(msg, null, 0, msg is null)));
             }
-            else done(new ResendOutcome(ResendRules.Sent(email), null, 60, false));
+            else done(new ResendOutcome(ResendRules.Sent(email), null, ResendRules.CooldownSeconds, false));
         }
         catch (System.Exception e)
         {

@@ -68,7 +68,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     public async Task<string> CreateWorkspace(string name)
     {
-        var (local, bad) = AdminRules.CheckName(name, 100, "workspace");
+        var (local, bad) = AdminRules.CheckName(name, AdminRules.WorkspaceNameMax, "workspace");
         if (bad is not null) return bad;
         string? id = null;
         var err = await Do(core =>
@@ -86,7 +86,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     {
         var ws = AdminWs;
         if (ws is null) return "Open a workspace first.";
-        var (local, bad) = AdminRules.CheckName(name, 100, "workspace");
+        var (local, bad) = AdminRules.CheckName(name, AdminRules.WorkspaceNameMax, "workspace");
         if (bad is not null) return bad;
         var err = await Do(core =>
         {
@@ -148,7 +148,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     {
         var ws = AdminWs;
         if (ws is null) return "Open a workspace first.";
-        var (local, bad) = AdminRules.CheckName(name, 60, "team");
+        var (local, bad) = AdminRules.CheckName(name, AdminRules.TeamNameMax, "team");
         if (bad is not null) return bad;
         var err = await Do(core =>
         {
@@ -161,7 +161,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
 
     public async Task<string> RenameTeam(string teamId, string name)
     {
-        var (local, bad) = AdminRules.CheckName(name, 60, "team");
+        var (local, bad) = AdminRules.CheckName(name, AdminRules.TeamNameMax, "team");
         if (bad is not null) return bad;
         var err = await Do(core =>
         {
@@ -220,7 +220,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     {
         var ws = AdminWs;
         if (ws is null) return "Open a workspace first.";
-        var (local, bad) = AdminRules.CheckName(name.TrimStart('#'), 40, "tag");
+        var (local, bad) = AdminRules.CheckName(name.TrimStart('#'), AdminRules.TagNameMax, "tag");
         if (bad is not null) return bad;
         TaskTag? made = null;
         var err = await Do(core =>
@@ -235,7 +235,7 @@ internal sealed partial class CoreNotesSource : INotesSource, IDisposable
     public async Task<string> RenameTag(string tagId, string name)
     {
         // A leading '#' is stripped, so "#urgent" and "urgent" give the same name.
-        var (local, bad) = AdminRules.CheckName(name.TrimStart('#'), 40, "tag");
+        var (local, bad) = AdminRules.CheckName(name.TrimStart('#'), AdminRules.TagNameMax, "tag");
         if (bad is not null) return bad;
         var err = await Do(core =>
         {

@@ -38,7 +38,7 @@ public sealed partial class SampleNotesSource : INotesSource
     /// move the same way they do in production.</summary>
     public System.Threading.Tasks.Task<string?> CreateWorkspace(string name)
     {
-        var (clean, err) = AdminRules.CheckName(name, 100, "workspace");
+        var (clean, err) = AdminRules.CheckName(name, AdminRules.WorkspaceNameMax, "workspace");
         if (err is not null) return Fin(err);
         // The `_admins` counter is shared by workspace ids, team ids and activity ids, so no two
         // of them ever repeat. The first workspace gets "ws-n1", and its activity note then takes
@@ -54,7 +54,7 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public System.Threading.Tasks.Task<string?> RenameWorkspace(string name)
     {
-        var (clean, err) = AdminRules.CheckName(name, 100, "workspace");
+        var (clean, err) = AdminRules.CheckName(name, AdminRules.WorkspaceNameMax, "workspace");
         if (err is not null) return Fin(err);
         // The old name is read before the list is replaced, for the feed entry.
         var from = Workspaces.First(w => w.Id == _wsId).Name;
@@ -90,7 +90,7 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public System.Threading.Tasks.Task<string?> CreateTeam(string name, string? parentId)
     {
-        var (clean, err) = AdminRules.CheckName(name, 60, "team");
+        var (clean, err) = AdminRules.CheckName(name, AdminRules.TeamNameMax, "team");
         if (err is not null) return Fin(err);
         // Only one level of nesting is allowed: the parent must itself be top-level. An id that
         // matches no team passes this check, and the team then gets a label with no parent name.
@@ -106,7 +106,7 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public System.Threading.Tasks.Task<string?> RenameTeam(string teamId, string name)
     {
-        var (clean, err) = AdminRules.CheckName(name, 60, "team");
+        var (clean, err) = AdminRules.CheckName(name, AdminRules.TeamNameMax, "team");
         if (err is not null) return Fin(err);
         var i = TeamList.FindIndex(t => t.Id == teamId);
         if (i < 0) return Fin("That team is gone.");
@@ -156,7 +156,7 @@ public sealed partial class SampleNotesSource : INotesSource
 
     public System.Threading.Tasks.Task<string?> CreateTag(string name, string color)
     {
-        var (clean, err) = AdminRules.CheckName(name.TrimStart('#'), 40, "tag");
+        var (clean, err) = AdminRules.CheckName(name.TrimStart('#'), AdminRules.TagNameMax, "tag");
         if (err is not null) return Fin(err);
         if (_tagList.Any(t => string.Equals(t.Name, clean, System.StringComparison.OrdinalIgnoreCase)))
             return Fin("There is already a tag with that name.");
@@ -169,7 +169,7 @@ public sealed partial class SampleNotesSource : INotesSource
     {
         // A leading '#' is stripped first, so "#plan" and "plan" are checked and stored the same
         // way. The limit is 40.
-        var (clean, err) = AdminRules.CheckName(name.TrimStart('#'), 40, "tag");
+        var (clean, err) = AdminRules.CheckName(name.TrimStart('#'), AdminRules.TagNameMax, "tag");
         if (err is not null) return Fin(err);
         var i = _tagList.FindIndex(t => t.Id == tagId);
         if (i < 0) return Fin("That tag is gone.");
@@ -235,7 +235,7 @@ public sealed partial class SampleNotesSource : INotesSource
         // 1002, a `before` of 1003 returns 1002, 12, 11, 10.
         var feed = _activity.Concat(earlier)
             .Where(a => before is null || a.Id < before.Value)
-            .Take(50)
+            .Take((int)AuditRules.PageSize)
             .ToList();
         return System.Threading.Tasks.Task.FromResult(
             new PageToolResult<System.Collections.Generic.IReadOnlyList<ActivityItem>>(feed, null));

@@ -25,7 +25,7 @@ internal static class BoxKeyRules
         // Ruled vertical hops ignore the fine flag. Left and Right on a ruled box still take the
         // plain step.
         if (ruled && key is "Up" or "Down")
-            return (Clamp(x), Clamp(PageSettingsRules.NudgeY(y, key == "Up", 28)));
+            return (Clamp(x), Clamp(PageSettingsRules.NudgeY(y, key == "Up", PageSettingsRules.RuleUnit)));
         // Any key other than the four arrows gives null.
         return key switch
         {

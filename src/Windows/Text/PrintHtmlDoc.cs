@@ -114,7 +114,7 @@ public static class PrintHtmlDoc
         // Boxes in flow order; each box owns its column.
         var order = PrintFlow.Rows(
             p.Boxes.Select(b => new PGeom(b.Id, b.X, b.Y, b.W, b.Wide, b.H > 0 ? b.H : PrintFlow.EstimateHeight(b.Blocks))).ToList(),
-            670);
+            PrintFlow.PaperWidth);
         // ToDictionary throws on duplicate box ids, and the lookup below throws if Rows returns an
         // id not in Boxes.
         var byId = p.Boxes.ToDictionary(b => b.Id);

@@ -206,7 +206,7 @@ internal sealed partial class SettingsView : ThemedControl
 			// Only a full page of 50 suggests more exist. With 120 entries the pages are 50, 50
 			// and 20, and the button hides after the third. With exactly 100, a third click
 			// returns nothing and hides it.
-			more.Visibility = rows.Count == 50 ? Visibility.Visible : Visibility.Collapsed;
+			more.Visibility = rows.Count == AuditRules.PageSize ? Visibility.Visible : Visibility.Collapsed;
 			// Counts every row shown so far, not just this page, e.g. "1 entry" or "100 entries".
 			status.Text = list.Children.Count + (list.Children.Count == 1 ? " entry" : " entries");
 		}

@@ -87,7 +87,7 @@ internal sealed partial class SettingsView : ThemedControl
             if (r.Value.Count > 0) Last = r.Value[r.Value.Count - 1].Id;
             // A full page of 50 may have more after it, so "More" stays visible. If the log ends
             // exactly at 50, one more click returns an empty page and hides the button.
-            More.Visibility = r.Value.Count >= 50 ? Visibility.Visible : Visibility.Collapsed;
+            More.Visibility = r.Value.Count >= AuditRules.PageSize ? Visibility.Visible : Visibility.Collapsed;
             Say(Status, List.Children.Count == 0 ? "Nothing has happened yet." : "",
                 View.B("TextMuted"));
             // Exposed so a test can see the load has landed without reading the pixels.
