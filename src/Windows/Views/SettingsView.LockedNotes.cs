@@ -201,7 +201,6 @@ internal sealed partial class SettingsView : ThemedControl
                         13, B("TextMuted"), 400).With(t => t.TextWrapping = TextWrapping.Wrap));
                     a.Children.Add(del);
                 }));
-                b.Children.Add(Row("Delete workspace", null, del));
             }
             else {
                 var leave = Dialogs.Btn(_h(), "Leave", false);
@@ -220,7 +219,6 @@ internal sealed partial class SettingsView : ThemedControl
                         13, B("TextMuted"), 400).With(t => t.TextWrapping = TextWrapping.Wrap));
                     a.Children.Add(leave);
                 }));
-                b.Children.Add(Row("Leave workspace", null, leave));
             }
         }));
     }
